@@ -1,0 +1,19 @@
+namespace ZenreVex.Common
+{
+    using System;
+
+    /// <summary>
+    /// Marker with no data, allowed only on properties and fields.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class LogIgnoreAttribute : Attribute
+    {
+        #region constructor and destructor
+
+        public LogIgnoreAttribute()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Adds no members; it gives OK/Cancel dialogs a distinct type.
+	/// </summary>
+	public class OkCancelDialogView : DialogView
+	{
+
+	}
+}

@@ -1,0 +1,97 @@
+using Common;
+using Common.Parsing;
+
+using MaterialDalronexDesign;
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+using Color = System.Windows.Media.Color;
+using Colors = System.Windows.Media.Colors;
+
+namespace ZenreVex.Common
+{
+    public static class UIElementExtensions
+    {
+		/// <summary>
+		/// Packs this control into the <see cref="ScrollViewer"/> with dark style.
+		/// </summary>
+		/// <param name="el">The element.</param>
+		/// <param name="focusable">Enables or disables keyboard focus within.</param>
+		/// <returns>The new <see cref="ScrollViewer"/> instance.</returns>
+		public static ScrollViewer PackedIntoDarkScrollViewer(this UIElement el, bool focusable = false)
+		{
+			// The style is looked up in application resources, so a missing
+			// "ScrollViewerDarkStyle" key throws when this is called.
+			return new ScrollViewer
+			{
+				VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
+				Style = (Style)Application.Current.FindResource("ScrollViewerDarkStyle"),
+				Focusable = focusable,
+				Content = el
+			};
+		}
+
+		/// <summary>
+		/// Packs this control into the <see cref="ClippingBorder"/>.
+		/// </summary>
+		/// <param name="el">The element.</param>
+		/// <param name="cornerRadius">The corder radius.</param>
+		/// <returns>The new <see cref="ClippingBorder"/> instance.</returns>
+		public static ClippingBorder PackIntoClippingBorder(this UIElement el, double cornerRadius = 3)
+		{
+			// Wraps the element in a clipping border so its content is cut to rounded corners.
+			return new ClippingBorder
+			{
+				Child = el,
+				CornerRadius = new CornerRadius(5)
+			};
+		}
+
+		/// <summary>
+		/// Packs this control into the <see cref="Border"/> with the specified background.
+		/// </summary>
+		/// <param name="el">The element.</param>
+		/// <param name="background">The background.</param>
+		/// <param name="cornerRadius">The corder radius.</param>
+		/// <returns>The new <see cref="Border"/> instance.</returns>
+		public static Border PackIntoBorder(this UIElement el, string background, double cornerRadius = 3) => el.PackIntoBorder(background.ToBrush(), cornerRadius);
+
+		/// <summary>
+		/// Packs this control into the <see cref="Border"/> with the specified background.
+		/// </summary>
+		/// <param name="el">The element.</param>
+		/// <param name="background">The background.</param>
+		/// <param name="corderRadius">The corder radius.</param>
+		/// <returns>The new <see cref="Border"/> instance.</returns>
+		public static Border PackIntoBorder(this UIElement el, Brush background, double corderRadius = 3)
+		{
+			// Wraps the element in a border that only supplies the background.
+			return new Border
+			{
+				Child = el,
+				Background = background
+			};
+		}
+
+		/// <summary>
+		/// Packs this control into the <see cref="MaterialExpander"/> with the specified header.
+		/// </summary>
+		/// <param name="el">The element.</param>
+		/// <param name="header">The expander header.</param>
+		/// <returns>The new <see cref="MaterialExpander"/> instance.</returns>
+		public static MaterialExpander PackedIntoExpander(this UIElement el, object? header = null)
+		{
+			// The expander uses white arrow and text, suited to the dark styles used elsewhere.
+			return new MaterialExpander
+			{
+				Content = el,
+				Header = header,
+				ArrowDock = Dock.Left,
+				ExpanderArrowBrush = Brushes.White,
+				Foreground = Brushes.White
+			};
+		}
+	}
+}

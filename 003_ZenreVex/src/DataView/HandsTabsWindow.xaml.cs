@@ -1,0 +1,6 @@
+namespace ZenreVex.DataView
+{
+    public partial class HandsTabsWindow
+    {
+    }
+}

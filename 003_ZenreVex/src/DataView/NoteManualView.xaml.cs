@@ -1,0 +1,49 @@
+namespace ZenreVex.DataView
+{
+    using System;
+    using global::Common;
+    using DataModel;
+    using ZenreVex.Annotations;
+    using ZenreVex.Common;
+    using ZenreVex.Poker;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Threading;
+
+    /// <summary>
+    ///     Interaction logic for NoteManualView.xaml
+    /// </summary>
+    public partial class NoteManualView : UserControl
+    {
+        /// <summary>
+        /// One cache shared by every note view in the process, since the field is static.
+        /// </summary>
+        public static BrushCache NotesBrushCache = new BrushCache();
+
+        public Note Note { get; set; }
+
+        public NicknameRoom Player { get; set; }
+
+        /// <summary>
+        /// Indicate if the separator should be shown.
+        /// </summary>
+        public bool ShowSeparator
+        {
+            set
+            {
+                this.Separator.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Writes the current editor content back into Note before returning it, so the returned
+        /// object is the same instance with updated data.
+        /// </summary>
+        public Note GetNote()
+        {
+            // Needs Player set first; the converter takes the nickname.
+            this.Note.NoteBoxData = new NoteDocumentConverter(this.Player.Nickname).Convert(this.NoteBox.Document);
+            return this.Note;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenreVex.DataView
+{
+    public class PlayerBadgeActivatedEventAggregator : PlayerDataEventAggregator
+    {
+        /// <summary>
+        /// Forwards the badge id as the changed data id.
+        /// </summary>
+        private void OnBadgeActivated(Database.PlayersBadgeEventArgs e)
+        {
+            OnDataChanged(e.Player, e.BadgeId, e.GameTypeOption.GameType);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZenreVex.DataView
+{
+    public class PlayerBadgeDeactivatedEventAggregator : PlayerDataEventAggregator
+    {
+        /// <summary>
+        /// Forwards the same fields as activation, so subscribers cannot tell the two apart by
+        /// payload.
+        /// </summary>
+        private void OnBadgeDeactivated(Database.PlayersBadgeEventArgs e)
+        {
+            OnDataChanged(e.Player, e.BadgeId, e.GameTypeOption.GameType);
+        }
+    }
+}

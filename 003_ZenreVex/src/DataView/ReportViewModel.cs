@@ -1,0 +1,145 @@
+using Common;
+using ZenreVex.Config;
+using ZenreVex.DataModel;
+using ZenreVex.DataView.Reports;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// Every filter or date range change is saved to ConfigReports before any refresh, so the
+	/// stored settings never depend on the refresh finishing.
+	/// </summary>
+	public abstract class ReportViewModel : ObservableObject, IReportFiltersStateChangedObserver
+	{
+        private bool _isUpdating;
+
+        private bool _isUpdated;
+
+        public abstract void Update();
+
+        public ReportTypes Type
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public ReportDateRangeViewModel DateRangeDialog
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool IsUpdatingCanceled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        /// <summary>
+        /// Public so a running Update can create and own its source; CancelUpdating only signals
+        /// whatever source is current and does nothing when it is null.
+        /// </summary>
+        public CancellationTokenSource CancellationTokenSource;
+
+        public bool IsTourney
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public PlayerStatisticsData Psd
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public string Name
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool IsUpdating
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _isUpdating; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                _isUpdating = value;
+                base.RaisePropertyChanged("IsUpdating");
+            }
+        }
+
+        public bool IsUpdated
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _isUpdated; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                _isUpdated = value;
+                base.RaisePropertyChanged("IsUpdated");
+            }
+        }
+
+        public ReportFilterStateViewModel FilterState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnDateRangeSelected(ReportDateRange dateRangeType) {
+			ConfigReports.I.SetDateRange(Type, dateRangeType, IsTourney);
+			ConfigReports.I.Save();
+			// A report that has not finished updating still has a refresh running, so it is
+			// cancelled before a new one starts.
+			if (!IsUpdated) {
+				CancelUpdating();
+			}
+            // Cleared before Update so the view shows the report as stale until the new refresh
+            // sets it again.
+            IsUpdated = false;
+			Update();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void CancelUpdating() {
+			CancellationTokenSource?.Cancel();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString() {
+			return Type.ToString();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnReportFiltersStateChanged(ReportFiltersStateInfo state, bool requiresDataUpdate = true)
+		{
+			ConfigReports.I.SetLastFiltersInfo(Type, IsTourney, state);
+			ConfigReports.I.Save();
+			if (requiresDataUpdate) {
+				if (!IsUpdated) {
+					CancelUpdating();
+				}
+				IsUpdated = false;
+				Update();
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Логика взаимодействия для TournamentsGraphSummaryView.xaml
+    /// </summary>
+    public partial class TournamentsGraphSummaryView : UserControl
+    {
+    }
+}

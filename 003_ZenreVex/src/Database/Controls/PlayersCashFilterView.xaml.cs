@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Database.Controls
+{
+	/// <summary>
+	/// Interaction logic for PlayersCashFilterView.xaml
+	/// </summary>
+	public partial class PlayersCashFilterView : UserControl
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ZenreVex.Models.Editor
+{
+    public partial class MultiEntityDialogService : IMultiEntityDialogService
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+using ZenreVex.Common;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// Pairs a table size with a point, so one command parameter carries both.
+    /// </summary>
+    public class CreateTableCommandParameter
+    {
+        public Point Point;
+        public TableSize TableSize;
+    }
+}

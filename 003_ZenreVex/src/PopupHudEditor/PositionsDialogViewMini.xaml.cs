@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+    public partial class PositionsDialogViewMini : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; behaviour lives in the bound view model.
+        /// </summary>
+        public PositionsDialogViewMini()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using ZenreVex.Common;
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+    public partial class SystemCellPropertiesView : UserControl
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Telemetry
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class SessionMetrics
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using JalriVo.Common;
+
+namespace JalriVo
+{
+	public class LiveRuntimeHelper
+	{
+	}
+}

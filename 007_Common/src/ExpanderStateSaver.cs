@@ -1,0 +1,28 @@
+using System.Windows;
+
+namespace Common
+{
+    /// <summary>
+    /// Writes the expanded state to the config and saves it on every expand or collapse.
+    /// </summary>
+    public class ExpanderStateSaver
+    {
+        private readonly IExpanderStateConfig _config;
+
+        /// <summary>
+        /// Each change is saved at once, so a collapse is kept even if the screen closes right
+        /// after.
+        /// </summary>
+        private void OnExpanderCollapsed(object _, RoutedEventArgs __)
+        {
+            _config.IsExpanded = false;
+            _config.Save();
+        }
+
+        private void OnExpanderExpanded(object _, RoutedEventArgs __)
+        {
+            _config.IsExpanded = true;
+            _config.Save();
+        }
+    }
+}

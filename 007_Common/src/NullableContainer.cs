@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Common
+{
+    /// <summary>
+    /// Wraps a value, including null, so it can serve where null itself is not allowed, such as a
+    /// combo item.
+    /// </summary>
+    public class NullableContainer : IEquatable<NullableContainer>
+    {
+        public readonly object Value;
+
+        public bool IsNull
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return Value == null;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(NullableContainer other)
+        {
+            // Compares references, so equal boxed value types count as different; a null argument
+            // throws.
+            return Value == other.Value;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            // Returns null for an empty container.
+            return Value?.ToString();
+        }
+    }
+}
