@@ -25,6 +25,7 @@ namespace JalriVo
 				Type = this.Type,
 				IsAllin = this.IsAllin,
 				Amount = this.Amount,
+				RaiseAmountDifference = this.RaiseAmountDifference,
 			};
 		}
 

@@ -7,7 +7,7 @@ namespace JalriVo
 	{
 		public Street Street;
 		public string Board;
-		readonly long gameNumber;
+		long gameNumber;
 
 		/// <summary>
 		/// Throws if Board is null or shorter than 6 characters.
@@ -48,6 +48,10 @@ namespace JalriVo
 			{
 				return this.gameNumber;
 			}
+			set
+			{
+				this.gameNumber = value;
+			}
 		}
 
 		public void Verify()
@@ -74,6 +78,7 @@ namespace JalriVo
 			{
 				Street = this.Street,
 				Board = this.Board,
+				GameNumber = this.GameNumber,
 			};
 		}
 	}

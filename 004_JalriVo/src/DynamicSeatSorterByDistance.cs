@@ -8,6 +8,12 @@ namespace JalriVo
 		readonly int dealerSeatNmb;
 		readonly int tableSize;
 
+		public DynamicSeatSorterByDistance(int dealerSeatNmb, int tableSize)
+		{
+			this.dealerSeatNmb = dealerSeatNmb;
+			this.tableSize = tableSize;
+		}
+
 		/// <summary>
 		/// Orders by descending distance. For example, with anchor 3 and 6 seats the order is 4, 5,
 		/// 6, 1, 2, 3, so the anchor is last.

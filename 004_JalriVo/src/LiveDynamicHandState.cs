@@ -9,6 +9,19 @@ namespace JalriVo
 	{
 		readonly StartHandLive initialState;
 
+		public LiveDynamicHandState(StartHandLive initialState)
+		{
+			this.initialState = initialState;
+			Street = Street.Preflop;
+			FoldedPlayers = new HashSet<string>();
+			SeatStates = initialState.Seats.ToDictionary(x => x.Nickname, x => new LiveDynamicSeatState { SeatNmb = x.SeatNmb, Nickname = x.Nickname });
+		}
+
+		/// <summary>
+		/// Seat states by nickname
+		/// </summary>
+		public Dictionary<string, LiveDynamicSeatState> SeatStates;
+
 		/// <summary>
 		/// Начальное состояние раздачи
 		/// </summary>
@@ -79,10 +92,11 @@ namespace JalriVo
 
 		public IEnumerable<string> NextPlayersToAct()
 		{
-			// Folded players are left out, so they are never returned as next to act.
-			return NextPlayersToAct(LastActedSeatNmbOnStreet, SeatStates.Values.Where(a => !IsPlayerFolded(a.Nickname)).ToList(), Street,
+			// Folded players are left out after the order is set, so they are never returned as
+			// next to act, and one who has just folded still marks where the order goes on.
+			return NextPlayersToAct(LastActedSeatNmbOnStreet, SeatStates.Values.ToList(), Street,
 				InitialState.GetDealerSeatNmb(), InitialState.GetBigBlindSeatNmb(), InitialState.TableSize,
-				InitialState.HasStraddle, InitialState.HasStraddle ? InitialState.GetStraddlePoster().SeatNmb : 0);
+				InitialState.HasStraddle, InitialState.HasStraddle ? InitialState.GetStraddlePoster().SeatNmb : 0).Where(a => !IsPlayerFolded(a));
 		}
 		
 		/// <summary>

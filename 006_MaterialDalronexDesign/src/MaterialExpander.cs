@@ -8,8 +8,7 @@ namespace MaterialDalronexDesign
 
     /// <summary>
     /// Expander whose header slides up and fades while the clipping border's height animates and
-    /// the arrow rotates; the Expanded handler runs the closing animation and the Collapsed handler
-    /// runs the opening one.
+    /// the arrow rotates.
     /// </summary>
     public class MaterialExpander : Expander
     {
@@ -21,6 +20,18 @@ namespace MaterialDalronexDesign
         private int _animationDuration = Declaration.AnimationDuration;
 
         private RotateTransform _rotateTransform;
+
+        static MaterialExpander()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialExpander), new FrameworkPropertyMetadata(typeof(MaterialExpander)));
+        }
+
+        public MaterialExpander()
+        {
+            Expanded += OnExpanded;
+            Collapsed += OnCollapsed;
+            Loaded += OnExpandedChanged;
+        }
 
         private FrameworkElement _button;
 
@@ -64,7 +75,7 @@ namespace MaterialDalronexDesign
         /// Runs the closing animation: header slides up by its own height and fades out, the border
         /// shrinks to zero, the arrow returns to 0 degrees.
         /// </summary>
-        private void OnExpanded(object sender, RoutedEventArgs e)
+        private void OnCollapsed(object sender, RoutedEventArgs e)
         {
             // Before load the template parts and the rotate transform may not exist, so no
             // animation runs.
@@ -102,7 +113,7 @@ namespace MaterialDalronexDesign
         /// Runs the opening animation: header slides down from above and fades in, the border
         /// grows, the arrow turns to -180 degrees.
         /// </summary>
-        private void OnCollapsed(object sender, RoutedEventArgs e)
+        private void OnExpanded(object sender, RoutedEventArgs e)
         {
             if (!IsLoaded) return;
 

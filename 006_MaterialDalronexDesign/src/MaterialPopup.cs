@@ -16,6 +16,7 @@ namespace MaterialDalronexDesign
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
+            Opened += OnPopupOpened;
             // _childTransform is only set in AnimateIn, so at this point the child gets a null
             // transform.
             Child.RenderTransform = _childTransform;

@@ -21,6 +21,7 @@ namespace MaterialDalronexDesign {
         public static readonly DependencyProperty EnableTabCreationAnimationProperty;
 
         static MaterialTabControl() {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialTabControl), new FrameworkPropertyMetadata(typeof(MaterialTabControl)));
             HeaderCornerRadiusProperty = DependencyProperty.Register("HeaderCornerRadius", typeof(Thickness), typeof(MaterialTabControl), new PropertyMetadata(default(Thickness)));
             SelectionMarkerSizeProperty = DependencyProperty.Register("SelectionMarkerSize", typeof(Double), typeof(MaterialTabControl), new PropertyMetadata(4.0));
             EnableTabCreationAnimationProperty = DependencyProperty.Register("EnableTabCreationAnimation", typeof(Boolean), typeof(MaterialTabControl), new PropertyMetadata(true));
@@ -362,7 +363,7 @@ namespace MaterialDalronexDesign {
 
         public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds) {
             _retriggerEvents = true;
-            MoveItem(fromIndex, toIndex, finalSlotBounds);
+            ItemsControlExentensions.MoveItem(this, fromIndex, toIndex, finalSlotBounds);
             _retriggerEvents = false;
         }
 

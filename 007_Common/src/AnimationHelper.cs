@@ -35,6 +35,14 @@ namespace Common
 
             return anim;
         }
+
+        /// <summary>
+        /// Animates the element's opacity from its current value to the given one and holds it.
+        /// </summary>
+        public static void AnimateOpacity(this UIElement element, double to, int durationMs = 200)
+        {
+            element.BeginAnimation(UIElement.OpacityProperty, new DoubleAnimation(to, TimeSpan.FromMilliseconds(durationMs)));
+        }
         #endregion
 
         #region Animate Opacity On Load

@@ -12,6 +12,12 @@ namespace Common
         {
         }
 
+        public DateRange(DateTime startDate, DateTime endDate)
+        {
+            StartDate = startDate;
+            EndDate = endDate;
+        }
+
         public TimeSpan TimeSpan
         {
             get { return EndDate - StartDate; }

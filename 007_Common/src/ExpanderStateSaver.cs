@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Common
 {
@@ -8,6 +9,13 @@ namespace Common
     public class ExpanderStateSaver
     {
         private readonly IExpanderStateConfig _config;
+
+        public ExpanderStateSaver(Expander expander, IExpanderStateConfig config)
+        {
+            _config = config;
+            expander.Expanded += OnExpanderExpanded;
+            expander.Collapsed += OnExpanderCollapsed;
+        }
 
         /// <summary>
         /// Each change is saved at once, so a collapse is kept even if the screen closes right

@@ -57,7 +57,7 @@ namespace JalriVo.HandHistoryConverter
             if (startHand.HasHero)
             {
                 // SplitCards turns "AhKd" into "Ah Kd".
-                sb.Append($"\nDealt to {startHand.Hero.Nickname} [{startHand.Seats.First(x=>x.IsHero).PocketCards.SplitCards() ?? throw new InvalidOperationException("Hero don't have known pocket cards")}]");
+                sb.Append($"\nDealt to {startHand.Hero.Nickname} [{startHand.Seats.First(x=>x.IsHero).PocketCards?.SplitCards() ?? throw new InvalidOperationException("Hero don't have known pocket cards")}]");
             }
 
             // Actions are printed under whatever street was last dealt, starting from preflop.
@@ -100,13 +100,14 @@ namespace JalriVo.HandHistoryConverter
                     sb.Append($"\n{startHand.GetPlayer(act.SeatNmb).Nickname}: {act.Type.ToString().ToLower()}s");
                     // Amounts below 0.0001 in absolute value are left off, so a zero-amount action
                     // prints as a bare verb.
+                    // A raise prints the raised increment, then the total it raises to.
                     if (act.Amount.HasValue && !act.Amount.Value.IsAlmostZero())
                     {
-                        sb.Append($" {startHand.Currency.ToSymbol()}{act.Amount.Value.ToString(CultureInfo.InvariantCulture)}");
                         if (act.Type == ActionType.Raise)
                         {
-                            sb.Append($" to {startHand.Currency.ToSymbol()}{act.Amount.Value.ToString(CultureInfo.InvariantCulture)}");
+                            sb.Append($" {startHand.Currency.ToSymbol()}{act.RaiseAmountDifference.Value.ToString(CultureInfo.InvariantCulture)} to");
                         }
+                        sb.Append($" {startHand.Currency.ToSymbol()}{act.Amount.Value.ToString(CultureInfo.InvariantCulture)}");
                     }
                     // Folds are kept by nickname so the seat summary can mark players who folded.
                     if (act.Type == ActionType.Fold) folds.Add(startHand.GetNickname(act.SeatNmb));

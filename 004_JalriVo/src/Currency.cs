@@ -1,0 +1,9 @@
+namespace JalriVo
+{
+	public enum Currency
+	{
+		USD,
+		EUR,
+		GBP
+	}
+}

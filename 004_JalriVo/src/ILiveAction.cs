@@ -1,0 +1,10 @@
+namespace JalriVo
+{
+	/// <summary>
+	/// One recorded event of a live hand.
+	/// </summary>
+	public interface ILiveAction
+	{
+		ILiveAction Clone();
+	}
+}

@@ -1,0 +1,10 @@
+namespace JalriVo
+{
+	public enum Street
+	{
+		Preflop,
+		Flop,
+		Turn,
+		River
+	}
+}

@@ -1,0 +1,7 @@
+namespace Common
+{
+    public interface IDoubleClickObserver
+    {
+        void OnDoubleClick();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common
+{
+    public interface IExpanderStateConfig
+    {
+        bool IsExpanded { get; set; }
+
+        void Save();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common
+{
+    public enum MarginRestrictionTypes
+    {
+        None,
+        LeftTop
+    }
+}
