@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Definitions;
 
 namespace ZenreVex
 {

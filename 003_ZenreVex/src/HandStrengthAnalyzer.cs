@@ -10,6 +10,26 @@ namespace ZenreVex {
 	public class HandStrengthAnalyzer
 	{
 		private readonly Dictionary<string, HandHsMask> handMasks;
+
+		/// <summary>
+		/// Takes the hand values and board textures of every player of the hand, street by street.
+		/// </summary>
+		public HandStrengthAnalyzer(Hand hand)
+		{
+			handMasks = new Dictionary<string, HandHsMask>();
+			foreach (var player in hand.Players)
+			{
+				handMasks[player.Nickname] = new HandHsMask
+				{
+					FlopHandValueMask = GetHandValues(Streets.Flop, player, hand.Board),
+					TurnHandValueMask = GetHandValues(Streets.Turn, player, hand.Board),
+					RiverHandValueMask = GetHandValues(Streets.River, player, hand.Board),
+					FlopBoardMask = BoardToMaskConverter.GetFlopMask(hand.Board),
+					TurnBoardMask = BoardToMaskConverter.GetTurnMask(hand.Board),
+					RiverBoardMask = BoardToMaskConverter.GetRiverMask(hand.Board)
+				};
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
 		{
@@ -26,7 +46,7 @@ namespace ZenreVex {
 			{
 				// With no mask for this nickname, any non-empty expression counts as not hit; only
 				// an empty expression passes.
-				return hsProxy.Exression != string.Empty;
+				return hsProxy.Exression == string.Empty;
 			}
 			return HitCase(hsProxy, this.handMasks[nickname]);
 		}

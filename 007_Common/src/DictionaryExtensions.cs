@@ -11,11 +11,12 @@ namespace Common
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException for a missing key.
+        /// Gives default(TValue) for a missing key.
         /// </summary>
         public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
         {
-            return dictionary[key];
+            dictionary.TryGetValue(key, out var value);
+            return value;
         }
     }
 }

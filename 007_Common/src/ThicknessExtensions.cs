@@ -8,5 +8,13 @@ namespace Common
         {
             return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);
         }
+
+        /// <summary>
+        /// Every side times factor; for example 1,0,1,0 times 2 gives 2,0,2,0.
+        /// </summary>
+        public static Thickness Multiply(this Thickness thickness, double factor)
+        {
+            return new Thickness(thickness.Left * factor, thickness.Top * factor, thickness.Right * factor, thickness.Bottom * factor);
+        }
     }
 }

@@ -45,11 +45,10 @@ namespace ZenreVex.Common
 		{
 			int day;
 
-			// This reads the value as year<<3 plus low bits, which is a different layout from the
-			// one ToDateHash produces.
-			int year = date >> 3;
+			// Reads the layout ToDateHash writes: year offset times 1000 plus the day of year.
+			int year = date / 1000;
 
-			day = BitHelper.GetBits(date, 3, 0);
+			day = date % 1000;
 			day += daysToincrement;
 
 			// Rollover assumes 365-day years, so leap days are not counted.
@@ -59,13 +58,13 @@ namespace ZenreVex.Common
 				year++;
 			}
 
-			return (UInt16)BitHelper.PushBits(year, day, 3);
+			return (UInt16)(year * 1000 + day);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static DateTime ToDateTime(this UInt16 date)
 		{
-			return new DateTime(2010 + (date >> 3)) + new TimeSpan(BitHelper.GetBits(date, 3, 0), 0, 0, 0);
+			return new DateTime(2010 + date / 1000, 1, 1).AddDays(date % 1000 - 1);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -13,6 +13,13 @@ namespace ZenreVex.DataModel
 
         private readonly double weightedHandsCount;
 
+        public PreflopCellHandsCountInfo(PreflopRangeCellHoldem cell, int handsCount, double weightedHandsCount)
+        {
+            this.Cell = cell;
+            this.HandsCount = handsCount;
+            this.weightedHandsCount = weightedHandsCount;
+        }
+
         public bool HasHands => this.HandsCount > 0;
 
         public double WeightedHandsCount => this.weightedHandsCount;

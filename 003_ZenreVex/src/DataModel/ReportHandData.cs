@@ -39,7 +39,7 @@ namespace ZenreVex.DataModel
         /// <summary>
         /// The getters and setters below are the authority for each field's offset and width.
         /// </summary>
-        [ProtoMember(9)] public long BitData; //0:IsZoom, 1:IsCap, 2:IsLimit, 3-13:FishPositions, 14-17:Position, 18-21:room, 22-24:table size, 25-27:initial players count, 28:went to sd, 29:IsTourney, 30:IsPotlimit, 31-33:Currency, 34:TableSize10, 35:InitialPlayersOnTable10, 36:isOmaha, 37-43:ConverterRoomId, 38:HasStraddle
+        [ProtoMember(9)] public long BitData; //0:IsZoom, 1:IsCap, 2:IsLimit, 3-13:FishPositions, 14-17:Position, 18-21:room, 22-24:table size, 25-27:initial players count, 28:went to sd, 29:IsTourney, 30:IsPotlimit, 31-33:Currency, 34:TableSize10, 35:InitialPlayersOnTable10, 36:isOmaha, 37-43:ConverterRoomId, 44:HasStraddle
         [ProtoMember(10)] public long TournamentId;
         [ProtoMember(11)] public long FilterData;//Additional data for query
         [ProtoMember(12)] public int RakePaid; //In cents
@@ -187,8 +187,8 @@ namespace ZenreVex.DataModel
 
 	    public bool HasStraddle
 		{
-			get { return Common.BitHelper.GetBoolFromBits(BitData, 38); }
-			set { BitData = Common.BitHelper.SetBool(BitData, 38, value); }
+			get { return Common.BitHelper.GetBoolFromBits(BitData, 44); }
+			set { BitData = Common.BitHelper.SetBool(BitData, 44, value); }
 		}
 
 	    /// <summary>

@@ -79,18 +79,24 @@ namespace ZenreVex.Live
                         sb.Append(String.Format(" [{0}] [{1}]", b.GetStreetBoardString(Streets.Turn).SplitCards(" "), b.RiverCard.Abbreviation));
                 }
 
+                // The highest bet so far on the street, which a raise is measured from.
+                double streetBet = streetData.Street == Streets.Preflop ? initState.BBAmount : 0;
                 foreach (ActionDataLive actionData in streetData.Actions)
                 {
                     // The action name is lower-cased and suffixed with "s", e.g. Call becomes
                     // "calls".
                     sb.Append(String.Format("\n{0}: {1}s", initState.GetNickname(actionData.SeatNmb), actionData.ActionType.ToString().ToLower()));
 
-                    // Amounts that are almost zero, as for checks and folds, are left out.
+                    // Amounts that are almost zero, as for checks and folds, are left out. A raise
+                    // prints the raised increment, then the total it raises to.
                     if (!actionData.Amount.IsAlmostZero())
-                        sb.Append(String.Format(" ${0}", actionData.Amount.ToString(CultureInfo.InvariantCulture)));
+                        sb.Append(String.Format(" ${0}", (actionData.ActionType == ActionTypes.Raise ? Math.Round(actionData.Amount - streetBet, 2) : actionData.Amount).ToString(CultureInfo.InvariantCulture)));
 
                     if (actionData.ActionType == ActionTypes.Raise)
                         sb.Append(String.Format(" to ${0}", actionData.Amount.ToString(CultureInfo.InvariantCulture)));
+
+                    if (actionData.ActionType == ActionTypes.Bet || actionData.ActionType == ActionTypes.Raise)
+                        streetBet = actionData.Amount;
                 }
             }
 

@@ -13,6 +13,12 @@ namespace ZenreVex.Live
         public Streets Street;
         public List<ActionDataLive> Actions;
 
+        public StreetActionsLive(Streets street)
+        {
+            Street = street;
+            Actions = new List<ActionDataLive>();
+        }
+
         /// <summary>
         /// Null when the street has no actions or only folds.
         /// </summary>
@@ -38,7 +44,7 @@ namespace ZenreVex.Live
             {
                 Street = this.Street,
                 Actions = this.Actions.ToList(x => x.ToActionInHand(nicknames, this.Street)),
-                StreetBoardCards = Street != Streets.PreFlop ? board.GetStreetCards(Street) : null,
+                StreetBoardCards = Street != Streets.Preflop ? board.GetStreetCards(Street) : null,
                 BoardStreetCard = Street > Streets.Flop ? board.GetBoardLastCard(Street) : null
             };
         }

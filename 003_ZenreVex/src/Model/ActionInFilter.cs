@@ -66,6 +66,10 @@ namespace ZenreVex.Model
 			}
 		}
 
+		public ActionInFilter() : this(default(ActionTypes), false)
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ActionInFilter(ActionTypes type, bool isPlayersAction, Dictionary<ActionParameters, double> pars = null)
 		{

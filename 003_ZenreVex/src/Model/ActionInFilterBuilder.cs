@@ -1,7 +1,5 @@
 using Common;
-using ZenreVex.Constants;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Filter;
 using System;
 using System.Runtime.CompilerServices;
 

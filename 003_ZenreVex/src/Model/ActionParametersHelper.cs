@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Constants;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
 using Range = ZenreVex.Common.Range;
-using ZenreVex.Constants;
 using Common;
 
 namespace ZenreVex.Model

@@ -25,6 +25,16 @@ namespace ZenreVex.Model
 
 		private string _name;
 
+		/// <summary>
+		/// Goes on from the stat's formula, filters and name.
+		/// </summary>
+		public ExpressionBuilder(ExpressionStat stat)
+		{
+			_expressionString = stat.Expression?.Value;
+			_filters = stat.Expression?.FiltersIds?.ToList() ?? new List<int>();
+			_name = stat.Name;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ExpressionBuilder Clone(ExpressionStat stat)
 		{

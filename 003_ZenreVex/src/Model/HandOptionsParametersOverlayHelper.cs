@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Constants;
 using ZenreVex.Poker;
 using System;
 using System.Collections.Generic;

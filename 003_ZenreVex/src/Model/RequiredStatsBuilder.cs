@@ -1,13 +1,7 @@
-using ZenreVex.API.HandAPI;
-using ZenreVex.Constants;
-using ZenreVex.Model.AccurateFilterModel;
 using ZenreVex.Poker;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Model.HandStat;
-using ZenreVex.Model.ValuedStat;
-using HudBase.Model.ValuedStat;
 using Newtonsoft.Json;
 
 namespace ZenreVex.Model

@@ -77,6 +77,11 @@ namespace ZenreVex.Packages
     {
         readonly StatBuilderContext _builder;
 
+        public StatBuilderContextBuilder(StatBuilderContext builder)
+        {
+            _builder = builder;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)] 
         public StatBuilderContextBuilder PopupProfile(string profileName)
         {

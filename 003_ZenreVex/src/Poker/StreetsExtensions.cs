@@ -1,4 +1,3 @@
-using ZenreVex.Common.CSS.Attributes;
 using JalriVo;
 using System;
 using System.Runtime.CompilerServices;

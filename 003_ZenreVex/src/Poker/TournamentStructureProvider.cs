@@ -15,6 +15,13 @@ namespace ZenreVex.Poker
 			public readonly int TableSize;
 			public readonly int Place;
 			public readonly double Percent;
+
+			public TournamentPrize(int tableSize, int place, double percent)
+			{
+				TableSize = tableSize;
+				Place = place;
+				Percent = percent;
+			}
 		}
 		
 		/// <summary>

@@ -18,38 +18,34 @@ public class StringReader
     public readonly HandParseResult HandParseResult;
     public int Index;
 
+    public StringReader(string stroke, HandParseResult handParseResult = null)
+    {
+        Stroke = stroke;
+        HandParseResult = handParseResult;
+    }
+
 
     #region Properties
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public char Current => Stroke[Index];
+    public char Current { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke[Index]; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool HasCurrent => Stroke.Length > Index;
+    public bool HasCurrent { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke.Length > Index; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public char NextChar => Stroke[Index + 1];
+    public char NextChar { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke[Index + 1]; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool HasNext => Stroke.Length > Index + 1;
+    public bool HasNext { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke.Length > Index + 1; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool HasNextNext => Stroke.Length > Index + 2;
+    public bool HasNextNext { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke.Length > Index + 2; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public char NextNext => Stroke[Index + 2];
+    public char NextNext { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke[Index + 2]; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool HasNextNextNext => Stroke.Length > Index + 3;
+    public bool HasNextNextNext { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke.Length > Index + 3; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public char NextNextNext => Stroke[Index + 3];
+    public char NextNextNext { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke[Index + 3]; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool HasPrevious => Index > 0;
+    public bool HasPrevious { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Index > 0; }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public char Previous => Stroke[Index - 1];
+    public char Previous { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Stroke[Index - 1]; }
 
     #endregion
 
@@ -842,7 +838,7 @@ public class StringReader
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public StringReader ReadTournamentId()
     {
-        HandParseResult.TournamentInfo.TournamentId = ReadLong();
+        HandParseResult.TournamentInfo.TournamentId = ReadLong()!.Value;
         return this;
     }
 

@@ -1,0 +1,22 @@
+using Common;
+
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Makes new entities of one type. Registered in Workflow under Factory&lt;T&gt;, one per
+	/// entity type.
+	/// </summary>
+	public class Factory<T> where T : MultiEntity
+	{
+		/// <summary>
+		/// A deep copy of the entity (see CloneByProto) with a new unique id, so it can be changed
+		/// and saved without touching the original. The copy is not added to any repository.
+		/// </summary>
+		public T CloneObject(T obj)
+		{
+			T clone = obj.CloneByProto();
+			clone.Id = IdHelper.GenerateUniqueId();
+			return clone;
+		}
+	}
+}

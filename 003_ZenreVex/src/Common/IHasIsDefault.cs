@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Options that can tell whether they still hold their default, unchanged values.
+	/// </summary>
+	public interface IHasIsDefault
+	{
+		bool IsDefault();
+	}
+}

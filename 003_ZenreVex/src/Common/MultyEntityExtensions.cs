@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using ZenreVex.Model;
+
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Looks up saved entities by id in the loaded repository of their type. An id of 0 never
+	/// refers to an entity.
+	/// </summary>
+	public static class MultyEntityExtensions
+	{
+		/// <summary>
+		/// Null when no loaded entity of type T has this id.
+		/// </summary>
+		public static T GetEntity<T>(this int id) where T : MultiEntity
+		{
+			if (id == 0)
+				return null;
+
+			return Workflow.GetOrThrow<Repository<T>>().GetById(id);
+		}
+
+		public static T GetEntityOrThrow<T>(this int id) where T : MultiEntity
+		{
+			T entity = id.GetEntity<T>();
+			if (entity == null)
+				throw new InvalidOperationException($"{typeof(T).Name} with id {id} is not loaded");
+
+			return entity;
+		}
+
+		public static bool IsValidEntityId<T>(this int id) where T : MultiEntity
+		{
+			return id.GetEntity<T>() != null;
+		}
+
+		public static Filter GetFilter(this int id)
+		{
+			return id.GetEntity<Filter>();
+		}
+
+		/// <summary>
+		/// One item per id, in order, with null for an id that refers to no loaded filter.
+		/// </summary>
+		public static IEnumerable<Filter> GetFilters(this IEnumerable<int> ids)
+		{
+			return ids.Select(x => x.GetFilter());
+		}
+	}
+}

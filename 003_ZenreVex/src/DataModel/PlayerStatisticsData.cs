@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// A player's statistics: one StatData for each filter in each game type option.
+    /// </summary>
+    [ProtoContract]
+    public class PlayerStatisticsData
+    {
+        /// <summary>
+        /// Keyed by GetStatDataKey(filterId, gameTypeId).
+        /// </summary>
+        [ProtoMember(1)] public Dictionary<long, StatData> StatDatas = new Dictionary<long, StatData>();
+
+        /// <summary>
+        /// The stat of the filter in the game type option, or null when the player has none.
+        /// </summary>
+        public StatData GetStatDataFull(int filterId, int gameTypeId)
+        {
+            StatData statData;
+            return StatDatas.TryGetValue(GetStatDataKey(filterId, gameTypeId), out statData) ? statData : null;
+        }
+
+        public static long GetStatDataKey(int filterId, int gameTypeId)
+        {
+            return ((long)gameTypeId << 32) | (uint)filterId;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using ZenreVex.Poker;
+
+namespace ZenreVex.Database
+{
+    /// <summary>
+    /// A player: the same nickname in two rooms is two players.
+    /// </summary>
+    public struct NicknameRoom
+    {
+        public string Nickname;
+        public Rooms Room;
+    }
+}

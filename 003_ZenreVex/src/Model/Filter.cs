@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// A saved filter: the actions on each street and the hand options a hand must match. Every
+	/// filter is also a stat, counting the hands that hit it (cases) and could have (opps).
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class Filter : MultiEntity
+	{
+		/// <summary>
+		/// Only streets that set something are stored; a missing street places no condition.
+		/// </summary>
+		[ProtoMember(1)]
+		public List<StreetFilterOptions> Streets;
+
+		[ProtoMember(2)]
+		public Dictionary<HandOptionParameters, double> HandOptions;
+
+		/// <summary>
+		/// Ids of the board groups the postflop diagram of this filter is split into.
+		/// </summary>
+		[ProtoMember(3)]
+		public List<int> GroupsIds;
+
+		/// <summary>
+		/// IsRequired makes protobuf-net write false too, so a stored false is not replaced by the
+		/// constructor's true on load.
+		/// </summary>
+		[ProtoMember(4, IsRequired = true)]
+		public bool BuildSecondDiagram;
+
+		[ProtoMember(5)]
+		public bool IsAutoDescriptionHidden;
+
+		public Filter()
+		{
+			Streets = new List<StreetFilterOptions>();
+			HandOptions = new Dictionary<HandOptionParameters, double>();
+			GroupsIds = new List<int>();
+			BuildSecondDiagram = true;
+		}
+
+		/// <summary>
+		/// A builder working on a copy of the loaded filter with this name; throws when there is
+		/// none.
+		/// </summary>
+		public static StatBuilder Clone(string name)
+		{
+			return Clone(Workflow.GetOrThrow<Repository<Filter>>().FindOrThrow(name), null);
+		}
+
+		/// <summary>
+		/// A builder working on a deep copy of filter, so changes made through it leave filter as
+		/// it is. The copy has no id yet, so the builder's Build gives it a new one, and it belongs
+		/// to no pack. A null newName keeps the original name.
+		/// </summary>
+		public static StatBuilder Clone(Filter filter, string newName)
+		{
+			Filter copy = ProtoHelper.Deserialize<Filter>(ProtoHelper.SerializeToBytes(filter));
+			copy.Id = 0;
+			copy.IsBase = false;
+			copy.PackId = null;
+			copy.PackName = null;
+			if (newName != null)
+				copy.Name = newName;
+
+			return new StatBuilder(copy);
+		}
+
+		/// <summary>
+		/// Every action of every row on the street, in row order; empty when the street sets no
+		/// actions.
+		/// </summary>
+		public List<ActionInFilter> GetAllActions(Streets street)
+		{
+			return Streets.Where(x => x.Street == street)
+				.SelectMany(x => x.ActionRows)
+				.SelectMany(x => x.Actions)
+				.ToList();
+		}
+
+		public List<ActionInFilter> GetAllPlayerActions(Streets street)
+		{
+			return GetAllActions(street).Where(x => x.IsPlayersAction).ToList();
+		}
+
+		/// <summary>
+		/// For each action row on the street, the first action matching predicate; rows with no
+		/// match add nothing.
+		/// </summary>
+		public List<ActionInFilter> GetFirstActions(Func<ActionInFilter, bool> predicate, Streets street)
+		{
+			return Streets.Where(x => x.Street == street)
+				.SelectMany(x => x.ActionRows)
+				.Select(x => x.Actions.FirstOrDefault(predicate))
+				.Where(x => x != null)
+				.ToList();
+		}
+
+		/// <summary>
+		/// Whether the player's last action, on the latest street where the player acts, is a
+		/// call. Null when the filter sets no action of the player.
+		/// </summary>
+		public bool? IsLastPlayersActionCall()
+		{
+			ActionInFilter lastPlayersAction = Streets
+				.OrderBy(x => x.Street)
+				.Select(x => GetAllPlayerActions(x.Street).LastOrDefault())
+				.LastOrDefault(x => x != null);
+
+			if (lastPlayersAction == null)
+				return null;
+
+			return lastPlayersAction.Type == ActionTypes.Call;
+		}
+
+		public List<int> GetPostflopGroupsIds()
+		{
+			return GroupsIds;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// One of the game types configured by the user; statistics are kept apart per game type,
+	/// keyed by Id.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class GameTypeOption
+	{
+		[ProtoMember(1)]
+		public int Id;
+	}
+}

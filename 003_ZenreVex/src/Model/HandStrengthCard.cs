@@ -1,0 +1,16 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// A bracketed part of a filter's hand strength expression: cells, operators and nested cards
+	/// in reading order.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class HandStrengthCard : ProtoObject
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// Cell content showing the icon that opens the player's notes.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class NotesIconCellContent : ProtoObject
+	{
+	}
+}

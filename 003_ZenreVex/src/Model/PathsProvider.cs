@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// Folder and file extensions of each stored entity type. Folders are relative to the working
+	/// directory, the one the program was started in.
+	/// </summary>
+	public static class PathsProvider
+	{
+		static readonly Dictionary<Type, EntityFiles> entityFiles = new Dictionary<Type, EntityFiles>
+		{
+			{ typeof(Filter), new EntityFiles("Filters", ".filter", ".lfilter") },
+			{ typeof(ExpressionStat), new EntityFiles("ExpressionStats", ".estat", ".lestat") },
+			{ typeof(HudProfile), new EntityFiles("Huds", ".hud", ".lhud") },
+			{ typeof(PopupProfile), new EntityFiles("Popups", ".popup", ".lpopup") },
+		};
+
+		/// <summary>
+		/// Folder relative to the working directory, starting with a separator, for example
+		/// "\Config\Filters", so it can be appended straight to any root folder.
+		/// </summary>
+		public static string GetRelativeDir<T>()
+		{
+			return Path.DirectorySeparatorChar + "Config" + Path.DirectorySeparatorChar + GetEntityFiles<T>().Folder;
+		}
+
+		public static string GetAbsoluteDir<T>()
+		{
+			return Environment.CurrentDirectory + GetRelativeDir<T>();
+		}
+
+		/// <summary>
+		/// Extension of a plain (unencrypted) file, with its leading dot.
+		/// </summary>
+		public static string GetExtension<T>()
+		{
+			return GetEntityFiles<T>().Extension;
+		}
+
+		/// <summary>
+		/// Extension of a file encrypted with the pack key, with its leading dot.
+		/// </summary>
+		public static string GetExtensionLocked<T>()
+		{
+			return GetEntityFiles<T>().ExtensionLocked;
+		}
+
+		static EntityFiles GetEntityFiles<T>()
+		{
+			if (!entityFiles.TryGetValue(typeof(T), out var files))
+				throw new ArgumentException($"No folder or file extension is defined for {typeof(T).Name}.");
+			return files;
+		}
+
+		class EntityFiles
+		{
+			public readonly string Folder;
+			public readonly string Extension;
+			public readonly string ExtensionLocked;
+
+			public EntityFiles(string folder, string extension, string extensionLocked)
+			{
+				Folder = folder;
+				Extension = extension;
+				ExtensionLocked = extensionLocked;
+			}
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// Conditions on the start of a street in a filter: how many players and how large a pot it
+	/// began with.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class StreetDetails
+	{
+		[ProtoMember(1)]
+		public Range InitialPlayersCountRange;
+
+		[ProtoMember(2)]
+		public Range InitialPotRange;
+	}
+}

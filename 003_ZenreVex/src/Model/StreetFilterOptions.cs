@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// The action rows a filter sets for one street.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class StreetFilterOptions
+	{
+		[ProtoMember(1)]
+		public Streets Street;
+
+		[ProtoMember(2)]
+		public List<ActionRow> ActionRows;
+
+		public StreetFilterOptions()
+		{
+			ActionRows = new List<ActionRow>();
+		}
+	}
+}

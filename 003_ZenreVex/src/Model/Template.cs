@@ -1,0 +1,16 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// A named, saved set of options of type T (cell background, font, border) that cells can
+	/// apply.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class Template<T> : MultiEntity
+	{
+	}
+}

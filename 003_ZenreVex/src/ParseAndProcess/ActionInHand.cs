@@ -1,0 +1,92 @@
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.ParseAndProcess
+{
+    /// <summary>
+    /// A player's action. Amount is what the history states: the total the player raises to for
+    /// a raise, the chips put in for a bet or call, 0 for a check or fold. The other values
+    /// describe the situation at the moment of the action and are set by Hand.Process.
+    /// </summary>
+    public class ActionInHand
+    {
+        public ActionTypes Type;
+        public double Amount;
+        public string Nickname;
+        public Streets Street;
+
+        /// <summary>
+        /// The last action on the same street before this one that is not a fold; null for the
+        /// first such action of the street.
+        /// </summary>
+        public ActionInHand PreviousNonFoldAction { get; internal set; }
+
+        /// <summary>
+        /// Chips the player needed to call, at most the player's stack; 0 when nothing was bet.
+        /// </summary>
+        public double AmountToCall { get; internal set; }
+
+        /// <summary>
+        /// The player faced a bet (or the blinds) and had chips beyond the call, and an opponent
+        /// who was not all-in could still answer; in limit games the bets were not capped yet.
+        /// </summary>
+        public bool IsRaisePossible { get; internal set; }
+
+        /// <summary>
+        /// After the bet, raise or call the player's chips left are at most a tenth of the pot,
+        /// so the player is committed.
+        /// </summary>
+        public bool IsAlmostAllin { get; internal set; }
+
+        /// <summary>
+        /// The most chips the player could still put in on this street that an opponent still in
+        /// the hand could match.
+        /// </summary>
+        public double EffStacksize { get; internal set; }
+
+        /// <summary>
+        /// All chips in the pot before the action, the current street's bets included.
+        /// </summary>
+        public double EffPotBeforeAction { get; internal set; }
+
+        public double EffStacksizeInBB { get; internal set; }
+
+        /// <summary>
+        /// The effective stack in units of M, the cost of one round of blinds and antes.
+        /// </summary>
+        public double EffStacksizeInM { get; internal set; }
+
+        /// <summary>
+        /// The effective stack divided by the previous non-fold action's amount; 0 without one.
+        /// </summary>
+        public double EffStacksizeToPrevAction { get; internal set; }
+
+        /// <summary>
+        /// The bet or raise amount, limited to what an opponent could match, divided by the pot
+        /// before the action.
+        /// </summary>
+        public double AmountToPot { get; internal set; }
+
+        public double AmountEffInBB { get; internal set; }
+
+        public double AmountEffInM { get; internal set; }
+
+        /// <summary>
+        /// Amount divided by the previous non-fold action's amount, e.g. 3 for a raise to three
+        /// times a bet; 0 without one.
+        /// </summary>
+        public double AmountToPrevAction { get; internal set; }
+
+        /// <summary>
+        /// The amounts the player could bet, when nothing was bet on the street yet; an empty range
+        /// otherwise.
+        /// </summary>
+        public Range PossibleBetAmountRange { get; internal set; }
+
+        /// <summary>
+        /// The totals the player could raise to, when a raise was possible; an empty range
+        /// otherwise.
+        /// </summary>
+        public Range PossibleRaiseAmountRange { get; internal set; }
+    }
+}

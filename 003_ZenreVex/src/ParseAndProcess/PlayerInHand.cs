@@ -1,0 +1,123 @@
+using ZenreVex.Poker;
+
+namespace ZenreVex.ParseAndProcess
+{
+    /// <summary>
+    /// A seated player of a hand. Seats are numbered from 1. The values with internal setters are
+    /// results of Hand.Process.
+    /// </summary>
+    public class PlayerInHand
+    {
+        /// <summary>
+        /// The hand the player sits in; null while the player is not part of one yet.
+        /// </summary>
+        public Hand Hand;
+
+        public int SeatNmb;
+        public string Nickname;
+        public double InitialStacksize;
+        public bool IsDealer;
+        public bool IsHero;
+
+        /// <summary>
+        /// Posted the small blind in turn.
+        /// </summary>
+        public bool PostedSmallBlindFirst;
+
+        /// <summary>
+        /// Posted the big blind in turn.
+        /// </summary>
+        public bool PostedBigBlindFirst;
+
+        /// <summary>
+        /// Posted a dead small blind out of turn, e.g. when coming back to the table.
+        /// </summary>
+        public bool PostedSmallBlindOutOfQueue;
+
+        /// <summary>
+        /// Posted a live big blind out of turn.
+        /// </summary>
+        public bool PostedBigBlindOutOfQueue;
+
+        public bool PostedStraddle;
+
+        /// <summary>
+        /// Set by Hand.Process from the seats, the big blind and the button.
+        /// </summary>
+        public Positions Position;
+
+        /// <summary>
+        /// Null when the cards are unknown.
+        /// </summary>
+        public PocketCards PocketCards;
+
+        public PlayerInHand(Hand hand)
+        {
+            Hand = hand;
+        }
+
+        public bool IsCardsKnown => PocketCards != null;
+
+        /// <summary>
+        /// A regular according to the IRegHelper given to Hand.Process.
+        /// </summary>
+        public bool IsReg { get; internal set; }
+
+        /// <summary>
+        /// Net result of the hand: what the player took from the pot after rake, minus what the
+        /// player put in that was called.
+        /// </summary>
+        public double AmountWonInHand { get; internal set; }
+
+        /// <summary>
+        /// The part of the hand's rake taken from this player's winnings.
+        /// </summary>
+        public double RakePaid { get; internal set; }
+
+        /// <summary>
+        /// Expected net result at the moment all chips went in, minus AmountWonInHand; 0 unless
+        /// the hand was decided by dealing out the board with every remaining player's cards known.
+        /// </summary>
+        public double AllInEvDiff { get; internal set; }
+
+        public bool WentToSd { get; internal set; }
+
+        /// <summary>
+        /// Took chips from a pot (returned uncalled bets don't count).
+        /// </summary>
+        public bool IsWinner { get; internal set; }
+
+        public PreflopActionRows PreflopActionRow { get; internal set; }
+
+        public PostflopActionRows FlopActionRow { get; internal set; }
+
+        public PostflopActionRows TurnActionRow { get; internal set; }
+
+        public PostflopActionRows RiverActionRow { get; internal set; }
+
+        /// <summary>
+        /// What the player faced before the first preflop decision.
+        /// </summary>
+        public PreflopActionFacing PreflopActionFacing { get; internal set; }
+
+        /// <summary>
+        /// Street of the player's last action; preflop when the player never acted.
+        /// </summary>
+        public Streets LastActionStreet { get; internal set; }
+
+        /// <summary>
+        /// Street where the player first was (almost) all-in; null when never.
+        /// </summary>
+        public Streets? AlmostAllinStreet { get; internal set; }
+
+        /// <summary>
+        /// Saw the flop and acted last on it.
+        /// </summary>
+        public bool IsInPositionFlop { get; internal set; }
+
+        /// <summary>
+        /// Saw the flop and did not act last on it.
+        /// </summary>
+        public bool IsOutOfPositionFlop { get; internal set; }
+    }
+}

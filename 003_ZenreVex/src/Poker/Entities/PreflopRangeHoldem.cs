@@ -1,0 +1,31 @@
+using System;
+using ProtoBuf;
+
+namespace ZenreVex.Poker.Entities
+{
+    /// <summary>
+    /// A set of Hold'em starting hands: Range[n] tells whether the hand of preflop cell n (0 to
+    /// 168) is in the range.
+    /// </summary>
+    [Serializable]
+    [ProtoContract]
+    public class PreflopRangeHoldem
+    {
+        public const int CellsCount = 169;
+
+        [ProtoMember(1, OverwriteList = true)] public bool[] Range;
+
+        public PreflopRangeHoldem()
+        {
+            Range = new bool[CellsCount];
+        }
+
+        public void AddHandNumber(int handNumber)
+        {
+            if (handNumber < 0 || handNumber >= CellsCount)
+                throw new ArgumentOutOfRangeException(nameof(handNumber), handNumber, "A preflop hand number is 0 to 168");
+
+            Range[handNumber] = true;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+namespace Common
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// Removes the key if the dictionary holds it; returns whether it did.
+        /// </summary>
+        public static bool RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.ContainsKey(key) && dictionary.Remove(key);
+        }
+
+        /// <summary>
+        /// Removes every item that matches.
+        /// </summary>
+        public static void Remove<T>(this List<T> list, Predicate<T> match)
+        {
+            list.RemoveAll(match);
+        }
+    }
+}

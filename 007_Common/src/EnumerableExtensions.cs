@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>
+        /// The items that are not null, in their order.
+        /// </summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.Where(x => x != null);
+        }
+
+        /// <summary>
+        /// Runs action on every item, in order.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+                action(item);
+        }
+
+        /// <summary>
+        /// Joins the text of every item with separator between them; for example (1, 2, 3) with
+        /// ", " gives "1, 2, 3". No items give an empty string.
+        /// </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> source, Func<T, string> toString, string separator)
+        {
+            return string.Join(separator, source.Select(toString));
+        }
+
+        /// <summary>
+        /// Joins the ToString() text of every item with separator between them.
+        /// </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> source, string separator)
+        {
+            return source.AggregateToStr(x => x?.ToString(), separator);
+        }
+
+        /// <summary>
+        /// Maps every item with selector into a new list; for example ("a ", " b") with Trim
+        /// gives ["a", "b"].
+        /// </summary>
+        public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            return source.Select(selector).ToList();
+        }
+
+        /// <summary>
+        /// The items that are not equal to item, in their order.
+        /// </summary>
+        public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> source, T item)
+        {
+            EqualityComparer<T> comparer = EqualityComparer<T>.Default;
+            return source.Where(x => !comparer.Equals(x, item));
+        }
+
+        /// <summary>
+        /// True when no item occurs twice; an empty sequence counts as distinct.
+        /// </summary>
+        public static bool IsDistinct<T>(this IEnumerable<T> source)
+        {
+            var seen = new HashSet<T>();
+            return source.All(seen.Add);
+        }
+
+        /// <summary>
+        /// Every combination of count items taken by position, each in source order; for example
+        /// (5, 7, 9) with 2 gives (5, 7), (5, 9), (7, 9). Equal items at different positions give
+        /// separate combinations. Nothing is given when count exceeds the number of items.
+        /// </summary>
+        public static IEnumerable<List<T>> GetCombo<T>(this IEnumerable<T> source, int count)
+        {
+            List<T> items = source.ToList();
+            if (count < 0 || count > items.Count)
+                yield break;
+
+            // indexes holds the positions of the current combination, always increasing.
+            int[] indexes = Enumerable.Range(0, count).ToArray();
+            while (true)
+            {
+                yield return indexes.Select(i => items[i]).ToList();
+
+                // The rightmost position that can still move forward is advanced, and the ones
+                // after it follow it directly.
+                int k = count - 1;
+                while (k >= 0 && indexes[k] == items.Count - count + k)
+                    k--;
+                if (k < 0)
+                    yield break;
+
+                indexes[k]++;
+                for (int j = k + 1; j < count; j++)
+                    indexes[j] = indexes[j - 1] + 1;
+            }
+        }
+
+        /// <summary>
+        /// Sets min and max to the smallest and the largest value; with no values both are left
+        /// as they are.
+        /// </summary>
+        public static void GetMinMax(this IEnumerable<int> values, ref int min, ref int max)
+        {
+            bool first = true;
+            foreach (int value in values)
+            {
+                if (first || value < min)
+                    min = value;
+                if (first || value > max)
+                    max = value;
+                first = false;
+            }
+        }
+
+        /// <summary>
+        /// For values without repeats: true when they are consecutive numbers in any order, that
+        /// is when the largest minus the smallest is one less than their count. For example
+        /// (7, 5, 8, 6) is in a row and (5, 6, 8, 9) is not. An empty sequence is not in a row.
+        /// </summary>
+        public static bool IsInARowForDistinct(this IEnumerable<int> values)
+        {
+            List<int> list = values.ToList();
+            if (list.Count == 0)
+                return false;
+
+            return list.Max() - list.Min() == list.Count - 1;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public static class ListExtensions
+    {
+        /// <summary>
+        /// Sorts the list in place by the key, ascending; items with equal keys keep their order.
+        /// Returns the same list.
+        /// </summary>
+        public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> keySelector)
+        {
+            List<T> sorted = list.OrderBy(keySelector).ToList();
+            list.Clear();
+            list.AddRange(sorted);
+            return list;
+        }
+
+        /// <summary>
+        /// The first item that matches predicate. When none does, a new item is made with the
+        /// constructor of T that takes constructorArgs, added to the end of the list and
+        /// returned.
+        /// </summary>
+        public static T GetOrCreate<T>(this List<T> list, Func<T, bool> predicate, params object[] constructorArgs)
+        {
+            foreach (T item in list)
+            {
+                if (predicate(item))
+                    return item;
+            }
+
+            var created = (T)Activator.CreateInstance(typeof(T), constructorArgs);
+            list.Add(created);
+            return created;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+
+namespace Common
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The string without its last character; for example "Flop," gives "Flop". An empty or
+        /// null string is returned as it is.
+        /// </summary>
+        public static string CutLastChar(this string str)
+        {
+            if (string.IsNullOrEmpty(str))
+                return str;
+
+            return str.Substring(0, str.Length - 1);
+        }
+
+        /// <summary>
+        /// The string without its space characters; for example "1 234.50" gives "1234.50". Other
+        /// white space such as tabs is kept. A null string is returned as it is.
+        /// </summary>
+        public static string RemoveSpaces(this string str)
+        {
+            return str?.Replace(" ", "");
+        }
+
+        /// <summary>
+        /// How many times c occurs in the string; for example "hhsd" and 'h' give 2.
+        /// </summary>
+        public static int CountOf(this string str, char c)
+        {
+            return str.Count(x => x == c);
+        }
+
+        /// <summary>
+        /// The text between the first occurrence of start and the next occurrence of end after
+        /// it; for example "Cbet [BTN; 3bb]" with "[" and "]" gives "BTN; 3bb". Null when the
+        /// string is null or start or that end is not found.
+        /// </summary>
+        public static string BetweenFirstAndNext(this string str, string start, string end)
+        {
+            if (str == null)
+                return null;
+
+            int startIndex = str.IndexOf(start, StringComparison.Ordinal);
+            if (startIndex < 0)
+                return null;
+
+            startIndex += start.Length;
+            int endIndex = str.IndexOf(end, startIndex, StringComparison.Ordinal);
+            if (endIndex < 0)
+                return null;
+
+            return str.Substring(startIndex, endIndex - startIndex);
+        }
+    }
+}
