@@ -184,7 +184,7 @@ namespace ZenreVex.Model
 			// The footnote is shown only when at least one stat range exists and the ranges apply
 			// to the villains left in the hand.
 			if (StatRanges.Count > 0 && IsStatRangesAppliedToLeftVillains)
-				yield return new Run("*" + PopupHudEditor.StatRangesAppliedToLeftVillains)
+				yield return new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains)
 					.WithFontOptions(filterDescription.FootnoteFont);
 		}
 

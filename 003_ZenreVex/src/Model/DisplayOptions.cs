@@ -64,8 +64,8 @@ namespace ZenreVex.Model {
         /// Position.None is shown as "NONE" rather than through the position's string
         /// representation.
         /// </summary>
-        public string PositionDescription => PopupHudEditor.PlayerPosition + ": " + (Position == Positions.None ? "NONE" : Position.ToStringRepresentation());
-        public string HerosPositionDescription => PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation());
+        public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == Positions.None ? "NONE" : Position.ToStringRepresentation());
+        public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation());
 
         [Initial]
         [ProtoMember(12)]
@@ -221,7 +221,7 @@ namespace ZenreVex.Model {
         /// An ignored option is described only by the "do not show" text, not by the generic bool
         /// text.
         /// </summary>
-        public string IsIgnoredDescription => PopupHudEditor.DoNotShow;
+        public string IsIgnoredDescription => Properties.PopupHudEditor.DoNotShow;
 
         #endregion
 
@@ -287,14 +287,28 @@ namespace ZenreVex.Model {
         public static DisplayOptions Default = new DisplayOptions();
 
         /// <summary>
+        /// Options that restrict nothing: every position, every range open, shown on every street.
+        /// </summary>
+        public DisplayOptions() {
+            Position = HerosPosition = PositionExtensions.AllPositions;
+            InitialPlayersRange = new Range(2, 10);
+            PlayersLeftRange = new Range(2, 10);
+            foreach (var field in GetType().GetFields().Where(x => x.FieldType == typeof(Range) && x.GetValue(this) == null))
+                field.SetValue(this, new Range(0, double.PositiveInfinity));
+            ShowOnPreflop = ShowOnFlop = ShowOnTurn = ShowOnRiver = true;
+            FiltersToHit = new List<int>();
+            ExcludingFilters = new List<int>();
+        }
+
+        /// <summary>
         /// The text switches between "at least one" and "all" following the OR flag. Ids with no
         /// matching filter are dropped before names are listed.
         /// </summary>
-        public string FiltersToHitDescription => $"\n{PopupHudEditor.ShowWhenPlayerHits} {(IsIncludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All)} {PopupHudEditor.OfTheFollowingFilters}\n"
+        public string FiltersToHitDescription => $"\n{Properties.PopupHudEditor.ShowWhenPlayerHits} {(IsIncludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All)} {Properties.PopupHudEditor.OfTheFollowingFilters}\n"
             + FiltersToHit.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
 
         public string ExcludingFiltersDescription =>
-            $"\n{PopupHudEditor.DontShowWhenPlayerHits} {(IsExcludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All)} {PopupHudEditor.OfTheFollowingFilters}\n"
+            $"\n{Properties.PopupHudEditor.DontShowWhenPlayerHits} {(IsExcludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All)} {Properties.PopupHudEditor.OfTheFollowingFilters}\n"
             + ExcludingFilters.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
         #endregion
 
@@ -662,7 +676,7 @@ namespace ZenreVex.Model {
         public string GetStreetsOptionsDecstiption() {
             string reval = string.Empty;
             if (!ShowOnAllStreets) {
-                reval = PopupHudEditor.ShowOn;
+                reval = Properties.PopupHudEditor.ShowOn;
                 if (ShowOnPreflop) {
                     reval += " Preflop,";
                 }
