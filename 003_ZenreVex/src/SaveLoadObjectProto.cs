@@ -24,7 +24,8 @@ namespace Common
 					return Serializer.Deserialize<T>(stream);
 				}
 			}
-			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ProtoException || ex is InvalidCastException || ex is OverflowException)
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException
+				|| ex is ProtoException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
 			{
 				return null;
 			}
