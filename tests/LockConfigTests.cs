@@ -20,6 +20,7 @@ namespace CalsaLia.Tests
 
         public LockConfigTests()
         {
+            WpfTypesUnderMono.Install();
             using (var random = RandomNumberGenerator.Create())
             {
                 random.GetBytes(key);

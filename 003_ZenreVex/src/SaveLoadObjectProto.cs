@@ -1,33 +1,50 @@
 using System;
 using System.IO;
 using ProtoBuf;
+using ProtoBuf.Meta;
 
 namespace Common
 {
 	/// <summary>
 	/// Saves objects to files and loads them back in protobuf format, with protobuf-net's default
-	/// model. Lives in ZenreVex, the lowest part that references protobuf-net.
+	/// model unless another model is given. Lives in ZenreVex, the lowest part that references
+	/// protobuf-net.
 	/// </summary>
-	public class SaveLoadObjectProto
+	public class SaveLoadObjectProto : ISaveLoadObjectService
 	{
+		readonly TypeModel model;
+
+		public SaveLoadObjectProto()
+			: this(RuntimeTypeModel.Default)
+		{
+		}
+
 		/// <summary>
-		/// Returns null when the file cannot be read or does not hold a valid T (a damaged file, or
-		/// one holding another type of the same hierarchy).
+		/// Reads and writes with the given model, for example one that knows types the default
+		/// model is not to be filled with.
+		/// </summary>
+		public SaveLoadObjectProto(TypeModel model)
+		{
+			this.model = model;
+		}
+
+		/// <summary>
+		/// Returns default(T) (null for a class) when the file cannot be read or does not hold a
+		/// valid T (a damaged file, or one holding another type of the same hierarchy).
 		/// </summary>
 		public T LoadObject<T>(string path)
-			where T : class
 		{
 			try
 			{
 				using (var stream = File.OpenRead(path))
 				{
-					return Serializer.Deserialize<T>(stream);
+					return (T)model.Deserialize(stream, null, typeof(T));
 				}
 			}
 			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException
 				|| ex is ProtoException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
 			{
-				return null;
+				return default(T);
 			}
 		}
 
@@ -40,7 +57,7 @@ namespace Common
 			byte[] bytes;
 			using (var stream = new MemoryStream())
 			{
-				Serializer.Serialize(stream, obj);
+				model.Serialize(stream, obj);
 				bytes = stream.ToArray();
 			}
 			File.WriteAllBytes(path, bytes);

@@ -18,5 +18,19 @@ namespace Common
             dictionary.TryGetValue(key, out var value);
             return value;
         }
+
+        /// <summary>
+        /// Removes the first entry whose value equals value; false when no entry holds it.
+        /// </summary>
+        public static bool RemoveFirstValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)
+        {
+            EqualityComparer<TValue> comparer = EqualityComparer<TValue>.Default;
+            foreach (KeyValuePair<TKey, TValue> entry in dictionary)
+            {
+                if (comparer.Equals(entry.Value, value))
+                    return dictionary.Remove(entry.Key);
+            }
+            return false;
+        }
     }
 }

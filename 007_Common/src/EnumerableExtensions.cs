@@ -33,6 +33,15 @@ namespace Common
         }
 
         /// <summary>
+        /// Joins the text of every item with nothing between them; for example (1, 2) with
+        /// x => x + "\n" gives "1\n2\n".
+        /// </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> source, Func<T, string> toString)
+        {
+            return string.Concat(source.Select(toString));
+        }
+
+        /// <summary>
         /// Joins the ToString() text of every item with separator between them.
         /// </summary>
         public static string AggregateToStr<T>(this IEnumerable<T> source, string separator)
@@ -127,6 +136,35 @@ namespace Common
                 return false;
 
             return list.Max() - list.Min() == list.Count - 1;
+        }
+
+        /// <summary>
+        /// The largest value of the selector, or default(T) for an empty sequence.
+        /// </summary>
+        public static T MaxOrDefault<TSource, T>(this IEnumerable<TSource> source, Func<TSource, T> selector)
+        {
+            return source.Select(selector).DefaultIfEmpty().Max();
+        }
+
+        /// <summary>
+        /// The first item with the smallest key; default(T) for an empty sequence.
+        /// </summary>
+        public static T WithMinValue<T, TKey>(this IEnumerable<T> source, Func<T, TKey> key) where TKey : IComparable
+        {
+            T best = default(T);
+            TKey bestKey = default(TKey);
+            bool any = false;
+            foreach (var item in source)
+            {
+                TKey itemKey = key(item);
+                if (!any || itemKey.CompareTo(bestKey) < 0)
+                {
+                    best = item;
+                    bestKey = itemKey;
+                    any = true;
+                }
+            }
+            return best;
         }
     }
 }

@@ -8,5 +8,10 @@ namespace Common
         {
             return new Point(point.X + delta.X, point.Y + delta.Y);
         }
+
+        public static Point Shift(this Point point, double dx, double dy)
+        {
+            return new Point(point.X + dx, point.Y + dy);
+        }
     }
 }

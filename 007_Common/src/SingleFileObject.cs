@@ -9,10 +9,8 @@ namespace Common
     /// Settings kept in one file of their own: ConfigDbServer is stored in
     /// ConfigDirectory\DbServer.cg.
     /// </summary>
-    public abstract class SingleFileObject<T> where T : SingleFileObject<T>
+    public abstract class SingleFileObject<T> : SingleFileObject where T : SingleFileObject<T>
     {
-        public static string ConfigDirectory = $"{Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)}\\CalsaLia\\Config";
-
         public string Path
         {
             get
@@ -40,5 +38,13 @@ namespace Common
                 Serializer.Serialize(stream, (T)this);
             Workflow.EventAggregator.GetEvent<SingletonChanged<T>>().Publish((T)this);
         }
+    }
+
+    public abstract class SingleFileObject
+    {
+        /// <summary>
+        /// The folder every settings file is kept in.
+        /// </summary>
+        public static string ConfigDirectory = $"{Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)}\\CalsaLia\\Config";
     }
 }

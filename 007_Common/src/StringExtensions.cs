@@ -55,5 +55,23 @@ namespace Common
 
             return str.Substring(startIndex, endIndex - startIndex);
         }
+
+        /// <summary>
+        /// The string with every occurrence of value removed; for example "%Main%" with "%" gives
+        /// "Main".
+        /// </summary>
+        public static string Remove(this string str, string value)
+        {
+            return str.Replace(value, "");
+        }
+
+        /// <summary>
+        /// The string without its last count characters; for example "\Main\" with 1 gives "\Main".
+        /// A string no longer than count gives "".
+        /// </summary>
+        public static string RemoveLast(this string str, int count)
+        {
+            return str.Length <= count ? string.Empty : str.Substring(0, str.Length - count);
+        }
     }
 }

@@ -1,10 +1,13 @@
+using System;
+using ProtoBuf;
+
 namespace Common
 {
     /// <summary>
     /// View model of a model of type T: SetModel copies the model into the view model, GetModel
     /// writes the view model back into a model.
     /// </summary>
-    public abstract class ViewModelBase<T>
+    public abstract class ViewModelBase<T> : ObservableObject
     {
         public T Model { get; }
 
@@ -21,5 +24,16 @@ namespace Common
         public abstract void SetModel(T model);
 
         public abstract T GetModel(T model);
+
+        /// <summary>
+        /// Writes the view model into a new model and returns it; Model itself is left as it was.
+        /// The new model is a protobuf copy of Model, so the members this view model does not edit
+        /// (an entity's Id, say) keep their values; without a Model it is a new T.
+        /// </summary>
+        public T GetModel()
+        {
+            T model = Model != null ? Serializer.DeepClone(Model) : (T)Activator.CreateInstance(typeof(T), true);
+            return GetModel(model);
+        }
     }
 }

@@ -37,6 +37,17 @@ namespace Common
         }
 
         /// <summary>
+        /// Whether an instance is registered under T.
+        /// </summary>
+        public static bool IsInitialized<T>()
+        {
+            lock (lockObject)
+            {
+                return instances.TryGetValue(typeof(T), out object instance) && instance != null;
+            }
+        }
+
+        /// <summary>
         /// Like Get, but throws InvalidOperationException when nothing is registered under T.
         /// </summary>
         public static T GetOrThrow<T>()

@@ -45,13 +45,15 @@ namespace ConvertFrom2_0Lib
                         // saved.
                         File.Delete(filterTreePath);
                         // Reduces the marker path to the folder part relative to FilterList, with
-                        // '%' characters removed.
+                        // '%' characters removed. The marker path starts with filterListDirPath,
+                        // though a system may give it back with other separators.
                         filterTreePath = filterTreePath
-                            .Remove(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList")
+                            .Substring(filterListDirPath.Length)
                             .Remove(oldFilter.Name + ".f")
                             .Remove("%");
 
-                        filterTreePath.RemoveLast(1);
+                        // Drops the separator the folder part ends with: "\A\B\" gives "\A\B".
+                        filterTreePath = filterTreePath.RemoveLast(1);
 
                         // An empty remainder means the marker sat directly in FilterList, so the
                         // root folder is kept.
@@ -273,11 +275,15 @@ namespace ConvertFrom2_0Lib
                 switch (expression[i].ToString())
                 {
                     case "(":
-                        string exprInScopes = GetExpressionInScopes(expression, i);
+                        // "()" holds nothing and adds nothing.
+                        string exprInScopes = GetExpressionInScopes(expression, i) ?? "";
                         // Moves past the inner text and its closing ')'; the loop's i++ then lands
                         // on the next character. For "(12)&3" at i = 0 the inner text is "12", i
                         // becomes 3 and the next pass reads '&' at 4.
                         i += exprInScopes.Length + 1;
+
+                        if (exprInScopes.Length == 0)
+                            break;
 
                         // A group that still holds '&' or '|' is parsed recursively into a nested
                         // card.
@@ -288,31 +294,11 @@ namespace ConvertFrom2_0Lib
                         else
                         {
                             // A group that is only a negated cell, such as "!5", is merged into
-                            // the operator before it: And becomes AndNot, Or becomes OrNot, and a
-                            // Not directly before it is removed, so the two negations cancel. With
-                            // no operator before it, a Not is added instead.
+                            // the operator before it (see AddNot), once for each '!'.
                             if (IsEpressionNotAndSingleCell(exprInScopes))
                             {
-                                if (card.Items.LastOrDefault() is HandStrengthCardOperator)
-                                {
-                                    var operatorItem = card.Items.Last().Cast<HandStrengthCardOperator>();
-                                    if (operatorItem.Operator == HandStrengthOperators.And)
-                                    {
-                                        operatorItem.Operator = HandStrengthOperators.AndNot;
-                                    }
-                                    else if (operatorItem.Operator == HandStrengthOperators.Or)
-                                    {
-                                        operatorItem.Operator = HandStrengthOperators.OrNot;
-                                    }
-                                    else if (operatorItem.Operator == HandStrengthOperators.Not)
-                                    {
-                                        card.Items.Remove(operatorItem);
-                                    }
-                                }
-                                else
-                                {
-                                    card.Items.Add(new HandStrengthCardOperator() { Operator = HandStrengthOperators.Not });
-                                }
+                                for (int notsCount = exprInScopes.CountOf('!'); notsCount > 0; notsCount--)
+                                    AddNot(card);
 
                                 card.Items.Add(ConvertExpressionToCell(exprInScopes.Remove("!"), dicCells));
                             }
@@ -329,7 +315,7 @@ namespace ConvertFrom2_0Lib
                         break;
 
                     case "!":
-                        card.Items.Add(new HandStrengthCardOperator() { Operator = HandStrengthOperators.Not });
+                        AddNot(card);
                         break;
 
                     case "|":
@@ -349,7 +335,46 @@ namespace ConvertFrom2_0Lib
                 }
             }
 
+            // A card whose only item is a card, as "((1&2))" gives, is that card.
+            while (card.Items.Count == 1 && card.Items[0] is HandStrengthCard)
+                card = (HandStrengthCard)card.Items[0];
+
             return card;
+        }
+
+        /// <summary>
+        /// Negates the next item added to the card. The negation is merged into the operator
+        /// before it: And becomes AndNot, Or becomes OrNot, and a Not directly before it is
+        /// removed, so the two negations cancel. With no operator before it, a Not is added.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddNot(HandStrengthCard card)
+        {
+            if (card.Items.LastOrDefault() is HandStrengthCardOperator)
+            {
+                var operatorItem = card.Items.Last().Cast<HandStrengthCardOperator>();
+                if (operatorItem.Operator == HandStrengthOperators.And)
+                {
+                    operatorItem.Operator = HandStrengthOperators.AndNot;
+                }
+                else if (operatorItem.Operator == HandStrengthOperators.Or)
+                {
+                    operatorItem.Operator = HandStrengthOperators.OrNot;
+                }
+                else if (operatorItem.Operator == HandStrengthOperators.Not)
+                {
+                    card.Items.Remove(operatorItem);
+                }
+                else
+                {
+                    // AndNot or OrNot: the second negation cancels the first.
+                    operatorItem.Operator = operatorItem.Operator == HandStrengthOperators.AndNot ? HandStrengthOperators.And : HandStrengthOperators.Or;
+                }
+            }
+            else
+            {
+                card.Items.Add(new HandStrengthCardOperator() { Operator = HandStrengthOperators.Not });
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -419,7 +444,8 @@ namespace ConvertFrom2_0Lib
 
         /// <summary>
         /// Wraps both operands of every '|' in parentheses, so the main parser treats each side of
-        /// an Or as one group; the string grows while it is scanned.
+        /// an Or as one group and '&amp;' binds tighter than '|': "1&amp;2|3" gives "(1&amp;2)|(3)". The
+        /// string grows while it is scanned.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string AddScopesForOr(string systemStr)
@@ -428,62 +454,62 @@ namespace ConvertFrom2_0Lib
             {
                 if (systemStr[i] == '|')
                 {
+                    // "A|B" becomes "A)|(B": the '|' moves to i + 1 and B starts at i + 3.
                     systemStr = systemStr.Insert(i + 1, "(");
-                    systemStr = systemStr.Insert(i - 1, ")");
+                    systemStr = systemStr.Insert(i, ")");
 
-                    bool countedCountExpressions = false;
+                    int openedScopes = 0;
 
-                    // Scans right for the end of the right operand. One opened '(' is tracked so
-                    // its ')' is skipped; the first unmatched ')' gets a ')' inserted before it,
-                    // and if none is found one is inserted before the last character.
-                    for (int e = i + 2; e < systemStr.Length; e++)
+                    // Scans right for the end of the right operand, skipping whole groups it
+                    // opens: a ')' is put before the first unmatched ')', or at the end.
+                    for (int e = i + 3; e <= systemStr.Length; e++)
                     {
-                        if (systemStr[e] == '(') countedCountExpressions = true;
+                        if (e == systemStr.Length)
+                        {
+                            systemStr = systemStr.Insert(e, ")");
+                            break;
+                        }
+
+                        if (systemStr[e] == '(') openedScopes++;
                         else if (systemStr[e] == ')')
                         {
-                            if (countedCountExpressions)
-                                countedCountExpressions = false;
+                            if (openedScopes > 0)
+                                openedScopes--;
                             else
                             {
                                 systemStr = systemStr.Insert(e, ")");
                                 break;
                             }
                         }
-
-                        if (e == systemStr.Length - 1)
-                        {
-                            systemStr = systemStr.Insert(e, ")");
-                            break;
-                        }
                     }
 
-                    bool countedNotEnclosedExpressions = false;
+                    int closedScopes = 0;
 
                     // Mirrors the right-hand scan: scans left for the start of the left operand
-                    // and inserts '(' before the first unmatched '(' or at index 0.
-                    for (int e = i - 1; e >= 0; e--)
+                    // and puts a '(' after the first unmatched '(', or at index 0.
+                    for (int e = i - 1; e >= -1; e--)
                     {
-                        if (systemStr[e] == ')') countedNotEnclosedExpressions = true;
+                        if (e == -1)
+                        {
+                            systemStr = systemStr.Insert(0, "(");
+                            break;
+                        }
+
+                        if (systemStr[e] == ')') closedScopes++;
                         else if (systemStr[e] == '(')
                         {
-                            if (countedNotEnclosedExpressions)
-                                countedNotEnclosedExpressions = false;
+                            if (closedScopes > 0)
+                                closedScopes--;
                             else
                             {
-                                systemStr = systemStr.Insert(e, "(");
+                                systemStr = systemStr.Insert(e + 1, "(");
                                 break;
                             }
                         }
-
-                        if (e == 0)
-                        {
-                            systemStr = systemStr.Insert(e, "(");
-                            break;
-                        }
                     }
 
-                    // Steps past the characters just inserted so the same '|' is not handled
-                    // twice.
+                    // The '(' put before the left operand moved the '|' to i + 2, so the scan
+                    // goes on after it and the same '|' is not handled twice.
                     i += 2;
                 }
             }

@@ -17,6 +17,7 @@ namespace ConvertFrom2_0Lib
 				(Environment.CurrentDirectory + @"\Config\FilterGroups", ".fgroup", oldGroup =>
 			{
 				ZenreVex.Model.FilterGroup newGroup = ConvertFilterGroup(oldGroup);
+				DirectoryHelper.CreateIfNotExists(Environment.CurrentDirectory + PathsProvider.GetRelativeDir<ZenreVex.Model.FilterGroup>());
 				// Saved under the relative FilterGroup directory, with the file name taken from
 				// the group itself.
 				new SaveLoadObjectProto().SaveObject<ZenreVex.Model.FilterGroup>(Environment.CurrentDirectory +

@@ -14,6 +14,23 @@ namespace ZenreVex.Common
 
 		public event Action<AlignmentDialogViewModel, AlignmentDialogChangedEventArgs> PreviewAlignmentChanged;
 
+		public AlignmentDialogViewModel()
+		{
+			PropertyChanged += OnIsAlignmentPropertyChanged;
+		}
+
+		/// <summary>
+		/// Starts with the cell of the given alignment set; nobody has subscribed to the events yet,
+		/// so nothing is reported.
+		/// </summary>
+		public AlignmentDialogViewModel( VerticalAlignment vertical, HorizontalAlignment horizontal )
+			: this()
+		{
+			SetAlignment( vertical, horizontal );
+			VerticalAlignment = vertical;
+			HorizontalAlignment = horizontal;
+		}
+
 		public bool IsTopLeft
 		{
 			get { return _isTopLeft; }

@@ -51,7 +51,7 @@ namespace ZenreVex.Common
         {
             LogSessions.Main.EnterMethod("ApplicationHelper.ShutDownExecute");
 
-            Workflow.EventAggregator?.GetEvent<CompositeEvents.ApplicationClosing>().Publish(null);
+            Workflow.EventAggregator?.GetEvent<global::Common.CompositeEvents.ApplicationClosing>().Publish(null);
             
             if (PgBundledServerHelper.IsServerActive(ConfigDbServer.I.DataDirectory, LogSessions.Database))
             {

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using MaterialDalronexDesign;
+using ItemsControlWithMovingElements;
 using System.Windows.Input;
 using Common;
 

@@ -8,6 +8,17 @@ namespace ZenreVex.Common
 {
     public class ClickSelectTextBox : TextBox
     {
+        /// <summary>
+        /// Both handlers also run for events already marked handled, so the text box's own
+        /// handling cannot keep them from selecting.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ClickSelectTextBox()
+        {
+            AddHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(PreviewMouseLeftButtonDown), true);
+            AddHandler(GotKeyboardFocusEvent, new RoutedEventHandler(GotKeyboardFocus), true);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {

@@ -20,11 +20,21 @@ namespace ZenreVex.Common
 
         #endregion
 
+        /// <summary>
+        /// The picker is made once, before SetModel, so whoever listens to it keeps listening when
+        /// the model is set again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ColorRangeViewModel(ColorRange model, bool setModel = true, object parent = null) : base(model, false, parent)
+        {
+            ColorPicker = new ColorPickerViewModel(model?.Color);
+            if (setModel && model != null)
+                SetModel(model);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(ColorRange model)
         {
-            // ColorPicker must already be assigned before SetModel runs, since it is dereferenced
-            // here.
             ColorPicker.SelectedColor = model.Color;
             Range = new RangeViewModel(model.Range);
         }

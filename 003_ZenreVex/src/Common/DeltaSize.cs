@@ -12,6 +12,15 @@ namespace ZenreVex.Common
 		public double Height;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DeltaSize(double x, double y, double width, double height)
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DeltaSize GetMultiplied(double multiplier)
 		{
 			// Each of the four components is scaled by the same factor; the instance itself is

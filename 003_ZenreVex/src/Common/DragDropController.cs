@@ -413,7 +413,7 @@ namespace ZenreVex.Common
     /// </summary>
     public class DragInfo
     {
-        public Dictionary<Type, object> Datas;
+        public Dictionary<Type, object> Datas = new Dictionary<Type, object>();
         public Point DropPoint;
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,4 @@
 using Common;
-using Common.Parsing;
 
 using System.Windows;
 using System.Windows.Controls;

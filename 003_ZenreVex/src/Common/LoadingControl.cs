@@ -24,8 +24,16 @@ namespace ZenreVex.Common
         #endregion
 
         /// <summary>
-        /// Nothing shown attaches this handler, so it runs only if wired elsewhere; the flag makes
-        /// later Loaded events do nothing.
+        /// The ring is shown until the first load has finished.
+        /// </summary>
+        public LoadingControl()
+        {
+            Child = ProgressRing;
+            Loaded += LoadingControl_OnLoaded;
+        }
+
+        /// <summary>
+        /// The flag makes later Loaded events do nothing.
         /// </summary>
         private void LoadingControl_OnLoaded(object sender, RoutedEventArgs e)
         {

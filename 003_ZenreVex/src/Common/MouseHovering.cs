@@ -21,7 +21,7 @@ namespace ZenreVex.Common
             RoutingStrategy.Bubble, typeof (RoutedEventHandler), typeof (MouseHovering));
 
         public static readonly DependencyProperty EnableProperty = DependencyProperty.RegisterAttached("Enable",
-            typeof (bool), typeof (bool), new UIPropertyMetadata(false, OnEnableChanged));
+            typeof (bool), typeof (MouseHovering), new UIPropertyMetadata(false, OnEnableChanged));
 
         /// <summary>
         /// This is the delay in milliseconds between MouseEnter and the MouseHover event. The

@@ -47,7 +47,37 @@ namespace ZenreVex.Common
 		/// </summary>
 		public static IEnumerable<Filter> GetFilters(this IEnumerable<int> ids)
 		{
-			return ids.Select(x => x.GetFilter());
+			return ids.GetEntities<Filter>();
+		}
+
+		/// <summary>
+		/// One item per id, in order, with null for an id that refers to no loaded entity.
+		/// </summary>
+		public static IEnumerable<T> GetEntities<T>(this IEnumerable<int> ids) where T : MultiEntity
+		{
+			return ids.Select(x => x.GetEntity<T>());
+		}
+
+		/// <summary>
+		/// Writes the entity to its file in its own folder (PathDirectory), or in the folder of T
+		/// when it has none, and returns it.
+		/// </summary>
+		public static T SaveEntity<T>(this T entity) where T : MultiEntity
+		{
+			string directory = entity.PathDirectory ?? PathsProvider.GetAbsoluteDir<T>();
+			DirectoryHelper.CreateIfNotExists(directory);
+			new SaveLoadObjectProto().SaveObject(System.IO.Path.Combine(directory, entity.GetFileName()), entity);
+			return entity;
+		}
+
+		/// <summary>
+		/// The name of the entity's file: its Name with the characters a file name may not hold
+		/// replaced, followed by extension, or by the plain extension of T when extension is null;
+		/// for example a filter "3bet/4bet" gives "3bet_4bet.filter".
+		/// </summary>
+		public static string GetFileName<T>(this T entity, string extension = null) where T : MultiEntity
+		{
+			return FileHelper.ReplaceRestrictedCharsInFileName(entity.Name) + (extension ?? PathsProvider.GetExtension<T>());
 		}
 	}
 }

@@ -1,10 +1,16 @@
 namespace ZenreVex.Common
 {
 	/// <summary>
-	/// Adds no members; it gives OK/Cancel dialogs a distinct type.
+	/// Gives OK/Cancel dialogs a distinct type.
 	/// </summary>
 	public class OkCancelDialogView : DialogView
 	{
-
+		/// <summary>
+		/// The given element is the dialog's own part, shown inside the OK/Cancel frame.
+		/// </summary>
+		public OkCancelDialogView(System.Windows.FrameworkElement dialogContent)
+		{
+			DialogContent = dialogContent;
+		}
 	}
 }

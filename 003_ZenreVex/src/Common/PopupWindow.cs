@@ -29,6 +29,15 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// The window opens dx, dy away from the mouse cursor, pushed inward where it would
+        /// leave the working area.
+        /// </summary>
+        public PopupWindow(double dx, double dy)
+        {
+            this.SetOpenToFitWorkingArea(dx, dy);
+        }
+
+        /// <summary>
         /// Hand lists are shown without the root scroll viewer, unlike the plain Create overload.
         /// </summary>
         public static PopupWindow CreateHandsListPopup(UIElement handListView)

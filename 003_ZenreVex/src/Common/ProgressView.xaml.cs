@@ -10,6 +10,10 @@ namespace ZenreVex.Common
 {
     public partial class ProgressView : UserControl
     {
+        public ProgressView()
+        {
+            InitializeComponent();
+        }
     }
 
     /// <summary>
@@ -98,6 +102,26 @@ namespace ZenreVex.Common
         }
 
         static int updateInterval = 500;
+
+        /// <summary>
+        /// The values are copied every updateInterval ms from the provider's Started to its
+        /// Stopped; the last copy is made when it stops.
+        /// </summary>
+        public ProgressViewModel(IProgressProvider progressProvider)
+        {
+            this.progressProvider = progressProvider;
+            this.timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(updateInterval) };
+            this.timer.Tick += (s, e) => UpdateProgress();
+
+            // The provider may report from a worker thread, so both switches are queued on the
+            // timer's dispatcher; the worker never waits for the UI thread.
+            progressProvider.Started += () => this.timer.Dispatcher.BeginInvoke(new Action(StartUpdating));
+            progressProvider.Stopped += () => this.timer.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                UpdateProgress();
+                StopUpdating();
+            }));
+        }
 
         /// <summary>
         /// IProgressProvider must be set before this runs, because every value is read from it.

@@ -23,6 +23,16 @@ namespace ZenreVex.Common
         public double Right;
 
         /// <summary>
+        /// Zero to 100, the whole span of a percentage. Shared, so compare with it and never change it.
+        /// </summary>
+        public static readonly Range ZeroTo100Instance = new Range(0, 100);
+
+        /// <summary>
+        /// Zero to infinity. Shared, so compare with it and never change it.
+        /// </summary>
+        public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);
+
+        /// <summary>
         /// An empty range: its left bound lies above its right bound, so it contains no value and
         /// intersects no range.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 
 namespace ZenreVex.Common
 {
@@ -12,6 +13,33 @@ namespace ZenreVex.Common
 	{
 		readonly List<T> objects = new List<T>();
 
+		/// <summary>
+		/// An empty repository that is kept in memory only.
+		/// </summary>
+		public Repository()
+		{
+		}
+
+		/// <summary>
+		/// A repository of the entities stored as files with the given extension in directory, read
+		/// and written with saveLoad; binDirectory is where files of removed entities go.
+		/// </summary>
+		public Repository(SaveLoadObjectProto saveLoad, string directory, string extension, string binDirectory)
+		{
+			SaveLoad = saveLoad;
+			Directory = directory;
+			Extension = extension;
+			BinDirectory = binDirectory;
+		}
+
+		public SaveLoadObjectProto SaveLoad { get; }
+
+		public string Directory { get; }
+
+		public string Extension { get; }
+
+		public string BinDirectory { get; }
+
 		public void AddObject(T entity)
 		{
 			objects.Add(entity);
@@ -20,6 +48,14 @@ namespace ZenreVex.Common
 		/// <summary>
 		/// Null when no entity has this id.
 		/// </summary>
+		/// <summary>
+		/// The loaded entities, in the order they were added.
+		/// </summary>
+		public List<T> ListObjects()
+		{
+			return objects.ToList();
+		}
+
 		public T GetById(int id)
 		{
 			return objects.FirstOrDefault(x => x.Id == id);

@@ -164,6 +164,22 @@ namespace ZenreVex.Common
 		[ProtoBuf.ProtoMember(5)]
 		public DataGridLengthUnitType WidthType;
 
+		public ColumnInfo()
+		{
+		}
+
+		/// <summary>
+		/// A snapshot of the column as it is now, keyed by its ColumnInfoId.
+		/// </summary>
+		public ColumnInfo(DataGridColumn column)
+		{
+			this.ColumnId = SavableDataGrid.GetColumnInfoId(column);
+			this.SortDirection = column.SortDirection;
+			this.DisplayIndex = column.DisplayIndex;
+			this.WidthValue = column.Width.Value;
+			this.WidthType = column.Width.UnitType;
+		}
+
 		/// <summary>
 		/// Restores only what the column lets the user change; locked properties keep their
 		/// declared values.

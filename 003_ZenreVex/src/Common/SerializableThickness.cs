@@ -36,6 +36,15 @@ namespace ZenreVex.Common
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SerializableThickness(double left, double top, double right, double bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public double MaxEdgeValue()
 		{
 			// Returns the largest edge only, so a negative edge never wins over a zero edge.

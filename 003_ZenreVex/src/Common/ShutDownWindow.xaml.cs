@@ -9,6 +9,11 @@ namespace ZenreVex.Common
 	{
 		private bool _contentLoaded;
 
+		public ShutDownWindow()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Loads the XAML only once; later calls do nothing.
 		/// </summary>

@@ -11,6 +11,18 @@ namespace ZenreVex.Common
 		int rows;
 		int columns;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TableSize()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TableSize(int columns, int rows)
+		{
+			this.columns = columns;
+			this.rows = rows;
+		}
+
 		[ProtoMember(1)]
 		public int Rows
 		{

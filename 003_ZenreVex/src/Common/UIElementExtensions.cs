@@ -1,5 +1,4 @@
 using Common;
-using Common.Parsing;
 
 using MaterialDalronexDesign;
 
@@ -45,7 +44,7 @@ namespace ZenreVex.Common
 			return new ClippingBorder
 			{
 				Child = el,
-				CornerRadius = new CornerRadius(5)
+				CornerRadius = new CornerRadius(cornerRadius)
 			};
 		}
 
@@ -67,11 +66,12 @@ namespace ZenreVex.Common
 		/// <returns>The new <see cref="Border"/> instance.</returns>
 		public static Border PackIntoBorder(this UIElement el, Brush background, double corderRadius = 3)
 		{
-			// Wraps the element in a border that only supplies the background.
+			// Wraps the element in a border that supplies the background and the rounded corners.
 			return new Border
 			{
 				Child = el,
-				Background = background
+				Background = background,
+				CornerRadius = new CornerRadius(corderRadius)
 			};
 		}
 

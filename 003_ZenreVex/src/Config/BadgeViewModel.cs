@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using Common;
 using Common.Helpers;
-using Common.Localization;
 using ZenreVex.Common;
 using ZenreVex.Model;
 
@@ -16,6 +15,12 @@ namespace ZenreVex.Config
 	/// </summary>
 	public class BadgeViewModel : Common.MultiEntityViewModel<Model.Badge>
 	{
+		public BadgeViewModel(Model.Badge model) : base(model)
+		{
+			// The picker is where Background is edited; GetModel stores Background.
+			BackgroundPicker.SelectedColorChanged += color => Background = color;
+		}
+
 		#region Properties
 		string imagePath;
 		public string ImagePath
@@ -77,7 +82,7 @@ namespace ZenreVex.Config
 			}
 		}
 
-		private ColorPickerViewModel backgroundPicker;
+		private ColorPickerViewModel backgroundPicker = new ColorPickerViewModel(null);
 		public ColorPickerViewModel BackgroundPicker
 		{
 			get { return backgroundPicker; }
@@ -129,7 +134,7 @@ namespace ZenreVex.Config
 	    public void OpenExpressionHelperExecute()
 	    {
 		    // Both language branches open the same address.
-		    UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.Eng
+		    UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.English
 				? "http://help.example/Help/Index/ExpressionSyntax"
 				: "http://help.example/Help/Index/ExpressionSyntax", LogSessions.Main);
 	    }
@@ -137,8 +142,8 @@ namespace ZenreVex.Config
 		#endregion
 
 		/// <summary>
-		/// BackgroundPicker is never assigned in this class, so it must already be set before
-		/// SetModel runs, otherwise line 320 throws.
+		/// BackgroundPicker is made by its field initializer, which runs before the base
+		/// constructor calls SetModel.
 		/// </summary>
 		public override void SetModel (Model.Badge model)
 		{

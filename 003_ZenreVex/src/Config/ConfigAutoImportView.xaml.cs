@@ -8,5 +8,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigAutoImportView : UserControl
     {
+        public ConfigAutoImportView()
+        {
+            InitializeComponent();
+        }
     }
 }

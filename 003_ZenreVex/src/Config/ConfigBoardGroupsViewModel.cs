@@ -20,16 +20,21 @@ namespace ZenreVex.Config
         private SelectedFilterGroupsViewModel _riverGroups;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public ConfigBoardGroupsViewModel(ConfigBoardGroups model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(ConfigBoardGroups model)
         {
             // Each street gets its own UndoRedoManager, so undo on one street's list never touches
             // another. Entities that resolve to null are dropped by NotNull before the list is
             // built.
-            FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups.GetEntities().NotNull().ToList(),
+            FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
-            TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups.GetEntities().NotNull().ToList(),
+            TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
-            RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups.GetEntities().NotNull().ToList(),
+            RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
         }
 

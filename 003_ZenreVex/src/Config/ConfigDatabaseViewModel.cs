@@ -19,6 +19,13 @@ namespace ZenreVex.Config
 
         private ImportStateProvider _importStateProvider;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ConfigDatabaseViewModel(ImportStateProvider importStateProvider)
+        {
+            _importStateProvider = importStateProvider;
+            DatabaseName = ConfigDatabaseConnection.I.DatabaseName;
+        }
+
         public string DatabaseName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

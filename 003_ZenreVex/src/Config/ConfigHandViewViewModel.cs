@@ -63,6 +63,11 @@ namespace ZenreVex.Config
         public List<double> AvailableFontSizes { get; set; }
         public List<double> AvailableCardSizes { get; set; }
 
+        public ConfigHandViewViewModel(ConfigHandView model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+            PropertyChanged += OnPropertyChanged;
+        }
+
         // Appearence
         public ColorPickerViewModel BackgroundColor
         {

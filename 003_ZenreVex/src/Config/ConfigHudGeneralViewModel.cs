@@ -16,6 +16,10 @@ namespace ZenreVex.Config
         List<double> availableMinScaleRatios;
         public List<double> AvailableMinScaleRatios { get { return availableMinScaleRatios; } set { availableMinScaleRatios = value; } }
 
+        public ConfigHudGeneralViewModel(ConfigHudGeneral model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         /// <summary>
         /// Loads every property from the model, raising PropertyChanged for each so bound controls
         /// refresh; MinHudScaleRatio on the model maps to MinScaleRatio here.

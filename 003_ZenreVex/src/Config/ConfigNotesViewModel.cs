@@ -6,9 +6,6 @@ using Common;
 
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using ZenreVex.Helpers;
-
-using CalsaLia.Localization;
 
 namespace ZenreVex.Config
 {
@@ -18,6 +15,10 @@ namespace ZenreVex.Config
     /// </summary>
     public class ConfigNotesViewModel : ConfigViewModelBase<ConfigNotes>
     {
+        public ConfigNotesViewModel(ConfigNotes model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         /// <summary>
         /// This list is not filled in this class, and its setter raises no change notification.
         /// </summary>

@@ -16,6 +16,10 @@ namespace ZenreVex.Config
     /// </summary>
     public class ConfigPostflopDiagramViewModel : ConfigViewModelBase<ConfigPostflopDiagram>
     {
+        public ConfigPostflopDiagramViewModel(ConfigPostflopDiagram model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         /// <summary>
         /// Options are applied before groups. SetModel is the only path that loads both halves at
         /// once.

@@ -24,10 +24,6 @@ namespace ZenreVex.Config
     public class ConfigPreflopDiagramPreviewView : SimpleGrid
     {
         public static BrushCache PreflopDiagramBrushCache;
-        /// <summary>
-        /// Cells, FoldPercents and OppoFoldPercents are never assigned here, so Update relies on
-        /// them being filled elsewhere before the first DataContext arrives.
-        /// </summary>
         private readonly List<PreflopDiagramCellRenderData> Cells;
         public static readonly DependencyProperty IsDoubleDiagramProperty;
         public static readonly DependencyProperty IsRaiseDiagramProperty;
@@ -51,6 +47,30 @@ namespace ZenreVex.Config
         {
             get { return (bool) GetValue(IsRaiseDiagramProperty); }
             set { SetValue(IsRaiseDiagramProperty, value); }
+        }
+
+        /// <summary>
+        /// The preview draws sample counts, not a player's hands: row and column 0 are aces, 12
+        /// are deuces, so raise counts fall from 14 on AA to 0 past the strongest hands and call
+        /// counts peak at 8 in the middle of the chart.
+        /// </summary>
+        public ConfigPreflopDiagramPreviewView()
+        {
+            Cells = new List<PreflopDiagramCellRenderData>();
+            FoldPercents = new int[13][];
+            OppoFoldPercents = new int[13][];
+
+            for (int i = 0; i < 13; i++)
+            {
+                FoldPercents[i] = new int[13];
+                OppoFoldPercents[i] = new int[13];
+
+                for (int j = 0; j < 13; j++)
+                {
+                    FoldPercents[i][j] = Math.Max(0, 14 - i - j);
+                    OppoFoldPercents[i][j] = Math.Max(0, 8 - Math.Abs(i + j - 12));
+                }
+            }
         }
 
         /// <summary>

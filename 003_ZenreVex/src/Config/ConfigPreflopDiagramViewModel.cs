@@ -27,6 +27,10 @@ namespace ZenreVex.Config
         private bool _ExcludeIfFacedRaiseOrBetInHudPopups;
         #endregion
 
+        public ConfigPreflopDiagramViewModel(ConfigPreflopDiagram model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         /// <summary>
         /// Every setter raises PropertyChanged, so loading a model triggers a full preview redraw
         /// for each assignment.

@@ -6,6 +6,10 @@ namespace ZenreVex.Config
 {
     public class FoldersListViewModel : ListViewModel<FolderModel, FolderViewModel>
     {
+        public FoldersListViewModel(System.Collections.Generic.List<FolderModel> model, UndoRedoManager undoRedoManager = null) : base(model, undoRedoManager)
+        {
+        }
+
         /// <summary>
         /// Opens a folder picker and adds the chosen folder; the loop always exits on its first
         /// pass. Cancelling returns null and adds nothing, and duplicates are not checked.

@@ -49,7 +49,7 @@ namespace ZenreVex.Database
 				// exists. If its drive is gone, the default folder under ApplicationData is used.
 				return !string.IsNullOrWhiteSpace(CustomDataDirectory) && Directory.Exists(System.IO.Path.GetPathRoot(CustomDataDirectory))
 					? CustomDataDirectory
-					: $"{global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData)}\\CalsaLia\\h2ndb";
+					: $"{(global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData))}\\CalsaLia\\h2ndb";
 		    }
 
 	    }

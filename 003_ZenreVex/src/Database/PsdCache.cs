@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZenreVex.DataModel;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {

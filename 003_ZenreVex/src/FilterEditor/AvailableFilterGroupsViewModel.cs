@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.Main.Service;
 using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor

@@ -11,5 +11,31 @@ namespace ZenreVex.Model
 	[ProtoContract]
 	public class Badge : MultiEntity
 	{
+		[ProtoMember(1)]
+		public StatisticalExpression StatisticalExpression;
+
+		/// <summary>
+		/// Name of the image file in Directories.Images, without the directory.
+		/// </summary>
+		[ProtoMember(2)]
+		public string ImageFileName;
+
+		[ProtoMember(3)]
+		public string Text;
+
+		/// <summary>
+		/// True when the badge shows its Text rather than its image.
+		/// </summary>
+		[ProtoMember(4)]
+		public bool IsText;
+
+		[ProtoMember(5)]
+		public BorderOptions Border;
+
+		[ProtoMember(6)]
+		public FontOptions FontOptions;
+
+		[ProtoMember(7)]
+		public string Background;
 	}
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -41,12 +42,32 @@ namespace ZenreVex.Model
 		[ProtoMember(5)]
 		public bool IsAutoDescriptionHidden;
 
+		[ProtoMember(6)]
+		public HandStrengthFilter HandStregth;
+
+		/// <summary>
+		/// Ids of the board groups the stats of this filter are split into by board; empty means
+		/// the groups set in ConfigBoardGroups.
+		/// </summary>
+		[ProtoMember(7)]
+		public List<int> BoardGroupsIds;
+
+		/// <summary>
+		/// The bet sizes this filter's bet-sizing stats are split by; with no options the sizes set
+		/// in ConfigBetSizing are used.
+		/// </summary>
+		[ProtoMember(8)]
+		public ConfigBetSizing BetSizing;
+
 		public Filter()
 		{
 			Streets = new List<StreetFilterOptions>();
 			HandOptions = new Dictionary<HandOptionParameters, double>();
 			GroupsIds = new List<int>();
 			BuildSecondDiagram = true;
+			HandStregth = new HandStrengthFilter();
+			BoardGroupsIds = new List<int>();
+			BetSizing = new ConfigBetSizing();
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
@@ -13,5 +14,11 @@ namespace ZenreVex.Model
 	{
 		[ProtoMember(1)]
 		public int Id;
+
+		/// <summary>
+		/// The hands that belong to this game type.
+		/// </summary>
+		[ProtoMember(2)]
+		public GameType GameType;
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -12,5 +13,10 @@ namespace ZenreVex.Model
 	[ProtoContract]
 	public class HandStrengthCard : ProtoObject
 	{
+		/// <summary>
+		/// HandStrengthCardCell, HandStrengthCardOperator and nested HandStrengthCard items.
+		/// </summary>
+		[ProtoMember(1)]
+		public List<ProtoObject> Items = new List<ProtoObject>();
 	}
 }

@@ -11,5 +11,7 @@ namespace ZenreVex.Model
 	[ProtoContract]
 	public class HandStrengthCardOperator : ProtoObject
 	{
+		[ProtoMember(1)]
+		public HandStrengthOperators Operator;
 	}
 }

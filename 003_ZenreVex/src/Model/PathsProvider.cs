@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
 
 namespace ZenreVex.Model
 {
@@ -16,6 +18,10 @@ namespace ZenreVex.Model
 			{ typeof(ExpressionStat), new EntityFiles("ExpressionStats", ".estat", ".lestat") },
 			{ typeof(HudProfile), new EntityFiles("Huds", ".hud", ".lhud") },
 			{ typeof(PopupProfile), new EntityFiles("Popups", ".popup", ".lpopup") },
+			{ typeof(FilterGroup), new EntityFiles("FilterGroups", ".fgroup", null) },
+			{ typeof(Template<FontOptions>), new EntityFiles("FontTemplates", ".font", null) },
+			{ typeof(PlayerColorMarker), new EntityFiles("ColorMarkers", ".cmarker", null) },
+			{ typeof(PlayerNotes), new EntityFiles("Notes", ".notes", null) },
 		};
 
 		/// <summary>
@@ -33,6 +39,15 @@ namespace ZenreVex.Model
 		}
 
 		/// <summary>
+		/// Folder the files of removed entities are moved to, "\Config\Bin" under the working
+		/// directory, so a removal can still be undone by hand.
+		/// </summary>
+		public static string BinDirectory
+		{
+			get { return Environment.CurrentDirectory + Path.DirectorySeparatorChar + "Config" + Path.DirectorySeparatorChar + "Bin"; }
+		}
+
+		/// <summary>
 		/// Extension of a plain (unencrypted) file, with its leading dot.
 		/// </summary>
 		public static string GetExtension<T>()
@@ -41,7 +56,8 @@ namespace ZenreVex.Model
 		}
 
 		/// <summary>
-		/// Extension of a file encrypted with the pack key, with its leading dot.
+		/// Extension of a file encrypted with the pack key, with its leading dot; null for a type
+		/// that is never locked into a pack.
 		/// </summary>
 		public static string GetExtensionLocked<T>()
 		{

@@ -42,6 +42,19 @@ namespace ZenreVex.Model
 		ThirdCardToFlush = 1uL << 30,
 		StraightOnBoard = 1uL << 31,
 		FourCardInRowWith1Gap = 1uL << 32,
-		FourCardsInARow = 1uL << 33
+		FourCardsInARow = 1uL << 33,
+
+		/// <summary>
+		/// Names of the river card's rank as the 2.0 filters gave them; each is the same flag as
+		/// the RiverCard member of that rank.
+		/// </summary>
+		Ace = RiverCardA,
+		King = RiverCardK,
+		Queen = RiverCardQ,
+		Jack = RiverCardJ,
+		Ten = RiverCardT,
+		Nine = RiverCard9,
+		Eight = RiverCard8,
+		SevenOrLower = RiverCard72
 	}
 }

@@ -18,6 +18,12 @@ namespace ZenreVex.Model
 		[ProtoMember(2)]
 		public List<ActionRow> ActionRows;
 
+		/// <summary>
+		/// Null when the street places no condition on how it began.
+		/// </summary>
+		[ProtoMember(3)]
+		public StreetDetails StreetDetails;
+
 		public StreetFilterOptions()
 		{
 			ActionRows = new List<ActionRow>();

@@ -12,5 +12,7 @@ namespace ZenreVex.Model
 	[ProtoContract]
 	public class Template<T> : MultiEntity
 	{
+		[ProtoMember(1)]
+		public T Value;
 	}
 }

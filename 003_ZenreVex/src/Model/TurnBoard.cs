@@ -42,6 +42,19 @@ namespace ZenreVex.Model
 		FourDifferentSuitOnBoard = 1uL << 30,
 		AllFourCardsInRow = 1uL << 31,
 		AtLeast2CardsWith1Gap = 1uL << 32,
-		AllFourCardsInRowWithGap = 1uL << 33
+		AllFourCardsInRowWithGap = 1uL << 33,
+
+		/// <summary>
+		/// Names of the turn card's rank as the 2.0 filters gave them; each is the same flag as
+		/// the TurnCard member of that rank.
+		/// </summary>
+		Ace = TurnCardA,
+		King = TurnCardK,
+		Queen = TurnCardQ,
+		Jack = TurnCardJ,
+		Ten = TurnCardT,
+		Nine = TurnCard9,
+		Eight = TurnCard8,
+		SevenOrLower = TurnCard72
 	}
 }

@@ -14,6 +14,8 @@ namespace ZenreVex.Poker
 
         private static readonly Dictionary<Rooms, string> names = ReadNames();
 
+        private static readonly Dictionary<Rooms, string> abbreviations = ReadAbbreviations();
+
         /// <summary>
         /// The room's Name attribute text, which can differ from the member name: "Winning" for
         /// WinningPokerNetwork. A value with no declared member gives its number.
@@ -23,6 +25,15 @@ namespace ZenreVex.Poker
             return names.TryGetValue(room, out string name) ? name : room.ToString();
         }
 
+        /// <summary>
+        /// The room's Abbreviation attribute text, for example "PS" for PokerStars. A member
+        /// without the attribute gives its name, and a value with no declared member its number.
+        /// </summary>
+        public static string ToAbbreviation(this Rooms room)
+        {
+            return abbreviations.TryGetValue(room, out string abbreviation) ? abbreviation : room.ToString();
+        }
+
         private static Dictionary<Rooms, string> ReadNames()
         {
             var result = new Dictionary<Rooms, string>();
@@ -30,6 +41,18 @@ namespace ZenreVex.Poker
             {
                 var room = (Rooms)field.GetValue(null);
                 result[room] = field.GetCustomAttribute<NameAttribute>()?.Name ?? field.Name;
+            }
+
+            return result;
+        }
+
+        private static Dictionary<Rooms, string> ReadAbbreviations()
+        {
+            var result = new Dictionary<Rooms, string>();
+            foreach (FieldInfo field in typeof(Rooms).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                var room = (Rooms)field.GetValue(null);
+                result[room] = field.GetCustomAttribute<AbbreviationAttribute>()?.Abbreviation ?? field.Name;
             }
 
             return result;

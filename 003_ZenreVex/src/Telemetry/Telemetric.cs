@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
@@ -60,8 +60,11 @@ namespace ZenreVex.Telemetry
 
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // Throws if value is null; the stored value is its string form.
-            Main.Context.Properties[property] = value.ToString();
+            // The stored value is its string form; a null value removes the property.
+            if (value == null)
+                Main.Context.Properties.Remove(property);
+            else
+                Main.Context.Properties[property] = value.ToString();
             return Main;
         }
 

@@ -12,6 +12,20 @@ namespace ZenreVex.Common.Infrastructure
         private readonly ObservableCollection<TIn> m_inputCollection;
         public IConverter<TIn, TOut> Converter;
 
+        /// <summary>
+        /// Starts with the converted items of the source and follows its later changes.
+        /// </summary>
+        public SyncObservableCollection(ObservableCollection<TIn> inputCollection, IConverter<TIn, TOut> converter)
+        {
+            m_inputCollection = inputCollection;
+            Converter = converter;
+
+            foreach (TIn item in m_inputCollection)
+                Add(Converter.Convert(item));
+
+            m_inputCollection.CollectionChanged += SourceCollectionChanged;
+        }
+
         private void SourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             int i;
@@ -27,12 +41,12 @@ namespace ZenreVex.Common.Infrastructure
                     for (i = 0; i < e.OldItems.Count; i++)
                         RemoveAt(e.OldStartingIndex);
                     break;
-                // A Reset event carries no NewItems, so e.NewItems is null here and reading its
-                // Count throws.
+                // A Reset event carries no NewItems, so the mirror is rebuilt from the source as it
+                // now stands.
                 case NotifyCollectionChangedAction.Reset:
                     Clear();
-                    for (i = 0; i < e.NewItems.Count; i++)
-                        Add(Converter.Convert((TIn) e.NewItems[i]));
+                    foreach (TIn item in m_inputCollection)
+                        Add(Converter.Convert(item));
                     break;
             }
         }

@@ -8,6 +8,10 @@ namespace ZenreVex.Common.SearchDialog {
 
         public event Action<string> SearchTextChanged;
 
+        public SearchBoxViewModel(ISearchBoxObserver searchBoxObserver) {
+            this.searchBoxObserver = searchBoxObserver;
+        }
+
         string watermark;
         public string Watermark {
             get { return watermark; }

@@ -14,6 +14,18 @@ namespace ZenreVex.Common.SearchDialog {
 
         string prevSearchedText;
 
+        /// <summary>
+        /// globalSearchableFolder is the top of the folder tree whose flags follow the results; it
+        /// may be null when the items are not kept in folders.
+        /// </summary>
+        public SearchController(ISearchableItemsProvider searchableProvider, ISearchHitPolicy hitPolicy,
+            ISearchableFolder globalSearchableFolder, int maxResultsCount) {
+            this.searchableProvider = searchableProvider;
+            this.hitPolicy = hitPolicy;
+            this.globalSearchableFolder = globalSearchableFolder;
+            this.maxResultsCount = maxResultsCount;
+        }
+
         public int MaxResultsCount {
             get { return maxResultsCount; }
             set { maxResultsCount = value; }

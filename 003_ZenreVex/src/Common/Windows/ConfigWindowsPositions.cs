@@ -21,10 +21,13 @@ namespace ZenreVex.Common.Windows
         [ProtoMember(1)]
         public SerializableDictionary<string, string> Placements;
 
+        public ConfigWindowsPositions()
+        {
+            Placements = new SerializableDictionary<string, string>();
+        }
+
         public string GetPlacement(string wndTitle)
         {
-            // Assumes Placements was created by loading or construction; a null dictionary would
-            // fail here.
             return Placements.GetValue(wndTitle);
         }
 

@@ -1,6 +1,4 @@
-using ZenreVex.Poker;
-
-namespace ZenreVex.Database
+namespace ZenreVex.Poker
 {
     /// <summary>
     /// A player: the same nickname in two rooms is two players.

@@ -1,0 +1,28 @@
+using System;
+using ProtoBuf;
+
+namespace ConvertFrom2_0Lib.Old
+{
+	/// <summary>
+	/// A 2.0 HUD, one protobuf file each in Config\HudProfiles.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class HudProfile
+	{
+		[ProtoMember(1)]
+		public int Id;
+
+		[ProtoMember(2)]
+		public string Name;
+
+		[ProtoMember(3)]
+		public bool IsBase;
+
+		[ProtoMember(4)]
+		public string Description;
+
+		[ProtoMember(5)]
+		public Popup Popup = new Popup();
+	}
+}

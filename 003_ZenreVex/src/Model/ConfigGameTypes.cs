@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+	/// <summary>
+	/// The game types the user keeps statistics apart by. Each new game type takes an id that no
+	/// game type, saved or handed out before, has had.
+	/// </summary>
+	[ProtoContract]
+	public class ConfigGameTypes : SingleFileObject<ConfigGameTypes>
+	{
+		[ProtoMember(1, OverwriteList = true)]
+		public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+
+		/// <summary>
+		/// The last id handed out, so game types created but not saved yet keep distinct ids.
+		/// </summary>
+		[ProtoMember(2)]
+		int lastGameTypeOptionId;
+
+		private static ConfigGameTypes instance;
+		public static ConfigGameTypes I => instance ?? (instance = new ConfigGameTypes().Load());
+
+		/// <summary>
+		/// A new game type whose id is one above the highest id in use; with game types 1 and 4
+		/// saved it gets 5. The id is remembered once the settings are saved.
+		/// </summary>
+		public GameTypeOption NewGameTypeOptionUniqueId()
+		{
+			int highestId = GameTypes.Count > 0 ? GameTypes.Max(x => x.Id) : 0;
+			lastGameTypeOptionId = Math.Max(lastGameTypeOptionId, highestId) + 1;
+
+			return new GameTypeOption { Id = lastGameTypeOptionId };
+		}
+	}
+}

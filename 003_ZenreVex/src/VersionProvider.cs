@@ -1,0 +1,13 @@
+using System.Reflection;
+
+namespace ZenreVex
+{
+	public static class VersionProvider
+	{
+		/// <summary>
+		/// The version of the running program (CalsaLia.exe), as in 1.2.3.4; the version of ZenreVex
+		/// where no program assembly started the process.
+		/// </summary>
+		public static readonly string VersionString = (Assembly.GetEntryAssembly() ?? typeof(VersionProvider).Assembly).GetName().Version.ToString();
+	}
+}

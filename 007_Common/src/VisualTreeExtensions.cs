@@ -1,0 +1,32 @@
+using System;
+using System.Windows;
+using System.Windows.Media;
+
+namespace Common
+{
+    public static class VisualTreeExtensions
+    {
+        /// <summary>
+        /// The nearest ancestor that matches, walking up the visual tree (the logical tree where an
+        /// element has no visual parent); the element itself is not tested. Null when none matches.
+        /// </summary>
+        public static UIElement FindParent(this UIElement element, Func<UIElement, bool> predicate)
+        {
+            DependencyObject current = GetParent(element);
+            while (current != null)
+            {
+                if (current is UIElement uiElement && predicate(uiElement))
+                    return uiElement;
+
+                current = GetParent(current);
+            }
+
+            return null;
+        }
+
+        private static DependencyObject GetParent(DependencyObject element)
+        {
+            return (element is Visual ? VisualTreeHelper.GetParent(element) : null) ?? LogicalTreeHelper.GetParent(element);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
+    /// BorderOptions has a Thickness property, so under Mono a stand-in PresentationFramework with
+    /// an empty Thickness is handed in when the real one can't be found. Nothing ever makes one.
+    /// </summary>
+    static class WpfTypesUnderMono
+    {
+        static AssemblyBuilder presentationFramework;
+        static bool installed;
+
+        public static void Install()
+        {
+            if (installed || Type.GetType("Mono.Runtime") == null)
+                return;
+            installed = true;
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                if (new AssemblyName(e.Name).Name != "PresentationFramework")
+                    return null;
+                if (presentationFramework == null)
+                {
+                    presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
+                    var module = presentationFramework.DefineDynamicModule("PresentationFramework");
+                    module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
+                }
+                return presentationFramework;
+            };
+        }
+    }
+}
