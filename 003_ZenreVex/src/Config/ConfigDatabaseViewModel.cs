@@ -23,7 +23,7 @@ namespace ZenreVex.Config
         public ConfigDatabaseViewModel(ImportStateProvider importStateProvider)
         {
             _importStateProvider = importStateProvider;
-            DatabaseName = ConfigDatabaseConnection.I.DatabaseName;
+            DatabaseName = ConfigDbServer.I.DatabaseName;
         }
 
         public string DatabaseName
@@ -53,14 +53,14 @@ namespace ZenreVex.Config
         private void OnChangeDatabaseClick()
         {
             var databaseResult = Workflow.Get<IDatabaseDialogService>().ShowDialog(
-                ConfigDatabaseConnection.I.ServerConnection, DatabaseTypes.H2N3, DatabaseName);
+                ConfigDbServer.I.ServerConnection, DatabaseTypes.H2N3, DatabaseName);
 
             // A null result means the dialog was cancelled. A switch happens only when the name,
             // host or port differs, so changing just the user or password does nothing.
             if (databaseResult != null &&
                 (databaseResult.DatabaseName != DatabaseName ||
-                 databaseResult.ServerConnection.Host != ConfigDatabaseConnection.I.ServerConnection.Host ||
-                 databaseResult.ServerConnection.Port != ConfigDatabaseConnection.I.ServerConnection.Port) )
+                 databaseResult.ServerConnection.Host != ConfigDbServer.I.ServerConnection.Host ||
+                 databaseResult.ServerConnection.Port != ConfigDbServer.I.ServerConnection.Port) )
             {
                 System.Diagnostics.Process.Start("SwitchDatabase.exe",
                     string.Format("{0} {1} {2} {3} {4}",

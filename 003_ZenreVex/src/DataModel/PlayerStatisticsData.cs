@@ -15,6 +15,11 @@ namespace ZenreVex.DataModel
         [ProtoMember(1)] public Dictionary<long, StatData> StatDatas = new Dictionary<long, StatData>();
 
         /// <summary>
+        /// Set when an auto-import changes these statistics; not saved.
+        /// </summary>
+        public bool IsChangedByAutoImport;
+
+        /// <summary>
         /// The stat of the filter in the game type option, or null when the player has none.
         /// </summary>
         public StatData GetStatDataFull(int filterId, int gameTypeId)

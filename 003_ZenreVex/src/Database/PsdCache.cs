@@ -32,5 +32,19 @@ namespace ZenreVex.Database
             lock (items)
                 return items.TryGetValue(player, out var psd) ? psd : null;
         }
+
+        /// <summary>
+        /// True once an auto-import has changed the statistics of any player in memory.
+        /// </summary>
+        public bool HasChangedAfterAutoImport()
+        {
+            lock (items)
+            {
+                foreach (var psd in items.Values)
+                    if (psd.IsChangedByAutoImport)
+                        return true;
+                return false;
+            }
+        }
     }
 }
