@@ -27,8 +27,7 @@ namespace ConvertFrom2_0Lib
 						Description = oldHud.Description,
 						Popup = ConvertPopup(oldHud.Popup)
 					};
-					DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<ZenreVex.Model.HudProfile>());
-					new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<ZenreVex.Model.HudProfile>() + "\\" + hud.GetFileName(), hud);
+					hud.SaveEntity();
 				},
 				false, new SaveLoadObjectProto(ProtobufOldModel.Model));
 		}
@@ -47,8 +46,7 @@ namespace ConvertFrom2_0Lib
 						Description = oldPopup.Description,
 						Popup = ConvertPopup(oldPopup.Popup)
 					};
-					DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<ZenreVex.Model.PopupProfile>());
-					new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<ZenreVex.Model.PopupProfile>() + "\\" + popup.GetFileName(), popup);
+					popup.SaveEntity();
 				},
 				false, new SaveLoadObjectProto(ProtobufOldModel.Model));
 		}

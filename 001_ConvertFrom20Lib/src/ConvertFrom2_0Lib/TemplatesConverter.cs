@@ -18,8 +18,7 @@ namespace ConvertFrom2_0Lib
 				oldFont =>
 				{
 					Template<FontOptions> font = ConvertFont(oldFont);
-					DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<Template<FontOptions>>());
-					new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<Template<FontOptions>>() + "\\" + font.GetFileName(), font);
+					font.SaveEntity();
 				},
 				false, new SaveLoadObjectProto(ProtobufOldModel.Model));
 		}

@@ -46,9 +46,6 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Null when no entity has this id.
-		/// </summary>
-		/// <summary>
 		/// The loaded entities, in the order they were added.
 		/// </summary>
 		public List<T> ListObjects()
@@ -56,6 +53,9 @@ namespace ZenreVex.Common
 			return objects.ToList();
 		}
 
+		/// <summary>
+		/// Null when no entity has this id.
+		/// </summary>
 		public T GetById(int id)
 		{
 			return objects.FirstOrDefault(x => x.Id == id);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -39,6 +40,60 @@ namespace ZenreVex.DataView
         private const string BLACK = "White";
 
         public bool? IsRaiseFilter => isRaiseFilter;
+
+        /// <summary>
+        /// Each side is coloured by how full the cell is against the average cell of its side:
+        /// hands / cell weight / average, in percent (100 is an average cell), looked up in the
+        /// config's colour ranges (ConfigPreflopDiagram.I when config is null). A double cell
+        /// shows both sides; a single cell shows the side IsRaiseFilter picks (raise when null),
+        /// and a double cell with one empty side shows the other side alone.
+        /// </summary>
+        public PreflopDiagramCellRenderData(byte cellNmb, List<int> raiseHands, List<int> callHands,
+            double callAverageWeight, double raiseAverageWeight, bool? isRaiseFilter, NicknameRoom player,
+            bool isDoubleCell, PreflopDiagramSize size, ConfigPreflopDiagram config)
+        {
+            RaiseHands = raiseHands;
+            CallHands = callHands;
+            this.isRaiseFilter = isRaiseFilter;
+            Player = player;
+            Size = size;
+            Row = PreflopDiagramHelper.GetRow(cellNmb);
+            Column = PreflopDiagramHelper.GetColumn(cellNmb);
+            CellEdge = size.Edge / 13d;
+
+            config = config ?? ConfigPreflopDiagram.I;
+
+            var raiseCount = raiseHands?.Count ?? 0;
+            var callCount = callHands?.Count ?? 0;
+            var cellWeight = PreflopDiagramHelper.GetCellWeight(cellNmb);
+
+            IsDoubleCell = isDoubleCell && raiseCount > 0 && callCount > 0;
+
+            bool showsRaise = isDoubleCell
+                ? raiseCount > 0
+                : isRaiseFilter ?? (raiseCount > 0 || callCount == 0);
+            IsRaiseOnlyCell = !IsDoubleCell && showsRaise;
+            IsCallOnlyCell = !IsDoubleCell && !showsRaise;
+
+            if (raiseCount > 0)
+            {
+                RaiseColor = ColorRangesHelper.GetColor(config.RaiseColorRanges,
+                    100d * raiseCount / cellWeight / raiseAverageWeight);
+            }
+
+            if (callCount > 0)
+            {
+                CallColor = ColorRangesHelper.GetColor(config.CallColorRanges,
+                    100d * callCount / cellWeight / callAverageWeight);
+            }
+
+            RaiseHandsCountString = GetCountString(raiseCount, IsDoubleCell);
+            CallHandsCountString = GetCountString(callCount, IsDoubleCell);
+            RaiseHandsCountBrush = WHITE;
+            CallHandsCountBrush = WHITE;
+
+            HasDataToExport = BaseFilterHandsCount > 0;
+        }
         
         public int CellNmb => PreflopDiagramHelper.GetCellNmb(Row, Column);
         public int BaseFilterHandsCount
