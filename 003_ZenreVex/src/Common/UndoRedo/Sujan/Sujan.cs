@@ -1,7 +1,6 @@
-// The recovered code imports the undo/redo types both as ZenreVex.Common.UndoRedo.Zenmenia and as
-// ZenreVex.Common.UndoRedo.Sujan (ConfigPreflopDiagramViewModel names them in full as Zenmenia).
-// They are written once, in Zenmenia; this file keeps Sujan as a namespace that can be imported and
-// makes the Zenmenia types visible to every file, so the files importing Sujan find them too.
+// Callers import the undo/redo types both as ZenreVex.Common.UndoRedo.Zenmenia and as
+// ZenreVex.Common.UndoRedo.Sujan. They are written once, in Zenmenia; Sujan stays a namespace that
+// can be imported, and the global using makes the Zenmenia types visible to the files importing it.
 global using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.Common.UndoRedo.Sujan

@@ -1,0 +1,21 @@
+namespace ZenreVex
+{
+    /// <summary>
+    /// Told how the program's loading goes, e.g. by the splash screen.
+    /// </summary>
+    public interface ILoadStatusObserver
+    {
+        void OnStatusChanged(string newStatus);
+
+        /// <summary>
+        /// The database dialog of start-up opens, because the database server could not be
+        /// reached.
+        /// </summary>
+        void OnStartupDialogOpened();
+
+        /// <summary>
+        /// Success is false when the dialog was cancelled and loading stops.
+        /// </summary>
+        void OnStartupDialogClosed(bool success);
+    }
+}
