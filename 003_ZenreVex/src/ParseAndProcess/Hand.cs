@@ -196,6 +196,17 @@ namespace ZenreVex.ParseAndProcess
             return hand;
         }
 
+        /// <summary>
+        /// Parses a PokerStars hand history and processes it; a history of another room throws
+        /// NotSupportedException.
+        /// </summary>
+        public static Hand FromHandHistory(string hh)
+        {
+            Hand hand = new Parsers.PokerStarsHandParser().Parse(hh);
+            hand.Process(global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
+            return hand;
+        }
+
         private static Currencies ToCurrencies(JalriVo.Currency currency)
         {
             switch (currency)
