@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Common;
 using ZenreVex;
 using ZenreVex.Database;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using Xunit;
 
@@ -86,6 +89,50 @@ namespace CalsaLia.Tests
             server.Password = "not the password";
 
             Assert.False(PgDatabaseHelper.CanConnect(server));
+        }
+
+        static string Hand(long gameNumber) => $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit ($0.05/$0.10 USD) - 2020/05/01 12:30:45
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Ann ($10 in chips)
+Seat 2: Bob ($10 in chips)
+Seat 3: Cid ($10 in chips)
+Bob: posts small blind $0.05
+Cid: posts big blind $0.10
+*** HOLE CARDS ***
+Ann: raises $0.20 to $0.30
+Bob: folds
+Cid: folds
+Uncalled bet ($0.20) returned to Ann
+Ann collected $0.25 from pot
+*** SUMMARY ***
+Total pot $0.25 | Rake $0
+Seat 1: Ann (button) collected ($0.25)
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) folded before Flop";
+
+        [Fact]
+        public async Task AHandHistoryFileIsImportedWithoutDuplicates()
+        {
+            await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            Directory.CreateDirectory(configDir);
+            var file = Path.Combine(configDir, "hands.txt");
+            File.WriteAllText(file, string.Join("\n\n\n", Hand(1001), Hand(1002), Hand(1003), Hand(1001)));
+            var foreign = Path.Combine(configDir, "notes.txt");
+            File.WriteAllText(foreign, "nothing a poker client wrote");
+            var observer = new LightImportObserver();
+
+            ImportHelper.ImportLightFromFiles(new[] { file, foreign }, CancellationToken.None, observer, DateTime.MinValue);
+
+            Assert.Equal(3, observer.HandsImportedCount);
+            Assert.Equal(1, observer.DuplicatesCount);
+            Assert.Equal(2, observer.FilesProcessedCount);
+            Assert.Equal(3, "SELECT count(*) FROM hands".ExecuteInt());
+            Assert.Equal(new long[] { 1001, 1002, 1003 }, "SELECT game_number FROM hands ORDER BY game_number".ExecuteQuery(r => r.GetInt64(0)));
+
+            ImportHelper.ImportLightFromFiles(new[] { foreign }, CancellationToken.None, observer, DateTime.MinValue);
+            Assert.Equal(1, observer.DuplicateFilesCount);
+            Assert.Equal(3, "SELECT count(*) FROM hands".ExecuteInt());
         }
     }
 }

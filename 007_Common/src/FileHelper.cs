@@ -57,5 +57,24 @@ namespace Common
             if (File.Exists(path))
                 File.Delete(path);
         }
+
+        /// <summary>
+        /// True when the file's text starts, after a byte order mark and white space, with '&lt;',
+        /// as an XML document does; false for an empty file.
+        /// </summary>
+        public static bool IsInXmlFormat(string path)
+        {
+            using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete), true))
+            {
+                int c;
+                while ((c = reader.Read()) != -1)
+                {
+                    if (c == '\uFEFF' || char.IsWhiteSpace((char)c))
+                        continue;
+                    return c == '<';
+                }
+                return false;
+            }
+        }
     }
 }

@@ -24,7 +24,15 @@ namespace Common
             return null;
         }
 
-        private static DependencyObject GetParent(DependencyObject element)
+        /// <summary>
+        /// The nearest ancestor of type T; null when there is none.
+        /// </summary>
+        public static T FindParent<T>(this UIElement element) where T : UIElement
+        {
+            return (T)element.FindParent(x => x is T);
+        }
+
+                private static DependencyObject GetParent(DependencyObject element)
         {
             return (element is Visual ? VisualTreeHelper.GetParent(element) : null) ?? LogicalTreeHelper.GetParent(element);
         }

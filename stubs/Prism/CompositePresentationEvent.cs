@@ -18,6 +18,15 @@ namespace Microsoft.Practices.Prism.Events
                 subscribers.Add(action);
         }
 
+        /// <summary>
+        /// Removes the first subscription of the action; nothing happens when it is not subscribed.
+        /// </summary>
+        public void Unsubscribe(Action<TPayload> action)
+        {
+            lock (subscribers)
+                subscribers.Remove(action);
+        }
+
         public void Publish(TPayload payload)
         {
             Action<TPayload>[] current;

@@ -9,6 +9,8 @@ namespace ZenreVex.DataModel
         public int VpipOpportunities;
         public int VpipCount;
         public int PfrCount;
+        public int LimpOpportunities;
+        public int LimpCount;
 
         public double Vpip => VpipOpportunities == 0 ? 0 : 100.0 * VpipCount / VpipOpportunities;
 

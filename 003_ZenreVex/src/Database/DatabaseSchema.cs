@@ -57,6 +57,30 @@ CREATE TABLE reports (
     data bytea
 );";
 
-        public static readonly string[] Versions = { Version1 };
+        private const string Version2 = @"
+-- Hands and summaries whose statistics have been built.
+ALTER TABLE hands ADD COLUMN is_built boolean NOT NULL DEFAULT false;
+ALTER TABLE tournament_summaries ADD COLUMN is_built boolean NOT NULL DEFAULT false;
+
+-- Files the import is done with, as they were then: a file that grew or changed since is read again.
+CREATE TABLE imported_files (
+    file_path text PRIMARY KEY,
+    file_size bigint NOT NULL,
+    last_write_time timestamp NOT NULL
+);
+
+-- Base stats of players counted by the light import (PlayersBaseStatsRepository).
+CREATE TABLE player_base_stats (
+    room_id smallint NOT NULL,
+    nickname text NOT NULL,
+    vpip_opportunities integer NOT NULL,
+    vpip_count integer NOT NULL,
+    pfr_count integer NOT NULL,
+    limp_opportunities integer NOT NULL,
+    limp_count integer NOT NULL,
+    PRIMARY KEY (room_id, nickname)
+);";
+
+        public static readonly string[] Versions = { Version1, Version2 };
     }
 }

@@ -35,10 +35,13 @@ namespace ZenreVex.Import
                 // Staggers task starts by 100 ms each, e.g. four threads delay Start by 400 ms.
                 Thread.Sleep(100);
 
+                // The worker task itself is listed, as OnTaskCompleted receives it and removes it.
                 lock (_tasks)
-                _tasks.Add(
-                    Task.Factory.StartNew(WorkerThread)
-                        .ContinueWith(OnTaskCompleted));
+                {
+                    var task = Task.Factory.StartNew(WorkerThread);
+                    _tasks.Add(task);
+                    task.ContinueWith(OnTaskCompleted);
+                }
             }
 
             OnStarted();
@@ -65,13 +68,15 @@ namespace ZenreVex.Import
 
         public void OnTaskCompleted(Task task)
         {
+            bool isLast;
             lock (_tasks)
             {
                 _tasks.Remove(task);
+                isLast = _tasks.Count == 0;
             }
             
             // The last finished task reports stop or completion once for the whole group.
-            if (_tasks.Count == 0)
+            if (isLast)
             {
                 if (StopRequested)
                 {

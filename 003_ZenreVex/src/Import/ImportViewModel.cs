@@ -1,4 +1,5 @@
 using Common;
+using Common.Helpers;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Common.Extensions;
@@ -54,6 +55,26 @@ namespace ZenreVex.Import
 		private string GetLastMonthsText(int months)
 		{
 			return string.Format("{0}{1} {2} {3}{4}", Properties.Common.LastRoot, LanguageHelper.GetNumericSuffix(months, NumericStringKeys.Last, ConfigLanguage.I.Language), months, Properties.Common.MonthRoot.ToLower(), LanguageHelper.GetNumericSuffix(months, NumericStringKeys.Months, ConfigLanguage.I.Language));
+		}
+
+		/// <summary>
+		/// The periods offered are all hands, then the last 1 to 12 months, so a period's position
+		/// is its number of months (see ImportPeriod).
+		/// </summary>
+		public ImportViewModel()
+		{
+			AvailableImportPeriods = new List<string> { Properties.Common.All };
+
+			for (var months = 1; months <= 12; months++)
+			{
+				AvailableImportPeriods.Add(GetLastMonthsText(months));
+			}
+
+			var lastMonthsToImport = ConfigImport.I.LastMonthsToImport;
+			_importPeriod = AvailableImportPeriods[lastMonthsToImport >= 0 && lastMonthsToImport < AvailableImportPeriods.Count ? lastMonthsToImport : 0];
+
+			InitImport();
+			ProcessAfterImportFinish();
 		}
 
 		public event Action FirstLightImportStarted;
@@ -374,7 +395,7 @@ namespace ZenreVex.Import
 				return;
 			}
 
-			var files = await Task.Factory.StartNew(() => Workflow.Get<IFileDialogs>().ChooseFiles());
+			var files = await Task.Factory.StartNew(() => Workflow.Get<IFileDialogs>().ChooseFiles(true, FileDialogHelper.HandHistoryFilter));
 
 			if (files == null || !files.Any())
 			{
@@ -544,7 +565,7 @@ namespace ZenreVex.Import
 		{
 			if (files == null)
 			{
-				LogSessions.Import.LogErrorUnqiue("files == null in ImportLightFromFilesAsync", null, Level.Warning);
+				LogSessions.Import.LogExceptionUnique("files == null in ImportLightFromFilesAsync", null, null, Level.Warning);
 				return;
 			}
 

@@ -43,6 +43,21 @@ namespace ZenreVex.Import
 
         #endregion // private fields
 
+        /// <param name="importDate">hands played and tournaments started before it are not imported</param>
+        /// <param name="handGuysCount">the app user id the saved hands and summaries get</param>
+        public LightManualImportHelper(LightImportObserver observer, DateTime importDate, int handGuysCount, CancellationToken cancellationToken)
+        {
+            this.observer = observer;
+            this.importDate = importDate;
+            this.handGuysCount = handGuysCount;
+            this.cancellationToken = cancellationToken;
+            playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            checkDuplicates = new CheckDuplicates();
+            minDatePlayed = DateTime.MaxValue;
+            maxDatePlayed = DateTime.MinValue;
+            InitializeServices();
+        }
+
         private void InitializeServices()
         {
             DatabaseService.IsHandHistoryConstistent = false;
@@ -104,7 +119,7 @@ namespace ZenreVex.Import
                                             .NotNull()
                                             .AsParallel()
                                             .WithCancellation(CancellationToken)
-                                            .Select(x => ParseLightHelper.ParseLightOrCatch(x.Hh, x.Strokes))
+                                            .Select(x => ParseLightHelper.ParseLightOrCatch(x.Hh))
                                             .NotNull());
                                 }
                                 catch (OperationCanceledException)
@@ -155,9 +170,12 @@ namespace ZenreVex.Import
             return importedHandsCount;
         }
 
+        /// <summary>
+        /// The number of hands saved.
+        /// </summary>
         public int ImportHands(IEnumerable<HandLightParseResult> hands)
         {
-            var outdated = 0;
+            var imported = 0;
             HandLightParseResult handLight = null;
             var enumerator = hands.GetEnumerator();
             while (true)
@@ -171,7 +189,6 @@ namespace ZenreVex.Import
 
                     if (handLight.DatePlayed < importDate)
                     {
-                        outdated++;
                         observer.OnOutdatedHand(handLight);
                     }
                     else if (!checkDuplicates.DoesHandsExistsInDb(handLight.Room, handLight.GameNumber))
@@ -181,6 +198,7 @@ namespace ZenreVex.Import
                         observer.OnHandImported(handLight);
 
                         importedHandsCount++;
+                        imported++;
 
                         if (handLight.DatePlayed < minDatePlayed)
                             minDatePlayed = handLight.DatePlayed ?? DateTime.Now;
@@ -221,7 +239,7 @@ namespace ZenreVex.Import
                     LogSessions.Import.LogExceptionUnique("in ImportHelper.ImportLightHands", ex, null, Level.Warning);
                 }
             }
-            return outdated;
+            return imported;
         }
 
         public bool ImportTournamentSummary(string summaryText, TournamentSummaryParseData parseData)

@@ -11,16 +11,24 @@ namespace ZenreVex.Import
     {
         #region Constants and Fields
 
-        private readonly string appUserId;
+        private readonly int appUserId;
         private static string tab;
 
         #endregion Constants and Fields
 
+        public SaveHandLightServiceCopyIn(int appUserId)
+            : base("COPY hands (date_played, room_id, game_number, hh, app_user_id) FROM STDIN (FORMAT BINARY)")
+        {
+            this.appUserId = appUserId;
+        }
 
 
         protected override void WriteIntoStream(HandLightParseResult hand, NpgsqlBinaryImporter writer)
         {
-            writer.Write(hand.DatePlayed, NpgsqlDbType.Timestamp);
+            if (hand.DatePlayed.HasValue)
+                writer.Write(hand.DatePlayed.Value, NpgsqlDbType.Timestamp);
+            else
+                writer.WriteNull();
             writer.Write((short)hand.Room, NpgsqlDbType.Smallint);
             writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
             writer.Write(hand.HH.ToString().Replace("\r\n", "\n").Remove(tab).Remove("\0"), NpgsqlDbType.Text);

@@ -32,9 +32,9 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// Never assigned here; a subclass must set it before Start or Stop, otherwise lock throws.
+        /// Guards Start and Stop against each other.
         /// </summary>
-        protected object LockObject;
+        protected readonly object LockObject = new object();
 
         public virtual void Start()
         {

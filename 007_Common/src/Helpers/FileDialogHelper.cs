@@ -6,5 +6,7 @@ namespace Common.Helpers
     public static class FileDialogHelper
     {
         public const string ImageFilter = "Images (*.png;*.jpg;*.jpeg;*.bmp;*.gif)|*.png;*.jpg;*.jpeg;*.bmp;*.gif";
+
+        public const string HandHistoryFilter = "Hand histories (*.txt;*.xml)|*.txt;*.xml";
     }
 }
