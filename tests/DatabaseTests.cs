@@ -110,29 +110,48 @@ Seat 1: Ann (button) collected ($0.25)
 Seat 2: Bob (small blind) folded before Flop
 Seat 3: Cid (big blind) folded before Flop";
 
-        [Fact]
-        public async Task AHandHistoryFileIsImportedWithoutDuplicates()
+        async Task<LightImportObserver> ImportFiles(params string[] contents)
         {
             await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Directory.CreateDirectory(configDir);
-            var file = Path.Combine(configDir, "hands.txt");
-            File.WriteAllText(file, string.Join("\n\n\n", Hand(1001), Hand(1002), Hand(1003), Hand(1001)));
-            var foreign = Path.Combine(configDir, "notes.txt");
-            File.WriteAllText(foreign, "nothing a poker client wrote");
+            var files = contents.Select((text, i) => Path.Combine(configDir, $"hands{i}.txt")).ToArray();
+            for (int i = 0; i < files.Length; i++)
+                File.WriteAllText(files[i], contents[i]);
             var observer = new LightImportObserver();
+            ImportHelper.ImportLightFromFiles(files, CancellationToken.None, observer, DateTime.MinValue);
+            return observer;
+        }
 
-            ImportHelper.ImportLightFromFiles(new[] { file, foreign }, CancellationToken.None, observer, DateTime.MinValue);
+        [Fact]
+        public async Task AHandHistoryFileIsImportedWithoutDuplicates()
+        {
+            var observer = await ImportFiles(string.Join("\n\n\n", Hand(1001), Hand(1002), Hand(1003), Hand(1001)), "nothing a poker client wrote");
 
             Assert.Equal(3, observer.HandsImportedCount);
             Assert.Equal(1, observer.DuplicatesCount);
             Assert.Equal(2, observer.FilesProcessedCount);
-            Assert.Equal(3, "SELECT count(*) FROM hands".ExecuteInt());
             Assert.Equal(new long[] { 1001, 1002, 1003 }, "SELECT game_number FROM hands ORDER BY game_number".ExecuteQuery(r => r.GetInt64(0)));
 
-            ImportHelper.ImportLightFromFiles(new[] { foreign }, CancellationToken.None, observer, DateTime.MinValue);
+            ImportHelper.ImportLightFromFiles(new[] { Path.Combine(configDir, "hands1.txt") }, CancellationToken.None, observer, DateTime.MinValue);
             Assert.Equal(1, observer.DuplicateFilesCount);
             Assert.Equal(3, "SELECT count(*) FROM hands".ExecuteInt());
+        }
+
+        [Fact]
+        public async Task ImportedHandsAreExportedAsText()
+        {
+            await ImportFiles(string.Join("\n\n\n", Hand(1001), Hand(1002)));
+            Workflow.RegisterInstance(new HandsSaveService());
+            var ids = "SELECT hand_id FROM hands".ExecuteQuery(r => r.GetInt32(0));
+            var exportDir = Path.Combine(configDir, "export");
+
+            var result = await new ExportHandsHelper().ExportAsync(ids.ToHandsFromDatabase(false, false), exportDir, CancellationToken.None, null, true);
+
+            Assert.Equal(2, result.HandsSaved);
+            var text = File.ReadAllText(Directory.GetFiles(exportDir, "*.txt", SearchOption.AllDirectories).Single());
+            Assert.Contains("PokerStars Hand #1001:", text);
+            Assert.Contains("PokerStars Hand #1002:", text);
         }
     }
 }

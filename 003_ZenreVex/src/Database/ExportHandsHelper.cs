@@ -52,7 +52,7 @@ namespace ZenreVex.Database
 					// For example, "120 <HandsExported>! 3 <TournamentSummariesExported>!". The
 					// summaries part is only added when at least one was saved, and a null
 					// argument formats as empty.
-					string message = string.Format("{0} {1}!{2}!", result.HandsSaved, Poker.HandsExported, (result.TournamentSummariesSaved > 0) ? string.Format(" {0} {1}", result.TournamentSummariesSaved, Poker.TournamentSummariesExported) : null);
+					string message = string.Format("{0} {1}!{2}!", result.HandsSaved, Properties.Poker.HandsExported, (result.TournamentSummariesSaved > 0) ? string.Format(" {0} {1}", result.TournamentSummariesSaved, Properties.Poker.TournamentSummariesExported) : null);
 					Workflow.Get<IMessageDialogService>().ShowOkDialog(message);
 				}
 				catch (AggregateException)

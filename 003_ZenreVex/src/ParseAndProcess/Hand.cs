@@ -71,6 +71,11 @@ namespace ZenreVex.ParseAndProcess
         public int IdInDatabase;
 
         /// <summary>
+        /// The hand history text the hand was read from; null for a hand built otherwise.
+        /// </summary>
+        public string HHString;
+
+        /// <summary>
         /// The game type the hand's statistics are kept under; Process passes it to the IRegHelper.
         /// </summary>
         public GameTypeOption GameTypeOption;
@@ -203,6 +208,7 @@ namespace ZenreVex.ParseAndProcess
         public static Hand FromHandHistory(string hh)
         {
             Hand hand = new Parsers.PokerStarsHandParser().Parse(hh);
+            hand.HHString = hh;
             hand.Process(global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
             return hand;
         }
