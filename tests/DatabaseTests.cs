@@ -6,9 +6,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common;
 using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Import;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
+using ZenreVex.Poker;
+using Npgsql;
+using NpgsqlTypes;
 using Xunit;
 
 namespace CalsaLia.Tests
@@ -45,11 +50,11 @@ namespace CalsaLia.Tests
             SingleFileObject.ConfigDirectory = previousConfigDir;
         }
 
-        public void OnStatusChanged(string newStatus) => statuses.Add(newStatus);
+        void ILoadStatusObserver.OnStatusChanged(string newStatus) => statuses.Add(newStatus);
 
-        public void OnStartupDialogOpened() => throw new InvalidOperationException("No dialog is expected");
+        void ILoadStatusObserver.OnStartupDialogOpened() => throw new InvalidOperationException("No dialog is expected");
 
-        public void OnStartupDialogClosed(bool success) => throw new InvalidOperationException("No dialog is expected");
+        void ILoadStatusObserver.OnStartupDialogClosed(bool success) => throw new InvalidOperationException("No dialog is expected");
 
         [Fact]
         public async Task TheDatabaseIsCreatedAndBuiltOnTheConfiguredServer()
@@ -152,6 +157,35 @@ Seat 3: Cid (big blind) folded before Flop";
             var text = File.ReadAllText(Directory.GetFiles(exportDir, "*.txt", SearchOption.AllDirectories).Single());
             Assert.Contains("PokerStars Hand #1001:", text);
             Assert.Contains("PokerStars Hand #1002:", text);
+        }
+
+        static void InsertPlayerPdi(string nickname, int cashHands, double netWon)
+        {
+            var summary = new PlayerWinningsSummary();
+            summary.CashWinData.HandsCount = cashHands;
+            summary.CashWinData.NetWon = netWon;
+            "INSERT INTO player_pdi (room_id, nickname, winnings_summary) VALUES (:room, :nickname, :summary)".ExecuteNonQuery(
+                new NpgsqlParameter("room", NpgsqlDbType.Smallint) { Value = (short)Rooms.PokerStars },
+                new NpgsqlParameter("nickname", nickname),
+                new NpgsqlParameter("summary", NpgsqlDbType.Bytea) { Value = ProtoHelper.SerializeToBytes(summary) });
+        }
+
+        [Fact]
+        public async Task ThePlayersListReadsThePlayersFromPlayerPdi()
+        {
+            await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
+            InsertPlayerPdi("alice", 10, 5);
+            InsertPlayerPdi("alice", 3, 1);
+            InsertPlayerPdi("bob", 7, -2);
+            var players = new PlayersRepository();
+
+            Assert.Equal(2, players.Reload());
+
+            var alice = players.GetPlayer("alice".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal(13, alice.HandsCount);
+            Assert.Equal(6, alice.WinningsSummary.CashWinData.NetWon);
+            Assert.Contains(players.GetAllPlayers(), x => x.Player.Nickname == "bob" && x.Player.Room == Rooms.PokerStars);
+            Assert.Equal("alice", players.GetMostActivePlayer().Player.Nickname);
         }
     }
 }

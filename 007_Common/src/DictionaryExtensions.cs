@@ -4,6 +4,16 @@ namespace Common
 {
     public static class DictionaryExtensions
     {
+        /// <summary>
+        /// The value of the key, a new one added first when the key is missing.
+        /// </summary>
+        public static TValue GetOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : new()
+        {
+            if (!dictionary.TryGetValue(key, out var value))
+                dictionary.Add(key, value = new TValue());
+            return value;
+        }
+
         public static IDictionary<TKey, TValue> AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {
             dictionary[key] = value;

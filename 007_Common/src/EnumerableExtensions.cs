@@ -166,5 +166,26 @@ namespace Common
             }
             return best;
         }
+
+        /// <summary>
+        /// The first item with the largest key; default(T) for an empty sequence.
+        /// </summary>
+        public static T WithMaxValue<T>(this IEnumerable<T> source, Func<T, IComparable> key)
+        {
+            T best = default(T);
+            IComparable bestKey = null;
+            bool any = false;
+            foreach (var item in source)
+            {
+                IComparable itemKey = key(item);
+                if (!any || itemKey.CompareTo(bestKey) > 0)
+                {
+                    best = item;
+                    bestKey = itemKey;
+                    any = true;
+                }
+            }
+            return best;
+        }
     }
 }

@@ -19,6 +19,14 @@ namespace Common
         }
 
         /// <summary>
+        /// Sorts the list in place by the key, ascending, as SortBy with a typed key.
+        /// </summary>
+        public static List<T> SortBy<T>(this List<T> list, Func<T, IComparable> keySelector)
+        {
+            return list.SortBy<T, IComparable>(keySelector);
+        }
+
+        /// <summary>
         /// The first item that matches predicate. When none does, a new item is made with the
         /// constructor of T that takes constructorArgs, added to the end of the list and
         /// returned.

@@ -4,6 +4,14 @@ namespace Common
 {
     public static class ObjectExtentions
     {
+        /// <summary>
+        /// A number of any integral type, or its text, as an int.
+        /// </summary>
+        public static int ToInt(object value)
+        {
+            return System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static T Cast<T>(this object value)
         {
             return (T)value;

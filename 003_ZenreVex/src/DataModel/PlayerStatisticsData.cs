@@ -4,7 +4,7 @@ using ProtoBuf;
 namespace ZenreVex.DataModel
 {
     /// <summary>
-    /// A player's statistics: one StatData for each filter in each game type option.
+    /// A player's statistics: one StatData for each filter in each game type option, and winnings.
     /// </summary>
     [ProtoContract]
     public class PlayerStatisticsData
@@ -13,6 +13,8 @@ namespace ZenreVex.DataModel
         /// Keyed by GetStatDataKey(filterId, gameTypeId).
         /// </summary>
         [ProtoMember(1)] public Dictionary<long, StatData> StatDatas = new Dictionary<long, StatData>();
+
+        [ProtoMember(2)] public PlayerWinningsSummary WinnningsSummary = new PlayerWinningsSummary();
 
         /// <summary>
         /// Set when an auto-import changes these statistics; not saved.

@@ -44,6 +44,20 @@ namespace ZenreVex.Database
 
 		public event Action<PlayerHandsData> PlayerUpdated;
 
+		public PlayersRepository()
+		{
+			this.Players = new List<PlayerHandsData>();
+			this.LoadedPlayers = new Dictionary<NicknameRoom, PlayerHandsData>();
+			this.SummariesValues = new HashSet<long>();
+			this.TournamentsTotal = new Dictionary<long, Dictionary<string, PrizeTotal>>();
+			this.summariesProvider = new ProcessedSummariesProvider();
+			this.lockObject = new object();
+
+			Workflow.EventAggregator.GetEvent<HandHistoryProcessed>().Subscribe(this.OnHandProcessed);
+			Workflow.EventAggregator.GetEvent<TournamentSummaryProcessed>().Subscribe(this.OnSummaryProcessed);
+			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(this.OnStatisticsCleared);
+		}
+
 		public bool CashHandsMoreThanTournaments
 		{
 			get

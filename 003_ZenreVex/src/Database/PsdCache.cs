@@ -34,6 +34,15 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
+        /// Null for a player with no statistics in memory; nothing is created.
+        /// </summary>
+        public PlayerStatisticsData FindItem(NicknameRoom player)
+        {
+            lock (items)
+                return items.TryGetValue(player, out var psd) ? psd : null;
+        }
+
+        /// <summary>
         /// True once an auto-import has changed the statistics of any player in memory.
         /// </summary>
         public bool HasChangedAfterAutoImport()

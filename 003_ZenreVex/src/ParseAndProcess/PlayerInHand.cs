@@ -51,6 +51,11 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public PocketCards PocketCards;
 
+        /// <summary>
+        /// The player's results in a tournament hand; left empty in a cash hand.
+        /// </summary>
+        public PlayerInHandTournamentInfo TournamentInfo = new PlayerInHandTournamentInfo();
+
         public PlayerInHand(Hand hand)
         {
             Hand = hand;

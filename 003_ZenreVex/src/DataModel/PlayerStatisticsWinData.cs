@@ -1,0 +1,27 @@
+using ProtoBuf;
+
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// Cash game winnings of a player: money in the main currency, the same in big blinds, and
+    /// the number of hands they come from.
+    /// </summary>
+    [ProtoContract]
+    public class PlayerStatisticsWinData
+    {
+        [ProtoMember(1)] public double NetWon;
+        [ProtoMember(2)] public double AllinEv;
+        [ProtoMember(3)] public double NetWonInBB;
+        [ProtoMember(4)] public double AllinEvInBB;
+        [ProtoMember(6)] public int HandsCount;
+
+        public void Add(PlayerStatisticsWinData data)
+        {
+            NetWon += data.NetWon;
+            AllinEv += data.AllinEv;
+            NetWonInBB += data.NetWonInBB;
+            AllinEvInBB += data.AllinEvInBB;
+            HandsCount += data.HandsCount;
+        }
+    }
+}
