@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common;
 using JalriVo;
 using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.Import;
 using ZenreVex.Live;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Xunit;
@@ -80,6 +86,62 @@ namespace CalsaLia.Tests
             Assert.True(BoardToMaskConverter.GetTurnMask(new Board("KhKd5s5c")).HasFlag(TurnBoard.xxyy));
             Assert.True(BoardToMaskConverter.GetRiverMask(new Board("KhKdKs5c5d")).HasFlag(RiverBoard.xxxyy));
             Assert.Equal((TurnBoard)0, BoardToMaskConverter.GetTurnMask(new Board("9h8d7c")));
+        }
+    
+
+        static Filter Filter(int id, params (Streets Street, ActionInFilter[][] Rows)[] streets)
+        {
+            var filter = new Filter { Id = id, Name = "filter " + id };
+            foreach (var (street, rows) in streets)
+            {
+                var options = new StreetFilterOptions { Street = street };
+                foreach (var row in rows)
+                    options.ActionRows.Add(new ActionRow { Actions = row.ToList() });
+                filter.Streets.Add(options);
+            }
+            return filter;
+        }
+
+        static ActionInFilter[] Row(params ActionInFilter[] actions) => actions;
+
+        static ActionInFilter P(ActionTypes type) => new ActionInFilter(type, true);
+
+        static ActionInFilter V(ActionTypes type) => new ActionInFilter(type, false);
+
+        [Fact]
+        public void TheFiltersGraphGivesEachPlayerCasesAndOpportunities()
+        {
+            var vpip = Filter(1, (Streets.Preflop, new[] { Row(P(ActionTypes.Call)), Row(P(ActionTypes.Raise)), Row(V(ActionTypes.Raise), P(ActionTypes.Call)), Row(V(ActionTypes.Raise), P(ActionTypes.Raise)) }));
+            var pfr = Filter(2, (Streets.Preflop, new[] { Row(P(ActionTypes.Raise)) }));
+            var cbet = Filter(3, (Streets.Preflop, new[] { Row(P(ActionTypes.Raise)) }), (Streets.Flop, new[] { Row(P(ActionTypes.Bet)) }));
+            var checkRaise = Filter(4, (Streets.Preflop, new[] { Row(V(ActionTypes.Raise), P(ActionTypes.Call)) }), (Streets.Flop, new[] { Row(P(ActionTypes.Check), V(ActionTypes.Bet), P(ActionTypes.Raise)) }));
+            var byPlayerId = Filter(5, (Streets.Preflop, new[] { Row(new ActionInFilter(ActionTypes.Raise, true) { PlayerId = 7 }) }));
+            var filters = new Repository<Filter>();
+            foreach (var filter in new[] { cbet, vpip, pfr, checkRaise, byPlayerId })
+                filters.AddObject(filter);
+            Workflow.RegisterInstance(filters);
+
+            var graph = new PreparedFiltersRepository().GetFiltersGraphToImport(null);
+            var hand = Hand.FromHandHistory(HandHistoryParserTests.Cash);
+            var datas = new BuildStatsDataHelper().GetBuildStatsHandData(hand, new List<FilterGroupProxy>(), graph).PlayerDatas
+                .ToDictionary(x => x.Player.Nickname, x => x.FilterDatas);
+
+            // A c-bet can only be made by the preflop raiser, so it is checked under that case.
+            Assert.Equal(4, graph.FiltersCount);
+            Assert.Same(cbet, graph.FindNode(pfr).ChildNodesCase.Single().Filter);
+            Assert.Null(graph.FindNode(byPlayerId));
+            string CaseOpp(string player, Filter filter) => datas[player].TryGetValue(filter.Id, out var data)
+                ? (data.HitCaseOpp.Case ? "case" : "opp") : "-";
+            Assert.Equal(new[] { "opp", "case", "opp", "case" }, new[] { "Utg", "Btn Guy", "Small", "Big" }.Select(x => CaseOpp(x, vpip)));
+            Assert.Equal(new[] { "opp", "case", "-", "-" }, new[] { "Utg", "Btn Guy", "Small", "Big" }.Select(x => CaseOpp(x, pfr)));
+            Assert.Equal(new[] { "-", "case", "-", "-" }, new[] { "Utg", "Btn Guy", "Small", "Big" }.Select(x => CaseOpp(x, cbet)));
+            Assert.Equal(new[] { "-", "-", "-", "case" }, new[] { "Utg", "Btn Guy", "Small", "Big" }.Select(x => CaseOpp(x, checkRaise)));
+
+            var bigsCall = datas["Big"][vpip.Id];
+            Assert.Equal(ActionTypes.Call, bigsCall.HitedAction.Type);
+            Assert.Equal(ActionTypes.Check, bigsCall.NextHerosAction.Type);
+            // The big blind was in the pot before the call, so the call's profit is a big blind more.
+            Assert.Equal(hand.FindPlayer("Big").AmountWonInHand + 1, bigsCall.ActionProfit, 6);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace CalsaLia.Tests
 {
     public class HandHistoryParserTests
     {
-    const string Cash = @"PokerStars Hand #2001:  Hold'em No Limit ($0.5/$1 USD) - 2020/05/01 12:30:45
+    internal const string Cash = @"PokerStars Hand #2001:  Hold'em No Limit ($0.5/$1 USD) - 2020/05/01 12:30:45
 Table 'Alpha II' 6-max Seat #1 is the button
 Seat 1: Btn Guy ($100 in chips)
 Seat 2: Small ($80 in chips)

@@ -5,6 +5,15 @@ namespace Common
     public static class ObjectExtentions
     {
         /// <summary>
+        /// Runs the action on the object and returns the object, for use inside an expression.
+        /// </summary>
+        public static T Do<T>(this T obj, System.Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
+
+        /// <summary>
         /// A number of any integral type, or its text, as an int.
         /// </summary>
         public static int ToInt(object value)

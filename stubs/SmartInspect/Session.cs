@@ -44,6 +44,11 @@ namespace Gurock.SmartInspect
             Write(Level.Error, title, ex?.ToString() ?? "null");
         }
 
+        public void WatchDouble(string name, double value)
+        {
+            Write(Level.Message, name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
+        }
+
         /// <summary>
         /// A one-line value is logged as name = "value"; a value spanning lines follows the name on
         /// lines of its own.

@@ -90,6 +90,11 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// The id statistics are kept under.
+		/// </summary>
+		public int ShortId => Id;
+
+		/// <summary>
 		/// An entity counts as locked whenever it carries a non-blank pack id.
 		/// </summary>
 		public bool IsLocked { [MethodImpl(MethodImplOptions.NoInlining)] get { return !String.IsNullOrWhiteSpace(PackId); } }

@@ -12,6 +12,7 @@ namespace ZenreVex.DataModel
     {
         public HitCaseOpp HitCaseOpp;
         public Filter Filter;
+        public int FilterShortId;
         public bool IsPreflopFilter;
 
         public Hand Hand;

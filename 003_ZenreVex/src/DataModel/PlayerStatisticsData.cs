@@ -1,20 +1,38 @@
 using System.Collections.Generic;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {
     /// <summary>
-    /// A player's statistics: one StatData for each filter in each game type option, and winnings.
+    /// A player's statistics: per game type option one StatData for each filter, the same for the
+    /// hero's play against this player, winnings, tournament results and the hands report.
     /// </summary>
     [ProtoContract]
     public class PlayerStatisticsData
     {
         /// <summary>
-        /// Keyed by GetStatDataKey(filterId, gameTypeId).
+        /// Keyed by game type option id.
         /// </summary>
-        [ProtoMember(1)] public Dictionary<long, StatData> StatDatas = new Dictionary<long, StatData>();
+        [ProtoMember(1)] public Dictionary<int, GameTypeStatData> GameTypeDatas = new Dictionary<int, GameTypeStatData>();
 
         [ProtoMember(2)] public PlayerWinningsSummary WinnningsSummary = new PlayerWinningsSummary();
+
+        /// <summary>
+        /// The hero's statistics in hands against this player, keyed by game type option id.
+        /// </summary>
+        [ProtoMember(3)] public Dictionary<int, GameTypeStatData> HerosGameTypeDatas = new Dictionary<int, GameTypeStatData>();
+
+        [ProtoMember(4)] public PlayerTournamentSummaries TournamentSummaries = new PlayerTournamentSummaries();
+
+        [ProtoMember(5)] public List<ReportHandData> ReportHandDatas = new List<ReportHandData>();
+
+        [ProtoMember(6)] public int TotalHandsCount;
+
+        /// <summary>
+        /// Whose statistics these are; set by the cache that holds them, not saved.
+        /// </summary>
+        public NicknameRoom Player;
 
         /// <summary>
         /// Set when an auto-import changes these statistics; not saved.
@@ -22,17 +40,87 @@ namespace ZenreVex.DataModel
         public bool IsChangedByAutoImport;
 
         /// <summary>
+        /// Copies of stats that open views hold, kept up to date while hands are auto-imported;
+        /// not saved.
+        /// </summary>
+        private readonly Dictionary<long, StatData> cachedStatDatas = new Dictionary<long, StatData>();
+
+        private readonly Dictionary<long, StatData> cachedHerosStatDatas = new Dictionary<long, StatData>();
+
+        /// <summary>
         /// The stat of the filter in the game type option, or null when the player has none.
         /// </summary>
         public StatData GetStatDataFull(int filterId, int gameTypeId)
         {
-            StatData statData;
-            return StatDatas.TryGetValue(GetStatDataKey(filterId, gameTypeId), out statData) ? statData : null;
+            GameTypeStatData data;
+            return GameTypeDatas.TryGetValue(gameTypeId, out data) ? data.GetStatData(filterId) : null;
         }
 
-        public static long GetStatDataKey(int filterId, int gameTypeId)
+        public GameTypeStatData GetGameTypeDateOrCreate(int gameTypeId)
+        {
+            return GetOrCreate(GameTypeDatas, gameTypeId);
+        }
+
+        public GameTypeStatData GetHerosGameTypeDateOrCreate(int gameTypeId)
+        {
+            return GetOrCreate(HerosGameTypeDatas, gameTypeId);
+        }
+
+        public StatData GetFilterStatDataOrCreate(int filterId, int gameTypeId)
+        {
+            return GetGameTypeDateOrCreate(gameTypeId).GetStatDataOrCreate(filterId);
+        }
+
+        public StatData GetFilterStatDataOrCreateByShortId(int filterShortId, int gameTypeId)
+        {
+            return GetFilterStatDataOrCreate(filterShortId, gameTypeId);
+        }
+
+        public StatData GetHerosFilterStatDataOrCreate(int filterId, int gameTypeId)
+        {
+            return GetHerosGameTypeDateOrCreate(gameTypeId).GetStatDataOrCreate(filterId);
+        }
+
+        public void UpdateFilterStat(StatData statData, CheckFilterData checkData)
+        {
+            statData.Update(checkData);
+        }
+
+        public void UpdateCachedFilterStatData(int filterShortId, int gameTypeId, CheckFilterData checkData)
+        {
+            StatData statData;
+            if (cachedStatDatas.TryGetValue(GetStatDataKey(filterShortId, gameTypeId), out statData))
+                statData.Update(checkData);
+        }
+
+        public void UpdateCachedHerosFilterStatData(int filterId, int gameTypeId, CheckFilterData checkData)
+        {
+            StatData statData;
+            if (cachedHerosStatDatas.TryGetValue(GetStatDataKey(filterId, gameTypeId), out statData))
+                statData.Update(checkData);
+        }
+
+        public void Add(ReportHandData reportHandData)
+        {
+            ReportHandDatas.Add(reportHandData);
+        }
+
+        public void IncrementCashWinData(PlayerStatisticsWinData winData)
+        {
+            WinnningsSummary.CashWinData.Add(winData);
+        }
+
+        private static long GetStatDataKey(int filterId, int gameTypeId)
         {
             return ((long)gameTypeId << 32) | (uint)filterId;
+        }
+
+        private static GameTypeStatData GetOrCreate(Dictionary<int, GameTypeStatData> datas, int gameTypeId)
+        {
+            GameTypeStatData data;
+            if (!datas.TryGetValue(gameTypeId, out data))
+                datas.Add(gameTypeId, data = new GameTypeStatData());
+            return data;
         }
     }
 }

@@ -13,6 +13,10 @@ namespace ZenreVex.DataModel
         [ProtoMember(2)] public double AllinEv;
         [ProtoMember(3)] public double NetWonInBB;
         [ProtoMember(4)] public double AllinEvInBB;
+        /// <summary>
+        /// What the player won from the hero, in the main currency; negative when lost to him.
+        /// </summary>
+        [ProtoMember(5)] public double NetWonFromHero;
         [ProtoMember(6)] public int HandsCount;
 
         public void Add(PlayerStatisticsWinData data)
@@ -21,6 +25,7 @@ namespace ZenreVex.DataModel
             AllinEv += data.AllinEv;
             NetWonInBB += data.NetWonInBB;
             AllinEvInBB += data.AllinEvInBB;
+            NetWonFromHero += data.NetWonFromHero;
             HandsCount += data.HandsCount;
         }
     }

@@ -22,6 +22,11 @@ namespace ZenreVex.DataModel
         /// Times the player entered the tournament; 0 is read as one entry.
         /// </summary>
         [ProtoMember(6)] public int EntriesCount;
+        /// <summary>
+        /// Finishing place; 0 while unknown.
+        /// </summary>
+        [ProtoMember(7)] public int Place;
+        [ProtoMember(8)] public int RebuysCount;
 
         /// <summary>
         /// The buy-in with rake times the entries, e.g. 10.50 with 3 entries gives 31.50; null

@@ -90,7 +90,7 @@ namespace ZenreVex.Import
             SavingPlayersClock.Stop();
 
             // Logs seconds of the last save only, not a running total.
-            Common.Logger.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
+            global::Common.Logger.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
         }
 
         public void OnErrorInHand(ParseAndProcess.Hand hand)

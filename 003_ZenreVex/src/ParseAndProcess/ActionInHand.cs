@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenreVex.Common;
 using ZenreVex.Poker;
 
@@ -25,6 +26,17 @@ namespace ZenreVex.ParseAndProcess
         /// Chips the player needed to call, at most the player's stack; 0 when nothing was bet.
         /// </summary>
         public double AmountToCall { get; internal set; }
+
+        /// <summary>
+        /// Chips the player had put into the pot in the hand before this action, blinds and antes
+        /// included.
+        /// </summary>
+        public double InvestedBeforeAction { get; internal set; }
+
+        /// <summary>
+        /// The player's opponents who had not folded before this action.
+        /// </summary>
+        public List<string> VillainsLeftInHand { get; internal set; }
 
         /// <summary>
         /// The player faced a bet (or the blinds) and had chips beyond the call, and an opponent

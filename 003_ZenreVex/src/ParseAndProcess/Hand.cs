@@ -106,6 +106,26 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public PlayerInHand HeroPlayerByConfig => Players.FirstOrDefault(x => x.IsHero);
 
+        public bool HasHero => Players.Any(x => x.IsHero);
+
+        /// <summary>
+        /// The hero's nickname as the hand shows it; null when the hand has no hero.
+        /// </summary>
+        public string Heroname => HeroPlayerByConfig?.Nickname;
+
+        /// <summary>
+        /// The game type of the hand's game type option; null without one.
+        /// </summary>
+        public GameType GameType => GameTypeOption?.GameType;
+
+        /// <summary>
+        /// Null when nobody of this nickname is seated.
+        /// </summary>
+        public PlayerInHand FindPlayer(string nickname)
+        {
+            return Players.FirstOrDefault(x => x.Nickname == nickname);
+        }
+
         /// <summary>
         /// Position of the player who raised first preflop; null when nobody raised.
         /// </summary>
@@ -209,6 +229,7 @@ namespace ZenreVex.ParseAndProcess
         {
             Hand hand = new Parsers.PokerStarsHandParser().Parse(hh);
             hand.HHString = hh;
+            hand.GameTypeOption = ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType?.Hits(hand) == true) ?? new GameTypeOption();
             hand.Process(global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
             return hand;
         }
@@ -349,6 +370,8 @@ namespace ZenreVex.ParseAndProcess
 
                     action.PreviousNonFoldAction = previousNonFold;
                     action.AmountToCall = toCall;
+                    action.InvestedBeforeAction = invested[p];
+                    action.VillainsLeftInHand = opponents.Select(o => Players[o].Nickname).ToList();
                     action.EffStacksize = effStacksize;
                     action.EffPotBeforeAction = pot;
                     action.EffStacksizeInBB = Ratio(effStacksize, BBAmount);
@@ -480,6 +503,13 @@ namespace ZenreVex.ParseAndProcess
                 player.WentToSd = showdown && contesting[i];
                 player.AllInEvDiff = 0;
             }
+
+            int hero = Players.FindIndex(x => x.IsHero);
+            double heroWon = hero < 0 ? 0 : Players[hero].AmountWonInHand;
+            var heroOpponents = Enumerable.Range(0, n).Where(i => heroWon != 0 && i != hero && Math.Sign(Players[i].AmountWonInHand) == -Math.Sign(heroWon)).ToList();
+            double opponentsResult = heroOpponents.Sum(i => Math.Abs(Players[i].AmountWonInHand));
+            foreach (int i in heroOpponents)
+                Players[i].AmountWonFromHero = -heroWon * Math.Abs(Players[i].AmountWonInHand) / opponentsResult;
 
             // The board was dealt out with no more betting possible: at most one remaining player
             // had chips left when the last action was taken, and every remaining hand is known.

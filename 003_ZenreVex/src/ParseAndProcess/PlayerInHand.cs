@@ -85,6 +85,12 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public double AllInEvDiff { get; internal set; }
 
+        /// <summary>
+        /// The hero's result shared among the other players in proportion to their wins when he
+        /// lost, or to their losses when he won; 0 for the hero and without one.
+        /// </summary>
+        public double AmountWonFromHero { get; internal set; }
+
         public bool WentToSd { get; internal set; }
 
         /// <summary>

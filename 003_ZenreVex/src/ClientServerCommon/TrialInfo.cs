@@ -1,0 +1,16 @@
+using System;
+using ProtoBuf;
+
+namespace ClientServerCommon
+{
+	/// <summary>
+	/// A trial as the licence server reports it.
+	/// </summary>
+	[ProtoContract]
+	public class TrialInfo
+	{
+		[ProtoMember(1)] public bool IsActive;
+		[ProtoMember(2)] public DateTime DateEnds;
+		[ProtoMember(3)] public int DaysLeft;
+	}
+}

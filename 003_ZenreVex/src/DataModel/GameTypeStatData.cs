@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// A player's statistics in one game type option: one StatData per filter, the hands played
+    /// and the big blinds won.
+    /// </summary>
+    [ProtoContract]
+    public class GameTypeStatData
+    {
+        [ProtoMember(1)] public Dictionary<int, StatData> StatDatas = new Dictionary<int, StatData>();
+        [ProtoMember(2)] public int HandsCount;
+        [ProtoMember(3)] public double AmountWon;
+
+        /// <summary>
+        /// Null when the player has no stat for the filter.
+        /// </summary>
+        public StatData GetStatData(int filterId)
+        {
+            StatData statData;
+            return StatDatas.TryGetValue(filterId, out statData) ? statData : null;
+        }
+
+        public StatData GetStatDataOrCreate(int filterId)
+        {
+            StatData statData;
+            if (!StatDatas.TryGetValue(filterId, out statData))
+                StatDatas.Add(filterId, statData = new StatData());
+            return statData;
+        }
+
+        public GameTypeStatData IncrementHandsCount(int count)
+        {
+            HandsCount += count;
+            return this;
+        }
+
+        public GameTypeStatData IncrementAmountWon(double amount)
+        {
+            AmountWon += amount;
+            return this;
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using System.Linq;
+using Npgsql;
+using NpgsqlTypes;
+using ZenreVex.Common;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Entities;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Database
+{
+	/// <summary>
+	/// What is known about each tournament, by tournament id, kept in tournament_infos. A
+	/// tournament first seen in a hand is recorded from the hand; its summary fills in the buy-in
+	/// when the hand did not give it.
+	/// </summary>
+	public class TournamentInfoRepository
+	{
+		private readonly Dictionary<long, TournamentInfo> infos = new Dictionary<long, TournamentInfo>();
+
+		/// <summary>
+		/// Null for a tournament never seen.
+		/// </summary>
+		public TournamentInfo Get(long tournamentId)
+		{
+			lock (infos)
+			{
+				if (infos.TryGetValue(tournamentId, out var info))
+					return info;
+
+				info = QueryExtensions.ExecuteQuery(
+					"SELECT info FROM tournament_infos WHERE tournament_id = :id",
+					dr => ProtoHelper.Deserialize<TournamentInfo>((byte[])dr[0]),
+					new NpgsqlParameter("id", NpgsqlDbType.Bigint) { Value = tournamentId }).FirstOrDefault();
+				if (info != null)
+					infos.Add(tournamentId, info);
+				return info;
+			}
+		}
+
+		/// <summary>
+		/// Records the tournament of a hand the first time one of its hands is seen.
+		/// </summary>
+		public void ImportHand(Hand hand)
+		{
+			var handInfo = hand.TournamentInfo;
+			lock (infos)
+			{
+				if (Get(handInfo.TournamentId) != null)
+					return;
+
+				var info = new TournamentInfo
+				{
+					Room = hand.Room,
+					TableSize = handInfo.TableSize,
+					IsDoubleOrNothing = handInfo.IsDoubleOrNothing,
+					IsLimit = hand.IsLimit,
+					IsOmaha = hand.IsOmaha,
+					Currency = handInfo.Currency ?? hand.Currency
+				};
+				// A hand history without a buy-in leaves it unknown until the summary comes.
+				if (handInfo.Currency.HasValue)
+				{
+					info.BuyIn = handInfo.BuyInWithRake;
+					info.Rake = handInfo.Rake;
+				}
+
+				infos.Add(handInfo.TournamentId, info);
+				Save(handInfo.TournamentId, info);
+			}
+		}
+
+		/// <summary>
+		/// The tournament of the summary, recorded or given its buy-in from the summary when it
+		/// had none.
+		/// </summary>
+		public void ImportTournamentSummary(TournamentSummaryParseData summary, out TournamentInfo tournament)
+		{
+			lock (infos)
+			{
+				tournament = Get(summary.TournamentId);
+				if (tournament != null && tournament.BuyIn.HasValue)
+					return;
+
+				if (tournament == null)
+				{
+					tournament = new TournamentInfo { Room = summary.Room };
+					infos.Add(summary.TournamentId, tournament);
+				}
+
+				tournament.BuyIn = summary.BuyInWithRake;
+				tournament.Rake = summary.Rake;
+				tournament.Currency = summary.Currency;
+				Save(summary.TournamentId, tournament);
+			}
+		}
+
+		private static void Save(long tournamentId, TournamentInfo info)
+		{
+			QueryExtensions.ExecuteNonQuery(
+				"INSERT INTO tournament_infos (room_id, tournament_id, info) VALUES (:room, :id, :info) " +
+				"ON CONFLICT (room_id, tournament_id) DO UPDATE SET info = EXCLUDED.info",
+				new NpgsqlParameter("room", NpgsqlDbType.Smallint) { Value = (short)info.Room },
+				new NpgsqlParameter("id", NpgsqlDbType.Bigint) { Value = tournamentId },
+				new NpgsqlParameter("info", NpgsqlDbType.Bytea) { Value = ProtoHelper.SerializeToBytes(info) });
+		}
+	}
+}
