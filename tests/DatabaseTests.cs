@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Common;
+using ClientServerCommon;
 using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Database;
@@ -96,24 +98,31 @@ namespace CalsaLia.Tests
             Assert.False(PgDatabaseHelper.CanConnect(server));
         }
 
-        static string Hand(long gameNumber) => $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit ($0.05/$0.10 USD) - 2020/05/01 12:30:45
+        /// <summary>
+        /// Ann raises on the button, the blinds fold; the stakes are $0.05/$0.10 times scale.
+        /// </summary>
+        static string Hand(long gameNumber, int scale = 1)
+        {
+            string Amount(double amount) => (amount * scale).ToString("0.##", CultureInfo.InvariantCulture);
+            return $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit (${Amount(0.05)}/${Amount(0.1)} USD) - 2020/05/01 12:30:45
 Table 'Alpha' 6-max Seat #1 is the button
 Seat 1: Ann ($10 in chips)
 Seat 2: Bob ($10 in chips)
 Seat 3: Cid ($10 in chips)
-Bob: posts small blind $0.05
-Cid: posts big blind $0.10
+Bob: posts small blind ${Amount(0.05)}
+Cid: posts big blind ${Amount(0.1)}
 *** HOLE CARDS ***
-Ann: raises $0.20 to $0.30
+Ann: raises ${Amount(0.2)} to ${Amount(0.3)}
 Bob: folds
 Cid: folds
-Uncalled bet ($0.20) returned to Ann
-Ann collected $0.25 from pot
+Uncalled bet (${Amount(0.2)}) returned to Ann
+Ann collected ${Amount(0.25)} from pot
 *** SUMMARY ***
-Total pot $0.25 | Rake $0
-Seat 1: Ann (button) collected ($0.25)
+Total pot ${Amount(0.25)} | Rake $0
+Seat 1: Ann (button) collected (${Amount(0.25)})
 Seat 2: Bob (small blind) folded before Flop
 Seat 3: Cid (big blind) folded before Flop";
+        }
 
         async Task<LightImportObserver> ImportFiles(params string[] contents)
         {
@@ -186,6 +195,66 @@ Seat 3: Cid (big blind) folded before Flop";
             Assert.Equal(6, alice.WinningsSummary.CashWinData.NetWon);
             Assert.Contains(players.GetAllPlayers(), x => x.Player.Nickname == "bob" && x.Player.Room == Rooms.PokerStars);
             Assert.Equal("alice", players.GetMostActivePlayer().Player.Nickname);
+        }
+    
+        sealed class NoLicenceAnswers : IEncryptedMessageSender
+        {
+            // The licence server has sent no answer, so there is nothing to decrypt.
+            public StreamDecryptor Decryptor => null;
+        }
+
+        /// <summary>
+        /// Imports the hands and builds their statistics with a VPIP filter, registered as the
+        /// program's modules register the services.
+        /// </summary>
+        async Task BuildStats(params string[] hands)
+        {
+            await ImportFiles(string.Join("\n\n\n", hands));
+            new DatabaseModule().Initialize();
+            Workflow.RegisterInstance(new PreparedFiltersRepository());
+            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
+            Workflow.RegisterInstance<IEncryptedMessageSender>(new NoLicenceAnswers());
+            var vpip = new Filter { Id = 1, Name = "VPIP" };
+            var preflop = new StreetFilterOptions { Street = Streets.Preflop };
+            foreach (var villainRaises in new[] { false, true })
+                foreach (var type in new[] { ActionTypes.Call, ActionTypes.Raise })
+                    preflop.ActionRows.Add(new ActionRow { Actions = (villainRaises ? new[] { new ActionInFilter(ActionTypes.Raise, false) } : new ActionInFilter[0]).Append(new ActionInFilter(type, true)).ToList() });
+            vpip.Streets.Add(preflop);
+            var filters = new Repository<Filter>();
+            filters.AddObject(vpip);
+            Workflow.RegisterInstance(filters);
+
+            using (var observer = new BuildStatsWorkerObserver())
+                ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
+        }
+
+        static StatData Vpip(string nickname) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(1, 0);
+
+        [Fact]
+        public async Task StatisticsAreBuiltFromTheImportedHandsAndCleared()
+        {
+            await BuildStats(Hand(1001), Hand(1002), Hand(1003));
+
+            Assert.Equal((3, 3), (Vpip("Ann").Cases, Vpip("Ann").Opportunities));
+            Assert.Equal((0, 3), (Vpip("Cid").Cases, Vpip("Cid").Opportunities));
+            Assert.Equal(3, DatabaseService.GetBuiltHandsCount());
+            Assert.False(new UnbuiltHandsProvider().HasUnbuiltHands());
+            Assert.Equal(3, new PlayersRepository().Reload());
+
+            UnbuiltHandsProvider.ClearAllStatistics();
+
+            Assert.Null(Vpip("Ann"));
+            Assert.Equal(0, DatabaseService.GetBuiltHandsCount());
+            Assert.True(new UnbuiltHandsProvider().HasUnbuiltHands());
+        }
+
+        [Fact]
+        public async Task WithoutALicenceAHandAboveTheFreeLimitsBuildsNoStatistics()
+        {
+            // $0.25/$0.50 is above the free no-limit big blind of $0.25.
+            await BuildStats(Hand(1001), Hand(1002, 5));
+
+            Assert.Equal(1, Vpip("Ann").Opportunities);
         }
     }
 }

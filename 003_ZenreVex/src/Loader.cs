@@ -79,6 +79,7 @@ namespace ZenreVex {
 			EncryptedMessageSender messageSender = Workflow.Get<EncryptedMessageSender>();
 			// The sender is registered so later requests share the same instance and its key.
 			Workflow.RegisterInstance(messageSender);
+			Workflow.RegisterInstance<IEncryptedMessageSender>(messageSender);
 			await messageSender.RequestKeyUntilConnectedAsync(observer);
 			observer.OnReconnected();
 

@@ -81,6 +81,24 @@ CREATE TABLE player_base_stats (
     PRIMARY KEY (room_id, nickname)
 );";
 
-        public static readonly string[] Versions = { Version1, Version2 };
+        private const string Version3 = @"
+-- Statistics built for players, protobuf-serialized PlayerStatisticsData (PsdCache).
+CREATE TABLE player_statistics (
+    room_id smallint NOT NULL,
+    nickname text NOT NULL,
+    data bytea NOT NULL,
+    PRIMARY KEY (room_id, nickname)
+);
+
+-- What is known about each tournament, protobuf-serialized TournamentInfo (TournamentInfoRepository).
+CREATE TABLE tournament_infos (
+    room_id smallint NOT NULL,
+    tournament_id bigint NOT NULL,
+    info bytea NOT NULL,
+    PRIMARY KEY (room_id, tournament_id)
+);
+CREATE INDEX tournament_infos_tournament_id ON tournament_infos (tournament_id);";
+
+        public static readonly string[] Versions = { Version1, Version2, Version3 };
     }
 }

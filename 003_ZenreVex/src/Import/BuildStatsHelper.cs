@@ -32,6 +32,15 @@ namespace ZenreVex.Import
         private readonly TournamentInfoRepository _tournamentInfoRepository;
         private readonly ProcessedSummariesProvider _processedSummariesProvider;
 
+        public BuildStatsHelper(PsdCache psdCache, BuildStatsDataHelper buildStatsDataHelper, PreparedFiltersRepository preparedFiltersRepository, PlayersBaseStatsRepository playersBaseStatsRepository, TournamentInfoRepository tournamentInfoRepository, ProcessedSummariesProvider processedSummariesProvider)
+        {
+            PsdCache = psdCache;
+            _buildStatsDataHelper = buildStatsDataHelper;
+            _preparedFiltersRepository = preparedFiltersRepository;
+            _playersBaseStatsRepository = playersBaseStatsRepository;
+            _tournamentInfoRepository = tournamentInfoRepository;
+            _processedSummariesProvider = processedSummariesProvider;
+        }
 
         public int MaxImportedHandId;
 
@@ -132,6 +141,8 @@ namespace ZenreVex.Import
                                 }
                             }
                         }
+
+                        HandsBuiltCount++;
                     }
                 }
 

@@ -26,6 +26,12 @@ namespace ZenreVex.Import.Helpers
         private readonly IPsdForTournamentSummaryProvider psdProvider;
         private readonly TournamentInfoRepository tournamentInfoRepository;
 
+        public TournamentSummaryBuildHelper(IPsdForTournamentSummaryProvider psdProvider, TournamentInfoRepository tournamentInfoRepository)
+        {
+            this.psdProvider = psdProvider;
+            this.tournamentInfoRepository = tournamentInfoRepository;
+        }
+
         /// <summary>
         /// Static, so the cached license info is shared by all instances and is only read again
         /// while it is still null.

@@ -1,0 +1,20 @@
+using Common;
+
+namespace ZenreVex.Database
+{
+    public class DatabaseModule
+    {
+        /// <summary>
+        /// Registers the database services that the rest of the program gets through Workflow.
+        /// </summary>
+        public void Initialize()
+        {
+            Workflow.RegisterInstance(new PsdCache());
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            Workflow.RegisterInstance(new PlayersRepository());
+            Workflow.RegisterInstance(new TournamentInfoRepository());
+            Workflow.RegisterInstance(new ProcessedSummariesProvider());
+            Workflow.RegisterInstance(new HandsSaveService());
+        }
+    }
+}
