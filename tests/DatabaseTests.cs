@@ -210,6 +210,9 @@ Seat 3: Cid (big blind) folded before Flop";
         async Task BuildStats(params string[] hands)
         {
             await ImportFiles(string.Join("\n\n\n", hands));
+            // The badges cache reads the badge repository once, when it is first created.
+            if (Workflow.Get<Repository<Badge>>() == null)
+                Workflow.RegisterInstance(new Repository<Badge>());
             new DatabaseModule().Initialize();
             Workflow.RegisterInstance(new PreparedFiltersRepository());
             Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
@@ -255,6 +258,38 @@ Seat 3: Cid (big blind) folded before Flop";
             await BuildStats(Hand(1001), Hand(1002, 5));
 
             Assert.Equal(1, Vpip("Ann").Opportunities);
+        }
+    
+        [Fact]
+        public async Task ThePlayersListFiltersAndBadgesUseTheBuiltStatistics()
+        {
+            await BuildStats(Hand(1001), Hand(1002));
+            var players = new PlayersRepository();
+            players.Reload();
+            PlayerInListViewModel InList(string nickname)
+            {
+                var player = new PlayerInListViewModel();
+                player.Update(players.GetPlayer(nickname.ToNicknameRoom(Rooms.PokerStars)), Workflow.Get<PlayersBaseStatsRepository>().Get(nickname, Rooms.PokerStars), false);
+                return player;
+            }
+            var any = new Range(double.NegativeInfinity, double.PositiveInfinity);
+            var winners = new PlayersCashFilter
+            {
+                HandsRange = new Range(2, double.PositiveInfinity), VpipRange = new Range(0, 100), PfrRange = new Range(0, 100),
+                WonRange = new Range(0.01, double.PositiveInfinity), WonEvRange = any, WinRateRange = any,
+                EvWinRateRange = any, WonFromHeroRange = any
+            };
+
+            Assert.True(InList("Ann").HitsFilter(winners));
+            Assert.False(InList("Bob").HitsFilter(winners));
+            Assert.True(InList("Bob").HitsFilter((PlayersCashFilter)null));
+
+            var loose = new Badge { Id = 9, Name = "Loose", StatisticalExpression = new StatisticalExpression("Cases(1) / Opps(1) * 100 > 50", new[] { 1, 1 }) };
+            Workflow.Get<Repository<Badge>>().AddObject(loose);
+            var badges = Workflow.Get<BadgesCache>();
+            badges.Clear();
+            Assert.True(badges.IsBadgeActive(loose.Id, "Ann".ToNicknameRoom(Rooms.PokerStars), 0));
+            Assert.False(badges.IsBadgeActive(loose.Id, "Cid".ToNicknameRoom(Rooms.PokerStars), 0));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace ZenreVex.Common
         where TViewModel : ViewModelBase<TModel>
     {
         public MultiEntityListViewModel(UndoRedoManager undoRedoManager, Func<TModel, TViewModel> viewModelFactory)
-            : base(Workflow.Get<Repository<TModel>>()?.ListObjects() ?? new List<TModel>(), undoRedoManager, viewModelFactory)
+            : base(Workflow.Get<Repository<TModel>>()?.ListObjects ?? new List<TModel>(), undoRedoManager, viewModelFactory)
         {
         }
     }

@@ -58,6 +58,13 @@ namespace ZenreVex.Common
         /// </summary>
         public bool IsFrom2To10 => Left == 2 && Right == 10;
 
+        public bool IsFrom0To100 => Left == 0 && Right == 100;
+
+        /// <summary>
+        /// Negative to positive infinity, which restricts nothing.
+        /// </summary>
+        public bool IsInfToInf => double.IsNegativeInfinity(Left) && double.IsPositiveInfinity(Right);
+
         public bool Contains(double value)
         {
             return Left <= value && value <= Right;

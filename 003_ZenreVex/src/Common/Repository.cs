@@ -48,10 +48,7 @@ namespace ZenreVex.Common
 		/// <summary>
 		/// The loaded entities, in the order they were added.
 		/// </summary>
-		public List<T> ListObjects()
-		{
-			return objects.ToList();
-		}
+		public List<T> ListObjects => objects.ToList();
 
 		/// <summary>
 		/// Null when no entity has this id.

@@ -12,7 +12,7 @@ namespace ZenreVex.Common
     {
         public T SearchEntity(string watermark)
         {
-            var items = Workflow.GetOrThrow<Repository<T>>().ListObjects()
+            var items = Workflow.GetOrThrow<Repository<T>>().ListObjects
                 .Where(x => !x.IsHiddenInEditor)
                 .Select(x => new MultiEntityViewModel<T>(x));
 

@@ -52,8 +52,16 @@ namespace ZenreVex.DataModel
         /// </summary>
         public StatData GetStatDataFull(int filterId, int gameTypeId)
         {
+            return GetGameTypeDataFull(gameTypeId)?.GetStatData(filterId);
+        }
+
+        /// <summary>
+        /// Null when the player has no hands in the game type option.
+        /// </summary>
+        public GameTypeStatData GetGameTypeDataFull(int gameTypeId)
+        {
             GameTypeStatData data;
-            return GameTypeDatas.TryGetValue(gameTypeId, out data) ? data.GetStatData(filterId) : null;
+            return GameTypeDatas.TryGetValue(gameTypeId, out data) ? data : null;
         }
 
         public GameTypeStatData GetGameTypeDateOrCreate(int gameTypeId)

@@ -19,6 +19,13 @@ namespace ZenreVex.DataModel
         [ProtoMember(5)] public double NetWonFromHero;
         [ProtoMember(6)] public int HandsCount;
 
+        /// <summary>
+        /// Big blinds won per 100 hands; 0 with no hands.
+        /// </summary>
+        public double WinRate => HandsCount == 0 ? 0 : NetWonInBB * 100 / HandsCount;
+
+        public double EvWinRate => HandsCount == 0 ? 0 : AllinEvInBB * 100 / HandsCount;
+
         public void Add(PlayerStatisticsWinData data)
         {
             NetWon += data.NetWon;

@@ -16,6 +16,16 @@ namespace ZenreVex.Database
 			BadgeDeactivated = global::Common.Workflow.EventAggregator.GetEvent<PlayerBadgeDeactivated>();
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public BadgesCache() : base(new BadgesLoader())
+		{
+			var eventAggregator = global::Common.Workflow.EventAggregator;
+			eventAggregator.GetEvent<Common.MultiEntityCreated<Model.Badge>>().Subscribe(OnBadgeAdded);
+			eventAggregator.GetEvent<Common.MultiEntitySaved<Model.Badge>>().Subscribe(OnBadgeUpdated);
+			eventAggregator.GetEvent<Common.MultiEntityDeleted<Model.Badge>>().Subscribe(OnBadgeDeleted);
+			eventAggregator.GetEvent<DataView.PsdChanged>().Subscribe(OnPsdChanged);
+		}
+
 		#region Methods
 		#region Public
 

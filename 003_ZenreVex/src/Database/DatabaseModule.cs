@@ -15,6 +15,7 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(new TournamentInfoRepository());
             Workflow.RegisterInstance(new ProcessedSummariesProvider());
             Workflow.RegisterInstance(new HandsSaveService());
+            Workflow.RegisterInstance(new BadgesCache());
         }
     }
 }

@@ -29,7 +29,7 @@ namespace ZenreVex.Import
 		{
 			lock (lockObject)
 			{
-				var filters = Workflow.GetOrThrow<Repository<Filter>>().ListObjects();
+				var filters = Workflow.GetOrThrow<Repository<Filter>>().ListObjects;
 				if (preparedFilters == null || !preparedFilters.SequenceEqual(filters))
 				{
 					preparedFilters = filters;
@@ -44,7 +44,7 @@ namespace ZenreVex.Import
 		{
 			lock (lockObject)
 			{
-				var groups = Workflow.Get<Repository<FilterGroup>>()?.ListObjects() ?? new List<FilterGroup>();
+				var groups = Workflow.Get<Repository<FilterGroup>>()?.ListObjects ?? new List<FilterGroup>();
 				if (preparedFilterGroups == null || !preparedFilterGroups.SequenceEqual(groups))
 				{
 					preparedFilterGroups = groups;
