@@ -17,6 +17,7 @@ namespace ZenreVex.Import
             Workflow.RegisterInstance(new AutoImportWorker());
             Config.ConfigHeronames.I.SubscribeToAutoImport();
 
+            Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PreparedFiltersRepository());
 
             Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
