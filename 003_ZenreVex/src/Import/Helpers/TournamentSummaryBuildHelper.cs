@@ -153,8 +153,8 @@ namespace ZenreVex.Import.Helpers
 
             if (subscriptionInfo != null)
             {
-                // The limit is inclusive, and the buy-in is compared with a value held in cents.
-                return summaryData.BuyIn <= subscriptionInfo.MaxBuyinInCents;
+                // The limit is inclusive and held in cents, as for the HUD's stake check.
+                return summaryData.BuyIn * 100D <= subscriptionInfo.MaxBuyinInCents;
             }
 
             // With neither a trial nor a subscription, every summary is rejected.
