@@ -143,7 +143,7 @@ namespace ZenreVex.Import
 					break;
 
 				var expected = row[k];
-				var actor = action.Nickname == player.Nickname ? player : hand.Players.First(x => x.Nickname == action.Nickname);
+				var actor = action.Nickname == player.Nickname ? player : hand.FindPlayer(action.Nickname);
 				if (actor == player)
 				{
 					if (!expected.IsPlayersAction || (expected.Positions & player.Position) == 0)
