@@ -9,6 +9,7 @@ using Common;
 using ClientServerCommon;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.DataModel;
@@ -290,6 +291,35 @@ Seat 3: Cid (big blind) folded before Flop";
             badges.Clear();
             Assert.True(badges.IsBadgeActive(loose.Id, "Ann".ToNicknameRoom(Rooms.PokerStars), 0));
             Assert.False(badges.IsBadgeActive(loose.Id, "Cid".ToNicknameRoom(Rooms.PokerStars), 0));
+        }
+    
+
+        [Fact]
+        public async Task RegularsAreToldByTheGameTypesStatsAColourMarkerOrTheHeroName()
+        {
+            var marker = Path.Combine(PathsProvider.GetAbsoluteDir<PlayerColorMarker>(), "Cid,PS" + PathsProvider.GetExtension<PlayerColorMarker>());
+            Directory.CreateDirectory(Path.GetDirectoryName(marker));
+            new SaveLoadObjectJson().SaveObject(marker, new PlayerColorMarker { Player = "Cid".ToNicknameRoom(Rooms.PokerStars), ColorMarker = new ColorMarker { IsReg = false } });
+            ConfigHeronames.I.SetHeroname(Rooms.PokerStars, "Dan");
+            try
+            {
+                await BuildStats(Hand(1001), Hand(1002));
+                // Saving the game types drops the answers cached while the hands were built.
+                ConfigGameTypes.I.Save();
+                var tight = new GameTypeOption { FishRegOption = { RegularStats = { VpipRange = new Range(0, 50) } } };
+                var regs = Workflow.Get<IRegHelper>();
+
+                Assert.False(regs.IsReg("Ann", Rooms.PokerStars, tight));
+                Assert.True(regs.IsReg("Bob", Rooms.PokerStars, tight));
+                Assert.False(regs.IsReg("Cid", Rooms.PokerStars, tight));
+                Assert.False(regs.IsReg("Eve", Rooms.PokerStars, tight));
+                Assert.True(regs.IsReg("Dan", Rooms.PokerStars, tight));
+            }
+            finally
+            {
+                ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
+                File.Delete(marker);
+            }
         }
     }
 }

@@ -10,7 +10,10 @@ namespace ZenreVex.Database
         public void Initialize()
         {
             Workflow.RegisterInstance(new PsdCache());
-            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            var playersBaseStatsRepository = new PlayersBaseStatsRepository();
+            Workflow.RegisterInstance(playersBaseStatsRepository);
+            Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider());
+            Workflow.RegisterInstance<IRegHelper>(new RegHelper(playersBaseStatsRepository));
             Workflow.RegisterInstance(new PlayersRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
             Workflow.RegisterInstance(new ProcessedSummariesProvider());

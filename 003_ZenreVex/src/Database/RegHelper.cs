@@ -5,6 +5,16 @@ namespace ZenreVex.Database
 {
 	public class RegHelper : IRegHelper
 	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public RegHelper(PlayersBaseStatsRepository playersBaseStatsRepository)
+		{
+			PlayersBaseStatsRepository = playersBaseStatsRepository;
+			_cache = new System.Collections.Generic.Dictionary<Poker.NicknameRoom, bool>();
+			_lockObject = new object();
+
+			global::Common.Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<Model.ConfigGameTypes>>().Subscribe(OnConfigGameTypeChanged);
+		}
+
 		#region Methods
 		#region Public
 

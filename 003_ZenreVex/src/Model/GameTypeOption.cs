@@ -20,5 +20,8 @@ namespace ZenreVex.Model
 		/// </summary>
 		[ProtoMember(2)]
 		public GameType GameType;
+
+		[ProtoMember(3)]
+		public FishRegOption FishRegOption = new FishRegOption();
 	}
 }

@@ -7,5 +7,9 @@ namespace ZenreVex.Database.Controls
 	/// </summary>
 	public partial class PlayersCashFilterView : UserControl
 	{
+		public PlayersCashFilterView()
+		{
+			InitializeComponent();
+		}
 	}
 }
