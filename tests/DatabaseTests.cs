@@ -211,12 +211,18 @@ Seat 3: Cid (big blind) folded before Flop";
         async Task BuildStats(params string[] hands)
         {
             await ImportFiles(string.Join("\n\n\n", hands));
+            RegisterStatisticsServices();
+            using (var observer = new BuildStatsWorkerObserver())
+                ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
+        }
+
+        static void RegisterStatisticsServices()
+        {
             // The badges cache reads the badge repository once, when it is first created.
             if (Workflow.Get<Repository<Badge>>() == null)
                 Workflow.RegisterInstance(new Repository<Badge>());
             new DatabaseModule().Initialize();
-            Workflow.RegisterInstance(new PreparedFiltersRepository());
-            Workflow.RegisterInstance<IUnbuiltHandsProvider>(new UnbuiltHandsProvider());
+            new ImportModule().Initialize();
             Workflow.RegisterInstance<IEncryptedMessageSender>(new NoLicenceAnswers());
             var vpip = new Filter { Id = 1, Name = "VPIP" };
             var preflop = new StreetFilterOptions { Street = Streets.Preflop };
@@ -227,9 +233,6 @@ Seat 3: Cid (big blind) folded before Flop";
             var filters = new Repository<Filter>();
             filters.AddObject(vpip);
             Workflow.RegisterInstance(filters);
-
-            using (var observer = new BuildStatsWorkerObserver())
-                ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
         }
 
         static StatData Vpip(string nickname) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(1, 0);
@@ -319,6 +322,82 @@ Seat 3: Cid (big blind) folded before Flop";
             {
                 ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
                 File.Delete(marker);
+            }
+        }
+
+        [Fact]
+        public async Task AutoImportImportsWhatIsWrittenIntoTheWatchedFoldersAndBuildsIt()
+        {
+            await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
+            RegisterStatisticsServices();
+            var folder = Path.Combine(configDir, "watched");
+            var file = Path.Combine(folder, "Alpha.txt");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(file, Hand(1001).Replace("*** HOLE CARDS ***", "*** HOLE CARDS ***\nDealt to Ann [Ah Kh]"));
+            ConfigAutoImport.I.AutoImportFolders.Add(folder);
+            var autoImported = new List<long>();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(x => autoImported.Add(x.GameNumber));
+            var worker = Workflow.Get<AutoImportWorker>();
+            worker.Start();
+            void WaitFor(int count)
+            {
+                for (int i = 0; i < 300 && autoImported.Count < count; i++)
+                    Thread.Sleep(100);
+            }
+            try
+            {
+                WaitFor(1);
+                Assert.Equal(new long[] { 1001 }, autoImported);
+                Assert.Equal((1, 1), (Vpip("Ann").Cases, Vpip("Ann").Opportunities));
+                Assert.Equal("Ann", ConfigHeronames.I.GetHeroname(Rooms.PokerStars));
+
+                File.AppendAllText(file, "\n\n\n" + Hand(1002));
+                WaitFor(2);
+                Assert.Equal(new long[] { 1001, 1002 }, autoImported);
+                Assert.Equal(2, DatabaseService.GetBuiltHandsCount());
+            }
+            finally
+            {
+                worker.Stop();
+                ConfigAutoImport.I.AutoImportFolders.Clear();
+                ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
+            }
+        }
+
+        [Fact]
+        public async Task TheDatabaseDialogOffersThisProgramsDatabasesAndHandsAreImportedFromAnother()
+        {
+            await ImportFiles(Hand(1001), Hand(1002));
+            var side = databaseName + "_side";
+            try
+            {
+                var dialog = new DatabaseDialogViewModel(Server, databaseName, DatabaseTypes.H2N3, true, true, null);
+                Assert.Equal(databaseName, dialog.SelectedDatabase);
+                Assert.DoesNotContain("postgres", dialog.Databases);
+                dialog.NewDatabaseName = side;
+                dialog.CreateDatabaseCommand.Execute(null);
+                dialog.OkCommand.Execute(null);
+                Assert.Equal(side, dialog.DialogResult.DatabaseName);
+                Assert.True(DatabaseService.IsBuilt(dialog.DialogResult.ServerConnection, side));
+
+                // The program now works on the new database and imports the hands of the first.
+                ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(Server, side);
+                var offered = new DatabaseDialogViewModel(Server, null, DatabaseTypesHelper.AllDatabaseTypes, false, false, new DatabaseFilterImport()).Databases;
+                Assert.Contains(databaseName, offered);
+                Assert.DoesNotContain(side, offered);
+                var observer = new LightImportObserver();
+                ImportHelper.ImportLightFromHh(SideTrackersHelper.GetSideTrackerService(Server, databaseName).GetAllHands(DateTime.MinValue), CancellationToken.None, observer, DateTime.MinValue);
+                Assert.Equal(2, observer.HandsImportedCount);
+                Assert.Throws<NotSupportedException>(() => SideTrackersHelper.GetSideTrackerService(Server, "postgres"));
+
+                var wrongPassword = new DatabaseDialogViewModel(new ServerConnection { Host = Server.Host, Port = Server.Port, User = Server.User, Password = "wrong" }, null, DatabaseTypes.H2N3, false, false, null);
+                wrongPassword.ConnectCommand.Execute(null);
+                Assert.Empty(wrongPassword.Databases);
+                Assert.NotNull(wrongPassword.Error);
+            }
+            finally
+            {
+                PgDatabaseHelper.DropDatabase(Server, side);
             }
         }
     }

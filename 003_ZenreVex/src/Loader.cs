@@ -184,6 +184,8 @@ namespace ZenreVex {
 				new LiveModule().Initialize();
 			});
 
+			Workflow.Get<Import.AutoImportWorker>().Start();
+
 			return true;
 		}
 

@@ -18,5 +18,22 @@ namespace Common
             };
             return wnd;
         }
+
+        /// <summary>
+        /// Opens the window with its top-left corner at the mouse moved by the offsets, kept
+        /// inside the work area.
+        /// </summary>
+        public static T SetToOpenNearMouseToFitMonitor<T>(this T wnd, double offsetX = 0, double offsetY = 0) where T : Window
+        {
+            var mouse = MousePositionProvider.GetMousePositionOnScreen();
+            wnd.WindowStartupLocation = WindowStartupLocation.Manual;
+            wnd.Loaded += (s, e) =>
+            {
+                var area = SystemParameters.WorkArea;
+                wnd.Left = System.Math.Max(area.Left, System.Math.Min(mouse.X + offsetX, area.Right - wnd.ActualWidth));
+                wnd.Top = System.Math.Max(area.Top, System.Math.Min(mouse.Y + offsetY, area.Bottom - wnd.ActualHeight));
+            };
+            return wnd;
+        }
     }
 }

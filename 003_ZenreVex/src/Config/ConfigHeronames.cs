@@ -32,5 +32,22 @@ namespace ZenreVex.Config
 			lock (Heronames)
 				Heronames[room] = heroname;
 		}
+
+		/// <summary>
+		/// Keeps each room's hero name as the auto-imported hands show it.
+		/// </summary>
+		public void SubscribeToAutoImport()
+		{
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandAutoImported);
+		}
+
+		private void OnHandAutoImported(ParseAndProcess.Hand hand)
+		{
+			if (hand.HasHero && GetHeroname(hand.Room) != hand.Heroname)
+			{
+				SetHeroname(hand.Room, hand.Heroname);
+				Save();
+			}
+		}
 	}
 }

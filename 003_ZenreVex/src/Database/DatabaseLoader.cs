@@ -36,7 +36,7 @@ namespace ZenreVex.Database
                 DatabaseDialogResult result = null;
                 try
                 {
-                    result = Workflow.Get<IDatabaseDialogService>().ShowDialog(config.ServerConnection ?? new ServerConnection(), DatabaseTypes.H2N3, config.DatabaseName);
+                    result = Workflow.Get<IDatabaseDialogService>().ShowDialog(config.ServerConnection ?? new ServerConnection(), DatabaseTypes.H2N3, config.DatabaseName, isStartupDialog: true, allowCreateDatabse: true);
                 }
                 catch (Exception e)
                 {

@@ -11,6 +11,6 @@ namespace ZenreVex.Database
         /// Opens the dialog on the given connection with selectedDatabase chosen. Returns null
         /// when the dialog is cancelled or closed.
         /// </summary>
-        DatabaseDialogResult ShowDialog(ServerConnection initialServerConnection, DatabaseTypes allowedDatabaseTypes, string selectedDatabase);
+        DatabaseDialogResult ShowDialog(ServerConnection initialServerConnection, DatabaseTypes allowedDatabaseTypes, string selectedDatabase, bool isStartupDialog = false, bool allowCreateDatabse = false, IDatabaseFilter iDatabaseFilter = null);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Common;
 using Npgsql;
@@ -25,6 +26,20 @@ namespace ZenreVex.Database
                 command.Parameters.AddWithValue("name", databaseName);
                 return (bool)command.ExecuteScalar();
             }
+        }
+
+        public static List<string> GetDatabases(ServerConnection serverConnection)
+        {
+            var databases = new List<string>();
+            using (var connection = ConnectionProvider.OpenConnection(serverConnection, MaintenanceDatabase))
+            using (var command = new NpgsqlCommand("SELECT datname FROM pg_database WHERE datallowconn AND NOT datistemplate ORDER BY datname", connection))
+            using (var reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                    databases.Add(reader.GetString(0));
+            }
+
+            return databases;
         }
 
         /// <summary>

@@ -8,6 +8,11 @@ namespace ZenreVex.Import
 	/// </summary>
 	public partial class ImportView : UserControl
 	{
+		public ImportView()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Toggles the repeat-import drop-down; the Button in the header takes the click the
 		/// MenuItem would use.

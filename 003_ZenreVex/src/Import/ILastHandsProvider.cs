@@ -1,0 +1,9 @@
+namespace ZenreVex.Import
+{
+    /// <summary>
+    /// A player's last hands, for the notes icon.
+    /// </summary>
+    public interface ILastHandsProvider
+    {
+    }
+}
