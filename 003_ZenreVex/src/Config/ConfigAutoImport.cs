@@ -30,6 +30,18 @@ namespace ZenreVex.Config
         [ProtoMember(6)]
         public ServerConnection SideServerConnection;
 
+        private Import.ISideTrackerDbService sideTrackerService;
+
+        /// <summary>
+        /// Reads the second tracker's database for auto-import; made when first asked for.
+        /// </summary>
+        public Import.ISideTrackerDbService SideTrackerService => sideTrackerService ?? (sideTrackerService = Import.SideTrackersHelper.GetSideTrackerService(SideServerConnection, SideDatabaseName));
+
+        public void ResetSideTrackerService()
+        {
+            sideTrackerService = null;
+        }
+
         static ConfigAutoImport _instance;
 
         public static ConfigAutoImport I => _instance ?? (_instance = new ConfigAutoImport().Load());

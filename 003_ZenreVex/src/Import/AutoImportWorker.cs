@@ -21,6 +21,8 @@ namespace ZenreVex.Import
 
         private CancellationTokenSource cancellation;
 
+        private DateTime lastSideTrackerPass = DateTime.MinValue;
+
         public static bool IsStarted { get; private set; }
 
         public void Start()
@@ -57,17 +59,23 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// One pass over the folders; returns the number of hands imported.
+        /// One pass over the folders and the second tracker's database; returns the number of hands
+        /// imported.
         /// </summary>
-        public int ImportChangedFiles(CancellationToken cancellationToken)
+        private int ImportChangedFiles(CancellationToken cancellationToken)
         {
             var files = ConfigAutoImport.I.AutoImportFolders.Where(Directory.Exists).SelectMany(HandsFromFilesProvider.GetHhFiles)
                 .OrderBy(x => x, new AutoImportFilesSorter()).ToList();
-            if (files.Count == 0)
-                return 0;
-
             var importObserver = new LightImportObserver();
-            var imported = ImportHelper.ImportLightFromFiles(files, cancellationToken, importObserver, DateTime.MinValue);
+            var imported = files.Count == 0 ? 0 : ImportHelper.ImportLightFromFiles(files, cancellationToken, importObserver, DateTime.MinValue);
+            if (ConfigAutoImport.I.EnableImportFromSideTracker)
+            {
+                // The second tracker's hands played since the last pass began.
+                var passStarted = DateTime.Now;
+                imported += ImportHelper.ImportLightFromHh(ConfigAutoImport.I.SideTrackerService.GetAllHands(lastSideTrackerPass), cancellationToken, importObserver, DateTime.MinValue);
+                lastSideTrackerPass = passStarted;
+            }
+
             if (imported == 0 && importObserver.TournamentSummariesImportedCount == 0)
                 return 0;
 
