@@ -5,6 +5,22 @@ namespace Common
 {
     public static class FrameworkElementExtensions
     {
+        /// <summary>
+        /// Takes the adorners of the given type off the element.
+        /// </summary>
+        public static void RemoveAdornersByType(this FrameworkElement element, System.Type adornerType)
+        {
+            var layer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(element);
+            var adorners = layer?.GetAdorners(element);
+            if (adorners == null)
+                return;
+            foreach (var adorner in adorners)
+            {
+                if (adornerType.IsInstanceOfType(adorner))
+                    layer.Remove(adorner);
+            }
+        }
+
         public static void ShiftMargin(this FrameworkElement element, double left, double top)
         {
             element.Margin = element.Margin.Shift(left, top, 0, 0);

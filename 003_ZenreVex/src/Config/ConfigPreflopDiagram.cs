@@ -43,6 +43,16 @@ namespace ZenreVex.Config
         [ProtoMember(9)]
         public bool ExcludeIfFacedRaiseOrBetInHudPopups;
 
+        /// <summary>
+        /// The colours of the suited and offsuit cells of a diagram's background; pairs take the
+        /// suited colour.
+        /// </summary>
+        [ProtoMember(10)]
+        public string SuitBackground = "#FFE6E6E6";
+
+        [ProtoMember(11)]
+        public string OffsuitBackground = "#FFD2D2D2";
+
         static ConfigPreflopDiagram _instance;
 
         public static ConfigPreflopDiagram I => _instance ?? (_instance = new ConfigPreflopDiagram().Load());

@@ -14,6 +14,33 @@ namespace ZenreVex.DataView
     {
         private Brush suitBackground, offsuitBackground, pairBackground;
 
+        /// <summary>
+        /// A 13x13 grid of cells coloured as suited, pair or offsuit, with the size's corner
+        /// radius and, where the size keeps them apart, a gap between cells.
+        /// </summary>
+        public PreflopDiagramBackgroundView(PreflopDiagramSize size)
+        {
+            for (int i = 0; i < 13; i++)
+            {
+                RowDefinitions.Add(new RowDefinition());
+                ColumnDefinitions.Add(new ColumnDefinition());
+            }
+
+            for (int y = 0; y < 13; y++)
+                for (int x = 0; x < 13; x++)
+                {
+                    var cell = new Border
+                    {
+                        Background = GetCellBackgroundByCoordinates(x, y),
+                        CornerRadius = new System.Windows.CornerRadius(size.CornerRadius),
+                        Margin = new System.Windows.Thickness(size.MarginBetwwenCells ? 0.5 : 0)
+                    };
+                    SetRow(cell, y);
+                    SetColumn(cell, x);
+                    Children.Add(cell);
+                }
+        }
+
         private Brush SuitBackground
         {
             get

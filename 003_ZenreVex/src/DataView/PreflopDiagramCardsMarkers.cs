@@ -13,6 +13,11 @@ namespace ZenreVex.DataView
 
         #endregion
 
+        public PreflopDiagramCardsMarkers(UIElement adornedElement) : base(adornedElement)
+        {
+            IsHitTestVisible = false;
+        }
+
         #region Public methods
 
         /// <summary>

@@ -6,6 +6,11 @@ namespace ZenreVex.DataView
 {
     public partial class PreflopDiagramT5Lines : Adorner
     {
+        public PreflopDiagramT5Lines(UIElement adornedElement) : base(adornedElement)
+        {
+            IsHitTestVisible = false;
+        }
+
         /// <summary>
         /// Draws guide lines after the fifth and tenth rows and columns, splitting the grid into
         /// blocks of 5, 5 and 3 cells.
