@@ -25,7 +25,6 @@ namespace ZenreVex.Database
             this.allowedDatabaseTypes = allowedDatabaseTypes;
             this.databaseFilter = databaseFilter;
             AllowCreateDatabase = allowCreateDatabase;
-            IsStartupDialog = isStartupDialog;
             Host = serverConnection.Host;
             Port = serverConnection.Port;
             User = serverConnection.User;
@@ -56,8 +55,6 @@ namespace ZenreVex.Database
         public string Password { get; set; }
 
         public bool AllowCreateDatabase { get; }
-
-        public bool IsStartupDialog { get; }
 
         public List<string> Databases
         {

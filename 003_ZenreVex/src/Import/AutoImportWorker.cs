@@ -59,10 +59,9 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// One pass over the folders and the second tracker's database; returns the number of hands
-        /// imported.
+        /// One pass over the folders and the second tracker's database.
         /// </summary>
-        private int ImportChangedFiles(CancellationToken cancellationToken)
+        private void ImportChangedFiles(CancellationToken cancellationToken)
         {
             var files = ConfigAutoImport.I.AutoImportFolders.Where(Directory.Exists).SelectMany(HandsFromFilesProvider.GetHhFiles)
                 .OrderBy(x => x, new AutoImportFilesSorter()).ToList();
@@ -77,7 +76,7 @@ namespace ZenreVex.Import
             }
 
             if (imported == 0 && importObserver.TournamentSummariesImportedCount == 0)
-                return 0;
+                return;
 
             var hands = Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands().ToList();
             var summaries = Workflow.Get<UnbuiltTournamentSummariesProvider>().GetUnbuiltSummaries().ToList();
@@ -89,8 +88,6 @@ namespace ZenreVex.Import
 
             hands.ForEach(Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish);
             summaries.ForEach(x => Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Publish(x.Data));
-
-            return imported;
         }
     }
 }
