@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Threading;
 using Common;
 using ZenreVex.Common;
@@ -12,16 +11,11 @@ namespace ZenreVex.Import
     /// the progress view its progress, measured in hands. One observer may be started again for
     /// the summaries after the hands; its counts and elapsed time go on from where they were.
     /// </summary>
-    public class BuildStatsWorkerObserver : IBuildStatsWorkerObserver, IProgressProvider, IDisposable
+    public class BuildStatsWorkerObserver : WorkerProgressObserver, IBuildStatsWorkerObserver, IDisposable
     {
-        private readonly Stopwatch clock = new Stopwatch();
         private int handsProcessedCount;
         private int errorsCount;
         private bool isCompleted;
-
-        public event Action Started;
-
-        public event Action Stopped;
 
         /// <summary>
         /// Raised, on the building thread, when the first hand has been handled.
@@ -30,29 +24,11 @@ namespace ZenreVex.Import
 
         public int HandsCountToImport { get; set; }
 
-        public int HandsProcessedCount => handsProcessedCount;
+        public override int HandsProcessedCount => handsProcessedCount;
 
         public int TournamentSummariesBuilt { get; set; }
 
-        public string CurrentOperationDescription { get; set; }
-
-        public bool PerformingProgresslessOperation { get; set; }
-
-        public TimeSpan ElapsedTime => clock.Elapsed;
-
-        /// <summary>
-        /// Hands handled per second of building.
-        /// </summary>
-        public double Speed
-        {
-            get
-            {
-                var seconds = ElapsedTime.TotalSeconds;
-                return seconds > 0 ? HandsProcessedCount / seconds : 0;
-            }
-        }
-
-        public double ProgressPercents
+        public override double ProgressPercents
         {
             get
             {
@@ -63,18 +39,12 @@ namespace ZenreVex.Import
             }
         }
 
-        public string ProgressDetails =>
+        public override string ProgressDetails =>
             $"{HandsProcessedCount}{(HandsCountToImport > 0 ? "/" + HandsCountToImport : null)} {Properties.MainWindow.Hands}, {Speed.Rounded()} {Properties.MainWindow.HandsPerSecond}";
 
         public void OnPreviewStarted()
         {
             isCompleted = false;
-        }
-
-        public void OnStarted()
-        {
-            clock.Start();
-            Started?.Invoke();
         }
 
         public void OnItemHandled(Hand item)
@@ -107,7 +77,7 @@ namespace ZenreVex.Import
         {
             clock.Stop();
             LogSessions.Import.LogMessage("Statistics building stopped: " + ProgressDetails + ", hands failed: " + errorsCount);
-            Stopped?.Invoke();
+            RaiseStopped();
         }
 
         public void OnCompleted()
@@ -115,7 +85,7 @@ namespace ZenreVex.Import
             clock.Stop();
             isCompleted = true;
             LogSessions.Import.LogMessage("Statistics building completed: " + ProgressDetails + ", hands failed: " + errorsCount);
-            Stopped?.Invoke();
+            RaiseStopped();
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Threading;
 using Common;
 using ZenreVex.Common;
@@ -12,9 +11,8 @@ namespace ZenreVex.Import
     /// progress view its progress. Progress is measured in files; LightImportFromHandsObserver
     /// measures it in hands.
     /// </summary>
-    public class LightImportObserver : IWorkerObserver, IProgressProvider
+    public class LightImportObserver : WorkerProgressObserver, IWorkerObserver
     {
-        private readonly Stopwatch clock = new Stopwatch();
         private int filesProcessedCount;
         private int duplicateFilesCount;
         private int handsImportedCount;
@@ -25,10 +23,6 @@ namespace ZenreVex.Import
         private int tournamentSummariesDuplicatesCount;
         private int tournamentSummariesOutdatedCount;
         private int tournamentSummariesErrorsCount;
-
-        public event Action Started;
-
-        public event Action Stopped;
 
         public int FilesToImportCount { get; set; }
 
@@ -55,7 +49,7 @@ namespace ZenreVex.Import
         /// <summary>
         /// Every hand handled, whatever became of it.
         /// </summary>
-        public int HandsProcessedCount => handsImportedCount + duplicatesCount + outdatedCount + errorsCount;
+        public override int HandsProcessedCount => handsImportedCount + duplicatesCount + outdatedCount + errorsCount;
 
         public bool IsCompleted { get; private set; }
 
@@ -66,25 +60,7 @@ namespace ZenreVex.Import
         /// </summary>
         public bool IsStopping { get; private set; }
 
-        public string CurrentOperationDescription { get; set; }
-
-        public bool PerformingProgresslessOperation { get; set; }
-
-        public TimeSpan ElapsedTime => clock.Elapsed;
-
-        /// <summary>
-        /// Hands handled per second since the import started.
-        /// </summary>
-        public double Speed
-        {
-            get
-            {
-                var seconds = ElapsedTime.TotalSeconds;
-                return seconds > 0 ? HandsProcessedCount / seconds : 0;
-            }
-        }
-
-        public virtual double ProgressPercents
+        public override double ProgressPercents
         {
             get
             {
@@ -95,7 +71,7 @@ namespace ZenreVex.Import
             }
         }
 
-        public virtual string ProgressDetails =>
+        public override string ProgressDetails =>
             $"{HandsProcessedCount} {Properties.MainWindow.Hands}, {Speed.Rounded()} {Properties.MainWindow.HandsPerSecond}{(DuplicatesCount > 0 ? ", " + DuplicatesCount + " " + Properties.MainWindow.Duplicates : null)}";
 
         public void OnPreviewStarted()
@@ -103,12 +79,6 @@ namespace ZenreVex.Import
             IsStopping = false;
             IsCompleted = false;
             IsStopped = false;
-        }
-
-        public void OnStarted()
-        {
-            clock.Start();
-            Started?.Invoke();
         }
 
         public void OnPreviewStopped()
@@ -122,7 +92,7 @@ namespace ZenreVex.Import
             IsStopping = false;
             IsStopped = true;
             LogSessions.Import.LogMessage("Light import stopped: " + ProgressDetails);
-            Stopped?.Invoke();
+            RaiseStopped();
         }
 
         public void OnCompleted()
@@ -130,7 +100,7 @@ namespace ZenreVex.Import
             clock.Stop();
             IsCompleted = true;
             LogSessions.Import.LogMessage("Light import completed: " + ProgressDetails);
-            Stopped?.Invoke();
+            RaiseStopped();
         }
 
         public void OnOperationChanged()
