@@ -15,5 +15,7 @@ namespace ZenreVex.DataModel
         public double Vpip => VpipOpportunities == 0 ? 0 : 100.0 * VpipCount / VpipOpportunities;
 
         public double Pfr => VpipOpportunities == 0 ? 0 : 100.0 * PfrCount / VpipOpportunities;
+
+        public double Limp => LimpOpportunities == 0 ? 0 : 100.0 * LimpCount / LimpOpportunities;
     }
 }

@@ -18,10 +18,8 @@ namespace ZenreVex.Model
 
 		public bool IsReg(BaseStats stats)
 		{
-			var limp = stats.LimpOpportunities == 0 ? 0 : 100.0 * stats.LimpCount / stats.LimpOpportunities;
-
 			return RegularStats.HandsRange.Contains(stats.VpipOpportunities) && RegularStats.VpipRange.Contains(stats.Vpip) && RegularStats.PfrRange.Contains(stats.Pfr)
-				&& RegularStats.VpipPfrDifference.Contains(stats.Vpip - stats.Pfr) && RegularStats.LimpRange.Contains(limp);
+				&& RegularStats.VpipPfrDifference.Contains(stats.Vpip - stats.Pfr) && RegularStats.LimpRange.Contains(stats.Limp);
 		}
 	}
 }
