@@ -117,7 +117,7 @@ namespace ZenreVex.Database
             try
             {
                 Databases = PgDatabaseHelper.GetDatabases(serverConnection)
-                    .Where(x => DatabaseTypesHelper.GetDatabaseType(serverConnection, x) is DatabaseTypes type && (type & allowedDatabaseTypes) != 0 && databaseFilter?.IsAllowed(serverConnection, x) != false)
+                    .Where(x => databaseFilter?.IsAllowed(serverConnection, x) != false && DatabaseTypesHelper.GetDatabaseType(serverConnection, x) is DatabaseTypes type && (type & allowedDatabaseTypes) != 0)
                     .ToList();
                 Error = null;
             }
