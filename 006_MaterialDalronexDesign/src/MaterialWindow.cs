@@ -1,0 +1,11 @@
+namespace MaterialDalronexDesign
+{
+    using System.Windows;
+
+    /// <summary>
+    /// Base of the program's windows.
+    /// </summary>
+    public class MaterialWindow : Window
+    {
+    }
+}
