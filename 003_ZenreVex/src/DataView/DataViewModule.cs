@@ -1,0 +1,14 @@
+using Common;
+
+namespace ZenreVex.DataView
+{
+    public class DataViewModule
+    {
+        /// <summary>
+        /// Registers the services that the data views resolve in Workflow.
+        /// </summary>
+        public void Initialize()
+        {
+        }
+    }
+}
