@@ -30,6 +30,14 @@ namespace Common
         }
 
         /// <summary>
+        /// Inserts value at index of the key's list, a new list added first when the key is missing.
+        /// </summary>
+        public static void AddOrInsertToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, int index, TValue value)
+        {
+            dictionary.GetOrCreate(key).Insert(index, value);
+        }
+
+        /// <summary>
         /// Removes the first entry whose value equals value; false when no entry holds it.
         /// </summary>
         public static bool RemoveFirstValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)

@@ -9,6 +9,8 @@ namespace ZenreVex.DataView
         /// </summary>
         public void Initialize()
         {
+            Workflow.RegisterInstance(new Database.PlayerNotesProvider());
+            Workflow.RegisterInstance<IUncheckedHandsService>(new UncheckedHandsService());
         }
     }
 }

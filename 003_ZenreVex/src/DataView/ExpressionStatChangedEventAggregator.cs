@@ -39,6 +39,11 @@ namespace ZenreVex.DataView
             expressionStatRepo = Workflow.Get<Repository<ExpressionStat>>();
         }
 
+        public ExpressionStatChangedEventAggregator()
+        {
+            Workflow.EventAggregator.GetEvent<PsdChanged>().Subscribe(OnPsdChanged);
+        }
+
         #endregion
     }
 }

@@ -1,7 +1,14 @@
+using Common;
+
 namespace ZenreVex.DataView
 {
     public class PlayerBadgeActivatedEventAggregator : PlayerDataEventAggregator
     {
+        public PlayerBadgeActivatedEventAggregator()
+        {
+            Workflow.EventAggregator.GetEvent<Database.PlayerBadgeActivated>().Subscribe(OnBadgeActivated);
+        }
+
         /// <summary>
         /// Forwards the badge id as the changed data id.
         /// </summary>

@@ -1,7 +1,6 @@
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
-using Microsoft.Practices.Prism.Mvvm;
 
 namespace ZenreVex.DataView
 {

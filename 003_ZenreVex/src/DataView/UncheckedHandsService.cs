@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Config;
 using ZenreVex.Poker;
 
@@ -14,6 +14,11 @@ namespace ZenreVex.DataView
         private readonly object objLockUncheckedHands = new object();
 
         public event Action<UncheckedHandsCountChangedEventArgs> UncheckedHandsCountChanged = args => { };
+
+        public UncheckedHandsService()
+        {
+            EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(AddHandToUnchecked);
+        }
 
         public int GetUncheckedHandsCount(NicknameRoom player)
         {

@@ -71,6 +71,12 @@ namespace ZenreVex.ParseAndProcess
         public int IdInDatabase;
 
         /// <summary>
+        /// A hand still being played at a table, rebuilt from its live actions as it goes on, so
+        /// the same game number comes again with more actions.
+        /// </summary>
+        public bool IsDynamic;
+
+        /// <summary>
         /// The hand history text the hand was read from; null for a hand built otherwise.
         /// </summary>
         public string HHString;
@@ -117,6 +123,12 @@ namespace ZenreVex.ParseAndProcess
         /// The game type of the hand's game type option; null without one.
         /// </summary>
         public GameType GameType => GameTypeOption?.GameType;
+
+        /// <summary>
+        /// The chips put into the pots, less what was returned uncalled, in big blinds; set by
+        /// Process.
+        /// </summary>
+        public double FinalPotSizeInBB { get; private set; }
 
         /// <summary>
         /// Null when nobody of this nickname is seated.
@@ -487,6 +499,7 @@ namespace ZenreVex.ParseAndProcess
                 ranks[i] = showdown && contesting[i] ? RankCards(Players[i].PocketCards, board) : -1;
 
             var pots = new SidePots(invested, contesting);
+            FinalPotSizeInBB = Ratio(invested.Sum() - pots.Returned.Sum(), BBAmount);
             var won = new double[n];
             if (contestingIndices.Length > 0)
                 pots.Distribute(ranks, won);

@@ -1,3 +1,4 @@
+using System.Linq;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -62,6 +63,12 @@ namespace ZenreVex.ParseAndProcess
         }
 
         public bool IsCardsKnown => PocketCards != null;
+
+        /// <summary>
+        /// Called, bet or raised preflop, as the light parse counts VPIP.
+        /// </summary>
+        public bool DidVpip => Hand.StreetDatas.Where(x => x.Street == Streets.Preflop).SelectMany(x => x.Actions)
+            .Any(x => x.Nickname == Nickname && (x.Type == ActionTypes.Call || x.Type == ActionTypes.Bet || x.Type == ActionTypes.Raise));
 
         /// <summary>
         /// A regular according to the IRegHelper given to Hand.Process.

@@ -1,0 +1,10 @@
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataView
+{
+    public class UncheckedHandsCountChangedEventArgs
+    {
+        public NicknameRoom Player;
+        public int UncheckedHandsCount;
+    }
+}
