@@ -64,6 +64,11 @@ namespace ZenreVex.ParseAndProcess
         public bool IsOmaha;
 
         /// <summary>
+        /// Built from a table while it is played (HUD, replayer), not read from a finished history.
+        /// </summary>
+        public bool IsDynamic;
+
+        /// <summary>
         /// Null for cash hands.
         /// </summary>
         public HandTournamentInfo TournamentInfo;

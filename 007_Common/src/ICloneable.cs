@@ -1,0 +1,10 @@
+namespace Common
+{
+    /// <summary>
+    /// A typed copy of the object.
+    /// </summary>
+    public interface ICloneable<T>
+    {
+        T Clone();
+    }
+}
