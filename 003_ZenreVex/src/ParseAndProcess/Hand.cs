@@ -76,12 +76,6 @@ namespace ZenreVex.ParseAndProcess
         public int IdInDatabase;
 
         /// <summary>
-        /// A hand still being played at a table, rebuilt from its live actions as it goes on, so
-        /// the same game number comes again with more actions.
-        /// </summary>
-        public bool IsDynamic;
-
-        /// <summary>
         /// The hand history text the hand was read from; null for a hand built otherwise.
         /// </summary>
         public string HHString;
