@@ -12,6 +12,15 @@ namespace Common
             return (Brush)new BrushConverter().ConvertFromString(color);
         }
 
+        /// <summary>
+        /// Black on a light colour, white on a dark one, so what is drawn on the colour can be read.
+        /// </summary>
+        public static Brush ToContrastBrush(this string color)
+        {
+            var c = (Color)ColorConverter.ConvertFromString(color);
+            return 0.299 * c.R + 0.587 * c.G + 0.114 * c.B > 128 ? Brushes.Black : Brushes.White;
+        }
+
         public static Brush ToBrush(this string color, double opacity)
         {
             var brush = color.ToBrush();

@@ -20,6 +20,23 @@ namespace ZenreVex.DataView
         public NicknameRoom Player;
         public readonly GameTypeOption GameType;
 
+        public NotesIconManualViewModel(NicknameRoom player, GameTypeOption gameType, StatisticsViewContext context)
+        {
+            playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
+            uncheckedHandsService = Workflow.Get<IUncheckedHandsService>();
+            lastHandsProvider = (Import.LastHandsProvider)Workflow.Get<Import.ILastHandsProvider>();
+            Player = player;
+            GameType = gameType;
+            Context = context;
+            Config = ConfigNotesIcon.I;
+
+            HasNotes = !playerNotesProvider.GetNotes(player).IsEmptyExceptStatNotes();
+            UpdateUncheckedHandsCount(uncheckedHandsService.GetUncheckedHandsCount(player));
+            Background = Workflow.Get<IColorMarkersProvider>().GetMarkerSetByUser(player)?.Color;
+            playerNotesProvider.NotesChanged += UpdateHasNotes;
+            uncheckedHandsService.UncheckedHandsCountChanged += UpdateChecksCountManually;
+        }
+
         public StatisticsViewContext Context
         {
             get { return context; }

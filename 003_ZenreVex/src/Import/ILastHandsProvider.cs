@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
 namespace ZenreVex.Import
 {
     /// <summary>
@@ -5,5 +9,6 @@ namespace ZenreVex.Import
     /// </summary>
     public interface ILastHandsProvider
     {
+        IEnumerable<Hand> GetLastHandsKnownCards(NicknameRoom player, int count);
     }
 }

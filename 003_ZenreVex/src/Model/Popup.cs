@@ -64,6 +64,19 @@ namespace ZenreVex.Model
 				.ToList();
 		}
 
+		/// <summary>
+		/// The notes containers of every tab, inner tabs included, one for each note group.
+		/// </summary>
+		public List<NotesContainer> GetAllNotesContainersDistinct()
+		{
+			return GetAllStatPageItems()
+				.Select(x => x.Content)
+				.OfType<NotesContainer>()
+				.GroupBy(x => x.NoteGroupId)
+				.Select(x => x.First())
+				.ToList();
+		}
+
 		static bool IsSameName(string name1, string name2)
 		{
 			if (name1 == null || name2 == null) return name1 == name2;
