@@ -21,6 +21,16 @@ namespace ZenreVex.DataView
     /// </summary>
     public class NoteBox : RichTextBox
     {
+        public NoteBox()
+        {
+            KeyUp += NoteBox_KeyUp;
+            KeyDown += NoteBox_KeyDown;
+            // The editor handles drag and drop and mouse down itself, so the box listens before it.
+            PreviewDrop += NoteBox_Drop;
+            PreviewDragOver += NoteBox_DragOver;
+            PreviewMouseDown += NoteBox_MouseDown;
+        }
+
         #region Freezed group
 
         /// <summary>

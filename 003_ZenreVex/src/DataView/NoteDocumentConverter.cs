@@ -20,6 +20,11 @@ namespace ZenreVex.DataView
     {
         private readonly string heroname;
 
+        public NoteDocumentConverter(string heroname)
+        {
+            this.heroname = heroname;
+        }
+
         /// <summary>
         /// Reverses the save step: parses the stored XAML, then puts each hand back at its recorded
         /// offset; a null argument gives an empty document.

@@ -20,6 +20,17 @@ namespace ZenreVex.DataView
         /// </summary>
         public static BrushCache NotesBrushCache = new BrushCache();
 
+        public NoteManualView(Note note, NicknameRoom player, double notesBoxWidth, double notesBoxHeight)
+        {
+            this.InitializeComponent();
+            this.Note = note;
+            this.Player = player;
+            this.NoteBox.Heroname = player.Nickname;
+            this.NoteBox.Width = notesBoxWidth;
+            this.NoteBox.Height = notesBoxHeight;
+            this.NoteBox.SetDocument(new NoteDocumentConverter(player.Nickname).Convert(note.NoteBoxData));
+        }
+
         public Note Note { get; set; }
 
         public NicknameRoom Player { get; set; }

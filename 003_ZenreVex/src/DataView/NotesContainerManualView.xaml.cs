@@ -30,6 +30,14 @@ namespace ZenreVex.DataView
 
         private readonly double notesBoxHeight;
 
+        public NotesContainerManualView(double notesBoxWidth, double notesBoxHeight)
+        {
+            this.InitializeComponent();
+            this.notesBoxWidth = notesBoxWidth;
+            this.notesBoxHeight = notesBoxHeight;
+            this.Loaded += this.InitializeNotes;
+        }
+
         private void InitializeNotes(object sender, RoutedEventArgs e)
         {
             // Unsubscribes so reloading the control does not add the notes and the blank note a
@@ -45,6 +53,7 @@ namespace ZenreVex.DataView
             ZenreVex.Common.DispatcherHelper.Invoke(() => this.IsLoaded = true, DispatcherPriority.Background);
 
             this.AddNoteView(this.NewNote(), 0);
+            Workflow.Get<Database.PlayerNotesProvider>().QuickNoteAdded.Subscribe(0, this.Player, null, this.OnQuickNoteAdded);
 
             SaveNotesInWindowHelper.GetInstance(this.FindParentLogical<Window>()).AddNotesContainer(this);
         }
