@@ -13,6 +13,11 @@ namespace ZenreVex.DataView
 {
     public partial class HandsDataGrid
     {
+        public HandsDataGrid()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Fires when the ItemsSource binding updates, and subscribes to the new collection each
         /// time; the cast assumes the source is an ObservableCollection of HandInTabsData.

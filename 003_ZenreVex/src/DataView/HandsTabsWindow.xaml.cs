@@ -2,5 +2,9 @@ namespace ZenreVex.DataView
 {
     public partial class HandsTabsWindow
     {
+        public HandsTabsWindow()
+        {
+            InitializeComponent();
+        }
     }
 }
