@@ -45,5 +45,30 @@ namespace CalsaLia.Tests
             Assert.Equal(new[] { lost, won }, Sorted(new HandsInTabEvNetWonSorter(), ListSortDirection.Ascending));
             Assert.Equal(new[] { later, hand }, Sorted(new HandsInTabDatePlayerSorter(), ListSortDirection.Ascending).Select(x => x.Hand));
         }
+            [Fact]
+        public void HandPlotInfoGathersFoldsPotsAndShowdownOfAHand()
+        {
+            var plot = HandPlotInfo.FromHand(Hand.FromHandHistory(HandHistoryParserTests.Cash));
+
+            Assert.Equal(new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River }, plot.StreetInfos.Select(x => x.Street).ToArray());
+            var preflop = plot.StreetInfos[0].Actions;
+            Assert.Equal(1, Assert.IsType<MultipleFoldsActionHandPlotInfo>(preflop[0]).FoldsCount);
+            Assert.Equal("Btn Guy", Assert.IsType<SingleActionHandPlotInfo>(preflop[1]).Nickname);
+            Assert.Equal(1, Assert.IsType<MultipleFoldsActionHandPlotInfo>(preflop[2]).FoldsCount);
+            Assert.Equal(4, preflop.Count);
+
+            var flop = plot.StreetInfos[1];
+            Assert.Equal(6.5, flop.Pot);
+            Assert.Equal(2, flop.PlayersCount);
+            Assert.Equal("2c7d9h", flop.Board);
+            Assert.Empty(plot.StreetInfos[3].Actions);
+            Assert.Equal(2, plot.StreetInfos[3].PlayersCount);
+
+            Assert.True(plot.Showdown.HasShowdown);
+            var big = plot.Showdown.PlayerResults.Single(x => x.IsWinner);
+            Assert.Equal("Big", big.Nickname);
+            Assert.Equal(HandPlotHandValues.Trips, big.HandValue);
+            Assert.Equal(HandPlotHandValues.Pair, plot.Showdown.PlayerResults.Single(x => x.Nickname == "Btn Guy").HandValue);
+        }
     }
 }

@@ -40,14 +40,15 @@ namespace ZenreVex.DataView
         public static StreetHandPlotInfo FromStreetData(StreetData streetData)
         {
             // Players counted include all-in players, since they are still in the hand though they
-            // no longer act. Actions is not set here.
+            // no longer act.
             StreetHandPlotInfo streetHandPlotInfo = new StreetHandPlotInfo
             {
                 Street = streetData.Street,
                 Pot = streetData.InitialPot,
                 PotInBb = streetData.InitialPotInBB,
                 PlayersCount = streetData.ActivePlayersCount + streetData.PlayersInAllinCount,
-                Board = streetData.BoardCards?.AggregateToStr(x => x.Abbreviation)
+                Board = streetData.BoardCards?.AggregateToStr(x => x.Abbreviation),
+                Actions = new List<IActionHandPlotInfo>()
             };
 
             // Counts a run of folds; the run is flushed before the next non-fold action and once
@@ -55,7 +56,7 @@ namespace ZenreVex.DataView
             int foldsCount = 0;
             foreach (var action in streetData.Actions)
             {
-                if (action.Type == ActionType.Fold)
+                if (action.Type == ActionTypes.Fold)
                 {
                     foldsCount++;
                     continue;

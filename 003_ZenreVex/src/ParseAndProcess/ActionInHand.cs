@@ -79,6 +79,11 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public double AmountToPot { get; internal set; }
 
+        /// <summary>
+        /// A bet or raise cut to what the opponents can still cover; other actions' amount.
+        /// </summary>
+        public double AmountEff { get; internal set; }
+
         public double AmountEffInBB { get; internal set; }
 
         public double AmountEffInM { get; internal set; }

@@ -347,6 +347,12 @@ namespace ZenreVex.ParseAndProcess
                         streetBet[i] = 0;
                 }
 
+                streetData.InitialPot = invested.Sum();
+                streetData.InitialPotInBB = Ratio(streetData.InitialPot, BBAmount);
+                streetData.ActivePlayersCount = Enumerable.Range(0, n).Count(i => dealtIn[i] && !folded[i] && stack[i] > ChipsEpsilon);
+                streetData.PlayersInAllinCount = Enumerable.Range(0, n).Count(i => dealtIn[i] && !folded[i] && stack[i] <= ChipsEpsilon);
+                streetData.BoardCards = isPreflop ? null : GetBoardCards(street);
+
                 double currentBet = streetBet.DefaultIfEmpty(0).Max();
                 // A raise must grow the bet by at least the last raise: preflop the biggest blind
                 // (a straddle counts), later a big blind until someone bets.
@@ -383,6 +389,7 @@ namespace ZenreVex.ParseAndProcess
                     action.EffStacksizeInM = Ratio(effStacksize, m);
                     action.EffStacksizeToPrevAction = Ratio(effStacksize, previousAmount);
                     action.AmountToPot = Ratio(amountEff, pot);
+                    action.AmountEff = amountEff;
                     action.AmountEffInBB = Ratio(amountEff, BBAmount);
                     action.AmountEffInM = Ratio(amountEff, m);
                     action.AmountToPrevAction = Ratio(action.Amount, previousAmount);

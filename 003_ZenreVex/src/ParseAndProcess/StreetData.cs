@@ -22,5 +22,25 @@ namespace ZenreVex.ParseAndProcess
         public Card BoardStreetCard;
 
         public List<ActionInHand> Actions = new List<ActionInHand>();
+
+        /// <summary>
+        /// Pot when the street began (Hand.Process), in the hand's amounts and in big blinds.
+        /// </summary>
+        public double InitialPot;
+
+        public double InitialPotInBB;
+
+        /// <summary>
+        /// Players in the hand when the street began who could still act, and those already
+        /// all-in (Hand.Process).
+        /// </summary>
+        public int ActivePlayersCount;
+
+        public int PlayersInAllinCount;
+
+        /// <summary>
+        /// Every board card dealt up to and including this street; null preflop (Hand.Process).
+        /// </summary>
+        public List<Card> BoardCards;
     }
 }
