@@ -27,6 +27,15 @@ namespace Common
         }
 
         /// <summary>
+        /// Every space-separated word starting with a capital letter, the rest of it kept as it is;
+        /// for example "don't fold" gives "Don't Fold". A null string is returned as it is.
+        /// </summary>
+        public static string ToTitleCase(this string str)
+        {
+            return str == null ? null : string.Join(" ", str.Split(' ').Select(x => x.Length == 0 ? x : char.ToUpperInvariant(x[0]) + x.Substring(1)));
+        }
+
+        /// <summary>
         /// How many times c occurs in the string; for example "hhsd" and 'h' give 2.
         /// </summary>
         public static int CountOf(this string str, char c)

@@ -56,6 +56,16 @@ namespace ZenreVex.Database
                 yield return hand;
         }
 
+        /// <summary>
+        /// The processed stored hand of the id; null when there is none or it cannot be parsed.
+        /// </summary>
+        public static Hand GetHand(int handId)
+        {
+            foreach (Hand hand in new[] { handId }.ToHandsFromDatabase(true, true))
+                return hand;
+            return null;
+        }
+
         private static IEnumerable<Hand> ReadChunk(List<int> ids, bool process, bool skipNotParsed)
         {
             if (ids.Count == 0)

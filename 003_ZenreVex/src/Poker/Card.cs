@@ -23,6 +23,18 @@ namespace ZenreVex.Poker
             Suit = suit;
         }
 
+        /// <summary>
+        /// The card of an abbreviation such as "Ah"; throws when it is not a card.
+        /// </summary>
+        public Card(string abbreviation)
+        {
+            if (abbreviation == null || abbreviation.Length != 2 || !TryParse(abbreviation[0], abbreviation[1], out Card card))
+                throw new ArgumentException($"'{abbreviation}' is not a card", nameof(abbreviation));
+
+            Rank = card.Rank;
+            Suit = card.Suit;
+        }
+
         public string Abbreviation => RankChars[Rank - 2] + Suit.ToAbbreviation();
 
         /// <summary>
