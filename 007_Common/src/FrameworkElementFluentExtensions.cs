@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Common
 {
@@ -13,6 +14,21 @@ namespace Common
         {
             element.Margin = new Thickness(left, top, right, bottom);
             return element;
+        }
+    
+        /// <summary>
+        /// Adds the children to the panel in order and returns the panel; null children are
+        /// passed over.
+        /// </summary>
+        public static T WithChildren<T>(this T panel, params UIElement[] children)
+            where T : Panel
+        {
+            foreach (UIElement child in children)
+            {
+                if (child != null)
+                    panel.Children.Add(child);
+            }
+            return panel;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Common;
+using ZenreVex.DataView.Controls;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
