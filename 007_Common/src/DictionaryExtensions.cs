@@ -14,6 +14,16 @@ namespace Common
             return value;
         }
 
+        /// <summary>
+        /// Adds the value to the key's list, making the list when the key is missing.
+        /// </summary>
+        public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
+        {
+            if (!dictionary.TryGetValue(key, out var list))
+                dictionary.Add(key, list = new List<TValue>());
+            list.Add(value);
+        }
+
         public static IDictionary<TKey, TValue> AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {
             dictionary[key] = value;

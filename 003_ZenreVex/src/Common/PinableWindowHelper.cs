@@ -20,5 +20,20 @@ namespace ZenreVex.Common
         {
             window.SetValue(IsPinnedProperty, value);
         }
+
+        /// <summary>
+        /// Only popup windows can be pinned; other windows are left as they are.
+        /// </summary>
+        public static void PinIfPinable(Window window)
+        {
+            if (window is PopupWindow)
+                SetIsPinned(window, true);
+        }
+
+        public static void CloseIfNotPinned(this Window window)
+        {
+            if (!GetIsPinned(window))
+                window.Close();
+        }
     }
 }

@@ -1,0 +1,8 @@
+namespace ZenreVex.DataView.Services
+{
+    public enum ExportPreflopRangeFormats
+    {
+        SimplePostflop,
+        CardrunnersEV
+    }
+}
