@@ -124,6 +124,12 @@ namespace ZenreVex.ParseAndProcess
         public GameType GameType => GameTypeOption?.GameType;
 
         /// <summary>
+        /// The chips put into the pots, less what was returned uncalled, in big blinds; set by
+        /// Process.
+        /// </summary>
+        public double FinalPotSizeInBB { get; private set; }
+
+        /// <summary>
         /// Null when nobody of this nickname is seated.
         /// </summary>
         public PlayerInHand FindPlayer(string nickname)
@@ -492,6 +498,7 @@ namespace ZenreVex.ParseAndProcess
                 ranks[i] = showdown && contesting[i] ? RankCards(Players[i].PocketCards, board) : -1;
 
             var pots = new SidePots(invested, contesting);
+            FinalPotSizeInBB = Ratio(invested.Sum() - pots.Returned.Sum(), BBAmount);
             var won = new double[n];
             if (contestingIndices.Length > 0)
                 pots.Distribute(ranks, won);
