@@ -14,6 +14,15 @@ namespace ZenreVex.DataView
 
         public IAssignPopupHelper AssignPopupHelper;
 
+        public BorderLogical()
+        {
+        }
+
+        public BorderLogical(FrameworkElementLogical child)
+        {
+            AddLogicalChild(child);
+        }
+
         public override FrameworkElement GetRootView() => UpdateView(new Border());
 
         public override void AddChild(FrameworkElement rootView, FrameworkElement child)

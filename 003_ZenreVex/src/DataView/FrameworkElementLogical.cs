@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
         public Thickness Margin;
         public VerticalAlignment VerticalAlignment;
         public HorizontalAlignment HorizontalAlignment;
-        public List<FrameworkElementLogical> Children;
+        public List<FrameworkElementLogical> Children = new List<FrameworkElementLogical>();
 
         public int Column, Row;
         public int ColumnSpan, RowSpan;

@@ -7,8 +7,8 @@ namespace ZenreVex.DataView
 {
     public class GridLogical : FrameworkElementLogical
     {
-        public List<ColumnDefinitionLogical> Columns;
-        public List<RowDefinitionLogical> Rows;
+        public List<ColumnDefinitionLogical> Columns = new List<ColumnDefinitionLogical>();
+        public List<RowDefinitionLogical> Rows = new List<RowDefinitionLogical>();
 
         /// <summary>
         /// Appends to any existing columns; a count of zero or less adds nothing. For example, two
