@@ -11,7 +11,7 @@ namespace ZenreVex.DataView
     public class MainPopupView : MaterialTabControl
     {
         public static readonly DependencyProperty TabsPlacementProperty =
-            DependencyProperty.Register("TabsPlacement", typeof(PopupTabsPlacement), typeof(TextBoxLogical),
+            DependencyProperty.Register("TabsPlacement", typeof(PopupTabsPlacement), typeof(MainPopupView),
                 new PropertyMetadata(PopupTabsPlacement.TopLeft));
 
         public PopupTabsPlacement TabsPlacement
