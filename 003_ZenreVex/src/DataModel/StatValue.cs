@@ -1,3 +1,8 @@
+using System;
+using System.Globalization;
+using Common;
+using ZenreVex.Config;
+
 namespace ZenreVex.DataModel
 {
     /// <summary>
@@ -18,6 +23,25 @@ namespace ZenreVex.DataModel
         public double? Value
         {
             get { return Opps > 0 ? (double)Cases / Opps * 100 : (double?)null; }
+        }
+
+        /// <summary>
+        /// The value as a cell shows it: "--" without opportunities, one decimal below
+        /// MaxValueToDisplayOneDecimal and whole numbers above, 100 written as 99 when so set.
+        /// </summary>
+        public string ValueString
+        {
+            get
+            {
+                if (Value == null)
+                    return "--";
+                var value = Value.Value;
+                if (ConfigDataViewGeneral.I.Display99InsteadOf100 && value.IsAlmostEqual(100))
+                    value = 99;
+                return value < ConfigDataViewGeneral.I.MaxValueToDisplayOneDecimal
+                    ? Math.Round(value, 1).ToString(CultureInfo.InvariantCulture)
+                    : Math.Round(value).ToString(CultureInfo.InvariantCulture);
+            }
         }
     }
 }

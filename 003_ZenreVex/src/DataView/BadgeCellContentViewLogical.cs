@@ -18,6 +18,14 @@ namespace ZenreVex.DataView
 		private StatisticsViewContext Context;
 		private readonly StatisticsViewData statisticsViewData;
 
+		public BadgeCellContentViewLogical(BadgeCellContent badgeCellContent, Poker.NicknameRoom player, GameTypeOption gameTypeOption, StatisticsViewContext context, StatisticsViewData statisticsViewData)
+		{
+			this.badgeCellContent = badgeCellContent;
+			Context = context;
+			this.statisticsViewData = statisticsViewData;
+			IsVisible = BadgesCache.IsBadgeActive(badgeCellContent.Badge.Id, player, gameTypeOption.Id);
+		}
+
 		public void OnBadgeDeactivated()
 		{
 			// RequiresUpdate is raised only when the visibility really changes, so repeated calls

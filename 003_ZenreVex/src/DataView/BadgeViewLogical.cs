@@ -20,6 +20,11 @@ namespace ZenreVex.DataView
 
 		public bool DisplayTooltip;
 
+		public BadgeViewLogical(Badge badge)
+		{
+			this.badge = badge;
+		}
+
 		public override System.Windows.FrameworkElement GetRootView()
 		{
 			if (!badge.IsText)

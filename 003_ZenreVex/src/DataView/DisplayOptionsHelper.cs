@@ -174,11 +174,9 @@ namespace ZenreVex.DataView
                             {
                                 if (!displayOptions.PlayerNotPostedStraddle || !player.PostedStraddle)
                                 {
-                                    // By this point HeroPostedStraddle already required the
-                                    // straddler to be the hero, so this branch returns false in
-                                    // that case; the result true is reached only when nobody
-                                    // straddled.
-                                    if (displayOptions.HeroPostedStraddle)
+                                    // The hero must not be the straddler; a hand without a
+                                    // straddle passes.
+                                    if (displayOptions.HeroNotPostedStraddle)
                                     {
                                         if (hand.PlayerOnStraddle != null)
                                         {

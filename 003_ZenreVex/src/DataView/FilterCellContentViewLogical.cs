@@ -323,11 +323,22 @@ namespace ZenreVex.DataView
 
         #region statics
 
+        public FilterCellContentViewLogical(
+            [NotNull] StatCellContent statCellContent,
+            [NotNull] StatisticsViewData data,
+            [NotNull] StatisticsViewContext context,
+            int col, int row,
+            int colSpan, int rowSpan
+            ) : this(statCellContent.EntityId.GetEntity<Filter>(), row, col, row + rowSpan - 1, col + colSpan - 1)
+        {
+            Update(statCellContent, data, context);
+        }
+
         private FilterCellContentViewLogical(
             [NotNull] Filter filter,
             int row, int col,
             int mainRow, int mainCol
-            ) : base(filter.Id)
+            )
         {
             _filter = filter;
             _row = row;

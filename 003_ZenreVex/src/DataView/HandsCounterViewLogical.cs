@@ -17,6 +17,13 @@ namespace ZenreVex.DataView
         private readonly NicknameRoom nickRoom;
         private readonly StatisticsViewContext stContext;
 
+        public HandsCounterViewLogical(HandsCounterCellContent cellContent, NicknameRoom nickRoom, StatisticsViewContext stContext)
+        {
+            this.cellContent = cellContent;
+            this.nickRoom = nickRoom;
+            this.stContext = stContext;
+        }
+
         public override FrameworkElement GetRootView()
         {
             // MinWidth keeps the cell visible when the counter text is short.

@@ -14,6 +14,13 @@ namespace ZenreVex.DataView
     {
         private readonly SystemStatCellContent statCellContent;
         private readonly StatisticsViewContext context;
+
+        public StacksizeViewLogical(SystemStatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
+        {
+            this.statCellContent = statCellContent;
+            this.context = context;
+            Update(statCellContent, data, context);
+        }
         
         private void PlayerStacksizeDataChangedEventAggregatorOnDataChanged(PlayerInHand playerInHand)
         {

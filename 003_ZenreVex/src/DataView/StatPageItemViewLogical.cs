@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Common;
-using Common.MovingHelper;
+using static Common.MovingHelper;
 using ZenreVex.ClientServerCommon;
 using ZenreVex.Common;
 using ZenreVex.Config;
@@ -30,6 +30,16 @@ namespace ZenreVex.DataView
         public HudDeltaParams HudDeltaParams { get; set; }
         public int SeatNmbInHud { get; set; }
         public NicknameRoom Player { get; set; }
+
+        public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+        {
+            StatPageItem = statPageItem;
+            Data = data;
+            Context = context;
+            HudDeltaParams = hudDeltaParams;
+            Player = data.Player;
+            Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+        }
 
         /// <summary>
         /// The view is always wrapped in a BorderlessEmptyBorder, so the Border casts in this class

@@ -448,11 +448,11 @@ namespace ZenreVex.DataView
         public Thickness GetPadding(StatsTableCell cell)
         {
             // In the HUD, a custom gap overrides the cell's own padding. The left edge uses
-            // GapBetweenStatsY, and the top edge uses 3 less. Example: a gap of 5 gives a left of
-            // 5 and a top of 2.
+            // GapBetweenStatsX, and the top edge uses 3 less than GapBetweenStatsY. Example: gaps
+            // of 1 and 5 give a left of 1 and a top of 2.
             if (ConfigHudGeneral.I.CustomGapBetweenStats && viewContext.IsHud)
             {
-                return new Thickness(ConfigHudGeneral.I.GapBetweenStatsY, ConfigHudGeneral.I.GapBetweenStatsY-3, 0, 0);
+                return new Thickness(ConfigHudGeneral.I.GapBetweenStatsX, ConfigHudGeneral.I.GapBetweenStatsY-3, 0, 0);
             }
 
             return cell.Padding.ToThickness();

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using Common;
-using ZenreVex.Common.WPF.Macros;
 
 namespace ZenreVex.DataView
 {
