@@ -58,6 +58,14 @@ namespace ZenreVex.DataView
 
         public List<NoteGroup> NoteGroups;
 
+        /// <summary>
+        /// Tell the views of this player about badge and expression stat changes; a popup creates
+        /// them when missing and its clones share them.
+        /// </summary>
+        public PlayerBadgeActivatedEventAggregator BadgeActivatedEventAggregator;
+        public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;
+        public ExpressionStatChangedEventAggregator ExpressionEventAggregator;
+
         public bool IsHerosStatistics => IsHerosStatisticsMode;
 
         public bool IsPackPurchased(string packId)
