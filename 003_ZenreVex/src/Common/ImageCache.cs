@@ -1,9 +1,0 @@
-namespace ZenreVex.Common
-{
-    /// <summary>
-    /// Images shared by the badge views, resolved through the workflow.
-    /// </summary>
-    public class ImageCache
-    {
-    }
-}
