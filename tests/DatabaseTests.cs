@@ -32,7 +32,7 @@ namespace CalsaLia.Tests
         readonly string previousConfigDir = SingleFileObject.ConfigDirectory;
         readonly List<string> statuses = new List<string>();
 
-        static ServerConnection Server => new ServerConnection
+        internal static ServerConnection Server => new ServerConnection
         {
             Host = Environment.GetEnvironmentVariable("PGHOST"),
             Port = int.Parse(Environment.GetEnvironmentVariable("PGPORT") ?? "5432"),
@@ -102,7 +102,7 @@ namespace CalsaLia.Tests
         /// <summary>
         /// Ann raises on the button, the blinds fold; the stakes are $0.05/$0.10 times scale.
         /// </summary>
-        static string Hand(long gameNumber, int scale = 1)
+        internal static string Hand(long gameNumber, int scale = 1)
         {
             string Amount(double amount) => (amount * scale).ToString("0.##", CultureInfo.InvariantCulture);
             return $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit (${Amount(0.05)}/${Amount(0.1)} USD) - 2020/05/01 12:30:45

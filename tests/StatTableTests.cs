@@ -1,9 +1,19 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Common;
+using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.Import;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 using Xunit;
 
 namespace CalsaLia.Tests
@@ -44,6 +54,77 @@ namespace CalsaLia.Tests
             Assert.Equal("--", StatValueHelper.AddPrecedingZeroIfNeeded("--", hud));
             Assert.Equal("6.7", StatValueHelper.AddPrecedingZeroIfNeeded("6.7", popup));
             Assert.True(hud.IsHud);
+        }
+
+        /// <summary>
+        /// In HandHistoryParserTests.Cash Utg (50) acts first, Btn Guy (100, the hero) raises on
+        /// the button, Big (120.5) calls from the big blind and wins Btn Guy's stack.
+        /// </summary>
+        [Fact]
+        public void DisplayConditionsAreCheckedOnTheStacksAndPositionsOfAParsedHand()
+        {
+            var hand = Hand.FromHandHistory(HandHistoryParserTests.Cash);
+            PlayerInHand Player(string nickname) => hand.Players.Single(x => x.Nickname == nickname);
+            bool Hits(string nickname, DisplayOptions options) =>
+                DisplayOptionsHelper.HitsInitialOptions(hand, Player(nickname), hand.HeroPlayer, options, 100, false, null, 0);
+
+            var effStack = new DisplayOptions { EffInitialStacksizeInBBRange = new Range(40, 100) };
+            Assert.True(Hits("Utg", effStack));
+            Assert.True(Hits("Big", effStack));
+            Assert.False(Hits("Big", new DisplayOptions { EffInitialStackAmongNextPlayersInBB = new Range(1, 200) }));
+
+            var behindHero = new DisplayOptions { IsInPositionToHeroPreflop = true };
+            Assert.True(Hits("Big", behindHero));
+            Assert.False(Hits("Utg", behindHero));
+
+            var firstToAct = new DisplayOptions { EffStackOnFirstActionRange = new Range(0, 100), IsEffStackOnFirstActionInBB = true };
+            Assert.True(Hits("Utg", firstToAct));
+            Assert.False(Hits("Small", firstToAct));
+            Assert.False(Hits("Utg", new DisplayOptions { Chipsum = new Range(0, 300) }));
+
+            // The next hand: Btn Guy is broke, Utg gets the big blind and Big the small one.
+            var nextBigBlind = new DisplayOptions { Position = Positions.BB };
+            Assert.True(DisplayOptionsHelper.HitsInitialOptionsBasedOnPreviousHand(hand, Player("Utg"), null, nextBigBlind, 100, false, null, 0));
+            Assert.False(DisplayOptionsHelper.HitsInitialOptionsBasedOnPreviousHand(hand, Player("Big"), null, nextBigBlind, 100, false, null, 0));
+            Assert.Equal(Positions.SB, Player("Big").EstimatedPositionInNextHand);
+            Assert.Equal(3, hand.EstimatedActivePlayersCountInNextHand);
+        }
+
+        [Fact]
+        public async Task TheHandsCounterCountsThePlayersStoredHands()
+        {
+            var server = DatabaseTests.Server;
+            string databaseName = "calsalia_test_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I.SetCustomServer(server, databaseName);
+            try
+            {
+                await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, server, new NoDialogs());
+                Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+                var file = Path.Combine(configDir, "hands.txt");
+                File.WriteAllText(file, string.Join("\n\n\n", DatabaseTests.Hand(1001), DatabaseTests.Hand(1002), DatabaseTests.Hand(1003).Replace("Ann", "Anna")));
+                ImportHelper.ImportLightFromFiles(new[] { file }, CancellationToken.None, new LightImportObserver(), DateTime.MinValue);
+
+                var counter = new HandsCounterDataProvider();
+                Assert.Equal(2, counter.GetHandsCount("Ann".ToNicknameRoom(Rooms.PokerStars)));
+                Assert.Equal(3, counter.GetHandsCount("Bob".ToNicknameRoom(Rooms.PokerStars)));
+                Assert.Equal(0, counter.GetHandsCount("Bob".ToNicknameRoom(Rooms.Pacific)));
+            }
+            finally
+            {
+                if (PgDatabaseHelper.DatabaseExists(databaseName, server))
+                    PgDatabaseHelper.DropDatabase(server, databaseName);
+            }
+        }
+
+        class NoDialogs : ILoadStatusObserver
+        {
+            public void OnStatusChanged(string newStatus)
+            {
+            }
+
+            public void OnStartupDialogOpened() => throw new InvalidOperationException("No dialog is expected");
+
+            public void OnStartupDialogClosed(bool success) => throw new InvalidOperationException("No dialog is expected");
         }
     }
 }

@@ -6,8 +6,9 @@ namespace CalsaLia.Tests
 {
     /// <summary>
     /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
-    /// BorderOptions has a Thickness property, so under Mono a stand-in PresentationFramework with
-    /// an empty Thickness is handed in when the real one can't be found. Nothing ever makes one.
+    /// BorderOptions has a Thickness property and cell contents have alignments, so under Mono a
+    /// stand-in PresentationFramework with an empty Thickness and the two alignment enums is
+    /// handed in when the real one can't be found. Nothing ever makes a Thickness.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -28,9 +29,19 @@ namespace CalsaLia.Tests
                     presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
                     module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
+                    DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
+                    DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
                 }
                 return presentationFramework;
             };
+        }
+
+        static void DefineEnum(ModuleBuilder module, string name, params string[] values)
+        {
+            var builder = module.DefineEnum(name, TypeAttributes.Public, typeof(int));
+            for (int i = 0; i < values.Length; i++)
+                builder.DefineLiteral(values[i], i);
+            builder.CreateType();
         }
     }
 }

@@ -11,6 +11,11 @@ namespace ZenreVex.Common
 	[ProtoContract]
 	public class FontOptions
 	{
+		/// <summary>
+		/// The font of a cell whose content sets none.
+		/// </summary>
+		public static FontOptions Default = new FontOptions("white", 12);
+
 		[ProtoMember(1)]
 		public string Foreground;
 
@@ -37,6 +42,11 @@ namespace ZenreVex.Common
 		{
 			Foreground = foreground;
 			FontSize = fontSize;
+		}
+
+		public FontOptions Clone()
+		{
+			return (FontOptions)MemberwiseClone();
 		}
 	}
 }

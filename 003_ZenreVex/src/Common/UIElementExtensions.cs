@@ -76,6 +76,23 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// Draws this border with the specified border options: their brush (none when blank) and
+		/// the thickness their type and edge value give. Null options leave the border as it is.
+		/// </summary>
+		/// <param name="border">The border.</param>
+		/// <param name="options">The border options.</param>
+		/// <returns>The <see cref="Border"/> instance.</returns>
+		public static Border WithBorderOptions(this Border border, BorderOptions options)
+		{
+			if (options == null)
+				return border;
+
+			border.BorderBrush = string.IsNullOrWhiteSpace(options.Brush) ? null : options.Brush.ToBrush();
+			border.BorderThickness = options.BorderThickness;
+			return border;
+		}
+
+		/// <summary>
 		/// Packs this control into the <see cref="MaterialExpander"/> with the specified header.
 		/// </summary>
 		/// <param name="el">The element.</param>

@@ -46,6 +46,12 @@ namespace ZenreVex.Config
         [ProtoMember(8)]
         public bool IsOpportunitiesInScopes;
 
+        /// <summary>
+        /// Width and height of a badge image, in pixels.
+        /// </summary>
+        [ProtoMember(9, IsRequired = true)]
+        public double BadgesSize = 16;
+
         static ConfigDataViewGeneral _instance;
 
         public static ConfigDataViewGeneral I => _instance ?? (_instance = new ConfigDataViewGeneral().Load());

@@ -23,6 +23,14 @@ namespace ZenreVex.DataModel
             return StatDatas.TryGetValue(filterId, out statData) ? statData : null;
         }
 
+        /// <summary>
+        /// The filter's opportunities; 0 when the player has no stat for it.
+        /// </summary>
+        public int GetOpportunities(int filterId)
+        {
+            return GetStatData(filterId)?.Opportunities ?? 0;
+        }
+
         public StatData GetStatDataOrCreate(int filterId)
         {
             StatData statData;

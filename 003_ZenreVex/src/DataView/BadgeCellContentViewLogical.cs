@@ -24,6 +24,8 @@ namespace ZenreVex.DataView
 			Context = context;
 			this.statisticsViewData = statisticsViewData;
 			IsVisible = BadgesCache.IsBadgeActive(badgeCellContent.Badge.Id, player, gameTypeOption.Id);
+			Context.BadgeActivatedEventAggregator?.Subscribe(badgeCellContent.Badge.Id, player, gameTypeOption.GameType, x => OnBadgeActivated());
+			Context.BadgeDeactivatedEventAggregator?.Subscribe(badgeCellContent.Badge.Id, player, gameTypeOption.GameType, x => OnBadgeDeactivated());
 		}
 
 		public void OnBadgeDeactivated()

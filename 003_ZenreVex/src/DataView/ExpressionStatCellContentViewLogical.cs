@@ -20,6 +20,14 @@ namespace ZenreVex.DataView
 
 		private ExpressionStat _expressionStat;
 
+		public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> statCellContent, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+		{
+			_statCellContent = statCellContent;
+			_statisticsViewData = statisticsViewData;
+			_statisticsViewContext = statisticsViewContext;
+			Update();
+		}
+
 		public void OnColoraDependancyFilterDataChanged()
 		{
 			// The colour is taken from the dependency stat's value, and the view is flagged for

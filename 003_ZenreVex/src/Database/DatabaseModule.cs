@@ -19,6 +19,7 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(new ProcessedSummariesProvider());
             Workflow.RegisterInstance(new HandsSaveService());
             Workflow.RegisterInstance(new BadgesCache());
+            Workflow.RegisterInstance(new ZenreVex.Common.ImageCache());
         }
     }
 }

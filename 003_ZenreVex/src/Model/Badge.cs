@@ -1,6 +1,7 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Config;
 
 namespace ZenreVex.Model
 {
@@ -37,5 +38,10 @@ namespace ZenreVex.Model
 
 		[ProtoMember(7)]
 		public string Background;
+
+		/// <summary>
+		/// The image file's full path under Directories.Images.
+		/// </summary>
+		public string ImageFilePath => Directories.Images + "\\" + ImageFileName;
 	}
 }

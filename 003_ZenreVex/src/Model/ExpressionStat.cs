@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -24,6 +25,22 @@ namespace ZenreVex.Model
 		public ExpressionStat(StatisticalExpression expression)
 		{
 			Expression = expression;
+		}
+
+		/// <summary>
+		/// One of the filters of the formula depends on the board cards.
+		/// </summary>
+		public bool DependsOnBoard()
+		{
+			return Expression.FiltersIds.GetFilters().Any(x => x != null && x.DependsOnBoard());
+		}
+
+		/// <summary>
+		/// One of the filters of the formula depends on the player's hole cards.
+		/// </summary>
+		public bool DependsOnHoleCardsPs()
+		{
+			return Expression.FiltersIds.GetFilters().Any(x => x != null && x.DependsOnHoleCardsPs());
 		}
 	}
 }

@@ -148,5 +148,24 @@ namespace ZenreVex.Model
 		{
 			return GroupsIds;
 		}
+
+		/// <summary>
+		/// A hand strength condition sets a board texture, so the filter can only be checked
+		/// with the board cards known.
+		/// </summary>
+		public bool DependsOnBoard()
+		{
+			return HandStregth.Card.Items.OfType<HandStrengthCardCell>().Any(x => x.RequiresBoardHit);
+		}
+
+		/// <summary>
+		/// The preflop range is not full or a hand strength condition sets a made hand, so the
+		/// filter can only be checked with the player's hole cards known.
+		/// </summary>
+		public bool DependsOnHoleCardsPs()
+		{
+			return !HandStregth.IsFullPreflopRange
+			       || HandStregth.Card.Items.OfType<HandStrengthCardCell>().Any(x => x.FlopHandValueMask != 0 || x.TurnHandValueMask != 0 || x.RiverHandValueMask != 0);
+		}
 	}
 }

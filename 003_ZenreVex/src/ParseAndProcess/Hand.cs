@@ -179,6 +179,35 @@ namespace ZenreVex.ParseAndProcess
 
         #endregion
 
+        #region Display conditions
+
+        /// <summary>
+        /// Dealt players who have not folded so far.
+        /// </summary>
+        public int PlayersLeftCount => Players.Count(x => IsDealtIn(x) && !StreetDatas.Any(s => s.Actions.Any(a => a.Nickname == x.Nickname && a.Type == ActionTypes.Fold)));
+
+        /// <summary>
+        /// The chips the dealt players brought into the hand.
+        /// </summary>
+        public double Chipsum => Players.Where(IsDealtIn).Sum(x => x.InitialStacksize);
+
+        /// <summary>
+        /// Null when nobody straddled.
+        /// </summary>
+        public PlayerInHand PlayerOnStraddle => Players.FirstOrDefault(x => x.PostedStraddle);
+
+        /// <summary>
+        /// The hero when he is not sitting out; null otherwise.
+        /// </summary>
+        public PlayerInHand HeroPlayer => Players.FirstOrDefault(x => x.IsHero && !x.IsSittingOut);
+
+        /// <summary>
+        /// Players not sitting out who have chips left when the hand ends; set by Process.
+        /// </summary>
+        public int EstimatedActivePlayersCountInNextHand { get; private set; }
+
+        #endregion
+
         #region Creating
 
         /// <summary>
@@ -287,6 +316,16 @@ namespace ZenreVex.ParseAndProcess
             bool[] dealtIn = Players.Select(IsDealtIn).ToArray();
             int[] postflopOrder = AssignPositions(dealtIn);
             double m = M;
+
+            // A finished hand tells who sat out only by who was not dealt in; a hand read from a
+            // table keeps what the table showed.
+            if (!IsDynamic)
+            {
+                for (int i = 0; i < n; i++)
+                    Players[i].IsSittingOut = !dealtIn[i];
+            }
+
+            SetInitialStacks(dealtIn, m);
 
             var stack = new double[n];
             var invested = new double[n];
@@ -463,7 +502,9 @@ namespace ZenreVex.ParseAndProcess
                 }
             }
 
+            SetStacksNow(dealtIn, folded, stack);
             SetResults(dealtIn, folded, stack, invested);
+            SetNextHandEstimates(dealtIn);
 
             List<PlayerInHand> playersOnFlop = GetPlayersOnStreet(Streets.Flop);
             PlayerInHand lastOnFlop = playersOnFlop?
@@ -486,6 +527,110 @@ namespace ZenreVex.ParseAndProcess
                 player.IsInPositionFlop = onFlop && player == lastOnFlop;
                 player.IsOutOfPositionFlop = onFlop && player != lastOnFlop;
             }
+        }
+
+        /// <summary>
+        /// Sets the players' starting stacks in big blinds and in M, the effective ones against
+        /// the other dealt players and against those acting after them preflop, and who acts
+        /// first.
+        /// </summary>
+        private void SetInitialStacks(bool[] dealtIn, double m)
+        {
+            int n = Players.Count;
+            for (int i = 0; i < n; i++)
+            {
+                var player = Players[i];
+                var others = Enumerable.Range(0, n).Where(o => o != i && dealtIn[o]).Select(o => Players[o]).ToList();
+                double eff = GetEffectiveStack(player.InitialStacksize, others.Select(x => x.InitialStacksize));
+                double effAmongNext = GetEffectiveStack(player.InitialStacksize, others
+                    .Where(x => DataView.StraddleHelper.ActsLastPreflop(HasStraddle, x, player))
+                    .Select(x => x.InitialStacksize));
+
+                player.InitialStacksizeInBB = Ratio(player.InitialStacksize, BBAmount).RoundDeviation();
+                player.InitialStacksizeInM = Ratio(player.InitialStacksize, m).RoundDeviation();
+                player.EffInitialStacksizeInBB = Ratio(eff, BBAmount).RoundDeviation();
+                player.EffInitialStacksizeInM = Ratio(eff, m).RoundDeviation();
+                player.EffStackAmongNextPlayersInBB = Ratio(effAmongNext, BBAmount).RoundDeviation();
+                player.EffStackAmongNextPlayersInM = Ratio(effAmongNext, m).RoundDeviation();
+                // Everybody else dealt in acts after him preflop.
+                player.IsFirstToActInHand = dealtIn[i] && others.Count > 0
+                                            && others.All(x => DataView.StraddleHelper.ActsLastPreflop(HasStraddle, x, player));
+            }
+        }
+
+        /// <summary>
+        /// Sets the stacks as they are after the actions so far: the chips each player has left,
+        /// the effective stack against the players still in (null once folded or alone) and
+        /// against the hero (null without a hero playing).
+        /// </summary>
+        private void SetStacksNow(bool[] dealtIn, bool[] folded, double[] stack)
+        {
+            int n = Players.Count;
+            int hero = Players.FindIndex(x => x.IsHero && !x.IsSittingOut);
+            double StackLeft(int i) => dealtIn[i] ? stack[i] : Players[i].InitialStacksize;
+
+            for (int i = 0; i < n; i++)
+            {
+                var player = Players[i];
+                var opponents = Enumerable.Range(0, n).Where(o => o != i && dealtIn[o] && !folded[o]).ToList();
+
+                player.StacksizeInBBDynamic = Ratio(StackLeft(i), BBAmount);
+                player.EffStacksizeInBBDynamic = dealtIn[i] && !folded[i] && opponents.Count > 0
+                    ? Ratio(GetEffectiveStack(stack[i], opponents.Select(o => stack[o])), BBAmount)
+                    : (double?)null;
+                player.EffStacksizeVsHeroInBBDynamic = hero >= 0 && dealtIn[hero]
+                    ? Ratio(Math.Min(StackLeft(i), stack[hero]), BBAmount)
+                    : (double?)null;
+            }
+        }
+
+        /// <summary>
+        /// Estimates the next hand from this one's results: each player's stack, who will play
+        /// (not sitting out, chips left), the effective stacks among them and their positions once
+        /// the big blind has moved on to the next of them clockwise.
+        /// </summary>
+        private void SetNextHandEstimates(bool[] dealtIn)
+        {
+            int n = Players.Count;
+            var inNextHand = new bool[n];
+            for (int i = 0; i < n; i++)
+            {
+                var player = Players[i];
+                player.EstimatedInitialStackInNextHand = dealtIn[i] ? player.InitialStacksize + player.AmountWonInHand : player.InitialStacksize;
+                player.EstimatedPositionInNextHand = Positions.None;
+                inNextHand[i] = !player.IsSittingOut && player.EstimatedInitialStackInNextHand > ChipsEpsilon;
+            }
+
+            for (int i = 0; i < n; i++)
+            {
+                Players[i].EstimatedEffInitialStackInNextHand = GetEffectiveStack(Players[i].EstimatedInitialStackInNextHand,
+                    Enumerable.Range(0, n).Where(o => o != i && inNextHand[o]).Select(o => Players[o].EstimatedInitialStackInNextHand));
+            }
+
+            List<int> seated = Enumerable.Range(0, n).Where(i => inNextHand[i]).OrderBy(i => Players[i].SeatNmb).ToList();
+            int count = seated.Count;
+            EstimatedActivePlayersCountInNextHand = count;
+
+            PlayerInHand bigBlind = Players.FirstOrDefault(x => x.Position == Positions.BB);
+            if (count == 0 || bigBlind == null)
+                return;
+
+            int nextBigBlind = seated.FindIndex(i => Players[i].SeatNmb > bigBlind.SeatNmb);
+            if (nextBigBlind < 0)
+                nextBigBlind = 0;
+
+            for (int k = 0; k < count && k < PositionsFromBigBlind.Length; k++)
+                Players[seated[(nextBigBlind - k + count) % count]].EstimatedPositionInNextHand = PositionsFromBigBlind[k];
+        }
+
+        /// <summary>
+        /// The most the player can win or lose against the others: his stack up to the biggest of
+        /// theirs; 0 without others.
+        /// </summary>
+        private static double GetEffectiveStack(double stack, IEnumerable<double> othersStacks)
+        {
+            var others = othersStacks.ToList();
+            return others.Count == 0 ? 0 : Math.Min(stack, others.Max());
         }
 
         /// <summary>

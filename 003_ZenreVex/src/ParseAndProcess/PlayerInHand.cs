@@ -43,6 +43,12 @@ namespace ZenreVex.ParseAndProcess
         public bool PostedStraddle;
 
         /// <summary>
+        /// Seated but not playing: set from the table for a hand read while it is played, and by
+        /// Hand.Process for the players a finished hand did not deal in.
+        /// </summary>
+        public bool IsSittingOut;
+
+        /// <summary>
         /// Set by Hand.Process from the seats, the big blind and the button.
         /// </summary>
         public Positions Position;
@@ -137,5 +143,65 @@ namespace ZenreVex.ParseAndProcess
         /// Saw the flop and did not act last on it.
         /// </summary>
         public bool IsOutOfPositionFlop { get; internal set; }
+
+        public double InitialStacksizeInBB { get; internal set; }
+
+        /// <summary>
+        /// The starting stack in units of M, the cost of one round of blinds and antes.
+        /// </summary>
+        public double InitialStacksizeInM { get; internal set; }
+
+        /// <summary>
+        /// The starting stack up to the biggest starting stack of the other dealt players.
+        /// </summary>
+        public double EffInitialStacksizeInBB { get; internal set; }
+
+        public double EffInitialStacksizeInM { get; internal set; }
+
+        /// <summary>
+        /// The starting stack up to the biggest starting stack of the players acting after him
+        /// preflop; 0 when nobody does.
+        /// </summary>
+        public double EffStackAmongNextPlayersInBB { get; internal set; }
+
+        public double EffStackAmongNextPlayersInM { get; internal set; }
+
+        /// <summary>
+        /// Dealt in and the first to act preflop.
+        /// </summary>
+        public bool IsFirstToActInHand { get; internal set; }
+
+        /// <summary>
+        /// The chips left after the actions so far, in big blinds.
+        /// </summary>
+        public double StacksizeInBBDynamic { get; internal set; }
+
+        /// <summary>
+        /// The chips left up to the most any opponent still in has left, in big blinds; null once
+        /// the player folded or nobody else is in.
+        /// </summary>
+        public double? EffStacksizeInBBDynamic { get; internal set; }
+
+        /// <summary>
+        /// The chips left up to what the hero has left, in big blinds; null without a hero playing.
+        /// </summary>
+        public double? EffStacksizeVsHeroInBBDynamic { get; internal set; }
+
+        /// <summary>
+        /// Where the player will sit in the next hand once the blinds have moved; None when he is
+        /// not expected to play it.
+        /// </summary>
+        public Positions EstimatedPositionInNextHand { get; internal set; }
+
+        /// <summary>
+        /// The stack after this hand's result.
+        /// </summary>
+        public double EstimatedInitialStackInNextHand { get; internal set; }
+
+        /// <summary>
+        /// The estimated next stack up to the biggest estimated next stack of the others playing
+        /// the next hand.
+        /// </summary>
+        public double EstimatedEffInitialStackInNextHand { get; internal set; }
     }
 }
