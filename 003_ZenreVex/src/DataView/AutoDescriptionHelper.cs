@@ -37,6 +37,15 @@ namespace ZenreVex.DataView
 		}
 
 		/// <summary>
+		/// The display name of a hand option: its member name split into words, e.g. "Hero on
+		/// SB or BB".
+		/// </summary>
+		public static string GetDescription(HandOptionParameters par)
+		{
+			return SplitWords(par.ToString());
+		}
+
+		/// <summary>
 		/// A bound of a range ("... left" or "... right") reads "name = value"; any other
 		/// parameter is a flag, read as its name for 1 and as "Not" and its name for 0.
 		/// </summary>
