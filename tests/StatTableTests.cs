@@ -25,6 +25,7 @@ namespace CalsaLia.Tests
 
         public StatTableTests()
         {
+            WpfTypesUnderMono.Install();
             Directory.CreateDirectory(configDir);
             SingleFileObject.ConfigDirectory = configDir;
         }

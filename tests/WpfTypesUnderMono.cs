@@ -6,9 +6,10 @@ namespace CalsaLia.Tests
 {
     /// <summary>
     /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
-    /// BorderOptions has a Thickness property and cell contents have alignments, so under Mono a
-    /// stand-in PresentationFramework with an empty Thickness and the two alignment enums is
-    /// handed in when the real one can't be found. Nothing ever makes a Thickness.
+    /// BorderOptions has a Thickness property, cell contents have alignments and display options
+    /// describe themselves in a TextBlock of Inlines, so under Mono a stand-in
+    /// PresentationFramework with an empty Thickness, TextBlock and Inline and the two alignment
+    /// enums is handed in when the real one can't be found. Nothing ever makes one of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -29,6 +30,8 @@ namespace CalsaLia.Tests
                     presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
                     module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
+                    module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
                     DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
                     DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
                 }

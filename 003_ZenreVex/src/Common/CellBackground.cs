@@ -10,5 +10,15 @@ namespace ZenreVex.Common
 	[ProtoContract]
 	public class CellBackground
 	{
+		/// <summary>
+		/// A cell with no background of its own: a transparent one.
+		/// </summary>
+		public static CellBackground Default = new CellBackground { Background = "Transparent" };
+
+		/// <summary>
+		/// A colour string such as "Transparent" or "#FF303030".
+		/// </summary>
+		[ProtoMember(1)]
+		public string Background;
 	}
 }

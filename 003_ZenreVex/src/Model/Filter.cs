@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Controls;
-using System.Windows.Documents;
 using Common;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Config;
-using ZenreVex.DataView;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -90,52 +87,6 @@ namespace ZenreVex.Model
 		{
 			return !HandStregth.IsFullPreflopRange
 			       || HandStregth.Card.Items.OfType<HandStrengthCardCell>().Any(x => x.FlopHandValueMask != 0 || x.TurnHandValueMask != 0 || x.RiverHandValueMask != 0);
-		}
-
-		/// <summary>
-		/// The filter described line by line: its name when asked, its own description, then,
-		/// unless the automatic description is hidden, the actions of each street (alternative
-		/// rows joined by "OR") and the hand options.
-		/// </summary>
-		public TextBlock GetDescriptionView(bool withName = false)
-		{
-			var config = ConfigFilterDescription.I;
-			var inlines = new List<Inline>();
-			if (withName)
-				inlines.Add(new Run(Name).WithFontOptions(config.Header1));
-			if (!string.IsNullOrWhiteSpace(Description))
-				inlines.Add(new Run(Description).WithFontOptions(config.DetailsFont));
-
-			if (!IsAutoDescriptionHidden)
-			{
-				foreach (var street in Streets.Where(x => x.ActionRows.Any(r => r.Actions.Count > 0)).OrderBy(x => x.Street))
-				{
-					inlines.Add(new Run(street.Street.ToString().ToUpper()).WithFontOptions(config.Header1));
-					var rows = street.ActionRows.Where(x => x.Actions.Count > 0).ToList();
-					for (int i = 0; i < rows.Count; i++)
-					{
-						if (i > 0)
-							inlines.Add(new Run("OR").WithFontOptions(config.FootnoteFont));
-						inlines.AddRange(rows[i].Actions.SelectMany(x => x.GetDescriptionInlines()));
-					}
-				}
-
-				if (HandOptions.Count > 0)
-				{
-					inlines.Add(new Run("HAND OPTIONS").WithFontOptions(config.Header1));
-					inlines.AddRange(AutoDescriptionHelper.GetDescription(HandOptions, AutoDescriptionHelper.GetDescription));
-				}
-			}
-
-			var tb = new TextBlock();
-			for (int i = 0; i < inlines.Count; i++)
-			{
-				if (i > 0)
-					tb.Inlines.Add(new LineBreak());
-				tb.Inlines.Add(inlines[i]);
-			}
-
-			return tb;
 		}
 
 		/// <summary>

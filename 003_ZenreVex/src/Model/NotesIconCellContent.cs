@@ -1,6 +1,7 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Model.Interfaces;
 
 namespace ZenreVex.Model
 {
@@ -9,7 +10,7 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class NotesIconCellContent : ProtoObject
+	public class NotesIconCellContent : ProtoObject, IShouldBeShownAfterFold, IShoudBeShownIfStatisticsProhibited
 	{
 	}
 }

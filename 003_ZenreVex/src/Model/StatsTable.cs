@@ -25,6 +25,13 @@ namespace ZenreVex.Model
 		public List<StatsTableCell> Cells = new List<StatsTableCell>();
 
 		/// <summary>
+		/// In the HUD the table keeps its grid: empty cells stay where their row and column show
+		/// something, and the table gets rounded corners. Otherwise the HUD stacks what is shown.
+		/// </summary>
+		[ProtoMember(4)]
+		public bool DisplayAsTableInHud;
+
+		/// <summary>
 		/// The text cells in reading order: row by row, left to right.
 		/// </summary>
 		public IEnumerable<StatsTableCell> TextCellsSorted

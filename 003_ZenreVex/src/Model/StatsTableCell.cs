@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -27,6 +28,42 @@ namespace ZenreVex.Model
 		[ProtoMember(4)]
 		public bool IsDisplayOptionsHidden;
 
+		[ProtoMember(5)]
+		public int ColumnSpan = 1;
+
+		[ProtoMember(6)]
+		public int RowSpan = 1;
+
+		/// <summary>
+		/// Null for a cell with no background.
+		/// </summary>
+		[ProtoMember(7)]
+		public Templatable<CellBackground> Background;
+
+		/// <summary>
+		/// Null for a cell with no border.
+		/// </summary>
+		[ProtoMember(8)]
+		public Templatable<BorderOptions> Border;
+
+		[ProtoMember(9)]
+		public SerializableThickness BorderThickness = new SerializableThickness();
+
+		[ProtoMember(10)]
+		public SerializableThickness Padding = new SerializableThickness();
+
+		/// <summary>
+		/// When the cell is shown; null shows it always.
+		/// </summary>
+		[ProtoMember(11)]
+		public DisplayOptions DisplayOptions;
+
+		[ProtoMember(12)]
+		public VerticalAlignment VerticalAlignment;
+
+		[ProtoMember(13)]
+		public HorizontalAlignment HorizontalAlignment;
+
 		public bool IsTextual
 		{
 			get { return Content is TextCellContent; }
@@ -54,6 +91,25 @@ namespace ZenreVex.Model
 		public int? ContentExpressionStatId
 		{
 			get { return (Content as StatCellContent<ExpressionStat>)?.EntityId; }
+		}
+
+		/// <summary>
+		/// The cell shows nothing: it has no content, or text that is blank.
+		/// </summary>
+		public bool IsContentDefault()
+		{
+			return Content == null || IsTextual && string.IsNullOrWhiteSpace(TextContent.Text);
+		}
+
+		/// <summary>
+		/// The cell shows nothing and draws neither a background nor a border.
+		/// </summary>
+		public bool IsDefault()
+		{
+			string background = Background?.Value?.Background;
+			return IsContentDefault()
+			       && (background == null || background == "Transparent")
+			       && BorderThickness.IsDefault();
 		}
 
 		public override string ToString()

@@ -12,6 +12,9 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
+	[ProtoInclude(10, typeof(StacksizeCellContent)),
+	 ProtoInclude(11, typeof(CashWinRateCellContent)),
+	 ProtoInclude(12, typeof(NicknameCellContent))]
 	public class SystemStatCellContent : ProtoObject, IPopupAssignable
 	{
 		[ProtoMember(1)]

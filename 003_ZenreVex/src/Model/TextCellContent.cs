@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Model.Interfaces;
 
 namespace ZenreVex.Model
 {
@@ -9,9 +12,43 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class TextCellContent : ProtoObject
+	public class TextCellContent : ProtoObject, IPopupAssignable
 	{
 		[ProtoMember(1)]
 		public string Text;
+
+		[ProtoMember(2)]
+		public Templatable<FontOptions> TemplatableFontOptions;
+
+		/// <summary>
+		/// Colours of the text by the value of the filter ColorRangesDependancyId; null when the
+		/// font colour is kept.
+		/// </summary>
+		[ProtoMember(3)]
+		public List<ColorRange> ColorRanges;
+
+		[ProtoMember(4)]
+		public int ColorRangesDependancyId;
+
+		[ProtoMember(5)]
+		public HorizontalAlignment HorizontalAlignment;
+
+		[ProtoMember(6)]
+		public VerticalAlignment VerticalAlignment;
+
+		[ProtoMember(7)]
+		public bool IsPopupAssigned;
+
+		[ProtoMember(8)]
+		public int AssignedPopupId;
+
+		/// <summary>
+		/// Null when the cell sets no font.
+		/// </summary>
+		public FontOptions FontOptions => TemplatableFontOptions?.Value;
+
+		bool IPopupAssignable.IsPopupAssigned => IsPopupAssigned;
+
+		int IPopupAssignable.AssignedPopupId => AssignedPopupId;
 	}
 }
