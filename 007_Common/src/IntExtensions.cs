@@ -9,5 +9,13 @@ namespace Common
         {
             return value >= min && value <= max;
         }
+
+        /// <summary>
+        /// With group separators, for example 12345 gives "12,345".
+        /// </summary>
+        public static string ToStringWithComma(this int value)
+        {
+            return value.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

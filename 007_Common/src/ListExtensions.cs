@@ -43,5 +43,22 @@ namespace Common
             list.Add(created);
             return created;
         }
+
+        /// <summary>
+        /// True when both lists hold the same elements the same number of times, in any order; two
+        /// nulls count as the same.
+        /// </summary>
+        public static bool ContainstSameElementsRegardlessOrder<T>(List<T> list1, List<T> list2)
+        {
+            if (list1 == null || list2 == null)
+                return list1 == list2;
+            if (list1.Count != list2.Count)
+                return false;
+            var rest = new List<T>(list2);
+            foreach (var item in list1)
+                if (!rest.Remove(item))
+                    return false;
+            return true;
+        }
     }
 }

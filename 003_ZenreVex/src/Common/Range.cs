@@ -32,6 +32,10 @@ namespace ZenreVex.Common
         /// </summary>
         public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);
 
+        public static Range ZeroTo100 => ZeroTo100Instance;
+
+        public static Range ZeroToInf => ZeroToInfInstance;
+
         /// <summary>
         /// An empty range: its left bound lies above its right bound, so it contains no value and
         /// intersects no range.
@@ -95,6 +99,11 @@ namespace ZenreVex.Common
             return Left - precision <= other.Left && other.Right <= Right + precision;
         }
 
+        public bool Overlaps(Range other)
+        {
+            return Overlaps(other, 0);
+        }
+
         /// <summary>
         /// True when the two ranges share at least one value, allowing a gap of up to precision.
         /// An empty range intersects nothing.
@@ -130,6 +139,11 @@ namespace ZenreVex.Common
         public string GetDescription(string name, int round)
         {
             return $"{name}: {Left.ToStringOrInfinityChar(round)} - {Right.ToStringOrInfinityChar(round)}";
+        }
+
+        public string ToStringRounded()
+        {
+            return $"{Left.ToStringOrInfinityChar(2)} - {Right.ToStringOrInfinityChar(2)}";
         }
 
         /// <summary>

@@ -165,6 +165,15 @@ namespace ZenreVex.DataView
  
         [ProtoBuf.ProtoMember(14, IsRequired = true)]
         public bool IsLastPlayersActionOnStreetRiver;
+
+        public ReportHandDataActionFilter()
+        {
+            PreflopActionRows = new List<PreflopActionRows>();
+            FlopActionRows = new List<PostflopActionRows>();
+            TurnActionRows = new List<PostflopActionRows>();
+            RiverActionRows = new List<PostflopActionRows>();
+            PreflopActionFacing = new List<PreflopActionFacing>();
+        }
  
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Hits(DataModel.ReportHandData data)

@@ -161,12 +161,11 @@ namespace ZenreVex.DataView
 		    if (dr == null)
 			    return true;
 
-			// Only the two endpoints are tested, so a span that starts before the range and ends
-			// after it is reported as not intersecting.
 			if (dr.Contains(dateStart))
 				return true;
 
-		    return dr.Contains(dateEnd);
+			// A span that starts before the range and ends after it encloses it.
+		    return dr.Contains(dateEnd) || (dateStart <= dr.StartDate && dateEnd >= dr.EndDate);
 		}
 
         /// <summary>

@@ -35,6 +35,17 @@ namespace ZenreVex.DataView
 
         #endregion
 
+        public ReportFilterHelper(ReportFilter reportFilter, bool isTourneyReport, PlayerStatisticsData playerStatisticsData, TournamentInfoRepository tournamentInfoRepository)
+        {
+            _reportFilter = reportFilter;
+            _isTourneyReport = isTourneyReport;
+            _playerStatisticsData = playerStatisticsData;
+            _tournamentInfoRepository = tournamentInfoRepository;
+            _isEmptySessionLengthFilter = reportFilter.ReportHandDataFilter.CurrentSessionLengthMinutes.Overlaps(Range.ZeroToInf);
+            _isEmptyTournamentFilter = reportFilter.TournamentInfoFilter.HitsAllHands();
+            _isEmptyRebuysFilter = reportFilter.IsRebuysRangeDefault;
+        }
+
         public bool ProcessReportHandData(ReportHandData data)
         {
             // The running session length is kept only when a session-length range is set, so hands
@@ -183,6 +194,18 @@ namespace ZenreVex.DataView
         /// </summary>
         [ProtoMember(28, IsRequired = true)] public int DatePlayedHourRight = 0;
         public static ReportHandDataFilter Default = new ReportHandDataFilter();
+
+        public ReportHandDataFilter()
+        {
+            FishCount = new Range(0, 9);
+            BbAmount = new Range(0, double.PositiveInfinity);
+            PlayersInHand = new Range(2, 10);
+            TableSize = new Range(2, 10);
+            InitialStacksize = new Range(0, double.PositiveInfinity);
+            MaxFishVpip = new Range(0, 100);
+            CurrentSessionLengthMinutes = new Range(0, double.PositiveInfinity);
+            ActionFilter = new ReportHandDataActionFilter();
+        }
 
         /// <summary>
         /// All hand-level conditions; a true flag means "require this", a false flag means "don't
@@ -359,6 +382,14 @@ namespace ZenreVex.DataView
         [ProtoMember(4)] public Rooms? Room = null;
         [ProtoMember(5)] public Range TableSize = null;
         [ProtoMember(6)] public Range TotalPlayers = null;
+
+        public TournamentInfoFilter()
+        {
+            BuyIn = new Range(0, double.PositiveInfinity);
+            InitialStacksizeInBb = new Range(0, double.PositiveInfinity);
+            TableSize = new Range(2, 10);
+            TotalPlayers = new Range(0, double.PositiveInfinity);
+        }
 
         /// <summary>
         /// Unset means ranges overlap zero to infinity, table sizes overlap 2 to 10, no bounty and

@@ -12,30 +12,30 @@ namespace ZenreVex.DataView
 		public static string GetName(this ReportTypes reportType) {
 			switch (reportType) {
 			case ReportTypes.Positions:
-				return Poker.Positions;
+				return ZenreVex.Properties.Poker.Positions;
 			case ReportTypes.PositionsFullRing:
-				return Poker.PositionsFullRing;
+				return ZenreVex.Properties.Poker.PositionsFullRing;
 			case ReportTypes.MultiTable:
-				return Poker.NumberOfTables;
+				return ZenreVex.Properties.Poker.NumberOfTables;
 			case ReportTypes.Rooms:
-				return Poker.Rooms;
+				return ZenreVex.Properties.Poker.Rooms;
 			case ReportTypes.Results:
 			// Cash and tournament results share one display name; their first column headers still
 			// differ.
 			case ReportTypes.TournamentsResults:
-				return Poker.Results;
+				return ZenreVex.Properties.Poker.Results;
 			case ReportTypes.FishCount:
-				return Poker.NumberOfFishes;
+				return ZenreVex.Properties.Poker.NumberOfFishes;
 			case ReportTypes.StackSizes:
-				return Poker.Stacksizes;
+				return ZenreVex.Properties.Poker.Stacksizes;
 			case ReportTypes.Graphs:
-				return Poker.Graphs;
+				return ZenreVex.Properties.Poker.Graphs;
 			case ReportTypes.BbAmount:
-				return Poker.BigBlindSize;
+				return ZenreVex.Properties.Poker.BigBlindSize;
 			case ReportTypes.BuyIns:
-				return Poker.BuyIns;
+				return ZenreVex.Properties.Poker.BuyIns;
 			case ReportTypes.LastTournaments:
-				return Poker.LastTournaments;
+				return ZenreVex.Properties.Poker.LastTournaments;
 			}
 			// Any report type without a case here, including one added to the enum later, throws
 			// instead of getting a display name.
@@ -47,23 +47,23 @@ namespace ZenreVex.DataView
 			switch (reportType) {
 			case ReportTypes.Positions:
 			case ReportTypes.PositionsFullRing:
-				return Poker.Position;
+				return ZenreVex.Properties.Poker.Position;
 			case ReportTypes.Rooms:
-				return Poker.Room;
+				return ZenreVex.Properties.Poker.Room;
 			case ReportTypes.MultiTable:
-				return Poker.NumberOfTables;
+				return ZenreVex.Properties.Poker.NumberOfTables;
 			case ReportTypes.Results:
-				return Poker.GameType;
+				return ZenreVex.Properties.Poker.GameType;
 			case ReportTypes.FishCount:
-				return Poker.NumberOfFishes;
+				return ZenreVex.Properties.Poker.NumberOfFishes;
 			case ReportTypes.StackSizes:
-				return Poker.Stacksize;
+				return ZenreVex.Properties.Poker.Stacksize;
 			case ReportTypes.BbAmount:
-				return Poker.BigBlindSize;
+				return ZenreVex.Properties.Poker.BigBlindSize;
 			case ReportTypes.BuyIns:
-				return Poker.BuyIn;
+				return ZenreVex.Properties.Poker.BuyIn;
 			case ReportTypes.TournamentsResults:
-				return Poker.TournamentType;
+				return ZenreVex.Properties.Poker.TournamentType;
 			}
 			// Reaching here means the type has no first column; callers must not ask for one on
 			// such reports.

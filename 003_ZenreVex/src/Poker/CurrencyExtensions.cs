@@ -58,6 +58,11 @@ namespace ZenreVex.Poker
             return amount * ToUsdRatio(from) / ToUsdRatio(to);
         }
 
+        public static double ConvertCurrencies(this int amount, Currencies from, Currencies to)
+        {
+            return ((double)amount).ConvertCurrencies(from, to);
+        }
+
         private static bool IsMoney(Currencies currency)
         {
             return currency != Currencies.Points && currency != Currencies.PlayMoney;

@@ -28,5 +28,13 @@ namespace ZenreVex.Poker
         /// Name of a tournament series with its own structure; null for ordinary tournaments.
         /// </summary>
         [ProtoMember(11)] public string UniqueTournamentName;
+        /// <summary>
+        /// Starting stack in big blinds; null while unknown. Read by the report tournament filter.
+        /// </summary>
+        [ProtoMember(12)] public double? InitialStacksizeInBb;
+        /// <summary>
+        /// Players who entered the tournament; 0 while unknown.
+        /// </summary>
+        [ProtoMember(13)] public int TotalPlayers;
     }
 }

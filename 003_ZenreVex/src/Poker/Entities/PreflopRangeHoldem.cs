@@ -20,6 +20,16 @@ namespace ZenreVex.Poker.Entities
             Range = new bool[CellsCount];
         }
 
+        public PreflopRangeHoldem(bool[] range)
+        {
+            Range = range;
+        }
+
+        /// <summary>
+        /// True when no hand is in the range.
+        /// </summary>
+        public bool IsEmpty => Array.IndexOf(Range, true) < 0;
+
         public void AddHandNumber(int handNumber)
         {
             if (handNumber < 0 || handNumber >= CellsCount)

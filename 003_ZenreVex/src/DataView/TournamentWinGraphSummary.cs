@@ -1,0 +1,14 @@
+using System;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Summary shown beside a tournaments win graph; a default date means that end is unknown.
+    /// </summary>
+    public class TournamentWinGraphSummary
+    {
+        public DateTime DateStarts { get; set; }
+
+        public DateTime DateEnds { get; set; }
+    }
+}

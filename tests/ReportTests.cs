@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Poker;
+using Xunit;
+
+namespace CalsaLia.Tests
+{
+    public class ReportTests
+    {
+        // A 6-max cash hand on the button with 100 big blinds; the only fish sits in the big blind.
+        static ReportHandData CashHand(int bbAmount, int amountWon, int tableSize = 6)
+        {
+            var data = new ReportHandData
+            {
+                Date = new DateTime(2024, 3, 5, 20, 0, 0),
+                BBAmount = bbAmount,
+                AmountWon = amountWon,
+                InitialStackSize = bbAmount * 100,
+                MaxFishVpip = 45,
+                Room = Rooms.PokerStars
+            };
+            data.Currency = Currencies.Dollar;
+            data.TableSize = tableSize;
+            data.InitialPlayersCount = tableSize;
+            data.Position = Positions.BTN;
+            data.FishPositions = Positions.BB;
+            return data;
+        }
+
+        [Fact]
+        public void ReportHandDataFilterChecksStakesFishVpipAndDistanceToFish()
+        {
+            var hand = CashHand(50, 200);
+            var filter = new ReportHandDataFilter();
+            Assert.True(filter.HitsAllHands());
+            Assert.True(filter.Hits(hand));
+
+            // The fish in the big blind is two seats after the button.
+            filter.DistanceToFish = 2;
+            Assert.True(filter.Hits(hand));
+            filter.DistanceToFish = 1;
+            Assert.False(filter.Hits(hand));
+
+            // A second fish at the table: the distance rule needs exactly one.
+            var twoFish = hand;
+            twoFish.FishPositions = Positions.BB | Positions.SB;
+            filter.DistanceToFish = 2;
+            Assert.False(filter.Hits(twoFish));
+
+            filter.DistanceToFish = null;
+            filter.MaxFishVpip = new Range(40, 100);
+            Assert.True(filter.Hits(hand));
+            filter.MaxFishVpip = new Range(50, 100);
+            Assert.False(filter.Hits(hand));
+
+            filter.MaxFishVpip = new Range(0, 100);
+            filter.BbAmount = new Range(1, double.PositiveInfinity);
+            Assert.False(filter.Hits(hand));
+            Assert.False(filter.HitsAllHands());
+        }
+
+        [Fact]
+        public void TournamentInfoFilterPassesAnUnknownBuyInOnlyWhileUnset()
+        {
+            var unknown = new TournamentInfo { Room = Rooms.PokerStars, TableSize = 9 };
+            var known = new TournamentInfo { Room = Rooms.PokerStars, TableSize = 9, BuyIn = 11, HasBounty = true };
+            var filter = new TournamentInfoFilter();
+            Assert.True(filter.HitsAllHands());
+            Assert.True(filter.Hits(unknown));
+
+            filter.BuyIn = new Range(10, 20);
+            Assert.False(filter.Hits(unknown));
+            Assert.True(filter.Hits(known));
+
+            filter.HasBounty = true;
+            filter.TableSize = new Range(2, 6);
+            Assert.False(filter.Hits(known));
+        }
+
+        [Fact]
+        public void ReportDateRangePresetsAndIntersects()
+        {
+            var yesterday = new ReportDateRange { Yesterday = true, AllTime = true };
+            var range = yesterday.GetDateRange();
+            Assert.Equal(DateTime.Today.AddDays(-1), range.StartDate);
+            Assert.Equal(DateTime.Today, range.EndDate);
+            Assert.False(yesterday.Hits(DateTime.Today.AddHours(1)));
+
+            // Specific dates ending at midnight take in the whole last day.
+            var dates = new ReportDateRange { IsSpecificDatesSelected = true, DateStarts = new DateTime(2024, 3, 1), DateEnds = new DateTime(2024, 3, 10) };
+            Assert.True(dates.Hits(new DateTime(2024, 3, 10, 18, 0, 0)));
+            Assert.True(dates.Intersects(new DateTime(2024, 2, 20), new DateTime(2024, 3, 2)));
+            // A span enclosing the whole range intersects it.
+            Assert.True(dates.Intersects(new DateTime(2024, 2, 1), new DateTime(2024, 4, 1)));
+            Assert.False(dates.Intersects(new DateTime(2024, 4, 1), new DateTime(2024, 4, 2)));
+
+            Assert.True(new ReportDateRange().Intersects(DateTime.MinValue, DateTime.MinValue));
+        }
+
+        [Fact]
+        public void ResultsReportGroupsHandsByGameTypeAndSortsByStakes()
+        {
+            var hands = new List<ReportHandData> { CashHand(50, 200), CashHand(10, -30), CashHand(50, -100), CashHand(50, 300, 2) };
+            var policy = new ResultsReportPolicy();
+            var rows = hands.GroupBy(policy.GetGroup).Select(g => new WinningsReportRow
+            {
+                Title = g.Key,
+                WinningsData = g.Aggregate(new WinningsData { Currency = Currencies.Dollar }, (w, h) => w.Add(h)),
+                ReportHandDatas = g.ToList()
+            }).ToList();
+
+            var sorter = new ResultsReportSorter { SortDirection = ListSortDirection.Descending };
+            rows.Sort(sorter.Compare);
+
+            Assert.Equal(new[] { "NL 50$, 6max", "NL 50$, HU", "NL 10$, 6max" }, rows.Select(r => r.Title.ToString()));
+            var nl50 = rows[0].WinningsData;
+            Assert.Equal(2, nl50.HandsCount);
+            Assert.Equal(1.0, nl50.AmountWon, 6);
+            Assert.Equal(100.0, nl50.WinRate);
+        }
+    }
+}
