@@ -123,5 +123,29 @@ namespace CalsaLia.Tests
             Assert.Equal(1.0, nl50.AmountWon, 6);
             Assert.Equal(100.0, nl50.WinRate);
         }
+
+        [Fact]
+        public void WinGraphPointsAddUpTheHandsInDateOrder()
+        {
+            var first = CashHand(50, 100);
+            var second = CashHand(50, -50);
+            second.Date = first.Date.AddMinutes(1);
+            second.WentToSd = true;
+            second.AllInEvDiff = 150;
+            var options = new WinGraphOptions { AmountUnits = AmountUnits.BigBlind };
+
+            var data = WinGraphHelper.GetWinGraphViewData(new List<ReportHandData> { second, first }, options, out var summary, 1000);
+
+            Assert.Equal(new[] { 0.0, 2.0, 1.0 }, data.WinGraphPoints.Select(p => p.AmountWon));
+            Assert.Equal(4.0, data.WinGraphPoints[2].AllinEV);
+            Assert.Equal(-1.0, data.WinGraphPoints[2].AmountWonAtSD);
+            Assert.Equal(2, summary.HandsCount);
+            Assert.Equal(50.0, summary.WinRate);
+            Assert.Equal(4.0, data.AmountRange.Right);
+
+            // Thinned to one point per two hands after the start.
+            data = WinGraphHelper.GetWinGraphViewData(new List<ReportHandData> { first, second, CashHand(50, 50) }, options, out summary, 2);
+            Assert.Equal(new[] { 0, 2, 3 }, data.WinGraphPoints.Select(p => p.HandsCount));
+        }
     }
 }

@@ -22,6 +22,15 @@ namespace ZenreVex.DataView
         private List<ReportHandData> hands1MonthData;
         private List<ReportHandData> handsAlltimeData;
 
+        public CashGraphsByPeriods(PlayerReportData graphData)
+        {
+            handsAlltimeData = new List<ReportHandData>();
+            hands6MonthData = new List<ReportHandData>();
+            hands3MonthData = new List<ReportHandData>();
+            hands1MonthData = new List<ReportHandData>();
+            Task.Factory.StartNew(() => DivideHandByMonth(graphData)).ContinueWith(OnHandsDivided);
+        }
+
         /// <summary>
         /// The four lists must be created before this runs. Each hand goes into all time, and into
         /// a shorter period only if it is in every longer one, since 31 &lt; 92 &lt; 182 days.
