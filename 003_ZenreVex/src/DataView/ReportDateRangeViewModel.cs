@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Input;
@@ -78,6 +79,13 @@ namespace ZenreVex.DataView
                 }
                 while (original != assumed);
             }
+        }
+
+        public ReportDateRangeViewModel()
+        {
+            AvailableHours = Enumerable.Range(1, 24).ToList();
+            AvailableDays = Enumerable.Range(1, 31).ToList();
+            PropertyChanged += AfterPropertyChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -103,6 +103,21 @@ namespace ZenreVex.DataView
             set;
         }
 
+		/// <summary>
+		/// The date range dialog starts from the report's saved range and applies a new one through
+		/// OnDateRangeSelected.
+		/// </summary>
+		protected ReportViewModel(ReportTypes type, bool isTourney)
+		{
+			Type = type;
+			IsTourney = isTourney;
+			Name = type.GetName();
+			var dateRange = ConfigReports.I.GetDateRange(type, isTourney);
+			DateRangeDialog = new ReportDateRangeViewModel { LastAppliedDateRange = dateRange };
+			DateRangeDialog.SetModel(dateRange);
+			DateRangeDialog.DateRangeChanged += OnDateRangeSelected;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDateRangeSelected(ReportDateRange dateRangeType) {
 			ConfigReports.I.SetDateRange(Type, dateRangeType, IsTourney);
