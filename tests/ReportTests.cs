@@ -147,5 +147,27 @@ namespace CalsaLia.Tests
             data = WinGraphHelper.GetWinGraphViewData(new List<ReportHandData> { first, second, CashHand(50, 50) }, options, out summary, 2);
             Assert.Equal(new[] { 0, 2, 3 }, data.WinGraphPoints.Select(p => p.HandsCount));
         }
+
+        [Fact]
+        public void CashHandsSplitIntoSessionsAtLongPauses()
+        {
+            var start = CashHand(50, 100).Date;
+            var hands = new[] { 0, 20, 45, 120, 140 }.Select(minutes =>
+            {
+                var hand = CashHand(50, 100);
+                hand.Date = start.AddMinutes(minutes);
+                return hand;
+            }).Reverse().ToList();
+            var tourney = CashHand(50, 100);
+            tourney.IsTourney = true;
+            hands.Add(tourney);
+
+            var sessions = SessionsHelper.GetCashSessions(hands, Currencies.Dollar);
+
+            Assert.Equal(new[] { 3, 2 }, sessions.Select(x => x.HandDatas.Count));
+            Assert.Equal(start.AddMinutes(45), sessions[0].DateEnds);
+            Assert.Equal(start.AddMinutes(120), sessions[1].DateStarts);
+            Assert.Equal(3.0, sessions[0].WinningsData.AmountWon, 6);
+        }
     }
 }

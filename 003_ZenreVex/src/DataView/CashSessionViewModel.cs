@@ -104,13 +104,19 @@ namespace ZenreVex.DataView
         public ICommand RefreshCommand { get; set; }
         #endregion
 
+        public CashSessionViewModel(CashSession cashSession, IPlayersProvider players)
+        {
+            RefreshCommand = new RelayCommand(Refresh, CanRefresh);
+            Model(cashSession, players);
+        }
+
         /// <summary>
-        /// Order matters: CashSession must be set before Hands is built, and Graph is replaced here
-        /// so Refresh can load the new instance. Hands uses the Players property, not the players
-        /// argument, so that property must already be set.
+        /// Order matters: CashSession and Players must be set before Hands is built, and Graph is
+        /// replaced here so Refresh can load the new instance.
         /// </summary>
         private void Model(CashSession cashSession, IPlayersProvider players)
         {
+            Players = players;
             CashSession = cashSession;
             Graph = new WinGraphReportViewModel(cashSession.HandDatas, false);
             DateStarts = cashSession.DateStarts;
