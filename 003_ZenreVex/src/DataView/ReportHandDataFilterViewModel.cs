@@ -342,8 +342,7 @@ namespace ZenreVex.DataView
             set
             {
                 _fishVpip = value;
-                // Raises the notice under the name MaxFishVpip, not the property name FishVpip.
-                RaisePropertyChanged("MaxFishVpip");
+                RaisePropertyChanged();
             }
         }
 
