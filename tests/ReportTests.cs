@@ -64,6 +64,44 @@ namespace CalsaLia.Tests
             Assert.False(filter.HitsAllHands());
         }
 
+        class FiltersStateObserver : ZenreVex.DataView.Reports.IReportFiltersStateChangedObserver
+        {
+            public readonly List<ZenreVex.DataView.Reports.ReportFiltersStateInfo> States = new List<ZenreVex.DataView.Reports.ReportFiltersStateInfo>();
+
+            public void OnReportFiltersStateChanged(ZenreVex.DataView.Reports.ReportFiltersStateInfo state, bool requiresDataUpdate = true) => States.Add(state);
+        }
+
+        [Fact]
+        public void ReportFilterEditsApplyAsChipsThatClearTheirOwnCondition()
+        {
+            var observer = new FiltersStateObserver();
+            var state = new ReportFilterStateViewModel(observer, null);
+            var editor = state.ReportFilter.ReportHandDataFilter;
+            editor.IsZoom = true;
+            editor.Positions.IsBTN = true;
+            editor.FishCount.Right = 2;
+            state.ApplyFilterCommand.Execute(null);
+
+            Assert.Single(observer.States);
+            var hand = CashHand(50, 200);
+            Assert.False(state.ActiveFilter.ReportHandDataFilter.Hits(hand));
+            hand.IsZoom = true;
+            Assert.True(state.ActiveFilter.ReportHandDataFilter.Hits(hand));
+            Assert.Equal(3, state.FilterCells.Count);
+            Assert.Same(state.ActiveFilter, observer.States[0].CustomFilter);
+
+            // Removing the zoom chip keeps the other conditions.
+            state.RemoveFilterCellCommand.Execute(state.FilterCells.Single(x => x.Text == ZenreVex.Properties.Poker.IsZoom));
+            Assert.Equal(2, observer.States.Count);
+            Assert.False(state.ActiveFilter.ReportHandDataFilter.IsZoom);
+            Assert.Equal(Positions.BTN, state.ActiveFilter.ReportHandDataFilter.PlayerPositions);
+            Assert.Equal(new[] { "Fish count: 0 - 2", "Positions: BTN" }, state.FilterCells.Select(x => x.Text));
+
+            // Applying the editor unchanged is no change.
+            state.ApplyFilterCommand.Execute(null);
+            Assert.Equal(2, observer.States.Count);
+        }
+
         [Fact]
         public void TournamentInfoFilterPassesAnUnknownBuyInOnlyWhileUnset()
         {

@@ -75,6 +75,18 @@ namespace Common
         }
 
         /// <summary>
+        /// The string cut to maxLength characters, its end replaced by "..." when it was longer;
+        /// for example "AA,KK,QQ" with 6 gives "AA,...". A null string is returned as it is.
+        /// </summary>
+        public static string CutOverflow(this string str, int maxLength)
+        {
+            if (str == null || str.Length <= maxLength)
+                return str;
+
+            return str.Substring(0, maxLength - 3) + "...";
+        }
+
+        /// <summary>
         /// The string without its last count characters; for example "\Main\" with 1 gives "\Main".
         /// A string no longer than count gives "".
         /// </summary>

@@ -9,7 +9,7 @@ namespace Common
     /// </summary>
     public abstract class ViewModelBase<T> : ObservableObject
     {
-        public T Model { get; }
+        public T Model { get; set; }
 
         public object Parent { get; }
 

@@ -14,9 +14,30 @@ namespace ZenreVex.Common
 
         private bool _isRightInfinityPossible = true;
 
+        private readonly IRangeChangedObserver _observer;
+
         public RangeViewModel(Range model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
         }
+
+        /// <summary>
+        /// The observer is told of every later edit of a bound; loading the model tells it
+        /// nothing.
+        /// </summary>
+        public RangeViewModel(Range model, IRangeChangedObserver observer) : this(model, null, observer)
+        {
+        }
+
+        public RangeViewModel(Range model, Range defaultRange, IRangeChangedObserver observer = null) : base(model)
+        {
+            DefaultRange = defaultRange;
+            _observer = observer;
+        }
+
+        /// <summary>
+        /// The bounds the range has when nothing is chosen; null when none was given.
+        /// </summary>
+        public Range DefaultRange { get; }
 
         public override void SetModel(Range model)
         {
@@ -38,6 +59,7 @@ namespace ZenreVex.Common
             {
                 _left = value;
                 RaisePropertyChanged(nameof(Left));
+                _observer?.OnRangeChanged(GetModel());
             }
         }
 
@@ -54,6 +76,7 @@ namespace ZenreVex.Common
 
                 _right = value;
                 RaisePropertyChanged(nameof(Right));
+                _observer?.OnRangeChanged(GetModel());
             }
         }
 

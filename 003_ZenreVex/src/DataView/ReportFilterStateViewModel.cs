@@ -5,7 +5,7 @@ namespace ZenreVex.DataView
 	using System.Collections.ObjectModel;
 	using System.Linq;
 	using System.Windows.Input;
-	using Common;
+	using global::Common;
 	using ZenreVex.Poker;
 	using Microsoft.Practices.Prism;
 	using Reports;
@@ -119,6 +119,46 @@ namespace ZenreVex.DataView
 		public ICommand ResetFilterCommand => new RelayCommand(OnResetFilter);
 
 		public RelayCommand<ReportFilterCellViewModel> RemoveFilterCellCommand { get; set; }
+
+		/// <summary>
+		/// The state saved for the report comes back. With a file active last, the recent files are
+		/// read and the first of them, that file, is applied again (OnLastFiltersLoaded); otherwise
+		/// the recent list is filled and the custom filter restored without telling the observer,
+		/// as the report reads it on its first update.
+		/// </summary>
+		public ReportFilterStateViewModel(IReportFiltersStateChangedObserver observer, ReportFiltersStateInfo savedState)
+		{
+			this.observer = observer;
+			FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+			RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+			LastFiltersDialog = new ReportLastFiltersDialogViewModel();
+			LastFiltersDialog.LastFiltersLoaded += OnLastFiltersLoaded;
+			LastFiltersDialog.ActiveFilterChanged += OnActiveFilterChanged;
+			FileDialog = new ReportFilterFileDialogViewModel(this);
+			FileDialog.FilterSavedAs += OnFilterSavedAs;
+			FileDialog.FilterFileChanged += HandleFilterFileChanged;
+			SetFilterViewModel(null);
+
+			if (savedState == null)
+			{
+				return;
+			}
+
+			if (savedState.ActiveFilterFile != null)
+			{
+				_ = LastFiltersDialog.LoadAsync(savedState.LastFiltersFiles);
+				return;
+			}
+
+			LastFiltersDialog.HandleFiltersLoaded(ReportFilterFileInfo.Load(savedState.LastFiltersFiles));
+			if (savedState.CustomFilter != null)
+			{
+				ActiveFilter = savedState.CustomFilter;
+				activeFilter = ActiveFilter.CloneByProto();
+				SetFilterCells(ActiveFilter);
+				SetFilterViewModel(ActiveFilter);
+			}
+		}
 
 		/// <summary>
 		/// isResetting must be set before the popup closes, or closing would first apply the edits

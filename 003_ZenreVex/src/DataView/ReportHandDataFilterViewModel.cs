@@ -60,6 +60,12 @@ namespace ZenreVex.DataView
         private int _datePlayedHourLeft;
         private int _datePlayedHourRight;
 
+        public ReportHandDataFilterViewModel(ReportHandDataFilter model, IReportHandDataFilterChangedObserver reportHandDataFilterChangedObserver = null) : base(model)
+        {
+            _reportHandDataFilterChangedObserver = reportHandDataFilterChangedObserver;
+            PropertyChanged += OnChildPropertyChanged;
+        }
+
         public override void SetModel(ReportHandDataFilter model)
         {
             // Raised before the first child view model is created and cleared after the last.
@@ -195,7 +201,7 @@ namespace ZenreVex.DataView
         /// Every Rooms value is listed, then null as the last entry, so the room picker also offers
         /// no specific room.
         /// </summary>
-        public List<Rooms?> AvailableRooms { get; set; } = EnumHelper.GetEnumValues<Rooms>().Concat(new Rooms?[] { null }).ToList();
+        public List<Rooms?> AvailableRooms { get; set; } = EnumHelper.GetValues<Rooms>().Cast<Rooms?>().Concat(new Rooms?[] { null }).ToList();
 
         public Rooms? Room
         {

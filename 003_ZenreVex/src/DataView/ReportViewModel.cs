@@ -105,7 +105,7 @@ namespace ZenreVex.DataView
 
 		/// <summary>
 		/// The date range dialog starts from the report's saved range and applies a new one through
-		/// OnDateRangeSelected.
+		/// OnDateRangeSelected; the filter state starts from the report's saved filters.
 		/// </summary>
 		protected ReportViewModel(ReportTypes type, bool isTourney)
 		{
@@ -116,6 +116,7 @@ namespace ZenreVex.DataView
 			DateRangeDialog = new ReportDateRangeViewModel { LastAppliedDateRange = dateRange };
 			DateRangeDialog.SetModel(dateRange);
 			DateRangeDialog.DateRangeChanged += OnDateRangeSelected;
+			FilterState = new ReportFilterStateViewModel(this, ConfigReports.I.GetLastFiltersInfo(type, isTourney));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

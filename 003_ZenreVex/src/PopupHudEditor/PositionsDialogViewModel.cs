@@ -149,6 +149,14 @@ namespace ZenreVex.PopupHudEditor
         public ICommand CheckAllCommand { get; set; }
         public ICommand UncheckAllCommand { get; set; }
 
+        public PositionsDialogViewModel(Positions model) : base(model)
+        {
+            CheckAllCommand = new RelayCommand(CheckAll);
+            UncheckAllCommand = new RelayCommand(UncheckAll);
+            PropertyChanged += HandlePropertyChanged;
+            HandlePropertyChanged(this, new PropertyChangedEventArgs(null));
+        }
+
         public override void SetModel(Positions model)
         {            
             // Each flag is tested on its own, so a value holding several seats sets several

@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Told by a RangeViewModel each time one of its bounds is edited.
+    /// </summary>
+    public interface IRangeChangedObserver
+    {
+        void OnRangeChanged(Range range);
+    }
+}
