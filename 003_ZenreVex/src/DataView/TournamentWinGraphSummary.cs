@@ -10,5 +10,10 @@ namespace ZenreVex.DataView
         public DateTime DateStarts { get; set; }
 
         public DateTime DateEnds { get; set; }
+
+        /// <summary>
+        /// The results of the tournaments the graph shows.
+        /// </summary>
+        public DataModel.TournamentsWinData WinData { get; set; }
     }
 }

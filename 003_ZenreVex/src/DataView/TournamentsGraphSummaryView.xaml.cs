@@ -7,5 +7,9 @@ namespace ZenreVex.DataView
     /// </summary>
     public partial class TournamentsGraphSummaryView : UserControl
     {
+        public TournamentsGraphSummaryView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,5 +7,9 @@ namespace ZenreVex.DataView
     /// </summary>
     public partial class TournamentsWinGraphView : UserControl
     {
+        public TournamentsWinGraphView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -39,6 +39,15 @@ namespace ZenreVex.DataView
         private List<DataModel.ReportHandData> wonHandsThreeMonthGraph = [];
         private List<DataModel.ReportHandData> wonHandsOneMonthGraph = [];
 
+        /// <summary>
+        /// The summaries are split by period off the UI thread, then the tabs are built.
+        /// </summary>
+        public TournamentsWinGraphsByPeriod(DataModel.PlayerReportData playerReportData, DataModel.PlayerTournamentSummaries playerTournamentSummaries)
+        {
+            this.playerReportData = playerReportData;
+            Task.Factory.StartNew(() => SplitByPeriod(playerTournamentSummaries)).ContinueWith(OnSummariesLoaded);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SplitByPeriod(DataModel.PlayerTournamentSummaries playerTournamentSummaries)
         {

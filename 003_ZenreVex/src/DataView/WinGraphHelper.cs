@@ -101,7 +101,7 @@ namespace ZenreVex.DataView
         /// Lines at round steps (1, 2 or 5 times a power of ten) giving about ten lines over the
         /// span.
         /// </summary>
-        private static List<double> GridLines(double from, double to)
+        public static List<double> GridLines(double from, double to)
         {
             var lines = new List<double>();
             double span = to - from;
