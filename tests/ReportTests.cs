@@ -187,6 +187,39 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void TournamentsPlayedTogetherMakeOneSessionWithTheirResults()
+        {
+            var start = new DateTime(2024, 3, 5, 20, 0, 0);
+            ReportHandData Hand(long tournamentId, int minutes)
+            {
+                var hand = CashHand(50, 0);
+                hand.IsTourney = true;
+                hand.TournamentId = tournamentId;
+                hand.Date = start.AddMinutes(minutes);
+                return hand;
+            }
+            // The third starts 20 minutes after the second ends, long after the first; the fourth
+            // 40 minutes after the third.
+            var hands = new[] { Hand(1, 0), Hand(1, 60), Hand(2, 30), Hand(2, 120), Hand(3, 140), Hand(4, 180), CashHand(50, 100) };
+            var summaries = new PlayerTournamentSummaries();
+            summaries.UpdateSummary(1, 30, 1, 0);
+            summaries.UpdateSummary(2, 0, 5, 0);
+            summaries.UpdateSummary(4, 5, 2, 0);
+            var info = new TournamentInfo { Room = Rooms.PokerStars, BuyIn = 10, Currency = Currencies.Dollar };
+
+            // The third tournament was never recorded, so it has no results.
+            var sessions = SessionsHelper.GetTournamentSessions(hands, summaries, id => id == 3 ? null : info, Currencies.Dollar);
+
+            Assert.Equal(new[] { 1L, 2, 3 }, sessions[0].TournamentsIds);
+            Assert.Equal(TimeSpan.FromMinutes(140), sessions[0].Summary.Duration);
+            Assert.Equal(start.AddMinutes(140), sessions[0].DateEnds);
+            Assert.Equal(2, sessions[0].Summary.WinData.CompletedTournamentsCount);
+            Assert.Equal(10.0, sessions[0].Summary.WinData.NetWon, 6);
+            Assert.Equal(new[] { 4L }, sessions[1].TournamentsIds);
+            Assert.Equal(2, sessions.Count);
+        }
+
+        [Fact]
         public void CashHandsSplitIntoSessionsAtLongPauses()
         {
             var start = CashHand(50, 100).Date;

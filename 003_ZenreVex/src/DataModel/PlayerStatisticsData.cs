@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Poker;
 
@@ -106,6 +107,16 @@ namespace ZenreVex.DataModel
             StatData statData;
             if (cachedHerosStatDatas.TryGetValue(GetStatDataKey(filterId, gameTypeId), out statData))
                 statData.Update(checkData);
+        }
+
+        public bool HasCashDatas()
+        {
+            return ReportHandDatas.Any(x => !x.IsTourney);
+        }
+
+        public bool HasTourneyDatas()
+        {
+            return ReportHandDatas.Any(x => x.IsTourney);
         }
 
         public void Add(ReportHandData reportHandData)

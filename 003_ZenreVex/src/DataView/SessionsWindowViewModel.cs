@@ -121,6 +121,28 @@ namespace ZenreVex.DataView
 		}
 
 		/// <summary>
+		/// The mode, the date range and the player or alias chosen last come back from
+		/// ConfigSessions.
+		/// </summary>
+		public SessionsWindowViewModel()
+		{
+			var savedDateRange = ConfigSessions.I.DateRange;
+			DateRange = new ReportDateRangeViewModel { LastAppliedDateRange = savedDateRange };
+			DateRange.SetModel(savedDateRange);
+			DateRange.DateRangeChanged += OnDateRangeChanged;
+			CashSessions = new CashSessionsViewModel { ReportDateRange = savedDateRange };
+			TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = savedDateRange };
+			NavigationMenu = new NavigationMenuViewModel(ZenreVex.Properties.Common.Sessions);
+			isTourneysMode = ConfigSessions.I.IsTourniesSessionsSelected;
+			PlayerDialog = new PlayerDialogViewModel
+			{
+				SelectMultiplePlayers = false,
+				SelectedPlayersProvider = new MultiplePlayerSelectionProvider(this)
+			};
+			PlayerDialog.SelectedPlayersProvider.SelectSaved(ConfigSessions.I.LastSelectedAliasId, ConfigSessions.I.LastSelectedPlayer);
+		}
+
+		/// <summary>
 		/// async void, so callers do not wait and a second selection can start before the first
 		/// finishes; exceptions here are not observed by the caller.
 		/// </summary>

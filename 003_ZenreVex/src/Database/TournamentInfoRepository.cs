@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Npgsql;
 using NpgsqlTypes;
 using ZenreVex.Common;
@@ -17,6 +18,43 @@ namespace ZenreVex.Database
 	public class TournamentInfoRepository
 	{
 		private readonly Dictionary<long, TournamentInfo> infos = new Dictionary<long, TournamentInfo>();
+
+		private Task loading;
+
+		/// <summary>
+		/// True while LoadAll reads the stored tournaments.
+		/// </summary>
+		public bool IsLoading => loading != null && !loading.IsCompleted;
+
+		/// <summary>
+		/// Reads every stored tournament into memory off the calling thread, for views that go
+		/// through many tournaments.
+		/// </summary>
+		public void LoadAll()
+		{
+			loading = Task.Run(() =>
+			{
+				var all = QueryExtensions.ExecuteQuery(
+					"SELECT tournament_id, info FROM tournament_infos",
+					dr => new KeyValuePair<long, TournamentInfo>((long)dr[0], ProtoHelper.Deserialize<TournamentInfo>((byte[])dr[1])));
+				lock (infos)
+				{
+					foreach (var info in all)
+					{
+						if (!infos.ContainsKey(info.Key))
+							infos.Add(info.Key, info.Value);
+					}
+				}
+			});
+		}
+
+		/// <summary>
+		/// Completes when LoadAll has finished, at once when none runs.
+		/// </summary>
+		public Task WaitUntilLoadedAsync()
+		{
+			return loading ?? Task.CompletedTask;
+		}
 
 		/// <summary>
 		/// Null for a tournament never seen.

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.DataView;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
@@ -9,7 +12,14 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class PlayerAlias : MultiEntity
+	public class PlayerAlias : MultiEntity, IPlayersProvider
 	{
+		[ProtoMember(1)]
+		public List<NicknameRoom> Players = new List<NicknameRoom>();
+
+		public IEnumerable<NicknameRoom> GetPlayers()
+		{
+			return Players;
+		}
 	}
 }

@@ -187,16 +187,27 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
 
     public ICommand RefreshCommand { get; set; }
 
+    /// <summary>
+    /// The tournaments are read while the window opens; the tab, and the player or alias chosen
+    /// last, come back from ConfigReports. Auto-imported hands may call for a refresh
+    /// (ProccessHand).
+    /// </summary>
     public ReportsWindowViewModel()
     {
         _tournamentInfoRepository = new TournamentInfoRepository();
+        _tournamentInfoRepository.LoadAll();
         _playersRepository = new PlayersRepository();
         _playerDialog = new PlayerDialogViewModel
         {
             SelectMultiplePlayers = false,
             SelectedPlayersProvider = new MultiplePlayerSelectionProvider(this)
         };
-        RefreshCommand = new RelayCommand(UpdateReportsWithServerData, CanUpdatePlayerData);
+        RefreshCommand = new RelayCommand(() => UpdateReportsWithServerData(null), CanUpdatePlayerData);
+        CashReports = new ObservableCollection<ReportViewModel>();
+        TournamentReports = new ObservableCollection<ReportViewModel>();
+        _isCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
+        Workflow.EventAggregator.GetEvent<ZenreVex.Import.HandAutoImported>().Subscribe(ProccessHand);
+        _playerDialog.SelectedPlayersProvider.SelectSaved(ConfigReports.I.LastSelectedAliasId, ConfigReports.I.LastSelectedPlayer);
     }
 
     private void OnPlayerDataUpdated()
