@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Text;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.DataView.HandList;
@@ -69,6 +70,22 @@ namespace CalsaLia.Tests
             Assert.Equal("Big", big.Nickname);
             Assert.Equal(HandPlotHandValues.Trips, big.HandValue);
             Assert.Equal(HandPlotHandValues.Pair, plot.Showdown.PlayerResults.Single(x => x.Nickname == "Btn Guy").HandValue);
+        }
+
+        [Fact]
+        public void ANotedHandIsReadBackForItsRowAndAnUnreadableOneIsSkipped()
+        {
+            var hand = Hand.FromHandHistory(new StringBuilder(HandHistoryParserTests.Cash), null, null, null, false, false);
+
+            Assert.Equal(HandHistoryParserTests.Cash, hand.HH.ToString());
+            Assert.True(hand.SomebodyDidVip);
+            // The river was dealt out after the all-in on the turn.
+            Assert.Equal(Streets.River, hand.LastStreet);
+            Assert.Equal(3, hand.GetCardsOnStreet(Streets.Flop).Count);
+            Assert.Equal("Ks", hand.GetCardsOnStreet(Streets.Turn).Single().Abbreviation);
+            Assert.Equal("XBRC", string.Concat(hand.GetStreetData(Streets.Flop).Actions.Select(x => x.Type.ToShortAbr())));
+
+            Assert.Null(Hand.FromHandHistory(new StringBuilder("PokerStars Hand #1: broken"), null, null, null, false, false));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using JalriVo;
 using ZenreVex.Common;
 using ZenreVex.Database;
@@ -79,6 +80,11 @@ namespace ZenreVex.ParseAndProcess
         /// The hand history text the hand was read from; null for a hand built otherwise.
         /// </summary>
         public string HHString;
+
+        /// <summary>
+        /// The hand history text as a StringBuilder; null when HHString is null.
+        /// </summary>
+        public StringBuilder HH => HHString == null ? null : new StringBuilder(HHString);
 
         /// <summary>
         /// The game type the hand's statistics are kept under; Process passes it to the IRegHelper.
@@ -177,6 +183,36 @@ namespace ZenreVex.ParseAndProcess
             return Players.Where(x => IsDealtIn(x) && !foldedBefore.Contains(x.Nickname)).ToList();
         }
 
+        /// <summary>
+        /// Somebody put money in voluntarily preflop.
+        /// </summary>
+        public bool SomebodyDidVip => Players.Any(x => x.DidVpip);
+
+        /// <summary>
+        /// The last street dealt; boards dealt out after an all-in count.
+        /// </summary>
+        public Streets LastStreet => StreetDatas.Count == 0 ? Streets.Preflop : StreetDatas.Max(x => x.Street);
+
+        /// <summary>
+        /// Null when the hand did not reach the street.
+        /// </summary>
+        public StreetData GetStreetData(Streets street)
+        {
+            return StreetDatas.FirstOrDefault(x => x.Street == street);
+        }
+
+        /// <summary>
+        /// The board cards dealt on the street itself: three on the flop, one on the turn or river,
+        /// none preflop or on a street not reached.
+        /// </summary>
+        public List<Card> GetCardsOnStreet(Streets street)
+        {
+            StreetData streetData = GetStreetData(street);
+            if (streetData?.StreetBoardCards != null)
+                return streetData.StreetBoardCards;
+            return streetData?.BoardStreetCard != null ? new List<Card> { streetData.BoardStreetCard } : new List<Card>();
+        }
+
         #endregion
 
         #region Creating
@@ -238,11 +274,33 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public static Hand FromHandHistory(string hh)
         {
-            Hand hand = new Parsers.PokerStarsHandParser().Parse(hh);
-            hand.HHString = hh;
-            hand.GameTypeOption = ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType?.Hits(hand) == true) ?? new GameTypeOption();
-            hand.Process(global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
-            return hand;
+            return FromHandHistory(new StringBuilder(hh), null, null, null, false, true);
+        }
+
+        /// <summary>
+        /// Like FromHandHistory(string): a null regHelper or gameTypeOption is found as there, a
+        /// heroname makes that seated player the hero. Unless throwOnError, a history that cannot
+        /// be read is logged and gives null.
+        /// </summary>
+        public static Hand FromHandHistory(StringBuilder hh, IRegHelper regHelper, GameTypeOption gameTypeOption, string heroname, bool isDynamic, bool throwOnError)
+        {
+            string text = hh.ToString();
+            try
+            {
+                Hand hand = new Parsers.PokerStarsHandParser().Parse(text);
+                hand.HHString = text;
+                hand.IsDynamic = isDynamic;
+                if (heroname != null)
+                    hand.Players.ForEach(x => x.IsHero = x.Nickname == heroname);
+                hand.GameTypeOption = gameTypeOption ?? ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType?.Hits(hand) == true) ?? new GameTypeOption();
+                hand.Process(regHelper ?? global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
+                return hand;
+            }
+            catch (Exception ex) when (!throwOnError)
+            {
+                LogSessions.Main?.LogExceptionUnique("in Hand.FromHandHistory", new HandParsingException(text, ex), null, Gurock.SmartInspect.Level.Warning);
+                return null;
+            }
         }
 
         private static Currencies ToCurrencies(JalriVo.Currency currency)

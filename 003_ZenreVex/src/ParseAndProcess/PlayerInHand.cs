@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Poker;
 
@@ -63,6 +64,11 @@ namespace ZenreVex.ParseAndProcess
         }
 
         public bool IsCardsKnown => PocketCards != null;
+
+        /// <summary>
+        /// The pocket cards; null when unknown.
+        /// </summary>
+        public List<Card> ListCards => PocketCards?.ListCards;
 
         /// <summary>
         /// Called, bet or raised preflop, as the light parse counts VPIP.

@@ -30,6 +30,29 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
+        /// One letter, as a hand row writes the action before its amount: F, X, C, B or R.
+        /// </summary>
+        public static string ToShortAbr(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return "F";
+                case ActionTypes.Check:
+                    return "X";
+                case ActionTypes.Call:
+                case ActionTypes.CallBBV1:
+                    return "C";
+                case ActionTypes.Bet:
+                    return "B";
+                case ActionTypes.Raise:
+                    return "R";
+                default:
+                    return type.ToString();
+            }
+        }
+
+        /// <summary>
         /// The other actions open to a player at the same decision: facing a bet these are fold,
         /// call and raise; with nothing to call, check and bet. CallBBV1 counts as a call, and
         /// Undefined has none. A new list is returned on every call.
