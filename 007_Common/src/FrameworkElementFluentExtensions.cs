@@ -30,5 +30,108 @@ namespace Common
             }
             return panel;
         }
+
+        public static T AlignLeftCenter<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Center;
+            return element;
+        }
+
+        public static T AlignLeftTop<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Top;
+            return element;
+        }
+
+        /// <summary>
+        /// Adds the child to the panel and returns the child.
+        /// </summary>
+        public static T AddChild<T>(this Panel panel, T child)
+            where T : UIElement
+        {
+            panel.Children.Add(child);
+            return child;
+        }
+
+        public static TextBlock AddTextBlock(this Panel panel, string text)
+        {
+            return panel.AddChild(new TextBlock { Text = text });
+        }
+
+        /// <summary>
+        /// Adds the child to the grid's cell at the column and row, above children of a lower
+        /// z-index, spanning the columns and rows given, and returns the child.
+        /// </summary>
+        public static T AddChild<T>(this Grid grid, T child, int column, int row, double zIndex, int columnSpan = 1, int rowSpan = 1)
+            where T : UIElement
+        {
+            Grid.SetColumn(child, column);
+            Grid.SetRow(child, row);
+            Grid.SetColumnSpan(child, columnSpan);
+            Grid.SetRowSpan(child, rowSpan);
+            Panel.SetZIndex(child, (int)zIndex);
+            grid.Children.Add(child);
+            return child;
+        }
+
+        /// <summary>
+        /// Appends columns of the width given and returns the grid.
+        /// </summary>
+        public static Grid AddColumns(this Grid grid, int count, GridLength width, double minWidth = 0)
+        {
+            for (int i = 0; i < count; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = width, MinWidth = minWidth });
+            return grid;
+        }
+
+        public static T WithOpacity<T>(this T element, double opacity)
+            where T : UIElement
+        {
+            element.Opacity = opacity;
+            return element;
+        }
+
+        public static T AlignToLeft<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            return element;
+        }
+
+        public static T AlignToCenter<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Center;
+            element.VerticalAlignment = VerticalAlignment.Center;
+            return element;
+        }
+
+        public static T AlignLeftBottom<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Bottom;
+            return element;
+        }
+
+        public static T AlignRightCenter<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Right;
+            element.VerticalAlignment = VerticalAlignment.Center;
+            return element;
+        }
+
+        public static T AlignRightTop<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Right;
+            element.VerticalAlignment = VerticalAlignment.Top;
+            return element;
+        }
     }
 }

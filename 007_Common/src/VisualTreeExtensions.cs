@@ -32,6 +32,19 @@ namespace Common
             return (T)element.FindParent(x => x is T);
         }
 
+        /// <summary>
+        /// The nearest ancestor of type T walking up the logical tree only; null when there is
+        /// none.
+        /// </summary>
+        public static T FindParentLogical<T>(this DependencyObject element) where T : DependencyObject
+        {
+            DependencyObject current = LogicalTreeHelper.GetParent(element);
+            while (current != null && !(current is T))
+                current = LogicalTreeHelper.GetParent(current);
+
+            return (T)current;
+        }
+
                 private static DependencyObject GetParent(DependencyObject element)
         {
             return (element is Visual ? VisualTreeHelper.GetParent(element) : null) ?? LogicalTreeHelper.GetParent(element);

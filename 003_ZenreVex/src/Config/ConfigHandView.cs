@@ -1,5 +1,6 @@
 using Common;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Config
 {
@@ -156,6 +157,48 @@ namespace ZenreVex.Config
 
         [ProtoMember(43, IsRequired = true)]
         public bool ShowEffStacksize = true;
+
+        public bool IsGroupToTheLeftOfCards => !IsGroupAboveBoardCards && !IsGroupUnderBoardCards;
+
+        /// <summary>
+        /// Gap left of each card, growing with the card width.
+        /// </summary>
+        public double CardLeftMargin => CardsWidth * 0.1;
+
+        /// <summary>
+        /// Colour of an action by the acting player's position; a player without a position gets
+        /// the info colour.
+        /// </summary>
+        public string GetActionForeground(Positions position)
+        {
+            switch (position)
+            {
+                case Positions.UTG:
+                    return UtgColor;
+                case Positions.UTG1:
+                    return Utg1Color;
+                case Positions.UTG2:
+                    return Utg2Color;
+                case Positions.MP:
+                    return MpColor;
+                case Positions.MP1:
+                    return Mp1Color;
+                case Positions.MP2:
+                    return Mp2Color;
+                case Positions.CO:
+                    return COColor;
+                case Positions.BTN:
+                    return BtnColor;
+                case Positions.SB:
+                    return SBColor;
+                case Positions.BB:
+                    return BBColor;
+                case Positions.Straddle:
+                    return StraddleColor;
+                default:
+                    return InfoColor;
+            }
+        }
 
         static ConfigHandView _instance;
 

@@ -62,6 +62,39 @@ namespace ZenreVex.DataView
             markedHandsProvider = Workflow.Get<IMarkedHandsProvider>();
         }
 
+        /// <summary>
+        /// Shows the hand as the props say: cards and actions of the player in focus, the group,
+        /// the quick-note menu of the note groups and the look of props.Config.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandView(HandViewProps props)
+        {
+            this.props = props;
+            config = props.Config;
+            Hand = props.Hand;
+            PlayrInFocus = props.PlayerInFocus;
+            FilterGroupAbbr = props.Group?.Abbreviation;
+            this.AddColumns(3, GridLength.Auto);
+
+            rootPanel = new StackPanel { Orientation = Orientation.Horizontal };
+            CreateOpenHandPlotButton();
+            StartDragEvent.SetEnabled(this, true);
+            StartDragEvent.AddPreviewDragInitiatedHandler(this, OnPreviewDragInitiated);
+            BuildMenu(Hand);
+            isMarked = markedHandsProvider.IsHandMarked(Hand);
+            UpdateView();
+            if (PlayrInFocus != null)
+                ShowQuickNoteMenu(props.NoteGroups, new NicknameRoom { Nickname = PlayrInFocus, Room = Hand.Room });
+        }
+
+        /// <summary>
+        /// The hand seen from the player heroname, as a note shows it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandView(Hand hand, string heroname) : this(HandViewProps.Create(hand).Player(heroname).Build())
+        {
+        }
+
         private readonly StackPanel rootPanel;
         private ContentControl contentControlForMenu;
         public FrameworkElement _markedHandLabel;
@@ -449,7 +482,7 @@ namespace ZenreVex.DataView
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void OpenHandPlot() { }
+        public void OpenHandPlot() { HandPlotService.OpenFromHandViewProps(props); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BuildMenu(Hand hand)
