@@ -30,5 +30,75 @@ namespace Common
             }
             return panel;
         }
+
+        public static T AlignLeftCenter<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Center;
+            return element;
+        }
+
+        public static T AlignLeftTop<T>(this T element)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Top;
+            return element;
+        }
+
+        /// <summary>
+        /// Adds the child to the panel and returns the child.
+        /// </summary>
+        public static T AddChild<T>(this Panel panel, T child)
+            where T : UIElement
+        {
+            panel.Children.Add(child);
+            return child;
+        }
+
+        public static TextBlock AddTextBlock(this Panel panel, string text)
+        {
+            return panel.AddChild(new TextBlock { Text = text });
+        }
+
+        /// <summary>
+        /// Adds the child to the grid in the given cell and returns the child.
+        /// </summary>
+        public static T AddChild<T>(this Grid grid, T child, int column, int row)
+            where T : UIElement
+        {
+            Grid.SetColumn(child, column);
+            Grid.SetRow(child, row);
+            grid.Children.Add(child);
+            return child;
+        }
+
+        /// <summary>
+        /// Adds the child to the grid's first row, in the given column, and returns the child.
+        /// </summary>
+        public static T AddChild<T>(this Grid grid, T child, int columnNumber = 0)
+            where T : UIElement
+        {
+            return grid.AddChild(child, columnNumber, 0);
+        }
+
+        /// <summary>
+        /// Appends a column of the given size (one star by default) and returns the grid.
+        /// </summary>
+        public static Grid AddColumn(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
+        {
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(value, unitType) });
+            return grid;
+        }
+
+        /// <summary>
+        /// Appends a row of the given size (one star by default) and returns the grid.
+        /// </summary>
+        public static Grid AddRow(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
+        {
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(value, unitType) });
+            return grid;
+        }
     }
 }

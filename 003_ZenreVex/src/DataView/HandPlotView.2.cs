@@ -5,9 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Common_Net;
 using ZenreVex.Common;
-using ZenreVex.Hero;
+using ZenreVex.DataView.Controls;
 using ZenreVex.Poker;
-using ZenreVex.Stats;
 
 using Common;
 
@@ -36,6 +35,13 @@ namespace ZenreVex.DataView
         private HandPlotHeaderView Header;
 
         public bool IsExpandedView = false;
+
+        public HandPlotView(HandPlotInfo handPlot, HandPlotOptions handPlotOptions)
+        {
+            this.HandPlot = handPlot;
+            this.HandPlotOptions = handPlotOptions;
+            this.PopulateHandPlot();
+        }
 
         /// <summary>
         /// Rebuilds the entire grid from scratch; existing rows, columns and children are dropped
@@ -90,6 +96,42 @@ namespace ZenreVex.DataView
 
             // There are two auto columns for the link and copy buttons. The star column lets the
             // text button take the remaining width.
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Star, 1);
+
+            buttonsPanel.AddChild<HandPlotLinkButton>(new HandPlotLinkButton(this.HandPlot));
+            buttonsPanel.AddChild(new HandPlotCopyButton(this.HandPlot), columnNumber: 1).WithMargin(left: 8);
+            buttonsPanel.AddChild<HandPlotTextButton>(new HandPlotTextButton(this.HandPlot), columnNumber: 2).WithMargin(left: 8);
+        }
+
+        public void PopuplateExpandedView()
+        {
+            // The expanded view puts the streets side by side, one column each, in the second row;
+            // the header, showdown and buttons rows span every column.
+            var columnsCount = System.Math.Max(1, this.HandPlot.StreetInfos.Count);
+            for (var i = 0; i < columnsCount; i++)
+                this.AddColumn();
+            this.AddRowsAutoHeight(4);
+
+            this.Header = new HandPlotHeaderView(this.HandPlot, this.HandPlotOptions, this);
+            Grid.SetColumnSpan(this.AddChild(this.Header, 0, 0).WithMargin(20, 20, 20, 20), columnsCount);
+            this.Header.Populate();
+
+            for (var i = 0; i < this.HandPlot.StreetInfos.Count; i++)
+            {
+                var handPlotStreetView = new HandPlotStreetView(this.HandPlot.StreetInfos[i], this.HandPlotOptions, this.HandPlot, this);
+                this.AddChild(handPlotStreetView, i, 1);
+                handPlotStreetView.Populate();
+            }
+
+            var handPlotShowDownView = new HandPlotShowdownView(this.HandPlot, this.HandPlotOptions, this).WithMargin(20, 20, 20, 20);
+            Grid.SetColumnSpan(this.AddChild(handPlotShowDownView, 0, 2), columnsCount);
+            handPlotShowDownView.Populate();
+
+            Grid buttonsPanel = new Grid().WithMargin(left: 20, bottom: 20, right: 20);
+            Grid.SetColumnSpan(this.AddChild(buttonsPanel, 0, 3), columnsCount);
+
             buttonsPanel.AddColumn(GridUnitType.Auto, 1);
             buttonsPanel.AddColumn(GridUnitType.Auto, 1);
             buttonsPanel.AddColumn(GridUnitType.Star, 1);

@@ -12,6 +12,7 @@ using Common.Extensions;
 using Common.Helpers;
 using ZenreVex.Common;
 using ZenreVex.DataView.Classes;
+using ZenreVex.Poker;
 using ZenreVex.Properties;
 using ZenreVex.Replayer;
 using MaterialDalronexDesign;
@@ -24,6 +25,16 @@ namespace ZenreVex.DataView
         private readonly HandPlotInfo hand;
         private Thickness storedMargin;
         private bool isPosting;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandPlotLinkButton(HandPlotInfo hand)
+        {
+            this.hand = hand;
+            Background = Brushes.White;
+            Padding = new Thickness(12, 6, 12, 6);
+            IsPosting = false;
+            Click += (s, e) => GetLinkExecute();
+        }
 
 		public bool IsPosting
 		{
@@ -104,6 +115,14 @@ namespace ZenreVex.DataView
         private readonly HandPlotInfo hand;
         private readonly HandPlotOptions options;
         private readonly IHandPlotViewStateObserver backofficeObserver;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver backofficeObserver)
+        {
+            this.hand = hand;
+            this.options = options;
+            this.backofficeObserver = backofficeObserver;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Populate()
@@ -221,6 +240,22 @@ namespace ZenreVex.DataView
     public class HandPlotTextButton : Button
     {
         private readonly HandPlotInfo hand;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandPlotTextButton(HandPlotInfo hand)
+        {
+            this.hand = hand;
+            Background = Brushes.White;
+            Padding = new Thickness(12, 6, 12, 6);
+            HorizontalAlignment = HorizontalAlignment.Left;
+            Content = new TextBlock
+            {
+                Text = PropertiesHelper<Properties.Common>.GetValue("HandHistory").ToUpper(),
+                Foreground = Brushes.Black,
+                FontSize = HandPlotView.ButtonsFont.FontSize
+            };
+            Click += (s, e) => Execute();
+        }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Execute()

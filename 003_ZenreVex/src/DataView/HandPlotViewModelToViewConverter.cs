@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Common_Net;
 using ZenreVex.Common;
 
 namespace ZenreVex.DataView

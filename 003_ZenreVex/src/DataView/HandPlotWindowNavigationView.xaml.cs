@@ -1,4 +1,3 @@
-using ZenreVex.Stats;
 using MaterialDalronexDesign;
 using ZenreVex.Properties;
 using ZenreVex.DataView;

@@ -37,6 +37,25 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
+        /// The cards of a card string as ReadCards reads them; null when the string is null or
+        /// holds anything that is not a card.
+        /// </summary>
+        public static List<Card> GetCards(this string cards)
+        {
+            if (cards == null)
+                return null;
+
+            try
+            {
+                return cards.ReadCards();
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Puts separator between the two-char cards of a card string: "AhKd" gives "Ah Kd".
         /// </summary>
         public static string SplitCards(this string cards, string separator)
