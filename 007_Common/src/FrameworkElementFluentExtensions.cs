@@ -31,22 +31,6 @@ namespace Common
             return panel;
         }
 
-        public static T AlignLeftCenter<T>(this T element)
-            where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Left;
-            element.VerticalAlignment = VerticalAlignment.Center;
-            return element;
-        }
-
-        public static T AlignLeftTop<T>(this T element)
-            where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Left;
-            element.VerticalAlignment = VerticalAlignment.Top;
-            return element;
-        }
-
         /// <summary>
         /// Adds the child to the panel and returns the child.
         /// </summary>
@@ -57,48 +41,84 @@ namespace Common
             return child;
         }
 
-        public static TextBlock AddTextBlock(this Panel panel, string text)
-        {
-            return panel.AddChild(new TextBlock { Text = text });
-        }
-
         /// <summary>
-        /// Adds the child to the grid in the given cell and returns the child.
+        /// Adds the child to the grid's cell at the column and row, above children of a lower
+        /// z-index, spanning the columns and rows given, and returns the child.
         /// </summary>
-        public static T AddChild<T>(this Grid grid, T child, int column, int row)
+        public static T AddChild<T>(this Grid grid, T child, int column, int row, double zIndex = 0, int columnSpan = 1, int rowSpan = 1)
             where T : UIElement
         {
             Grid.SetColumn(child, column);
             Grid.SetRow(child, row);
+            Grid.SetColumnSpan(child, columnSpan);
+            Grid.SetRowSpan(child, rowSpan);
+            Panel.SetZIndex(child, (int)zIndex);
             grid.Children.Add(child);
             return child;
         }
 
         /// <summary>
-        /// Adds the child to the grid's first row, in the given column, and returns the child.
+        /// Appends columns of the width given and returns the grid.
         /// </summary>
-        public static T AddChild<T>(this Grid grid, T child, int columnNumber = 0)
+        public static Grid AddColumns(this Grid grid, int count, GridLength width, double minWidth = 0)
+        {
+            for (int i = 0; i < count; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = width, MinWidth = minWidth });
+            return grid;
+        }
+
+        /// <summary>
+        /// Adds a text block with the text to the panel and returns the text block.
+        /// </summary>
+        public static TextBlock AddTextBlock(this Panel panel, string text)
+        {
+            return panel.AddChild(new TextBlock { Text = text });
+        }
+
+        public static T WithOpacity<T>(this T element, double opacity)
             where T : UIElement
         {
-            return grid.AddChild(child, columnNumber, 0);
+            element.Opacity = opacity;
+            return element;
         }
 
-        /// <summary>
-        /// Appends a column of the given size (one star by default) and returns the grid.
-        /// </summary>
-        public static Grid AddColumn(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
+        private static T Align<T>(this T element, HorizontalAlignment horizontal, VerticalAlignment vertical)
+            where T : FrameworkElement
         {
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(value, unitType) });
-            return grid;
+            element.HorizontalAlignment = horizontal;
+            element.VerticalAlignment = vertical;
+            return element;
         }
 
-        /// <summary>
-        /// Appends a row of the given size (one star by default) and returns the grid.
-        /// </summary>
-        public static Grid AddRow(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
+        public static T AlignToLeft<T>(this T element)
+            where T : FrameworkElement
         {
-            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(value, unitType) });
-            return grid;
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            return element;
         }
+
+        public static T AlignToCenter<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Center, VerticalAlignment.Center);
+
+        public static T AlignLeftCenter<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Center);
+
+        public static T AlignLeftTop<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Top);
+
+        public static T AlignLeftBottom<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Bottom);
+
+        public static T AlignRightCenter<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Right, VerticalAlignment.Center);
+
+        public static T AlignRightTop<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Right, VerticalAlignment.Top);
     }
 }

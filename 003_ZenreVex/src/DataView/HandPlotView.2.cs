@@ -115,7 +115,7 @@ namespace ZenreVex.DataView
             this.AddRowsAutoHeight(4);
 
             this.Header = new HandPlotHeaderView(this.HandPlot, this.HandPlotOptions, this);
-            Grid.SetColumnSpan(this.AddChild(this.Header, 0, 0).WithMargin(20, 20, 20, 20), columnsCount);
+            this.AddChild(this.Header, 0, 0, columnSpan: columnsCount).WithMargin(20, 20, 20, 20);
             this.Header.Populate();
 
             for (var i = 0; i < this.HandPlot.StreetInfos.Count; i++)
@@ -126,11 +126,11 @@ namespace ZenreVex.DataView
             }
 
             var handPlotShowDownView = new HandPlotShowdownView(this.HandPlot, this.HandPlotOptions, this).WithMargin(20, 20, 20, 20);
-            Grid.SetColumnSpan(this.AddChild(handPlotShowDownView, 0, 2), columnsCount);
+            this.AddChild(handPlotShowDownView, 0, 2, columnSpan: columnsCount);
             handPlotShowDownView.Populate();
 
             Grid buttonsPanel = new Grid().WithMargin(left: 20, bottom: 20, right: 20);
-            Grid.SetColumnSpan(this.AddChild(buttonsPanel, 0, 3), columnsCount);
+            this.AddChild(buttonsPanel, 0, 3, columnSpan: columnsCount);
 
             buttonsPanel.AddColumn(GridUnitType.Auto, 1);
             buttonsPanel.AddColumn(GridUnitType.Auto, 1);
