@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.DataView.Classes;
 using ZenreVex.DataView.HandList;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -69,6 +74,37 @@ namespace CalsaLia.Tests
             Assert.Equal("Big", big.Nickname);
             Assert.Equal(HandPlotHandValues.Trips, big.HandValue);
             Assert.Equal(HandPlotHandValues.Pair, plot.Showdown.PlayerResults.Single(x => x.Nickname == "Btn Guy").HandValue);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public async Task HandPostServiceGivesTheLinkTheShareServerAnswersAndNullWhenNoServerAnswers()
+        {
+            int port = FreePort();
+            var server = new HandShareServer.Program($"http://127.0.0.1:{port}/");
+            server.Start();
+            try
+            {
+                var plot = HandPlotInfo.FromHand(Hand.FromHandHistory(HandHistoryParserTests.Cash));
+                HandPostService.ServerUrl = $"http://127.0.0.1:{port}/hands/";
+                string link = await HandPostService.Post(plot.HandHistory);
+                Assert.Equal(plot.HandHistory, new WebClient { Encoding = Encoding.UTF8 }.DownloadString(link));
+
+                HandPostService.ServerUrl = $"http://127.0.0.1:{FreePort()}/hands/";
+                Assert.Null(await HandPostService.Post(plot.HandHistory));
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }
