@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.DataView.Classes;
 using ZenreVex.DataView.HandList;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -69,6 +74,53 @@ namespace CalsaLia.Tests
             Assert.Equal("Big", big.Nickname);
             Assert.Equal(HandPlotHandValues.Trips, big.HandValue);
             Assert.Equal(HandPlotHandValues.Pair, plot.Showdown.PlayerResults.Single(x => x.Nickname == "Btn Guy").HandValue);
+        }
+
+        [Fact]
+        public void ANotedHandIsReadBackForItsRowAndAnUnreadableOneIsSkipped()
+        {
+            var hand = Hand.FromHandHistory(new StringBuilder(HandHistoryParserTests.Cash), null, null, null, false, false);
+
+            Assert.Equal(HandHistoryParserTests.Cash, hand.HH.ToString());
+            Assert.True(hand.SomebodyDidVip);
+            // The river was dealt out after the all-in on the turn.
+            Assert.Equal(Streets.River, hand.LastStreet);
+            Assert.Equal(3, hand.GetCardsOnStreet(Streets.Flop).Count);
+            Assert.Equal("Ks", hand.GetCardsOnStreet(Streets.Turn).Single().Abbreviation);
+            Assert.Equal("XBRC", string.Concat(hand.GetStreetData(Streets.Flop).Actions.Select(x => x.Type.ToShortAbr())));
+
+            Assert.Null(Hand.FromHandHistory(new StringBuilder("PokerStars Hand #1: broken"), null, null, null, false, false));
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public async Task HandPostServiceGivesTheLinkTheShareServerAnswersAndNullWhenNoServerAnswers()
+        {
+            int port = FreePort();
+            var server = new HandShareServer.Program($"http://127.0.0.1:{port}/");
+            server.Start();
+            try
+            {
+                var plot = HandPlotInfo.FromHand(Hand.FromHandHistory(HandHistoryParserTests.Cash));
+                HandPostService.ServerUrl = $"http://127.0.0.1:{port}/hands/";
+                string link = await HandPostService.Post(plot.HandHistory);
+                Assert.Equal(plot.HandHistory, new WebClient { Encoding = Encoding.UTF8 }.DownloadString(link));
+
+                HandPostService.ServerUrl = $"http://127.0.0.1:{FreePort()}/hands/";
+                Assert.Null(await HandPostService.Post(plot.HandHistory));
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }
