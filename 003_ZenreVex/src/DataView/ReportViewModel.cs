@@ -103,6 +103,22 @@ namespace ZenreVex.DataView
             set;
         }
 
+		/// <summary>
+		/// The date range dialog starts from the report's saved range and applies a new one through
+		/// OnDateRangeSelected; the filter state starts from the report's saved filters.
+		/// </summary>
+		protected ReportViewModel(ReportTypes type, bool isTourney)
+		{
+			Type = type;
+			IsTourney = isTourney;
+			Name = type.GetName();
+			var dateRange = ConfigReports.I.GetDateRange(type, isTourney);
+			DateRangeDialog = new ReportDateRangeViewModel { LastAppliedDateRange = dateRange };
+			DateRangeDialog.SetModel(dateRange);
+			DateRangeDialog.DateRangeChanged += OnDateRangeSelected;
+			FilterState = new ReportFilterStateViewModel(this, ConfigReports.I.GetLastFiltersInfo(type, isTourney));
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDateRangeSelected(ReportDateRange dateRangeType) {
 			ConfigReports.I.SetDateRange(Type, dateRangeType, IsTourney);
