@@ -60,12 +60,6 @@ namespace ZenreVex.Config
         [ProtoMember(13, IsRequired = true)]
         public bool ShowLastShowdown = true;
 
-        /// <summary>
-        /// Hovering or clicking HUD stats opens no popups.
-        /// </summary>
-        [ProtoMember(14)]
-        public bool DisablePopups;
-
         static ConfigHudGeneral _instance;
 
         public static ConfigHudGeneral I => _instance ?? (_instance = new ConfigHudGeneral().Load());
