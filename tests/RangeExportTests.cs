@@ -1,7 +1,14 @@
 using System.Linq;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.DataView.Services;
+using ZenreVex.Import;
+using ZenreVex.Live;
+using ZenreVex.Model;
+using ZenreVex.Poker;
 using ZenreVex.Poker.Entities;
 using Xunit;
+using static CalsaLia.Tests.LiveHands;
 
 namespace CalsaLia.Tests
 {
@@ -24,6 +31,52 @@ namespace CalsaLia.Tests
         {
             Assert.Equal("AA, AKs:0.456, AQs:0.46, KK:0.25",
                 PreflopDiagramExportHelper.Export(Range(), ExportPreflopRangeFormats.SimplePostflop).ToString());
+        }
+
+        /// <summary>
+        /// Calls or raises preflop, first in or after a villain's raise.
+        /// </summary>
+        static Filter Vpip()
+        {
+            var preflop = new StreetFilterOptions { Street = Streets.Preflop };
+            foreach (var villainRaises in new[] { false, true })
+                foreach (var type in new[] { ActionTypes.Call, ActionTypes.Raise })
+                    preflop.ActionRows.Add(new ActionRow { Actions = (villainRaises ? new[] { new ActionInFilter(ActionTypes.Raise, false) } : new ActionInFilter[0]).Append(new ActionInFilter(type, true)).ToList() });
+            var vpip = new Filter { Name = "VPIP" };
+            vpip.Streets.Add(preflop);
+            return vpip;
+        }
+
+        [Fact]
+        public void ThePreflopDiagramPutsAHandInTheCellAndSideOfThePlayersCards()
+        {
+            // D raises with KK, C re-raises all in with AA, D calls.
+            var hand = new LiveActionsToHandConverter().Convert(AllInPreflop());
+            hand.IdInDatabase = 7;
+            var filter = Vpip();
+            PreflopDiagramDataMemoryLight Diagram(string nickname) =>
+                new StatData().Update(new FilterCheckProxy(filter).Check(hand, hand.FindPlayer(nickname))).GetPreflopDiagramData();
+
+            var aces = Diagram("C").GetDataProxy(false, 0, true, null, true, true);
+            Assert.Equal(new[] { 7 }, aces.GetHands(false, 0));
+            Assert.Empty(aces.CallHands);
+            Assert.Equal(new[] { 7 }, Diagram("D").GetDataProxy(false, 0, true, null, true, true).GetHands(false, 14));
+            // A range of aces only leaves his kings out.
+            var acesOnly = new PreflopRangeHoldem();
+            acesOnly.AddHandNumber(0);
+            Assert.Empty(Diagram("D").GetDataProxy(false, 0, true, acesOnly.Range, true, true).RaiseHands);
+        }
+
+        [Fact]
+        public void AHandOfADiagramCellIsSeenFromThePlayerWhoHitTheFilterWithThoseCards()
+        {
+            var hand = new LiveActionsToHandConverter().Convert(AllInPreflop());
+            HandIdViewProps Props(int cellNmb) => HandIdViewProps.Create(7).Player("A").DetectPlayerBasedOnFilter(true)
+                .DetectedByFilterPlayerHitedAction(ActionTypes.Raise).DetectedByFilterPlayerPocketHandCellNmb(cellNmb).CustomFilter(Vpip()).Build();
+
+            Assert.Equal("C", Props(0).ToHandViewProps(hand).PlayerInFocus);
+            Assert.Equal("D", Props(14).ToHandViewProps(hand).PlayerInFocus);
+            Assert.Equal("A", Props(1).ToHandViewProps(hand).PlayerInFocus);
         }
     }
 }

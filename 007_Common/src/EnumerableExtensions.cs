@@ -187,5 +187,30 @@ namespace Common
             }
             return best;
         }
+
+        /// <summary>
+        /// The first item of each key, in order; hash gives the hash code of an item, which must be
+        /// the same for items of equal keys.
+        /// </summary>
+        public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> key, Func<T, int> hash)
+        {
+            return source.Distinct(new KeyComparer<T, TKey>(key, hash));
+        }
+
+        private class KeyComparer<T, TKey> : IEqualityComparer<T>
+        {
+            private readonly Func<T, TKey> key;
+            private readonly Func<T, int> hash;
+
+            public KeyComparer(Func<T, TKey> key, Func<T, int> hash)
+            {
+                this.key = key;
+                this.hash = hash;
+            }
+
+            public bool Equals(T x, T y) => EqualityComparer<TKey>.Default.Equals(key(x), key(y));
+
+            public int GetHashCode(T obj) => hash(obj);
+        }
     }
 }

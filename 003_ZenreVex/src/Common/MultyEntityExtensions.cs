@@ -43,6 +43,15 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// The Id of the loaded filter group whose ShortId (the id statistics keep it under) this
+		/// is; 0 when there is none.
+		/// </summary>
+		public static int GetFilterGroupLongId(this int shortId)
+		{
+			return Workflow.GetOrThrow<Repository<FilterGroup>>().ListObjects.FirstOrDefault(x => x.ShortId == shortId)?.Id ?? 0;
+		}
+
+		/// <summary>
 		/// One item per id, in order, with null for an id that refers to no loaded filter.
 		/// </summary>
 		public static IEnumerable<Filter> GetFilters(this IEnumerable<int> ids)

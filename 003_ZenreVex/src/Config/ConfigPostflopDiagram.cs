@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
+using System.Windows.Media;
 using Common;
 using ProtoBuf;
 
@@ -58,6 +59,11 @@ namespace ZenreVex.Config
 
         [ProtoMember(15, IsRequired = true)]
         public int MinHeightPerCellInPopup = 20;
+
+        /// <summary>
+        /// The colour of the text shown in place of diagrams where restrictions apply.
+        /// </summary>
+        public static Brush RestrictedDiagramTextForegound => "#FFD2D2D2".ToBrush();
 
         static ConfigPostflopDiagram _instance;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Common;
 using ProtoBuf;
@@ -52,6 +53,42 @@ namespace ZenreVex.Config
 
         [ProtoMember(11)]
         public string OffsuitBackground = "#FFD2D2D2";
+
+        /// <summary>
+        /// The groups the restricted preflop view totals hands by, in the order it lists them. A
+        /// hand falls into the first group holding it; the last groups hold every suited and every
+        /// offsuit hand, so each hand has one.
+        /// </summary>
+        public static readonly List<PreflopRangeGroup> PreflopRangeGroups = new List<PreflopRangeGroup>
+        {
+            Group("Pairs", (high, low, suited) => high == low),
+            Group("Suited aces", (high, low, suited) => high == 0 && suited),
+            Group("Offsuit aces", (high, low, suited) => high == 0),
+            Group("Suited broadways", (high, low, suited) => low <= 4 && suited),
+            Group("Offsuit broadways", (high, low, suited) => low <= 4),
+            Group("Suited connectors", (high, low, suited) => low - high == 1 && suited),
+            Group("Suited gappers", (high, low, suited) => low - high == 2 && suited),
+            Group("Other suited", (high, low, suited) => suited),
+            Group("Offsuit connectors", (high, low, suited) => low - high == 1),
+            Group("Other offsuit", (high, low, suited) => true),
+        };
+
+        /// <summary>
+        /// A group of the cells whose ranks (0 for the ace to 12 for the deuce, as the diagram's
+        /// rows and columns count them) and suitedness it holds.
+        /// </summary>
+        private static PreflopRangeGroup Group(string name, Func<int, int, bool, bool> holds)
+        {
+            var range = new PreflopRangeHoldem();
+            for (int cell = 0; cell < PreflopRangeHoldem.CellsCount; cell++)
+            {
+                int row = cell / 13;
+                int column = cell % 13;
+                if (holds(Math.Min(row, column), Math.Max(row, column), row < column))
+                    range.AddHandNumber(cell);
+            }
+            return new PreflopRangeGroup(name, range);
+        }
 
         static ConfigPreflopDiagram _instance;
 

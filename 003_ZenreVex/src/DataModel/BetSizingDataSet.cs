@@ -43,6 +43,25 @@ namespace ZenreVex.DataModel
             return this;
         }
 
+        /// <summary>
+        /// The counts of the sizing option with the given id; no cases out of no opportunities when
+        /// it has none.
+        /// </summary>
+        public StatValue GetStatValue(int id)
+        {
+            BetSizingStatData data = Datas.FirstOrDefault(x => x.Id == id);
+            return data == null ? new StatValue(0, 0) : new StatValue(data.Cases, data.Opps);
+        }
+
+        /// <summary>
+        /// What the player did next after a hit of the sizing option; null when nothing was
+        /// counted.
+        /// </summary>
+        public NextHerosActionsStatData GetNexHerosAction(int id)
+        {
+            return Datas.FirstOrDefault(x => x.Id == id)?.NextHerosActions;
+        }
+
         private BetSizingStatData GetOrCreate(int id)
         {
             BetSizingStatData data = Datas.FirstOrDefault(x => x.Id == id);

@@ -26,6 +26,8 @@ namespace ZenreVex.DataModel
             BoardGroupId = boardGroupId;
         }
 
+        public StatValue StatValue => new StatValue(Cases, Opportunites);
+
         public NextHerosActionsStatData GetNextHerosActionsStatData()
         {
             if (NextHerosActionsStatData == null)

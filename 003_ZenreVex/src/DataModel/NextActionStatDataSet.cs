@@ -19,6 +19,21 @@ namespace ZenreVex.DataModel
             return this;
         }
 
+        /// <summary>
+        /// A villain had the choice of checking or betting next, as the big blind has after a
+        /// limp: only he can check preflop.
+        /// </summary>
+        public bool HasVillBetCheckOpps => NextVillainsActions.CheckOpps > 0 || NextVillainsActions.BetOpps > 0;
+
+        /// <summary>
+        /// After a limp the big blind checks or raises: the times he did either.
+        /// </summary>
+        public int NextVillOnBBAgainstLimpOpps => NextVillainsActions.CheckCases + NextVillainsActions.RaiseCases;
+
+        public StatValue NextVillOnBBRaiseAgainstLimp => new StatValue(NextVillainsActions.RaiseCases, NextVillOnBBAgainstLimpOpps);
+
+        public StatValue NextVillOnBBCheckAgainstLimp => new StatValue(NextVillainsActions.CheckCases, NextVillOnBBAgainstLimpOpps);
+
         public NextActionStatDataSet AddData(NextActionStatDataSet other)
         {
             NextHerosActions.AddData(other.NextHerosActions);

@@ -72,6 +72,18 @@ namespace ZenreVex.DataModel
             return this;
         }
 
+        public StatValue HeroFoldsValue => new StatValue(FoldCases, FoldOpps);
+
+        public StatValue HeroCallsValue => new StatValue(CallCases, CallOpps);
+
+        public StatValue HeroRaisesValue => new StatValue(RaiseCases, RaiseOpps);
+
+        public StatValue HeroBetsValue => new StatValue(BetCases, BetOpps);
+
+        public StatValue HeroChecksValue => new StatValue(CheckCases, CheckOpps);
+
+        public bool HasOpps => FoldOpps + CallOpps + RaiseOpps + BetOpps + CheckOpps > 0;
+
         public NextHerosActionsStatData Clone()
         {
             return new NextHerosActionsStatData().AddData(this);

@@ -10,7 +10,7 @@ namespace ZenreVex.DataModel
     public struct PostflopCellHandData
     {
         [ProtoMember(1)] public int HandId;
-        [ProtoMember(2)] public int GroupId;
+        [ProtoMember(2)] public int FilterGroupId;
         [ProtoMember(3)] public ushort BoardGroupId;
         [ProtoMember(4)] public int BetSizingId;
         [ProtoMember(5)] public bool VsHero;

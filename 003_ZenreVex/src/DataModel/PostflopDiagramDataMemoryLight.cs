@@ -29,13 +29,13 @@ namespace ZenreVex.DataModel
             {
                 foreach (ushort boardGroupId in boardGroups)
                 {
-                    if (!allowDuplicatesInDiagram && HandsIds.Any(x => x.HandId == handId && x.GroupId == groupId && x.BoardGroupId == boardGroupId && x.BetSizingId == id))
+                    if (!allowDuplicatesInDiagram && HandsIds.Any(x => x.HandId == handId && x.FilterGroupId == groupId && x.BoardGroupId == boardGroupId && x.BetSizingId == id))
                         continue;
 
                     var data = new PostflopCellHandData
                     {
                         HandId = handId,
-                        GroupId = groupId,
+                        FilterGroupId = groupId,
                         BoardGroupId = boardGroupId,
                         BetSizingId = id,
                         VsHero = isVsHeroFilter,
@@ -68,7 +68,7 @@ namespace ZenreVex.DataModel
             var handsByGroup = new Dictionary<int, List<PostflopCellHandData>>();
             foreach (int groupId in groups.Distinct())
             {
-                IEnumerable<PostflopCellHandData> hands = HandsIds.Where(x => x.GroupId == groupId
+                IEnumerable<PostflopCellHandData> hands = HandsIds.Where(x => x.FilterGroupId == groupId
                     && (!excludeIfFacedRaiseOrBet || !x.IsAfterRaiseAction)
                     && (handFilter == null || handFilter(x)));
                 if (toSort)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ProtoBuf;
 using ZenreVex.Poker;
 
@@ -78,6 +79,45 @@ namespace ZenreVex.DataModel
             CallCases += other.CallCases;
             CallOpps += other.CallOpps;
             return this;
+        }
+
+        /// <summary>
+        /// The hands to show, by cell and side: only those against hero when onlyVsHero is set,
+        /// only those of one bet sizing when betSizingId is not 0, only cells in range when a
+        /// range is given, and none where a villain raised or bet afterwards when
+        /// excludeIfFacedRaiseOrBet is set. With toSort each cell lists its newest hands first;
+        /// with distinctHands a hand kept under several sizings is listed once.
+        /// </summary>
+        public PreflopDiagramDataProxy GetDataProxy(bool onlyVsHero, int betSizingId, bool toSort, bool[] range, bool excludeIfFacedRaiseOrBet, bool distinctHands)
+        {
+            IEnumerable<PreflopCellHandData> hands = PreflopCellDatas.Where(x => (!onlyVsHero || x.IsVsHero)
+                && (betSizingId == 0 || x.BetSizingId == betSizingId)
+                && (range == null || range[x.CellNmb])
+                && (!excludeIfFacedRaiseOrBet || !x.IsAfterRaiseAction));
+            if (toSort)
+                hands = hands.OrderByDescending(x => x.DatePlayedMask).ThenByDescending(x => x.HandId);
+
+            var callHands = new Dictionary<byte, List<int>>();
+            var raiseHands = new Dictionary<byte, List<int>>();
+            foreach (PreflopCellHandData hand in hands)
+            {
+                List<int> cellHands = (hand.IsRaise ? raiseHands : callHands).GetOrCreate(hand.CellNmb);
+                if (!distinctHands || !cellHands.Contains(hand.HandId))
+                    cellHands.Add(hand.HandId);
+            }
+            return new PreflopDiagramDataProxy(callHands, raiseHands);
+        }
+
+        /// <summary>
+        /// Every hand of the diagram once, newest first; only raise hands when isRaise is true,
+        /// only call hands when it is false.
+        /// </summary>
+        public IEnumerable<int> GetHandsIdsAll(bool? isRaise)
+        {
+            return PreflopCellDatas.Where(x => isRaise == null || x.IsRaise == isRaise.Value)
+                .OrderByDescending(x => x.DatePlayedMask).ThenByDescending(x => x.HandId)
+                .Select(x => x.HandId)
+                .Distinct();
         }
 
         public PreflopDiagramDataMemoryLight Clone()

@@ -15,6 +15,13 @@ namespace ZenreVex.DataModel
 
         public int HandsCount => this.HandIds.Count;
 
+        public PreflopRangeGroupData(PreflopRangeGroup group)
+        {
+            this.Group = group;
+            this.IntersectionRange = new PreflopRangeHoldem();
+            this.HandIds = new List<int>();
+        }
+
         public void AddPreflopHand(int handNumber, int handId)
         {
             // The range gets the preflop hand number while HandIds gets the hand id; the two lists

@@ -52,5 +52,29 @@ namespace ZenreVex.Model
 
 		[ProtoMember(10)]
 		public bool ToPrevAction;
+
+		[ProtoMember(11)]
+		public string Description;
+
+		/// <summary>
+		/// The id the option's stats are kept under, worked out from its settings (not from its
+		/// description), so an option changed into another sizing gets stats of its own; never 0,
+		/// which stands for no sizing.
+		/// </summary>
+		public int IdShort
+		{
+			get
+			{
+				unchecked
+				{
+					int id = 17;
+					foreach (double value in new[] { (double)ActionType, (double)HandStage, AmountRange?.Left ?? 0, AmountRange?.Right ?? 0, StacksizeToXRange?.Left ?? 0, StacksizeToXRange?.Right ?? 0 })
+						id = id * 31 + value.GetHashCode();
+					foreach (bool flag in new[] { IsAllin, NotAllin, InBB, InM, ToPot, ToPrevAction })
+						id = id * 31 + (flag ? 1 : 0);
+					return id == 0 ? 1 : id;
+				}
+			}
+		}
 	}
 }

@@ -5,6 +5,7 @@ using Common;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Import;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -142,6 +143,81 @@ namespace ZenreVex.Model
 				return null;
 
 			return lastPlayersAction.Type == ActionTypes.Call;
+		}
+
+		/// <summary>
+		/// Whether the player's last action, on the latest street where the player acts, is a
+		/// raise. Null when the filter sets no action of the player.
+		/// </summary>
+		public bool? IsLastPlayersActionRaise()
+		{
+			ActionInFilter lastPlayersAction = Streets
+				.OrderBy(x => x.Street)
+				.Select(x => GetAllPlayerActions(x.Street).LastOrDefault())
+				.LastOrDefault(x => x != null);
+
+			if (lastPlayersAction == null)
+				return null;
+
+			return lastPlayersAction.Type == ActionTypes.Raise;
+		}
+
+		/// <summary>
+		/// The street whose hands the filter's stats describe: that of the player's last action, or
+		/// the last street setting actions when the filter sets none of the player's (preflop when
+		/// it sets none at all), as the filter is checked against hands.
+		/// </summary>
+		public Streets GetCaseStreet()
+		{
+			var proxy = new FilterCheckProxy(this);
+			return proxy.CaseStreet ?? proxy.StreetRows.Select(x => x.Key).LastOrDefault();
+		}
+
+		public bool IsPreflopFilter()
+		{
+			return GetCaseStreet() == Poker.Streets.Preflop;
+		}
+
+		/// <summary>
+		/// True when the filter sets actions on preflop only and every one of them is a call, as a
+		/// limp filter does.
+		/// </summary>
+		public bool ContainsOnlyPreflopCallActions()
+		{
+			List<ActionInFilter> preflopActions = GetAllActions(Poker.Streets.Preflop);
+			return preflopActions.Count > 0
+				&& preflopActions.All(x => x.Type == ActionTypes.Call)
+				&& Streets.Where(x => x.Street != Poker.Streets.Preflop).All(x => x.ActionRows.All(r => r.Actions.Count == 0));
+		}
+
+		/// <summary>
+		/// The filter's own bet sizes, or those of ConfigBetSizing when it has none.
+		/// </summary>
+		public List<BetSizingOption> GetBetSizingOptions()
+		{
+			return BetSizing != null && BetSizing.BetSizingOptions.Count > 0 ? BetSizing.BetSizingOptions : ConfigBetSizing.I.BetSizingOptions;
+		}
+
+		/// <summary>
+		/// The filter's own board groups, or the board groups ConfigBoardGroups sets for the
+		/// filter's street when it has none; none for a preflop filter.
+		/// </summary>
+		public List<int> GetBoardGroupIds()
+		{
+			if (BoardGroupsIds.Count > 0)
+				return BoardGroupsIds;
+
+			switch (GetCaseStreet())
+			{
+				case Poker.Streets.Flop:
+					return ConfigBoardGroups.I.FlopGroups;
+				case Poker.Streets.Turn:
+					return ConfigBoardGroups.I.TurnGroups;
+				case Poker.Streets.River:
+					return ConfigBoardGroups.I.RiverGroups;
+				default:
+					return new List<int>();
+			}
 		}
 
 		public List<int> GetPostflopGroupsIds()

@@ -1,6 +1,7 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Model;
 
 namespace ZenreVex.RangeResearch
 {
@@ -11,5 +12,12 @@ namespace ZenreVex.RangeResearch
 	[ProtoContract]
 	public class RangeReport : MultiEntity
 	{
+		/// <summary>
+		/// The one stat a custom-filter report is built for; null for other reports.
+		/// </summary>
+		[ProtoMember(1)]
+		public Filter CustomFilter;
+
+		public bool IsCustomFilterReport => CustomFilter != null;
 	}
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using ProtoBuf;
+using ZenreVex.DataView;
 
 namespace ZenreVex.Poker.Entities
 {
@@ -29,6 +31,14 @@ namespace ZenreVex.Poker.Entities
         /// True when no hand is in the range.
         /// </summary>
         public bool IsEmpty => Array.IndexOf(Range, true) < 0;
+
+        /// <summary>
+        /// The hands of the range in cell order, as "AA, AKs, KK".
+        /// </summary>
+        public string ToRangeString()
+        {
+            return string.Join(", ", Enumerable.Range(0, CellsCount).Where(x => Range[x]).Select(x => x.ToPreflopCellAbbr()));
+        }
 
         public void AddHandNumber(int handNumber)
         {
