@@ -12,7 +12,7 @@ namespace ZenreVex.Common
     /// Вызывает событие MouseHover, если мышь задержалась над элементом
     /// </summary>
  
-    public class MouseHovering
+    public static class MouseHovering
     {
         /// <summary>
         /// This is a bubbling event, so ancestors of the hovered element can handle it too.
@@ -45,7 +45,7 @@ namespace ZenreVex.Common
         private static bool _isHovering;
         private static UIContentElementAdapter _uiContentElementAdapter;
 
-        public static void AddMouseHoverHandler(DependencyObject d, RoutedEventHandler handler)
+        public static void AddMouseHoverHandler(this DependencyObject d, RoutedEventHandler handler)
         {
             if (d is UIElement) ((UIElement) d).AddHandler(MouseHoverEvent, handler);
             else if (d is ContentElement) ((ContentElement) d).AddHandler(MouseHoverEvent, handler);
@@ -62,7 +62,7 @@ namespace ZenreVex.Common
             return (bool) obj.GetValue(EnableProperty);
         }
 
-        public static void SetEnable(DependencyObject obj, bool value)
+        public static void SetEnable(this DependencyObject obj, bool value)
         {
             obj.SetValue(EnableProperty, value);
         }
@@ -72,7 +72,7 @@ namespace ZenreVex.Common
             return (int) obj.GetValue(DelayMsProperty);
         }
 
-        public static void SetDelayMs(DependencyObject obj, int value)
+        public static void SetDelayMs(this DependencyObject obj, int value)
         {
             obj.SetValue(DelayMsProperty, value);
         }

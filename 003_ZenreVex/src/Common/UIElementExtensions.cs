@@ -33,6 +33,16 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// Wraps the element in a wrap panel of its own.
+		/// </summary>
+		public static WrapPanel PackedIntoWrapPanel(this UIElement el)
+		{
+			var wrapPanel = new WrapPanel();
+			wrapPanel.Children.Add(el);
+			return wrapPanel;
+		}
+
+		/// <summary>
 		/// Packs this control into the <see cref="ClippingBorder"/>.
 		/// </summary>
 		/// <param name="el">The element.</param>

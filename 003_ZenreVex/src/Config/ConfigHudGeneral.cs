@@ -60,6 +60,12 @@ namespace ZenreVex.Config
         [ProtoMember(13, IsRequired = true)]
         public bool ShowLastShowdown = true;
 
+        /// <summary>
+        /// HUD stats and diagrams open no popups.
+        /// </summary>
+        [ProtoMember(14)]
+        public bool DisablePopups;
+
         static ConfigHudGeneral _instance;
 
         public static ConfigHudGeneral I => _instance ?? (_instance = new ConfigHudGeneral().Load());

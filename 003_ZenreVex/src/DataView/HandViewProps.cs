@@ -26,6 +26,12 @@ namespace ZenreVex.DataView
 
         public HandViewOptions Options { get; set; } = new HandViewOptions();
 
+        /// <summary>
+        /// The list the hand is shown in, whose hands a replayer opened from it steps through;
+        /// null for a hand shown alone.
+        /// </summary>
+        public HandList.HandViewsLazyCollection ReplayerHandListProvider { get; set; }
+
         public static HandViewPropsBuilder Create(Hand hand) => new HandViewPropsBuilder(hand);
     }
 }

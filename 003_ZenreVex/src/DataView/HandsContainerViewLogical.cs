@@ -27,6 +27,21 @@ namespace ZenreVex.DataView
 
 		private const int MAX_ITEMS = 500;
 
+		/// <summary>
+		/// The hands of filter's stat in statisticsViewData, in a list no larger than the cell;
+		/// of a preflop filter only the raise hands when isPreflopHandsOnly is true, only the call
+		/// hands when it is false.
+		/// </summary>
+		public HandsContainerViewLogical(StatisticsViewData statisticsViewData, StatisticsViewContext context, Size cellBoundsSize, Filter filter, bool? isPreflopHandsOnly = null)
+		{
+			this.statisticsViewData = statisticsViewData;
+			this.context = context;
+			this.cellBoundsSize = cellBoundsSize;
+			this.filter = filter;
+			this.isPreflop = filter != null && filter.IsPreflopFilter();
+			this.isPreflopHandsOnly = isPreflopHandsOnly;
+		}
+
 		public void OnFilterStatDataChanged()
 		{
 			if (filter == null)

@@ -42,6 +42,25 @@ namespace ZenreVex.DataView
         private readonly bool ofSamePlayer;
         private readonly Brush brush;
 
+        /// <summary>
+        /// onlyHeroVsHero, betsizingId and boardGroupId (0 for all) pick the hands shown.
+        /// </summary>
+        public PostflopDiagramViewLogical(PostflopDiagramCellContent pdContent, StatisticsViewData statViewData, StatisticsViewContext context, bool onlyHeroVsHero, int betsizingId, int boardGroupId)
+        {
+            this.pdContent = pdContent;
+            this.statViewData = statViewData;
+            this.context = context;
+            this.onlyHeroVsHero = onlyHeroVsHero;
+            this.betsizingId = betsizingId;
+            this.boardGroupId = boardGroupId;
+            // Hands that faced a raise or bet afterwards are left out as the settings say for range
+            // research or for HUD and popups, never from hero's own statistics.
+            ofSamePlayer = (context.IsRangeResearchReport ? ConfigPostflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch : ConfigPostflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) && !context.IsHerosStatistics;
+            brush = "#7f7f7f".ToBrush();
+            Cells = new List<PostflopDiagramCellRenderData>();
+            UpdateCells();
+        }
+
         private void UpdateInternalState()
         {
             // Cells is cleared first because UpdateCells only appends to it.

@@ -15,6 +15,12 @@ namespace ZenreVex.DataView
         private readonly PostflopDiagramViewLogical postflopWindowLogical;
         private readonly BrushCache brushCache = new BrushCache();
 
+        public PostflopDiagramViewRendered(PostflopDiagramViewLogical postflopWindowLogical, BrushCache brushCache)
+        {
+            this.postflopWindowLogical = postflopWindowLogical;
+            this.brushCache = brushCache;
+        }
+
         protected override void OnRender(DrawingContext dc)
         {
             int cellWidth;

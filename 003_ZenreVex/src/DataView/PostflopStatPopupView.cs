@@ -7,6 +7,7 @@ using System.Windows.Media;
 using MaterialDalronexDesign;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Model;
@@ -18,6 +19,32 @@ namespace ZenreVex.DataView
         public static Brush SeparatorBrush = "#26ffffff".ToBrush();
         readonly bool _df;
         readonly int _contextMenuMode;
+
+        /// <summary>
+        /// The stat's values and next actions, its postflop diagram, the action profit of its
+        /// groups, its bet sizes and its boards.
+        /// </summary>
+        public PostflopStatPopupView(int filterId, StatisticsViewData data, StatisticsViewContext context, Filter customFilter = null)
+            : base(filterId, data, context, customFilter)
+        {
+            // Hands that faced a raise or bet afterwards are left out as the diagram settings say,
+            // never from hero's own statistics.
+            _df = (Context.IsRangeResearchReport ? ConfigPostflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch : ConfigPostflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) && !Context.IsHerosStatistics;
+
+            Grid grid = AddGeneralStats(out int nextRow);
+            AddNextVillActions(grid, nextRow);
+            this.AddChild(GetChart()).WithMargin(top: 8);
+
+            PostflopDiagramDataProxy pocketData = Data.StatData.GetPostlopDiagramDataProxy(Filter, null, !Context.IsRangeResearchReport, _df);
+            if (pocketData != null)
+            {
+                List<FilterGroup> groups = Filter.GetPostflopGroupsIds().GetEntities<FilterGroup>().ToList();
+                this.AddChild(MakePocketGrid(groups, pocketData, new Grid().AddColumns(4, GridLength.Auto, 0)).PackedIntoExpander(GetHeaderTextBlock("Action Profit"))).WithMargin(top: 8);
+            }
+
+            MakeBetSizingStatPart();
+            MakeBoardsStatPart();
+        }
 
         Grid MakePocketGrid(List<FilterGroup> postflopGroups, Func<PostflopDiagramDataProxy> getDataProxy, Func<Grid> getGridFunc, int maxCols = 0)
         {

@@ -21,6 +21,7 @@ using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.Poker.Entities;
 using MaterialDalronexDesign;
+using DoubleExtensions = Common.DoubleExtensions;
 
 namespace ZenreVex.DataView
 {
@@ -49,6 +50,26 @@ namespace ZenreVex.DataView
 		public Dictionary<PreflopRangeGroup, PreflopRangeGroupData> PreflopRangeGroupDatas;
 
 		private static readonly Brush LivelyPopupCardForeground = "#7f7f7f".ToBrush();
+
+		/// <summary>
+		/// isHud: only the hands played against hero; popupWindowPopupDepth: only the hands of
+		/// this bet sizing id (0 for all); isLastPlayersActionRaise: the side shown, or null to
+		/// take it from the filter; preflopRange: only the hands of this range.
+		/// </summary>
+		public PreflopDiagramViewLogical(PreflopDiagramOptions preflopDiagramOptions, StatisticsViewData statisticsViewData, StatisticsViewContext mainStatisticsViewContext, bool isHud = false, int popupWindowPopupDepth = 0, bool? isLastPlayersActionRaise = null, PreflopRangeHoldem preflopRange = null)
+		{
+			this.preflopDiagramOptions = preflopDiagramOptions;
+			this.statisticsViewData = statisticsViewData;
+			this.mainStatisticsViewContext = mainStatisticsViewContext;
+			this.isHud = isHud;
+			this.popupWindowPopupDepth = popupWindowPopupDepth;
+			this.isLastPlayersActionRaise = isLastPlayersActionRaise;
+			this.preflopRange = preflopRange;
+			this.preflopDiagramSize = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(preflopDiagramOptions.SizeId);
+			this.Cells = new List<PreflopDiagramCellRenderData>();
+			this.PreflopRangeGroupDatas = new Dictionary<PreflopRangeGroup, PreflopRangeGroupData>();
+			UpdateCellsInternal();
+		}
 
 		private void UpdateCells()
 		{
@@ -98,8 +119,8 @@ namespace ZenreVex.DataView
         // Distinct adds nothing.
         foreach (byte item in preflopDiagramDataProxy.CallHands.Select((KeyValuePair<byte, List<int>> x) => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select((KeyValuePair<byte, List<int>> x) => x.Key)).Distinct())
         {
-          List<int> list = preflopDiagramDataProxy.GetHands(isCallHand: true, item);
-          List<int> list2 = preflopDiagramDataProxy.GetHands(isCallHand: false, item);
+          List<int> list = preflopDiagramDataProxy.GetHands(isCallHand: false, item);
+          List<int> list2 = preflopDiagramDataProxy.GetHands(isCallHand: true, item);
           Cells.Add(new PreflopDiagramCellRenderData(item, list, list2, num, num2, this.isLastPlayersActionRaise, this.statisticsViewData.Player, true, this.preflopDiagramSize, null));
           if (!this.mainStatisticsViewContext.IsRestrictionsApplied)
           {

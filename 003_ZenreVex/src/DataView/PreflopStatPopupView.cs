@@ -14,6 +14,18 @@ namespace ZenreVex.DataView
 {
     public class PreflopStatPopupView : StatPopupView
     {
+        /// <summary>
+        /// The stat's values and next actions, its preflop diagrams and its bet sizes.
+        /// </summary>
+        public PreflopStatPopupView(int filterId, StatisticsViewData data, StatisticsViewContext context, Filter customFilter = null)
+            : base(filterId, data, context, customFilter)
+        {
+            Grid grid = AddGeneralStats(out int nextRow);
+            AddNextVillainActionsConsideringLimpFilter(grid, nextRow);
+            GetPreflopDiagramsRoot();
+            AddBetSizing();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private FrameworkElement GetPreflopDiagramsRoot()
         {
