@@ -66,7 +66,7 @@ namespace Common
         /// Adds the child to the grid's cell at the column and row, above children of a lower
         /// z-index, spanning the columns and rows given, and returns the child.
         /// </summary>
-        public static T AddChild<T>(this Grid grid, T child, int column, int row, double zIndex, int columnSpan = 1, int rowSpan = 1)
+        public static T AddChild<T>(this Grid grid, T child, int column, int row, double zIndex = 0, int columnSpan = 1, int rowSpan = 1)
             where T : UIElement
         {
             Grid.SetColumn(child, column);
