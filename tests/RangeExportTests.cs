@@ -78,5 +78,21 @@ namespace CalsaLia.Tests
             Assert.Equal("D", Props(14).ToHandViewProps(hand).PlayerInFocus);
             Assert.Equal("A", Props(1).ToHandViewProps(hand).PlayerInFocus);
         }
+
+        [Fact]
+        public void AStatPopupIsPreflopForAFilterEndingPreflopAndLaidOutForLimpsWhenItOnlyCalls()
+        {
+            var limp = new Filter();
+            limp.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Call, true) } } } });
+            var cbet = new Filter();
+            cbet.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, true) } } } });
+            cbet.Streets.Add(new StreetFilterOptions { Street = Streets.Flop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Bet, true) } } } });
+
+            Assert.True(limp.IsPreflopFilter());
+            Assert.True(limp.ContainsOnlyPreflopCallActions());
+            Assert.False(Vpip().ContainsOnlyPreflopCallActions());
+            Assert.False(cbet.IsPreflopFilter());
+            Assert.False(cbet.IsLastPlayersActionRaise());
+        }
     }
 }
