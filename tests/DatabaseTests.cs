@@ -270,12 +270,8 @@ Seat 3: Cid (big blind) folded before Flop";
             await BuildStats(Hand(1001), Hand(1002));
             var players = new PlayersRepository();
             players.Reload();
-            PlayerInListViewModel InList(string nickname)
-            {
-                var player = new PlayerInListViewModel();
-                player.Update(players.GetPlayer(nickname.ToNicknameRoom(Rooms.PokerStars)), Workflow.Get<PlayersBaseStatsRepository>().Get(nickname, Rooms.PokerStars), false);
-                return player;
-            }
+            PlayerInListViewModel InList(string nickname) =>
+                new PlayerInListViewModel(players.GetPlayer(nickname.ToNicknameRoom(Rooms.PokerStars)), Workflow.Get<PlayersBaseStatsRepository>().Get(nickname, Rooms.PokerStars), false);
             var any = new Range(double.NegativeInfinity, double.PositiveInfinity);
             var winners = new PlayersCashFilter
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Common
@@ -56,6 +57,11 @@ namespace Common
         public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
         {
             return source.Select(selector).ToList();
+        }
+
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+        {
+            return new ObservableCollection<T>(source);
         }
 
         /// <summary>

@@ -30,6 +30,19 @@ namespace Gurock.SmartInspect
             Write(Level.Message, title, null);
         }
 
+        /// <summary>
+        /// The title is a composite format string filled with args, as string.Format does.
+        /// </summary>
+        public void LogMessage(string title, params object[] args)
+        {
+            Write(Level.Message, string.Format(title, args), null);
+        }
+
+        public void LogStackTrace(string title, System.Diagnostics.StackTrace stackTrace)
+        {
+            Write(Level.Message, title, stackTrace?.ToString() ?? "null");
+        }
+
         public void LogWarning(string title)
         {
             Write(Level.Warning, title, null);

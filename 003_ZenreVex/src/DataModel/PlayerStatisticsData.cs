@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
@@ -62,6 +64,52 @@ namespace ZenreVex.DataModel
         {
             GameTypeStatData data;
             return GameTypeDatas.TryGetValue(gameTypeId, out data) ? data : null;
+        }
+
+        /// <summary>
+        /// The hero's statistics against this player in the game type option; null when they met
+        /// in no hand of it.
+        /// </summary>
+        public GameTypeStatData GetHerosGameTypeDataFull(int gameTypeId)
+        {
+            GameTypeStatData data;
+            return HerosGameTypeDatas.TryGetValue(gameTypeId, out data) ? data : null;
+        }
+
+        /// <summary>
+        /// The player's hands in the game type option; 0 when he has none.
+        /// </summary>
+        public int GetHandsCount(int gameTypeId)
+        {
+            return GetGameTypeDataFull(gameTypeId)?.HandsCount ?? 0;
+        }
+
+        /// <summary>
+        /// The hero's hands against this player in the game type option; 0 when there are none.
+        /// </summary>
+        public int GetHerosHandsCount(int gameTypeId)
+        {
+            return GetHerosGameTypeDataFull(gameTypeId)?.HandsCount ?? 0;
+        }
+
+        /// <summary>
+        /// The id of the game type option the player has most hands in; 0 when he has no hands.
+        /// </summary>
+        public int GetMajorGameTypeId()
+        {
+            return GameTypeDatas.OrderByDescending(x => x.Value.HandsCount).Select(x => x.Key).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Of the configured game types of tournaments (isTourney) or of cash games, the one the
+        /// player has most hands in; null when he has no hands in any of them.
+        /// </summary>
+        public GameTypeOption GetMajorGameType(bool isTourney)
+        {
+            return GameTypeDatas.Where(x => x.Value.HandsCount > 0)
+                .OrderByDescending(x => x.Value.HandsCount)
+                .Select(x => ConfigGameTypes.I.FindGameType(x.Key))
+                .FirstOrDefault(x => x?.GameType != null && x.GameType.IsTourney == isTourney);
         }
 
         public GameTypeStatData GetGameTypeDateOrCreate(int gameTypeId)

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Common;
 using static Common.MovingHelper;
-using ZenreVex.ClientServerCommon;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;

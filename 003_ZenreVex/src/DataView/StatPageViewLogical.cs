@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using ZenreVex.Advices;
-using ZenreVex.Analysis;
-using ZenreVex.ClientServerCommon;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
-using ZenreVex.Livetables;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Brushes = System.Windows.Media.Brushes;

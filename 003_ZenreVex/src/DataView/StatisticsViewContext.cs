@@ -59,9 +59,11 @@ namespace ZenreVex.DataView
         public List<NoteGroup> NoteGroups;
 
         /// <summary>
-        /// Tell the views of this player about badge and expression stat changes; a popup creates
-        /// them when missing and its clones share them.
+        /// Tell the views of this player about filter stat, dynamic display data, badge and
+        /// expression stat changes; a popup creates them when missing and its clones share them.
         /// </summary>
+        public FiltersDataChangedEventAggregator FilterStatDataEventAggregator;
+        public DisplayDataChangedEventAggregator DisplayDataEventAggregator;
         public PlayerBadgeActivatedEventAggregator BadgeActivatedEventAggregator;
         public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;
         public ExpressionStatChangedEventAggregator ExpressionEventAggregator;

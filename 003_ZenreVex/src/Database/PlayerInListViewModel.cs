@@ -3,6 +3,12 @@ namespace ZenreVex.Database
 	/// <summary>Игрок в списке</summary>
 	public class PlayerInListViewModel : global::Common.ObservableObject
 	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public PlayerInListViewModel(PlayerHandsData handsData, DataModel.BaseStats baseStats, bool hasNotes)
+		{
+			Update(handsData, baseStats, hasNotes);
+		}
+
 		#region Methods
 		#region Public
 

@@ -18,6 +18,11 @@ namespace ZenreVex.Database
         private Task loading;
 
         /// <summary>
+        /// Whether the stats saved in the database have been loaded.
+        /// </summary>
+        public bool IsLoaded => loading?.Status == TaskStatus.RanToCompletion;
+
+        /// <summary>
         /// Null for a player with no hands yet.
         /// </summary>
         public BaseStats Get(string nickname, Rooms room)

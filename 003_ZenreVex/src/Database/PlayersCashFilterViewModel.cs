@@ -1,41 +1,15 @@
-using System;
-using System.Windows.Input;
-using Common;
 using ZenreVex.Common;
 
 namespace ZenreVex.Database
 {
 	/// <summary>
-	/// The cash filter of the players list: its ranges are edited in place, Apply hands a copy of
-	/// them to FilterChanged and Reset puts every range back to its widest bounds first.
+	/// The cash filter of the players list.
 	/// </summary>
-	public class PlayersCashFilterViewModel : ObservableObject
+	public class PlayersCashFilterViewModel : PlayersFilterViewModel<PlayersCashFilter>
 	{
-		private PlayersCashFilter filter;
-
-		public event Action<PlayersCashFilter> FilterChanged;
-
-		/// <summary>
-		/// A missing saved filter starts at the defaults.
-		/// </summary>
-		public PlayersCashFilterViewModel(PlayersCashFilter filter)
+		public PlayersCashFilterViewModel(PlayersCashFilter filter) : base(filter)
 		{
-			Filter = filter ?? CreateDefault();
 		}
-
-		public PlayersCashFilter Filter
-		{
-			get { return filter; }
-			private set
-			{
-				filter = value;
-				RaisePropertyChanged();
-			}
-		}
-
-		public ICommand ApplyCommand => new RelayCommand(ApplyExecute);
-
-		public ICommand ResetCommand => new RelayCommand(ResetExecute, () => !Filter.IsDefault());
 
 		public static PlayersCashFilter CreateDefault()
 		{
@@ -47,20 +21,18 @@ namespace ZenreVex.Database
 			};
 		}
 
-		public void ApplyExecute()
-		{
-			FilterChanged?.Invoke(new PlayersCashFilter
-			{
-				HandsRange = Filter.HandsRange.Clone(), VpipRange = Filter.VpipRange.Clone(), PfrRange = Filter.PfrRange.Clone(),
-				WonRange = Filter.WonRange.Clone(), WonEvRange = Filter.WonEvRange.Clone(), WinRateRange = Filter.WinRateRange.Clone(),
-				EvWinRateRange = Filter.EvWinRateRange.Clone(), WonFromHeroRange = Filter.WonFromHeroRange.Clone()
-			});
-		}
+		protected override PlayersCashFilter GetDefault() => CreateDefault();
 
-		public void ResetExecute()
+		protected override bool IsDefault(PlayersCashFilter filter) => filter.IsDefault();
+
+		protected override PlayersCashFilter Copy(PlayersCashFilter filter)
 		{
-			Filter = CreateDefault();
-			ApplyExecute();
+			return new PlayersCashFilter
+			{
+				HandsRange = filter.HandsRange.Clone(), VpipRange = filter.VpipRange.Clone(), PfrRange = filter.PfrRange.Clone(),
+				WonRange = filter.WonRange.Clone(), WonEvRange = filter.WonEvRange.Clone(), WinRateRange = filter.WinRateRange.Clone(),
+				EvWinRateRange = filter.EvWinRateRange.Clone(), WonFromHeroRange = filter.WonFromHeroRange.Clone()
+			};
 		}
 	}
 }

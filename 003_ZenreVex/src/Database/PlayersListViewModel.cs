@@ -77,6 +77,42 @@ namespace ZenreVex.Database
 
 		public bool _isProcessingStatiscsCleared = false;
 
+		/// <summary>
+		/// Saved filters missing from the config are written back at their defaults. The list is
+		/// filled once the players repository has loaded.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PlayersListViewModel()
+		{
+			_playersRepository = Workflow.Get<PlayersRepository>();
+			_playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			_playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
+			_handsInfoUpdated = new SemaphoreSlim(1, 1);
+			SearchBox = new SearchBoxViewModel(this);
+			if (ConfigPlayersList.I.PlayersCashFilter == null || ConfigPlayersList.I.PlayersTournamentsFilter == null)
+			{
+				ConfigPlayersList.I.PlayersCashFilter = ConfigPlayersList.I.PlayersCashFilter ?? PlayersCashFilterViewModel.CreateDefault();
+				ConfigPlayersList.I.PlayersTournamentsFilter = ConfigPlayersList.I.PlayersTournamentsFilter ?? PlayersTournamentsFilterViewModel.CreateDefault();
+				ConfigPlayersList.I.Save();
+			}
+			CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter);
+			CashFilter.FilterChanged += OnCashFilterChangedInUI;
+			TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter);
+			TournamentsFiter.FilterChanged += OnTournamentsFilterChangedInUI;
+			isExpanded = ConfigPlayersList.I.IsExpanded;
+			OpenPlayersPopupCommand = OpenMainPopupCommand;
+			RefreshCommand = new RelayCommand(RefreshExecute);
+			_playersRepository.PlayerUpdated += OnPlayerHandsModified;
+			Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(OnPlayersListUpdated);
+			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsCleared);
+			Workflow.EventAggregator.GetEvent<HandHistoryProcessed>().Subscribe(OnHandHistoryProcessed);
+			Workflow.EventAggregator.GetEvent<TournamentSummaryProcessed>().Subscribe(OnTournamentSummaryProcessed);
+			if (_playersRepository.IsLoaded)
+			{
+				OnPlayersListUpdated(_playersRepository);
+			}
+		}
+
 		public ObservableCollection<PlayerInListViewModel> FilteredPlayers
 		{
 			get

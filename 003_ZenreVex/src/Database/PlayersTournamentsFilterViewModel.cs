@@ -1,41 +1,15 @@
-using System;
-using System.Windows.Input;
-using Common;
 using ZenreVex.Common;
 
 namespace ZenreVex.Database
 {
 	/// <summary>
-	/// The tournaments filter of the players list: its ranges are edited in place, Apply hands a
-	/// copy of them to FilterChanged and Reset puts every range back to its widest bounds first.
+	/// The tournaments filter of the players list.
 	/// </summary>
-	public class PlayersTournamentsFilterViewModel : ObservableObject
+	public class PlayersTournamentsFilterViewModel : PlayersFilterViewModel<PlayersTournametnsFilter>
 	{
-		private PlayersTournametnsFilter filter;
-
-		public event Action<PlayersTournametnsFilter> FilterChanged;
-
-		/// <summary>
-		/// A missing saved filter starts at the defaults.
-		/// </summary>
-		public PlayersTournamentsFilterViewModel(PlayersTournametnsFilter filter)
+		public PlayersTournamentsFilterViewModel(PlayersTournametnsFilter filter) : base(filter)
 		{
-			Filter = filter ?? CreateDefault();
 		}
-
-		public PlayersTournametnsFilter Filter
-		{
-			get { return filter; }
-			private set
-			{
-				filter = value;
-				RaisePropertyChanged();
-			}
-		}
-
-		public ICommand ApplyCommand => new RelayCommand(ApplyExecute);
-
-		public ICommand ResetCommand => new RelayCommand(ResetExecute, () => !Filter.IsDefault());
 
 		public static PlayersTournametnsFilter CreateDefault()
 		{
@@ -47,19 +21,17 @@ namespace ZenreVex.Database
 			};
 		}
 
-		public void ApplyExecute()
-		{
-			FilterChanged?.Invoke(new PlayersTournametnsFilter
-			{
-				HandsRange = Filter.HandsRange.Clone(), VpipRange = Filter.VpipRange.Clone(), PfrRange = Filter.PfrRange.Clone(),
-				WonRange = Filter.WonRange.Clone(), RoiRange = Filter.RoiRange.Clone(), TournamentsCountRange = Filter.TournamentsCountRange.Clone()
-			});
-		}
+		protected override PlayersTournametnsFilter GetDefault() => CreateDefault();
 
-		public void ResetExecute()
+		protected override bool IsDefault(PlayersTournametnsFilter filter) => filter.IsDefault();
+
+		protected override PlayersTournametnsFilter Copy(PlayersTournametnsFilter filter)
 		{
-			Filter = CreateDefault();
-			ApplyExecute();
+			return new PlayersTournametnsFilter
+			{
+				HandsRange = filter.HandsRange.Clone(), VpipRange = filter.VpipRange.Clone(), PfrRange = filter.PfrRange.Clone(),
+				WonRange = filter.WonRange.Clone(), RoiRange = filter.RoiRange.Clone(), TournamentsCountRange = filter.TournamentsCountRange.Clone()
+			};
 		}
 	}
 }

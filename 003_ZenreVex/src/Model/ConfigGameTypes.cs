@@ -26,6 +26,19 @@ namespace ZenreVex.Model
 		public static ConfigGameTypes I => instance ?? (instance = new ConfigGameTypes().Load());
 
 		/// <summary>
+		/// The first configured game type; null when there is none.
+		/// </summary>
+		public GameTypeOption FirstGameType => GameTypes.FirstOrDefault();
+
+		/// <summary>
+		/// The configured game type with this id; null when there is none.
+		/// </summary>
+		public GameTypeOption FindGameType(int id)
+		{
+			return GameTypes.FirstOrDefault(x => x.Id == id);
+		}
+
+		/// <summary>
 		/// A new game type whose id is one above the highest id in use; with game types 1 and 4
 		/// saved it gets 5. The id is remembered once the settings are saved.
 		/// </summary>

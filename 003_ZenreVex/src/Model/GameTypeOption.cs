@@ -1,5 +1,6 @@
 using System;
 using ProtoBuf;
+using ZenreVex.Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -23,5 +24,13 @@ namespace ZenreVex.Model
 
 		[ProtoMember(3)]
 		public FishRegOption FishRegOption = new FishRegOption();
+
+		/// <summary>
+		/// The main popup shown for players of this game type; 0 for none.
+		/// </summary>
+		[ProtoMember(4)]
+		public int PopupProfileId;
+
+		public PopupProfile PopupProfile => PopupProfileId.GetEntity<PopupProfile>();
 	}
 }
