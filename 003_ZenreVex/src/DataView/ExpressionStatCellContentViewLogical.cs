@@ -26,6 +26,10 @@ namespace ZenreVex.DataView
 			_statisticsViewData = statisticsViewData;
 			_statisticsViewContext = statisticsViewContext;
 			Update();
+
+			if (statCellContent.ColorRangesDependancyId != 0)
+				statisticsViewContext.FilterStatDataEventAggregator?.Subscribe(statCellContent.ColorRangesDependancyId, statisticsViewData.Player,
+					statisticsViewData.GameTypeOption?.GameType, x => OnColoraDependancyFilterDataChanged());
 		}
 
 		public void OnColoraDependancyFilterDataChanged()

@@ -2,13 +2,9 @@ using Common;
 using Common.Annotations;
 using ZenreVex.Annotations;
 using ZenreVex.Common;
-using ZenreVex.Common.UI.UserControls;
 using ZenreVex.Config;
-using ZenreVex.DataNew;
 using ZenreVex.DataView.LogicalTree.Helpers;
-using ZenreVex.Handlers;
 using ZenreVex.Model;
-using ZenreVex.Utils;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -332,6 +328,10 @@ namespace ZenreVex.DataView
             ) : this(statCellContent.EntityId.GetEntity<Filter>(), row, col, row + rowSpan - 1, col + colSpan - 1)
         {
             Update(statCellContent, data, context);
+
+            context.FilterStatDataEventAggregator?.Subscribe(statCellContent.EntityId, data.Player, data.GameTypeOption?.GameType, x => OnFilterDataChanged());
+            if (statCellContent.ColorRangesDependancyId != 0)
+                context.FilterStatDataEventAggregator?.Subscribe(statCellContent.ColorRangesDependancyId, data.Player, data.GameTypeOption?.GameType, x => OnColoraDependancyFilterDataChanged());
         }
 
         private FilterCellContentViewLogical(

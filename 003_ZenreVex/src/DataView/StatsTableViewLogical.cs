@@ -47,6 +47,40 @@ namespace ZenreVex.DataView
             viewContext = context;
         }
 
+        /// <summary>
+        /// The table's grid with the views of the cells its display options let show now; the
+        /// others wait in NotShownCells for the dynamic display data of a popup that has them.
+        /// </summary>
+        public StatsTableViewLogical(StatsTable statTable, StatisticsViewData data, StatisticsViewContext context) : this(data, context)
+        {
+            StatTable = statTable;
+            AddColumns(statTable.ColumnCount);
+            AddRows(statTable.RowCount);
+
+            var cellsToShow = statTable.Cells.Where(HitsDisplayOptions).ToList();
+            NotShownCells.AddRange(statTable.Cells.Except(cellsToShow));
+            ProcessCellsToShow(cellsToShow, statTable, AddCellView, NotShownCells.Add);
+
+            context.DisplayDataEventAggregator?.Subscribe(0, data.Player, null, OnDynamicDisplayDataChanged);
+        }
+
+        /// <summary>
+        /// Display options are conditions on the hand being played, so without one every cell
+        /// shows. Before the player's dynamic data is known only the hand start is checked.
+        /// </summary>
+        private bool HitsDisplayOptions(StatsTableCell cell)
+        {
+            if (cell.DisplayOptions == null || viewData.CurrentHand == null || viewData.PlayerInHand == null)
+                return true;
+
+            return viewData.PlayerDynamicDisplayData == null
+                ? DisplayOptionsHelper.HitsOnHandStart(viewData.CurrentHand, viewData.PlayerInHand, viewData.CurrentHand.HeroPlayer, cell.DisplayOptions,
+                    viewData.HandsCount, !viewData.IsReg, viewData.GameTypeStatData, cell.ContentFilterId ?? 0)
+                : DisplayOptionsHelper.HitsInitialOptions(viewData.CurrentHand, viewData.PlayerInHand, viewData.CurrentHand.HeroPlayer, cell.DisplayOptions,
+                      viewData.HandsCount, !viewData.IsReg, viewData.GameTypeStatData, cell.ContentFilterId ?? 0)
+                  && DisplayOptionsHelper.HitsDynamicOptions(cell.DisplayOptions, viewData.PlayerDynamicDisplayData);
+        }
+
         public static void ProcessCellsToShow(List<StatsTableCell> cells, StatsTable statsTable, Action<StatsTableCell> handleCellToShow, Action<StatsTableCell> handleCellToRemove)
         {
 			try
