@@ -102,7 +102,7 @@ namespace CalsaLia.Tests
         /// <summary>
         /// Ann raises on the button, the blinds fold; the stakes are $0.05/$0.10 times scale.
         /// </summary>
-        static string Hand(long gameNumber, int scale = 1)
+        internal static string Hand(long gameNumber, int scale = 1)
         {
             string Amount(double amount) => (amount * scale).ToString("0.##", CultureInfo.InvariantCulture);
             return $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit (${Amount(0.05)}/${Amount(0.1)} USD) - 2020/05/01 12:30:45
@@ -208,7 +208,7 @@ Seat 3: Cid (big blind) folded before Flop";
         /// Imports the hands and builds their statistics with a VPIP filter, registered as the
         /// program's modules register the services.
         /// </summary>
-        async Task BuildStats(params string[] hands)
+        internal async Task BuildStats(params string[] hands)
         {
             await ImportFiles(string.Join("\n\n\n", hands));
             RegisterStatisticsServices();

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using ZenreVex.Common;
@@ -23,8 +24,12 @@ namespace ZenreVex.DataView
         private Button CloseButton => (Button)GetTemplateChild("PART_CloseButton");
         private Button MinimizeButton => (Button)GetTemplateChild("PART_MinimizeButton");
 
+        /// <summary>
+        /// The template with the close and minimize buttons comes from MainPopupView.xaml.
+        /// </summary>
         public MainPopupView()
         {
+            Style = (Style)new ResourceDictionary { Source = new Uri("/ZenreVex;component/dataview/mainpopupview.xaml", UriKind.Relative) }[typeof(MainPopupView)];
         }
 
         /// <summary>

@@ -38,6 +38,14 @@ namespace ZenreVex.DataView
             HudDeltaParams = hudDeltaParams;
             Player = data.Player;
             Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+
+            // The item's content is its only child.
+            switch (statPageItem.Content)
+            {
+                case Popup popup:
+                    AddLogicalChild(new PopupViewLogical(popup, data, context));
+                    break;
+            }
         }
 
         /// <summary>

@@ -16,6 +16,12 @@ namespace ZenreVex.Model
 		[ProtoMember(1)]
 		public List<StatPage> StatPages = new List<StatPage>();
 
+		[ProtoMember(2)]
+		public string Background;
+
+		[ProtoMember(3)]
+		public PopupTabsPlacement TabsPlacement;
+
 		/// <summary>
 		/// The tab of this popup with the given name, compared trimmed and case-insensitively;
 		/// null when there is none. Inner tabs are not searched.

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -17,5 +18,21 @@ namespace ZenreVex.Model
 
 		[ProtoMember(2)]
 		public bool IsDisplayOptionsHidden;
+
+		/// <summary>
+		/// Where the item stands on its page; a NaN width or height means it takes the size of its
+		/// content.
+		/// </summary>
+		public Rect Bounds;
+
+		/// <summary>
+		/// Bounds as saved: x, y, width and height.
+		/// </summary>
+		[ProtoMember(3, OverwriteList = true)]
+		private double[] SavedBounds
+		{
+			get { return new[] { Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height }; }
+			set { Bounds = new Rect(value[0], value[1], value[2], value[3]); }
+		}
 	}
 }
