@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
@@ -239,6 +242,48 @@ namespace CalsaLia.Tests
             Assert.Equal(start.AddMinutes(45), sessions[0].DateEnds);
             Assert.Equal(start.AddMinutes(120), sessions[1].DateStarts);
             Assert.Equal(3.0, sessions[0].WinningsData.AmountWon, 6);
+        }
+
+        [Fact]
+        public async Task PositionsReportSumsTheFilteredShortHandedCashHandsBySeat()
+        {
+            var previousConfig = SingleFileObject.ConfigDirectory;
+            SingleFileObject.ConfigDirectory = Path.Combine(Path.GetTempPath(), "reports-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var bb = CashHand(50, -50);
+                bb.Position = Positions.BB;
+                var twoFish = CashHand(50, 100);
+                twoFish.FishPositions = Positions.BB | Positions.SB;
+                var tourney = CashHand(50, 100);
+                tourney.IsTourney = true;
+                var psd = new PlayerStatisticsData();
+                psd.ReportHandDatas.AddRange(new[] { CashHand(50, 200), bb, twoFish, CashHand(50, 500, 9), tourney, CashHand(50, -100) });
+
+                var report = new WinningsReportViewModel(ZenreVex.DataView.Reports.ReportTypes.Positions, false, null);
+                var updated = new TaskCompletionSource<bool>();
+                report.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == nameof(report.IsUpdated) && report.IsUpdated)
+                        updated.TrySetResult(true);
+                };
+                report.Psd = psd;
+                report.FilterState.ReportFilter.ReportHandDataFilter.FishCount.Right = 1;
+                report.FilterState.ApplyFilterCommand.Execute(null);
+                Assert.Same(updated.Task, await Task.WhenAny(updated.Task, Task.Delay(10000)));
+
+                // Neither the 9-max hand, the tournament hand nor the hand with two fish is counted.
+                Assert.Equal(new object[] { Positions.BB, Positions.BTN }, report.Rows.Select(x => x.Title));
+                Assert.Equal(new[] { 1, 2 }, report.Rows.Select(x => x.WinningsData.HandsCount));
+                Assert.Equal(2.0, report.Rows[1].WinningsData.AmountWonInBB, 6);
+                Assert.Equal(3, report.Total.HandsCount);
+                Assert.Equal(1.0, report.Total.AmountWonInBB, 6);
+                Assert.False(report.IsUpdating);
+            }
+            finally
+            {
+                SingleFileObject.ConfigDirectory = previousConfig;
+            }
         }
     }
 }

@@ -51,11 +51,12 @@ namespace ZenreVex.Config
         public static ConfigReports I => _instance ?? (_instance = new ConfigReports().Load());
 
         /// <summary>
-        /// A report without a saved range covers all time.
+        /// A report without a saved range covers all time; like a range the dialog gives, it ends
+        /// now, which the dialog's typed dates start from.
         /// </summary>
         public ReportDateRange GetDateRange(ReportTypes type, bool isTourney)
         {
-            return DateRanges.TryGetValue(Key(type, isTourney), out var range) ? range : new ReportDateRange { AllTime = true };
+            return DateRanges.TryGetValue(Key(type, isTourney), out var range) ? range : new ReportDateRange { AllTime = true, DateEnds = System.DateTime.Now };
         }
 
         public void SetDateRange(ReportTypes type, ReportDateRange range, bool isTourney)

@@ -2,8 +2,10 @@ using Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.Reports;
+using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace ZenreVex.DataView
 {
@@ -132,6 +134,43 @@ namespace ZenreVex.DataView
             // sets it again.
             IsUpdated = false;
 			Update();
+		}
+
+		/// <summary>
+		/// Builds the report off the calling thread from the statistics, filter and date range it
+		/// has now, and shows the result back on the calling thread. A new update cancels the one
+		/// still running; a cancelled update shows nothing and leaves the report not updated.
+		/// Without statistics there is nothing to build.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected async void RunUpdate<T>(Func<PlayerStatisticsData, ReportFilter, ReportDateRange, CancellationToken, T> build, Action<T> show) {
+			var psd = Psd;
+			if (psd == null) {
+				return;
+			}
+			CancelUpdating();
+			var cancellationTokenSource = CancellationTokenSource = new CancellationTokenSource();
+			var filter = FilterState.ActiveFilter ?? new ReportFilter();
+			var dateRange = DateRangeDialog.LastAppliedDateRange;
+			IsUpdatingCanceled = false;
+			IsUpdating = true;
+			T result = default(T);
+			try {
+				result = await Task.Run(() => build(psd, filter, dateRange, cancellationTokenSource.Token), cancellationTokenSource.Token);
+			} catch (OperationCanceledException) {
+			}
+			// A newer update has taken over the report's state.
+			if (cancellationTokenSource != CancellationTokenSource) {
+				return;
+			}
+			if (cancellationTokenSource.IsCancellationRequested) {
+				IsUpdatingCanceled = true;
+				IsUpdating = false;
+				return;
+			}
+			show(result);
+			IsUpdated = true;
+			IsUpdating = false;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

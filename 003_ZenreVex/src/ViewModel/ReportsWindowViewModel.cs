@@ -12,6 +12,7 @@ using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.DataView.Reports;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -203,9 +204,33 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
             SelectedPlayersProvider = new MultiplePlayerSelectionProvider(this)
         };
         RefreshCommand = new RelayCommand(() => UpdateReportsWithServerData(null), CanUpdatePlayerData);
-        CashReports = new ObservableCollection<ReportViewModel>();
-        TournamentReports = new ObservableCollection<ReportViewModel>();
+        CashReports = new ObservableCollection<ReportViewModel>
+        {
+            new WinningsReportViewModel(ReportTypes.Results, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.Positions, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.PositionsFullRing, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.MultiTable, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.Rooms, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.FishCount, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.StackSizes, false, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.BbAmount, false, _tournamentInfoRepository),
+            new GraphsReportViewModel(false, _tournamentInfoRepository)
+        };
+        TournamentReports = new ObservableCollection<ReportViewModel>
+        {
+            new TournamentsReportViewModel(ReportTypes.TournamentsResults, _tournamentInfoRepository),
+            new TournamentsReportViewModel(ReportTypes.BuyIns, _tournamentInfoRepository),
+            new TournamentsReportViewModel(ReportTypes.Rooms, _tournamentInfoRepository),
+            new TournamentsReportViewModel(ReportTypes.LastTournaments, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.Positions, true, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.PositionsFullRing, true, _tournamentInfoRepository),
+            new WinningsReportViewModel(ReportTypes.StackSizes, true, _tournamentInfoRepository),
+            new GraphsReportViewModel(true, _tournamentInfoRepository)
+        };
         _isCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
+        // Each tab starts on its first report.
+        SelectedCashReport = CashReports[0];
+        SelectedTournamentReport = TournamentReports[0];
         Workflow.EventAggregator.GetEvent<ZenreVex.Import.HandAutoImported>().Subscribe(ProccessHand);
         _playerDialog.SelectedPlayersProvider.SelectSaved(ConfigReports.I.LastSelectedAliasId, ConfigReports.I.LastSelectedPlayer);
     }
