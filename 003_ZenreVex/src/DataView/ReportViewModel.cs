@@ -140,14 +140,11 @@ namespace ZenreVex.DataView
 		/// Builds the report off the calling thread from the statistics, filter and date range it
 		/// has now, and shows the result back on the calling thread. A new update cancels the one
 		/// still running; a cancelled update shows nothing and leaves the report not updated.
-		/// Without statistics there is nothing to build.
+		/// Without statistics the report is empty.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected async void RunUpdate<T>(Func<PlayerStatisticsData, ReportFilter, ReportDateRange, CancellationToken, T> build, Action<T> show) {
-			var psd = Psd;
-			if (psd == null) {
-				return;
-			}
+			var psd = Psd ?? new PlayerStatisticsData();
 			CancelUpdating();
 			var cancellationTokenSource = CancellationTokenSource = new CancellationTokenSource();
 			var filter = FilterState.ActiveFilter ?? new ReportFilter();
