@@ -44,7 +44,6 @@ namespace ZenreVex.DataView
                     TitleConverter = new StacksizeReportRowTitleConverter();
                     break;
             }
-            BigPotPolicy = isTourney ? new BigPotPolicyTournaments() : new BitPotPolicyByPotSize();
         }
 
         public string FirstColumnHeader { get; }
@@ -58,8 +57,6 @@ namespace ZenreVex.DataView
         /// Null where a title shows as its text.
         /// </summary>
         public IReportRowTitleConverter TitleConverter { get; }
-
-        public IBigPotPolicy BigPotPolicy { get; }
 
         public List<WinningsReportRow> Rows
         {
@@ -84,16 +81,6 @@ namespace ZenreVex.DataView
         public override void Update()
         {
             RunUpdate((psd, filter, dateRange, token) => GetRows(GetHands(psd, IsTourney, filter, dateRange, tournamentInfoRepository, token), token), ShowRows);
-        }
-
-        public List<ReportHandData> GetBigWins(WinningsReportRow row)
-        {
-            return row.ReportHandDatas.Where(BigPotPolicy.IsBigWin).ToList();
-        }
-
-        public List<ReportHandData> GetBigLosses(WinningsReportRow row)
-        {
-            return row.ReportHandDatas.Where(BigPotPolicy.IsBigLoss).ToList();
         }
 
         /// <summary>
