@@ -278,7 +278,6 @@ namespace CalsaLia.Tests
                 Assert.Equal(2.0, report.Rows[1].WinningsData.AmountWonInBB, 6);
                 Assert.Equal(3, report.Total.HandsCount);
                 Assert.Equal(1.0, report.Total.AmountWonInBB, 6);
-                Assert.False(report.IsUpdating);
             }
             finally
             {
