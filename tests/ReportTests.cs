@@ -64,6 +64,44 @@ namespace CalsaLia.Tests
             Assert.False(filter.HitsAllHands());
         }
 
+        class FiltersStateObserver : ZenreVex.DataView.Reports.IReportFiltersStateChangedObserver
+        {
+            public readonly List<ZenreVex.DataView.Reports.ReportFiltersStateInfo> States = new List<ZenreVex.DataView.Reports.ReportFiltersStateInfo>();
+
+            public void OnReportFiltersStateChanged(ZenreVex.DataView.Reports.ReportFiltersStateInfo state, bool requiresDataUpdate = true) => States.Add(state);
+        }
+
+        [Fact]
+        public void ReportFilterEditsApplyAsChipsThatClearTheirOwnCondition()
+        {
+            var observer = new FiltersStateObserver();
+            var state = new ReportFilterStateViewModel(observer, null);
+            var editor = state.ReportFilter.ReportHandDataFilter;
+            editor.IsZoom = true;
+            editor.Positions.IsBTN = true;
+            editor.FishCount.Right = 2;
+            state.ApplyFilterCommand.Execute(null);
+
+            Assert.Single(observer.States);
+            var hand = CashHand(50, 200);
+            Assert.False(state.ActiveFilter.ReportHandDataFilter.Hits(hand));
+            hand.IsZoom = true;
+            Assert.True(state.ActiveFilter.ReportHandDataFilter.Hits(hand));
+            Assert.Equal(3, state.FilterCells.Count);
+            Assert.Same(state.ActiveFilter, observer.States[0].CustomFilter);
+
+            // Removing the zoom chip keeps the other conditions.
+            state.RemoveFilterCellCommand.Execute(state.FilterCells.Single(x => x.Text == ZenreVex.Properties.Poker.IsZoom));
+            Assert.Equal(2, observer.States.Count);
+            Assert.False(state.ActiveFilter.ReportHandDataFilter.IsZoom);
+            Assert.Equal(Positions.BTN, state.ActiveFilter.ReportHandDataFilter.PlayerPositions);
+            Assert.Equal(new[] { "Fish count: 0 - 2", "Positions: BTN" }, state.FilterCells.Select(x => x.Text));
+
+            // Applying the editor unchanged is no change.
+            state.ApplyFilterCommand.Execute(null);
+            Assert.Equal(2, observer.States.Count);
+        }
+
         [Fact]
         public void TournamentInfoFilterPassesAnUnknownBuyInOnlyWhileUnset()
         {
@@ -146,6 +184,39 @@ namespace CalsaLia.Tests
             // Thinned to one point per two hands after the start.
             data = WinGraphHelper.GetWinGraphViewData(new List<ReportHandData> { first, second, CashHand(50, 50) }, options, out summary, 2);
             Assert.Equal(new[] { 0, 2, 3 }, data.WinGraphPoints.Select(p => p.HandsCount));
+        }
+
+        [Fact]
+        public void TournamentsPlayedTogetherMakeOneSessionWithTheirResults()
+        {
+            var start = new DateTime(2024, 3, 5, 20, 0, 0);
+            ReportHandData Hand(long tournamentId, int minutes)
+            {
+                var hand = CashHand(50, 0);
+                hand.IsTourney = true;
+                hand.TournamentId = tournamentId;
+                hand.Date = start.AddMinutes(minutes);
+                return hand;
+            }
+            // The third starts 20 minutes after the second ends, long after the first; the fourth
+            // 40 minutes after the third.
+            var hands = new[] { Hand(1, 0), Hand(1, 60), Hand(2, 30), Hand(2, 120), Hand(3, 140), Hand(4, 180), CashHand(50, 100) };
+            var summaries = new PlayerTournamentSummaries();
+            summaries.UpdateSummary(1, 30, 1, 0);
+            summaries.UpdateSummary(2, 0, 5, 0);
+            summaries.UpdateSummary(4, 5, 2, 0);
+            var info = new TournamentInfo { Room = Rooms.PokerStars, BuyIn = 10, Currency = Currencies.Dollar };
+
+            // The third tournament was never recorded, so it has no results.
+            var sessions = SessionsHelper.GetTournamentSessions(hands, summaries, id => id == 3 ? null : info, Currencies.Dollar);
+
+            Assert.Equal(new[] { 1L, 2, 3 }, sessions[0].TournamentsIds);
+            Assert.Equal(TimeSpan.FromMinutes(140), sessions[0].Summary.Duration);
+            Assert.Equal(start.AddMinutes(140), sessions[0].DateEnds);
+            Assert.Equal(2, sessions[0].Summary.WinData.CompletedTournamentsCount);
+            Assert.Equal(10.0, sessions[0].Summary.WinData.NetWon, 6);
+            Assert.Equal(new[] { 4L }, sessions[1].TournamentsIds);
+            Assert.Equal(2, sessions.Count);
         }
 
         [Fact]

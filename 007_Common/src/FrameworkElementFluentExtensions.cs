@@ -31,22 +31,6 @@ namespace Common
             return panel;
         }
 
-        public static T AlignLeftCenter<T>(this T element)
-            where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Left;
-            element.VerticalAlignment = VerticalAlignment.Center;
-            return element;
-        }
-
-        public static T AlignLeftTop<T>(this T element)
-            where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Left;
-            element.VerticalAlignment = VerticalAlignment.Top;
-            return element;
-        }
-
         /// <summary>
         /// Adds the child to the panel and returns the child.
         /// </summary>
@@ -55,11 +39,6 @@ namespace Common
         {
             panel.Children.Add(child);
             return child;
-        }
-
-        public static TextBlock AddTextBlock(this Panel panel, string text)
-        {
-            return panel.AddChild(new TextBlock { Text = text });
         }
 
         /// <summary>
@@ -88,10 +67,26 @@ namespace Common
             return grid;
         }
 
+        /// <summary>
+        /// Adds a text block with the text to the panel and returns the text block.
+        /// </summary>
+        public static TextBlock AddTextBlock(this Panel panel, string text)
+        {
+            return panel.AddChild(new TextBlock { Text = text });
+        }
+
         public static T WithOpacity<T>(this T element, double opacity)
             where T : UIElement
         {
             element.Opacity = opacity;
+            return element;
+        }
+
+        private static T Align<T>(this T element, HorizontalAlignment horizontal, VerticalAlignment vertical)
+            where T : FrameworkElement
+        {
+            element.HorizontalAlignment = horizontal;
+            element.VerticalAlignment = vertical;
             return element;
         }
 
@@ -104,34 +99,26 @@ namespace Common
 
         public static T AlignToCenter<T>(this T element)
             where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Center;
-            element.VerticalAlignment = VerticalAlignment.Center;
-            return element;
-        }
+            => element.Align(HorizontalAlignment.Center, VerticalAlignment.Center);
+
+        public static T AlignLeftCenter<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Center);
+
+        public static T AlignLeftTop<T>(this T element)
+            where T : FrameworkElement
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Top);
 
         public static T AlignLeftBottom<T>(this T element)
             where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Left;
-            element.VerticalAlignment = VerticalAlignment.Bottom;
-            return element;
-        }
+            => element.Align(HorizontalAlignment.Left, VerticalAlignment.Bottom);
 
         public static T AlignRightCenter<T>(this T element)
             where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Right;
-            element.VerticalAlignment = VerticalAlignment.Center;
-            return element;
-        }
+            => element.Align(HorizontalAlignment.Right, VerticalAlignment.Center);
 
         public static T AlignRightTop<T>(this T element)
             where T : FrameworkElement
-        {
-            element.HorizontalAlignment = HorizontalAlignment.Right;
-            element.VerticalAlignment = VerticalAlignment.Top;
-            return element;
-        }
+            => element.Align(HorizontalAlignment.Right, VerticalAlignment.Top);
     }
 }

@@ -26,15 +26,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Adds a row of the given height, for example (Star, 1) for one share of what is left.
-        /// </summary>
-        public static Grid AddRow(this Grid grid, GridUnitType unitType, double value)
-        {
-            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(value, unitType) });
-            return grid;
-        }
-
-        /// <summary>
         /// Places the element in the grid and returns the grid, for building one in an expression.
         /// </summary>
         public static Grid Add(this Grid grid, UIElement element, int column, int row, double zIndex = 0, int columnSpan = 1, int rowSpan = 1)

@@ -33,11 +33,11 @@ namespace ZenreVex.Poker.Entities
         public bool IsEmpty => Array.IndexOf(Range, true) < 0;
 
         /// <summary>
-        /// The hands of the range in cell order, as "AA, AKs, KK".
+        /// The hands of the range in cell order, as "AA, AKs, AKo"; empty for an empty range.
         /// </summary>
         public string ToRangeString()
         {
-            return string.Join(", ", Enumerable.Range(0, CellsCount).Where(x => Range[x]).Select(x => x.ToPreflopCellAbbr()));
+            return string.Join(", ", Enumerable.Range(0, Range.Length).Where(x => Range[x]).Select(x => x.ToPreflopCellAbbr()));
         }
 
         public void AddHandNumber(int handNumber)
