@@ -4,6 +4,8 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
@@ -101,6 +103,15 @@ namespace ZenreVex.DataView
         .ToCloseOnLeftClick();
     }
 
+    /// <summary>
+    /// A left click on the window that does not move it opens the player's main popup, with a copy
+    /// of the window's context and the hand it shows, before the window's other click behaviours.
+    /// </summary>
+    public static T ToOpenMainPopupOnClickWithoutMove<T>(this T wnd, NicknameRoom player, GameTypeOption gameTypeOption, StatisticsViewContext context, Hand currentHand) where T : Window {
+      PopupWindowBehaviours.AddLeftClickAction(wnd, () => StatisticsPopupService.ShowMainPopup(player.Nickname, player.Room, gameTypeOption, context.Clone(), currentHand));
+      return wnd;
+    }
+
     public static void AssignPopupOnClick(FrameworkElement el, int assignedPopupId, StatisticsViewData data, StatisticsViewContext context) {
       el.MouseLeftButtonDown += (s, e) => {
         // HUD cells open nothing while popups are disabled in the HUD settings.
@@ -114,8 +125,8 @@ namespace ZenreVex.DataView
           popupWindow
             .ToPinOnMouseClick(visible: false)
             .ToPinOnMoved(visible: false)
-            .ToMoveByRightMouse(moved: true)
-            .ToMoveWindowByLeftMouse(moved: true)
+            .ToMoveByRightMouse(true)
+            .ToMoveWindowByLeftMouse(true)
             .ToCloseOnRightClick()
             .ToCloseOnLeftClick();
 

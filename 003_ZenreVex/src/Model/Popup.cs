@@ -22,6 +22,18 @@ namespace ZenreVex.Model
 		[ProtoMember(3)]
 		public PopupTabsPlacement TabsPlacement;
 
+		public Popup()
+		{
+		}
+
+		/// <summary>
+		/// A popup of the given pages, as one made to show a single page of another popup.
+		/// </summary>
+		public Popup(IEnumerable<StatPage> statPages)
+		{
+			StatPages = statPages.ToList();
+		}
+
 		/// <summary>
 		/// The tab of this popup with the given name, compared trimmed and case-insensitively;
 		/// null when there is none. Inner tabs are not searched.
