@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
@@ -48,6 +49,9 @@ namespace CalsaLia.Tests
             }
             finally
             {
+                // The badges loader keeps the first statistics cache the process registers; the
+                // players these hands put in it are forgotten.
+                Workflow.Get<PsdCache>().Clear();
                 ConfigGameTypes.I.GameTypes.RemoveAll(x => x == small || x == big);
                 ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
             }
