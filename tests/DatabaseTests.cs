@@ -32,7 +32,7 @@ namespace CalsaLia.Tests
         readonly string previousConfigDir = SingleFileObject.ConfigDirectory;
         readonly List<string> statuses = new List<string>();
 
-        static ServerConnection Server => new ServerConnection
+        internal static ServerConnection Server => new ServerConnection
         {
             Host = Environment.GetEnvironmentVariable("PGHOST"),
             Port = int.Parse(Environment.GetEnvironmentVariable("PGPORT") ?? "5432"),

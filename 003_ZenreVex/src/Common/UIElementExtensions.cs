@@ -33,6 +33,16 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// Wraps the element in a wrap panel of its own.
+		/// </summary>
+		public static WrapPanel PackedIntoWrapPanel(this UIElement el)
+		{
+			var wrapPanel = new WrapPanel();
+			wrapPanel.Children.Add(el);
+			return wrapPanel;
+		}
+
+		/// <summary>
 		/// Packs this control into the <see cref="ClippingBorder"/>.
 		/// </summary>
 		/// <param name="el">The element.</param>
@@ -73,6 +83,23 @@ namespace ZenreVex.Common
 				Background = background,
 				CornerRadius = new CornerRadius(corderRadius)
 			};
+		}
+
+		/// <summary>
+		/// Draws this border with the specified border options: their brush (none when blank) and
+		/// the thickness their type and edge value give. Null options leave the border as it is.
+		/// </summary>
+		/// <param name="border">The border.</param>
+		/// <param name="options">The border options.</param>
+		/// <returns>The <see cref="Border"/> instance.</returns>
+		public static Border WithBorderOptions(this Border border, BorderOptions options)
+		{
+			if (options == null)
+				return border;
+
+			border.BorderBrush = string.IsNullOrWhiteSpace(options.Brush) ? null : options.Brush.ToBrush();
+			border.BorderThickness = options.BorderThickness;
+			return border;
 		}
 
 		/// <summary>

@@ -20,6 +20,18 @@ namespace ZenreVex.DataView
 
 		private ExpressionStat _expressionStat;
 
+		public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> statCellContent, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+		{
+			_statCellContent = statCellContent;
+			_statisticsViewData = statisticsViewData;
+			_statisticsViewContext = statisticsViewContext;
+			Update();
+
+			if (statCellContent.ColorRangesDependancyId != 0)
+				statisticsViewContext.FilterStatDataEventAggregator?.Subscribe(statCellContent.ColorRangesDependancyId, statisticsViewData.Player,
+					statisticsViewData.GameTypeOption?.GameType, x => OnColoraDependancyFilterDataChanged());
+		}
+
 		public void OnColoraDependancyFilterDataChanged()
 		{
 			// The colour is taken from the dependency stat's value, and the view is flagged for
