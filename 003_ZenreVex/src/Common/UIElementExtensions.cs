@@ -2,9 +2,11 @@ using Common;
 
 using MaterialDalronexDesign;
 
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Threading;
 
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
@@ -100,6 +102,30 @@ namespace ZenreVex.Common
 			border.BorderBrush = string.IsNullOrWhiteSpace(options.Brush) ? null : options.Brush.ToBrush();
 			border.BorderThickness = options.BorderThickness;
 			return border;
+		}
+
+		public static Border WithPadding(this Border border, double padding)
+		{
+			border.Padding = new Thickness(padding);
+			return border;
+		}
+
+		/// <summary>
+		/// Collapses the element the given milliseconds after it is loaded.
+		/// </summary>
+		public static T HideAfterLoaded<T>(this T el, int milliseconds) where T : FrameworkElement
+		{
+			el.Loaded += (s, e) =>
+			{
+				var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(milliseconds) };
+				timer.Tick += (s2, e2) =>
+				{
+					timer.Stop();
+					el.Visibility = Visibility.Collapsed;
+				};
+				timer.Start();
+			};
+			return el;
 		}
 
 		/// <summary>

@@ -18,6 +18,14 @@ namespace ZenreVex.Hud
 		public Rooms Room;
 		public IntPtr TableHwnd;
 
+		public DynamicHandData(long gameNumber, Rooms room, IntPtr tableHwnd, SideSoftware sideSoftware)
+		{
+			GameNumber = gameNumber;
+			Room = room;
+			TableHwnd = tableHwnd;
+			_sideSoftware = sideSoftware;
+		}
+
         public SideSoftware SideSoftware
         {
             get

@@ -22,6 +22,12 @@ namespace ZenreVex.Hud
         public IntPtr TableHwnd { get; set; }
         public bool IsReplayer { get; set; }
 
+        public HudMenuLogical(StatisticsViewContext viewContext)
+        {
+            _viewContext = viewContext;
+            Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
+        }
+
         public override System.Windows.FrameworkElement GetRootView()
         {
             var view = new HudMenuView

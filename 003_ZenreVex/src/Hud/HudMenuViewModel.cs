@@ -5,6 +5,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
+using ZenreVex.DataView.HandList;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -21,6 +22,14 @@ namespace ZenreVex.Hud
         private bool _isPopupsDisabled;
         private bool _hudLocked;
         private SwitchGametypeProfileDialogViewModel<HudProfile> _switchDialog;
+
+        public HudMenuViewModel(GameTypeOption gameType, int hudProfileId, ISwitchProfileDialogObserver switchProfileDialogObserver, IntPtr tableHwnd)
+        {
+            _tableHwnd = tableHwnd;
+            _isPopupsDisabled = ConfigHudGeneral.I.DisablePopups;
+            _hudLocked = ConfigHudGeneral.I.IsHudLocked;
+            _switchDialog = new SwitchGametypeProfileDialogViewModel<HudProfile>(gameType, hudProfileId, switchProfileDialogObserver);
+        }
 
         public SwitchGametypeProfileDialogViewModel<HudProfile> SwitchDialog
         {
@@ -114,7 +123,7 @@ namespace ZenreVex.Hud
                 if (action.Amount / hand.BBAmount > 4d)
                     return true;
 
-                if (action.Type == ActionType.FOLD)
+                if (action.Type == Poker.ActionTypes.Fold)
                     continue;
 
                 // The second non-fold action qualifies the hand.

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+
 namespace ZenreVex.Import
 {
     /// <summary>
@@ -5,5 +9,9 @@ namespace ZenreVex.Import
     /// </summary>
     public interface IHandsOnTableProvider
     {
+        /// <summary>
+        /// Newest first; empty when none is known.
+        /// </summary>
+        List<Hand> GetLastHandsOnTable(IntPtr tableHwnd);
     }
 }

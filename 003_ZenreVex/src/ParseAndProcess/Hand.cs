@@ -70,6 +70,26 @@ namespace ZenreVex.ParseAndProcess
         public bool IsDynamic;
 
         /// <summary>
+        /// The table window the hand is played at; zero while unknown.
+        /// </summary>
+        public IntPtr TableHwnd;
+
+        /// <summary>
+        /// A hand read from a table before anybody acted.
+        /// </summary>
+        public bool IsInInitialState;
+
+        /// <summary>
+        /// The first hand read from a table for its game number.
+        /// </summary>
+        public bool IsStartupDynamicHand;
+
+        /// <summary>
+        /// The companion program the table sent the hand through.
+        /// </summary>
+        public Hud.SideSoftware SideSoftware;
+
+        /// <summary>
         /// Null for cash hands.
         /// </summary>
         public HandTournamentInfo TournamentInfo;
@@ -122,7 +142,12 @@ namespace ZenreVex.ParseAndProcess
         /// <summary>
         /// The hero's nickname as the hand shows it; null when the hand has no hero.
         /// </summary>
-        public string Heroname => HeroPlayerByConfig?.Nickname;
+        public string Heroname
+        {
+            get => HeroPlayerByConfig?.Nickname;
+            // The seated player of this nickname becomes the hero.
+            set => Players.ForEach(x => x.IsHero = x.Nickname == value);
+        }
 
         /// <summary>
         /// The game type of the hand's game type option; null without one.
@@ -192,6 +217,19 @@ namespace ZenreVex.ParseAndProcess
         /// The last street dealt; boards dealt out after an all-in count.
         /// </summary>
         public Streets LastStreet => StreetDatas.Count == 0 ? Streets.Preflop : StreetDatas.Max(x => x.Street);
+
+        /// <summary>
+        /// Somebody's cards went to showdown.
+        /// </summary>
+        public bool HasShowDown => Players.Any(x => x.WentToSd);
+
+        /// <summary>
+        /// Every action of the hand, street by street, in order.
+        /// </summary>
+        public List<ActionInHand> GetAllActions()
+        {
+            return StreetDatas.SelectMany(x => x.Actions).ToList();
+        }
 
         /// <summary>
         /// Null when the hand did not reach the street.

@@ -10,8 +10,8 @@ namespace ZenreVex.Hud.Controls
 
     using global::Common;
 
-    using global::Common.MovingHelper;
-    using global::Common.Workflow;
+    using static global::Common.MovingHelper;
+    using static global::Common.Workflow;
 
     /// <summary>
     /// Overlay for one seat's shown-down cards and all-in equity; it only reacts to info for its
@@ -28,6 +28,15 @@ namespace ZenreVex.Hud.Controls
         private ShowdownSeatHudInfo currentInfo;
 
         public int SeatNmb => this.seatNumber;
+
+        public ShowdownHudSeatViewLogical(int seatNumber, StatisticsViewContext total, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo info)
+        {
+            this.seatNumber = seatNumber;
+            this.total = total;
+            this.HudDeltaParams = hudDeltaParams;
+            this.currentInfo = info;
+            EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(this.OnShowdownSeatViewMoved);
+        }
 
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
         {
