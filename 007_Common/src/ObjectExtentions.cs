@@ -16,7 +16,7 @@ namespace Common
         /// <summary>
         /// A number of any integral type, or its text, as an int.
         /// </summary>
-        public static int ToInt(object value)
+        public static int ToInt(this object value)
         {
             return System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
         }

@@ -66,6 +66,27 @@ namespace Common
         }
 
         /// <summary>
+        /// The text after the first occurrence of start; for example "a\r\nb\r\nc" with "\r\n"
+        /// gives "b\r\nc". Null when the string is null or start is not found.
+        /// </summary>
+        public static string FromFirstToEnd(this string str, string start)
+        {
+            if (str == null)
+                return null;
+
+            int startIndex = str.IndexOf(start, StringComparison.Ordinal);
+            return startIndex < 0 ? null : str.Substring(startIndex + start.Length);
+        }
+
+        /// <summary>
+        /// The lines of the text, without line breaks; empty lines are kept.
+        /// </summary>
+        public static string[] GetStrokes(this string str)
+        {
+            return str.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+        }
+
+        /// <summary>
         /// The string with every occurrence of value removed; for example "%Main%" with "%" gives
         /// "Main".
         /// </summary>

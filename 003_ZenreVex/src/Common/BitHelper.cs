@@ -11,6 +11,11 @@ namespace ZenreVex.Common
             return (data >> start) & ((1L << count) - 1);
         }
 
+        public static int GetBits(this int data, int count, int start)
+        {
+            return (int)GetBits((long)data, count, start);
+        }
+
         public static long SetBits(long data, long value, int count, int start)
         {
             long mask = ((1L << count) - 1) << start;

@@ -17,7 +17,7 @@ namespace ZenreVex.Hud
         private string originalMessage;
 
         public Streets Street;
-        public List<Card> NewBoardCards;
+        public List<Card> NewBoardCards = new List<Card>();
 
         public DynamicMessageTypes Type { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.type; } [MethodImpl(MethodImplOptions.NoInlining)] set { this.type = value; } }
 
@@ -30,7 +30,7 @@ namespace ZenreVex.Hud
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            // When NewBoardCards is null, nothing is printed after the colon.
+            // With no new cards, nothing is printed after the colon.
             return string.Format("Deal, {0}, {1}, {2}:{3}", GameNumber, TableHwnd, Street, this.NewBoardCards?.AggregateToStr(x => x.ToString()));
         }
     }

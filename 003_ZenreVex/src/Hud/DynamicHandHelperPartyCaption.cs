@@ -15,6 +15,16 @@ namespace ZenreVex.Hud
         private IRegHelper regHelper;
 
         /// <summary>
+        /// A game number counts as seen for an hour, far longer than a hand lasts.
+        /// </summary>
+        public DynamicHandHelperPartyCaption(IHeronameProvider heronameProvider, IRegHelper regHelper)
+        {
+            this.heronameProvider = heronameProvider;
+            this.regHelper = regHelper;
+            seenGameNumbers = new ExpirableHashSet<long>(System.TimeSpan.FromHours(1));
+        }
+
+        /// <summary>
         /// Turns one table message into a hand. Returns null for messages without a dealt line, for
         /// hands without both a first big blind and a first small blind, and when parsing fails.
         /// The lock makes calls run one at a time and protects the seen-game set.

@@ -269,7 +269,7 @@ namespace ZenreVex.Hud
         public double Ante;
         public int TableSize;
         public string Heroname;
-        public List<PlayerMessageData> Players;
+        public List<PlayerMessageData> Players = new List<PlayerMessageData>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()

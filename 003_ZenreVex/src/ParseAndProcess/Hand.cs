@@ -370,6 +370,29 @@ namespace ZenreVex.ParseAndProcess
             }
         }
 
+        /// <summary>
+        /// Reads and processes a PartyPoker history sent from a table while the hand is played;
+        /// a history that cannot be read is logged and gives null.
+        /// </summary>
+        public static Hand FromPartyPokerDynamicHhOrCatch(string hh, IRegHelper regHelper, IntPtr tableHwnd)
+        {
+            try
+            {
+                Hand hand = new Parsers.PartyPokerHandParser().Parse(hh);
+                hand.HHString = hh;
+                hand.IsDynamic = true;
+                hand.TableHwnd = tableHwnd;
+                hand.GameTypeOption = ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType?.Hits(hand) == true) ?? new GameTypeOption();
+                hand.Process(regHelper ?? global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
+                return hand;
+            }
+            catch (Exception ex)
+            {
+                LogSessions.Hud?.LogExceptionUnique($"in Hand.FromPartyPokerDynamicHhOrCatch, table {tableHwnd}", new HandParsingException(hh, ex), null, Gurock.SmartInspect.Level.Warning);
+                return null;
+            }
+        }
+
         private static Currencies ToCurrencies(JalriVo.Currency currency)
         {
             switch (currency)
@@ -963,7 +986,10 @@ namespace ZenreVex.ParseAndProcess
                    || player.PostedBigBlindOutOfQueue
                    || player.PostedStraddle
                    || player.PocketCards != null
-                   || StreetDatas.Any(s => s.Actions.Any(a => a.Nickname == player.Nickname));
+                   || StreetDatas.Any(s => s.Actions.Any(a => a.Nickname == player.Nickname))
+                   // A hand read from a table is dealt to whoever the table does not show sitting
+                   // out, acted or not.
+                   || IsDynamic && !player.IsSittingOut;
         }
 
         private PlayerInHand FindPlayerOrThrow(string nickname)
