@@ -13,5 +13,14 @@ namespace Common
         {
             return new Point(point.X + dx, point.Y + dy);
         }
+
+        /// <summary>
+        /// The point with X multiplied by scaleX and Y by scaleY, e.g. a share of a size into
+        /// pixels.
+        /// </summary>
+        public static Point Scale(this Point point, double scaleX, double scaleY)
+        {
+            return new Point(point.X * scaleX, point.Y * scaleY);
+        }
     }
 }

@@ -48,6 +48,11 @@ namespace Gurock.SmartInspect
             Write(Level.Warning, title, null);
         }
 
+        public void LogError(string title)
+        {
+            Write(Level.Error, title, null);
+        }
+
         /// <summary>
         /// Logged as an error: the title, then the exception's type, message, inner exceptions and
         /// stack trace.

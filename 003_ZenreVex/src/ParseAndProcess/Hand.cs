@@ -136,6 +136,16 @@ namespace ZenreVex.ParseAndProcess
         public double FinalPotSizeInBB { get; private set; }
 
         /// <summary>
+        /// The chips put into the pots, less what was returned uncalled; set by Process.
+        /// </summary>
+        public double FinalPotSize { get; private set; }
+
+        /// <summary>
+        /// At least two players went to showdown.
+        /// </summary>
+        public bool HasShowDown => Players.Any(x => x.WentToSd);
+
+        /// <summary>
         /// Null when nobody of this nickname is seated.
         /// </summary>
         public PlayerInHand FindPlayer(string nickname)
@@ -563,7 +573,8 @@ namespace ZenreVex.ParseAndProcess
                 ranks[i] = showdown && contesting[i] ? RankCards(Players[i].PocketCards, board) : -1;
 
             var pots = new SidePots(invested, contesting);
-            FinalPotSizeInBB = Ratio(invested.Sum() - pots.Returned.Sum(), BBAmount);
+            FinalPotSize = invested.Sum() - pots.Returned.Sum();
+            FinalPotSizeInBB = Ratio(FinalPotSize, BBAmount);
             var won = new double[n];
             if (contestingIndices.Length > 0)
                 pots.Distribute(ranks, won);

@@ -30,6 +30,29 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
+        /// The action's word, for example "Raise" for Raise, as the replayer shows it over a seat.
+        /// </summary>
+        public static string ToLongAbbr(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return "Fold";
+                case ActionTypes.Check:
+                    return "Check";
+                case ActionTypes.Call:
+                case ActionTypes.CallBBV1:
+                    return "Call";
+                case ActionTypes.Bet:
+                    return "Bet";
+                case ActionTypes.Raise:
+                    return "Raise";
+                default:
+                    return type.ToString();
+            }
+        }
+
+        /// <summary>
         /// One letter, as a hand row writes the action before its amount: F, X, C, B or R.
         /// </summary>
         public static string ToShortAbr(this ActionTypes type)

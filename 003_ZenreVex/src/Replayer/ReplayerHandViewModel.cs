@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Media.Imaging;
 using ZenreVex.Config;
+using ZenreVex.Replayer.Helpers;
 
 
 
@@ -52,6 +53,24 @@ namespace ZenreVex.Replayer
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return isMini; }
+        }
+
+        /// <summary>
+        /// The hand's states built with the cards ConfigReplayer shows, on the profile chosen for
+        /// the hand's room, showing the first state; the player of nicknameOnPrefferedSeat sits
+        /// at the bottom of the table.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ReplayerHandViewModel(Hand hand, string nicknameOnPrefferedSeat, bool isMini)
+        {
+            this.hand = hand;
+            this.nicknameOnPrefferedSeat = nicknameOnPrefferedSeat;
+            this.isMini = isMini;
+            TableSize = Math.Max(hand.TableSize, hand.Players.Select(x => x.SeatNmb).DefaultIfEmpty(0).Max());
+            ReplayerProfile = ReplayerProfile.GetForRoom(hand.Room);
+            TableImage = new BitmapImage(new Uri(ReplayerProfile.TableImageFileName));
+            HandStates = ReplayerHandStatesBuilder.Build(hand, ConfigReplayer.I.ShowHerosCards, ConfigReplayer.I.ShowOpponentsCards);
+            SetHandState(HandStates[0], false);
         }
 
 
@@ -315,7 +334,11 @@ namespace ZenreVex.Replayer
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return currentHandStateIndex; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { currentHandStateIndex = value; }
+            set
+            {
+                currentHandStateIndex = value;
+                stateUpdated?.Invoke();
+            }
         }
         #endregion
 

@@ -42,7 +42,9 @@ namespace ZenreVex.Replayer
         public ReplayerSeatView()
         {
             InitializeComponent();
-            
+            Loaded += ReplayerSeatViewOnLoaded;
+            Unloaded += ReplayerSeatViewOnUnloaded;
+            DataContextChanged += ReplayerSeatViewModelOnDataContextChanged;
         }
 
         /// <summary>

@@ -17,6 +17,32 @@ namespace ZenreVex.Replayer
     {
         private readonly ReplayerViewProps _replayerViewProps;
 
+        /// <summary>
+        /// Shows props.Hand with the hands of props.Hands in the list, the cards shown as
+        /// ConfigReplayer says; the small replayer has no navigation and no list.
+        /// </summary>
+        public ReplayerViewModel(ReplayerViewProps replayerViewProps)
+        {
+            _replayerViewProps = replayerViewProps;
+            Hands = replayerViewProps.Hands;
+            _showHerosCards = ConfigReplayer.I.ShowHerosCards;
+            _showOpponentsCards = ConfigReplayer.I.ShowOpponentsCards;
+            AvailableProfiles = ReplayerProfile.GetAvailableProfiles();
+            SwitchProfileCommand = new RelayCommand<ReplayerProfile>(SwitchProfile, CanSwitchProfile);
+
+            if (Hands != null)
+            {
+                HandList = new ReplayerHandListViewModel(Hands, replayerViewProps.Hand, replayerViewProps.NicknameOnPrefferedSeat);
+                HandList.HandChanged += OnReplayerHandChanged;
+            }
+
+            ShowNavigation = !replayerViewProps.Options.IsMini;
+            ShowHandList = !replayerViewProps.Options.IsMini && HandList != null;
+            Navigation = new ReplayerNavigationViewModel(HandList, HandList);
+            CurrentHand = GetHandViewModel(replayerViewProps.Hand, replayerViewProps.NicknameOnPrefferedSeat);
+            CurrentReplayerProfile = CurrentHand.ReplayerProfile;
+        }
+
         public List<HandIdViewProps> Hands;
 
         public event Action<ReplayerHandViewModel> CurrentHandChanged;
@@ -214,6 +240,7 @@ namespace ZenreVex.Replayer
                 // Reapplying the saved state keeps the user at the same street and action after
                 // re-dealing.
                 CurrentHand.SetHandState(CurrentHand.HandStates[stateIndex], false);
+                CurrentHand.CurrentHandStateIndex = stateIndex;
 
                 CurrentHand.OnReplayerSizeChanged();
             }
