@@ -15,8 +15,8 @@ namespace Common
         }
 
         /// <summary>
-        /// The point with X multiplied by scaleX and Y by scaleY, e.g. a share of a size into
-        /// pixels.
+        /// Both coordinates multiplied, as a share of a size made into a point of it: (0.5, 0.25)
+        /// scaled by 800 and 600 gives (400, 150).
         /// </summary>
         public static Point Scale(this Point point, double scaleX, double scaleY)
         {

@@ -20,6 +20,16 @@ namespace Common
         }
 
         /// <summary>
+        /// Moves a shown window's centre under the mouse.
+        /// </summary>
+        public static void MoveCenterToMouse(Window wnd)
+        {
+            var mouse = MousePositionProvider.GetMousePositionOnScreen();
+            wnd.Left = mouse.X - wnd.ActualWidth / 2;
+            wnd.Top = mouse.Y - wnd.ActualHeight / 2;
+        }
+
+        /// <summary>
         /// Opens the window with its top-left corner at the mouse moved by the offsets, kept
         /// inside the work area.
         /// </summary>

@@ -21,6 +21,20 @@ namespace ZenreVex.Replayer
         private double _topOffset;
         private double _middleOffset;
 
+        /// <summary>
+        /// The table is laid out for the size of its view, which every hand shown is given.
+        /// </summary>
+        public ReplayerWindow(ReplayerViewModel replayerViewModel, bool showHud, bool openNearMouse)
+        {
+            _replayerViewModel = replayerViewModel;
+            _showHud = showHud;
+            _openNearMouse = openNearMouse;
+            DataContext = replayerViewModel;
+            InitializeComponent();
+            HandView.SizeChanged += (s, e) => _replayerViewModel.CurrentHand.ReplayerSize = e.NewSize;
+            _replayerViewModel.CurrentHandChanged += x => x.ReplayerSize = HandView.RenderSize;
+        }
+
         public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
         {
             ReplayerViewModel replayerViewModel = new ReplayerViewModel(props);
@@ -76,18 +90,21 @@ namespace ZenreVex.Replayer
 
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
+            // The ratio is known once the window is loaded.
+            if (!IsLoaded)
+                return;
+
             if (sizeInfo.WidthChanged)
             {
                 /// Resize continuously by width handle (most common case), 
                 /// otherwise resize by height handle: 
-                /// changes Width conditioning on continuous changes of Height
-                Width = (sizeInfo.NewSize.Height - _topOffset) * _cardChartAspectRatio + 2 * _middleOffset + HandList.ActualWidth;
+                /// a width change sets the height that keeps the hand view's ratio
+                Height = _topOffset + (sizeInfo.NewSize.Width - 2 * _middleOffset - HandList.ActualWidth) / _cardChartAspectRatio;
             }
             else
             {
-                // Inverse of the width formula, so a width change sets the height that keeps the
-                // hand view's ratio.
-                Height = _topOffset + (sizeInfo.NewSize.Width - 2 * _middleOffset - HandList.ActualWidth) / _cardChartAspectRatio;
+                // Inverse of the height formula: a height change sets the width.
+                Width = (sizeInfo.NewSize.Height - _topOffset) * _cardChartAspectRatio + 2 * _middleOffset + HandList.ActualWidth;
             }
         }
     }
