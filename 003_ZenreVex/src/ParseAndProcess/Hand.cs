@@ -161,6 +161,16 @@ namespace ZenreVex.ParseAndProcess
         public double FinalPotSizeInBB { get; private set; }
 
         /// <summary>
+        /// The chips put into the pots, less what was returned uncalled; set by Process.
+        /// </summary>
+        public double FinalPotSize { get; private set; }
+
+        /// <summary>
+        /// At least two players went to showdown.
+        /// </summary>
+        public bool HasShowDown => Players.Any(x => x.WentToSd);
+
+        /// <summary>
         /// Null when nobody of this nickname is seated.
         /// </summary>
         public PlayerInHand FindPlayer(string nickname)
@@ -217,11 +227,6 @@ namespace ZenreVex.ParseAndProcess
         /// The last street dealt; boards dealt out after an all-in count.
         /// </summary>
         public Streets LastStreet => StreetDatas.Count == 0 ? Streets.Preflop : StreetDatas.Max(x => x.Street);
-
-        /// <summary>
-        /// Somebody's cards went to showdown.
-        /// </summary>
-        public bool HasShowDown => Players.Any(x => x.WentToSd);
 
         /// <summary>
         /// Every action of the hand, street by street, in order.
@@ -769,7 +774,8 @@ namespace ZenreVex.ParseAndProcess
                 ranks[i] = showdown && contesting[i] ? RankCards(Players[i].PocketCards, board) : -1;
 
             var pots = new SidePots(invested, contesting);
-            FinalPotSizeInBB = Ratio(invested.Sum() - pots.Returned.Sum(), BBAmount);
+            FinalPotSize = invested.Sum() - pots.Returned.Sum();
+            FinalPotSizeInBB = Ratio(FinalPotSize, BBAmount);
             var won = new double[n];
             if (contestingIndices.Length > 0)
                 pots.Distribute(ranks, won);
