@@ -7,5 +7,10 @@ namespace MaterialDalronexDesign
     /// </summary>
     public class MaterialWindow : Window
     {
+        /// <summary>
+        /// What lies between a window's bounds and its content for its shadow; the windows draw no
+        /// shadow outside their content, so nothing.
+        /// </summary>
+        public static readonly Thickness ShadowMarginShift;
     }
 }

@@ -60,5 +60,32 @@ namespace Common
                     return false;
             return true;
         }
+    
+        /// <summary>
+        /// Adds the item unless the list already holds it.
+        /// </summary>
+        public static void AddIfNotContains<T>(this List<T> list, T item)
+        {
+            if (!list.Contains(item))
+                list.Add(item);
+        }
+
+        /// <summary>
+        /// Removes the item when the list holds it; false when it did not.
+        /// </summary>
+        public static bool RemoveIfExists<T>(this List<T> list, T item)
+        {
+            return list.Remove(item);
+        }
+
+        /// <summary>
+        /// Puts the item at index, taking it out of the place it held before, so that the list
+        /// holds it once: a list of recent choices puts the latest first this way.
+        /// </summary>
+        public static void InsertAndRefresh<T>(this List<T> list, int index, T item)
+        {
+            list.Remove(item);
+            list.Insert(Math.Min(index, list.Count), item);
+        }
     }
 }

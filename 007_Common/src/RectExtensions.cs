@@ -14,5 +14,24 @@ namespace Common
             return new Point(Math.Min(Math.Max(point.X, rect.Left), rect.Right),
                 Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom));
         }
+    
+        /// <summary>
+        /// The rect less a margin on each side; for example 0,0 100x50 less 5 all round gives
+        /// 5,5 90x40.
+        /// </summary>
+        public static Rect SubsctractMargin(this Rect rect, Thickness margin)
+        {
+            return new Rect(rect.Left + margin.Left, rect.Top + margin.Top,
+                Math.Max(0, rect.Width - margin.Left - margin.Right), Math.Max(0, rect.Height - margin.Top - margin.Bottom));
+        }
+
+        /// <summary>
+        /// The rect with its top edge moved up by delta, its bottom edge staying; a negative delta
+        /// cuts the top off: 0,0 100x50 extended by -30 gives 0,30 100x20.
+        /// </summary>
+        public static Rect ExtentTop(this Rect rect, double delta)
+        {
+            return new Rect(rect.Left, rect.Top - delta, rect.Width, Math.Max(0, rect.Height + delta));
+        }
     }
 }

@@ -29,5 +29,19 @@ namespace Common
             }
             Write(level, title, ex?.ToString() ?? "null");
         }
+
+        /// <summary>
+        /// Logs the error at level unless this session already logged one under the same key; a
+        /// null key means the title is the key.
+        /// </summary>
+        public void LogErrorUnqiue(string title, string key = null, Level level = Level.Error)
+        {
+            lock (loggedKeys)
+            {
+                if (!loggedKeys.Add(key ?? title))
+                    return;
+            }
+            Write(level, title, null);
+        }
     }
 }

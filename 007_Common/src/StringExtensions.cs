@@ -115,5 +115,21 @@ namespace Common
         {
             return str.Length <= count ? string.Empty : str.Substring(0, str.Length - count);
         }
+    
+        /// <summary>
+        /// The string ends in a digit, as table names with a number do: "Rio 2".
+        /// </summary>
+        public static bool EndsWithInteger(this string str)
+        {
+            return !string.IsNullOrEmpty(str) && char.IsDigit(str[str.Length - 1]);
+        }
+
+        /// <summary>
+        /// The lines of the text, without their line breaks.
+        /// </summary>
+        public static string[] GetStrokes(this System.Text.StringBuilder text)
+        {
+            return text.ToString().GetStrokes();
+        }
     }
 }

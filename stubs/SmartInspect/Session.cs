@@ -19,9 +19,11 @@ namespace Gurock.SmartInspect
             Active = true;
         }
 
+        private readonly System.Collections.Generic.Dictionary<string, int> counters = new System.Collections.Generic.Dictionary<string, int>();
+
         public SmartInspect Parent { get; }
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         public bool Active { get; set; }
 
@@ -51,6 +53,46 @@ namespace Gurock.SmartInspect
         public void LogError(string title)
         {
             Write(Level.Error, title, null);
+        }
+
+        /// <summary>
+        /// Whether the session writes anything: it is active and its parent is enabled.
+        /// </summary>
+        public bool IsOn()
+        {
+            return Active && Parent.Enabled;
+        }
+
+        public void EnterThread(string threadName)
+        {
+            Write(Level.Message, "Enter thread: " + threadName, null);
+        }
+
+        public void LeaveThread(string threadName)
+        {
+            Write(Level.Message, "Leave thread: " + threadName, null);
+        }
+
+        /// <summary>
+        /// Counts one more of name in this session and logs the count.
+        /// </summary>
+        public void IncCounter(string name)
+        {
+            int count;
+            lock (counters)
+            {
+                counters.TryGetValue(name, out count);
+                counters[name] = ++count;
+            }
+            Write(Level.Message, name + " = " + count, null);
+        }
+
+        /// <summary>
+        /// Logs what the viewer context holds under the title.
+        /// </summary>
+        public void LogCustomContext(string title, LogEntryType logEntryType, ViewerContext context)
+        {
+            Write(Level.Message, title, context?.ViewerData);
         }
 
         /// <summary>

@@ -27,5 +27,15 @@ namespace ZenreVex.Config
 			var heroname = RoomsOptions.FirstOrDefault(x => x.Room == room)?.HeroName;
 			return string.IsNullOrWhiteSpace(heroname) ? null : heroname;
 		}
+
+		/// <summary>
+		/// The seat the room's client shows the hero on at tables of this size; 0 when the user
+		/// set none, so the tables are shown as dealt.
+		/// </summary>
+		public int GetPreferedSeat(int tableSize, Rooms room)
+		{
+			var options = RoomsOptions.FirstOrDefault(x => x.Room == room);
+			return options?.SeatOptions == null || options.SeatOptions.Count == 0 ? 0 : options.GetPreferedSeat(tableSize);
+		}
 	}
 }

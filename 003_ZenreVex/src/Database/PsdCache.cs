@@ -13,7 +13,7 @@ namespace ZenreVex.Database
     /// player_statistics the first time they are asked for; Save writes back the players handed
     /// out for change since the last save.
     /// </summary>
-    public class PsdCache : IPsdForTournamentSummaryProvider
+    public class PsdCache : IPsdForTournamentSummaryProvider, IPlayerStatisticsDataProvider
     {
         private readonly Dictionary<NicknameRoom, PlayerStatisticsData> items = new Dictionary<NicknameRoom, PlayerStatisticsData>();
         private readonly HashSet<NicknameRoom> changed = new HashSet<NicknameRoom>();

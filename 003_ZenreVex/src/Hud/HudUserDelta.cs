@@ -1,21 +1,40 @@
 using System;
 using System.Windows;
+using ProtoBuf;
 namespace ZenreVex.Hud
 {
 	/// <summary>
 	/// One saved user offset for a HUD element, keyed by room, table size, game type, seat, element
 	/// and whether cards are shown.
 	/// </summary>
+	[ProtoContract]
 	public class HudUserDelta
 	{
+		[ProtoMember(1)]
 		public Poker.Rooms Room;
+		[ProtoMember(2)]
 		public Poker.GameType GameType;
+		[ProtoMember(3)]
 		public int TableSize;
+		[ProtoMember(4)]
 		public int SeatNmb;
 		public Point Delta;
+		[ProtoMember(6)]
 		public Guid ElementGuid;
+		[ProtoMember(7)]
 		public bool IsReplayer;
+		[ProtoMember(8)]
 		public bool IsShownCards;
+
+		/// <summary>
+		/// Delta as saved: x, then y.
+		/// </summary>
+		[ProtoMember(5, OverwriteList = true)]
+		private double[] SavedDelta
+		{
+			get { return new[] { Delta.X, Delta.Y }; }
+			set { Delta = new Point(value[0], value[1]); }
+		}
 		public bool Hits(HudDeltaParams pars)
 		{
 			bool hits = Room == pars.Room && TableSize == pars.TableSize && GameType.Equals(pars.GameType) && SeatNmb == pars.SeatNmb && ElementGuid.Equals(pars.ElementGuid) && pars.IsShownCards == IsShownCards;

@@ -21,6 +21,11 @@ namespace ZenreVex.Import
 		public readonly Filter Filter;
 
 		/// <summary>
+		/// The filter the proxy was prepared from, as the HUD names it.
+		/// </summary>
+		public Filter BaseFilter => Filter;
+
+		/// <summary>
 		/// The streets that set actions, in street order; rows without actions are left out.
 		/// </summary>
 		public readonly List<KeyValuePair<Streets, List<List<ActionInFilter>>>> StreetRows;

@@ -22,6 +22,19 @@ namespace ZenreVex.Model
 		[ProtoMember(2)]
 		int lastGameTypeOptionId;
 
+		/// <summary>
+		/// The user chose profiles for game types at a table, so the profiles dialog asks again
+		/// before an import.
+		/// </summary>
+		[ProtoMember(3)]
+		public bool RequiresProfilesDialog;
+
+		/// <summary>
+		/// The game types chosen in a table's HUD menu, the latest first.
+		/// </summary>
+		[ProtoMember(4, OverwriteList = true)]
+		public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();
+
 		private static ConfigGameTypes instance;
 		public static ConfigGameTypes I => instance ?? (instance = new ConfigGameTypes().Load());
 

@@ -32,5 +32,13 @@ namespace ZenreVex.Model
 		public int PopupProfileId;
 
 		public PopupProfile PopupProfile => PopupProfileId.GetEntity<PopupProfile>();
+
+		/// <summary>
+		/// The HUD shown over tables of this game type; 0 for none.
+		/// </summary>
+		[ProtoMember(5)]
+		public int HudProfileId;
+
+		public HudProfile HudProfile => HudProfileId.GetEntity<HudProfile>();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
@@ -33,6 +34,38 @@ namespace ZenreVex.Model
 		{
 			get { return new[] { Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height }; }
 			set { Bounds = new Rect(value[0], value[1], value[2], value[3]); }
+		}
+
+		/// <summary>
+		/// When the item is shown over a table; null shows it always.
+		/// </summary>
+		[ProtoMember(4)]
+		public DisplayOptions DisplayOptions;
+
+		/// <summary>
+		/// Tells the item from the others of its page, so a moved item keeps its saved offset.
+		/// </summary>
+		[ProtoMember(5)]
+		public Guid IdInPage;
+
+		/// <summary>
+		/// The filter a preflop diagram shows; null for other contents.
+		/// </summary>
+		public int? ContentFilterId => (Content as PreflopDiagramOptions)?.FilterId;
+
+		/// <summary>
+		/// A stats table with cells that stay when statistics are not allowed at the table (the
+		/// nickname, stack sizes, the notes icon).
+		/// </summary>
+		public bool ShouldBeShownIfStatisticsProhibited => (Content as StatsTable)?.Cells.Any(x => x.Content is Interfaces.IShoudBeShownIfStatisticsProhibited) == true;
+
+		/// <summary>
+		/// The item belongs on the hero's own HUD: a stats table with a cell marked to show only on
+		/// the hero.
+		/// </summary>
+		public bool ShowOnHero()
+		{
+			return (Content as StatsTable)?.Cells.Any(x => x.ShowOnlyOnHero) == true;
 		}
 	}
 }

@@ -64,6 +64,12 @@ namespace ZenreVex.Model
 		[ProtoMember(13)]
 		public HorizontalAlignment HorizontalAlignment;
 
+		/// <summary>
+		/// The cell is shown on the hero's own HUD only.
+		/// </summary>
+		[ProtoMember(14)]
+		public bool ShowOnlyOnHero;
+
 		public bool IsTextual
 		{
 			get { return Content is TextCellContent; }

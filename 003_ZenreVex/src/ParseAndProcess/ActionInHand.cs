@@ -23,6 +23,12 @@ namespace ZenreVex.ParseAndProcess
         public ActionInHand PreviousNonFoldAction { get; internal set; }
 
         /// <summary>
+        /// The player whose turn it is after this action, on this street or, once its betting is
+        /// over, on the next; null when nobody is left to act.
+        /// </summary>
+        public PlayerInHand NextPlayerToAct { get; internal set; }
+
+        /// <summary>
         /// Chips the player needed to call, at most the player's stack; 0 when nothing was bet.
         /// </summary>
         public double AmountToCall { get; internal set; }

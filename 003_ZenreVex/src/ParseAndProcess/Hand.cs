@@ -75,6 +75,17 @@ namespace ZenreVex.ParseAndProcess
         public IntPtr TableHwnd;
 
         /// <summary>
+        /// Built from the actions the program watched at a table (Live), before the room's own
+        /// history of it is read.
+        /// </summary>
+        public bool IsLive;
+
+        /// <summary>
+        /// A live hand whose actions are not yet confirmed by the table.
+        /// </summary>
+        public bool IsLiveUnverified;
+
+        /// <summary>
         /// A hand read from a table before anybody acted.
         /// </summary>
         public bool IsInInitialState;
@@ -85,9 +96,24 @@ namespace ZenreVex.ParseAndProcess
         public bool IsStartupDynamicHand;
 
         /// <summary>
+        /// The room hides the players' nicknames at this table.
+        /// </summary>
+        public bool IsAnonimousTable;
+
+        /// <summary>
+        /// The table window's title, for a hand built at a table.
+        /// </summary>
+        public string TableTitle;
+
+        /// <summary>
         /// The companion program the table sent the hand through.
         /// </summary>
         public Hud.SideSoftware SideSoftware;
+
+        /// <summary>
+        /// The messages of the helper program the hand was built from; null for other hands.
+        /// </summary>
+        public Hud.DynamicMessagesSequence DynamicMessage;
 
         /// <summary>
         /// Null for cash hands.
@@ -279,6 +305,27 @@ namespace ZenreVex.ParseAndProcess
         /// The hero when he is not sitting out; null otherwise.
         /// </summary>
         public PlayerInHand HeroPlayer => Players.FirstOrDefault(x => x.IsHero && !x.IsSittingOut);
+
+        /// <summary>
+        /// The hero when he is sitting out; null otherwise.
+        /// </summary>
+        public PlayerInHand HeroPlayerSitOuted => Players.FirstOrDefault(x => x.IsHero && x.IsSittingOut);
+
+        /// <summary>
+        /// The player who acts first preflop; set by Process.
+        /// </summary>
+        public PlayerInHand FirstPlayerToAct => Players.FirstOrDefault(x => x.IsFirstToActInHand);
+
+        /// <summary>
+        /// Null before anybody acted.
+        /// </summary>
+        public ActionInHand LastAction => StreetDatas.SelectMany(x => x.Actions).LastOrDefault();
+
+        public bool IsLastActionHerosFold()
+        {
+            var lastAction = LastAction;
+            return lastAction != null && lastAction.Type == ActionTypes.Fold && lastAction.Nickname == Heroname;
+        }
 
         /// <summary>
         /// Players not sitting out who have chips left when the hand ends; set by Process.
@@ -506,6 +553,13 @@ namespace ZenreVex.ParseAndProcess
             int preflopRaises = 0;
             bool preflopCalled = false;
 
+            // Preflop the blinds act last: heads-up the button acts first, otherwise the player
+            // after the big blind.
+            int dealtCount = dealtIn.Count(x => x);
+            int blindsShift = dealtCount == 2 ? 1 : 2;
+            int ActingRank(int i, bool preflop) => preflop ? (postflopOrder[i] - blindsShift + dealtCount) % dealtCount : postflopOrder[i];
+            bool CanAct(int i) => dealtIn[i] && !folded[i] && stack[i] > ChipsEpsilon;
+
             foreach (StreetData streetData in StreetDatas)
             {
                 Streets street = streetData.Street;
@@ -528,6 +582,8 @@ namespace ZenreVex.ParseAndProcess
                 double lastRaise = isPreflop ? Math.Max(currentBet, BBAmount) : BBAmount;
                 int betLevels = isPreflop ? 1 : 0;
                 ActionInHand previousNonFold = null;
+                var actedSinceBet = new HashSet<int>();
+                var actingOrder = Enumerable.Range(0, n).Where(i => dealtIn[i]).OrderBy(i => ActingRank(i, isPreflop)).ToList();
 
                 foreach (ActionInHand action in streetData.Actions)
                 {
@@ -623,6 +679,28 @@ namespace ZenreVex.ParseAndProcess
 
                     if (action.Type != ActionTypes.Fold)
                         previousNonFold = action;
+
+                    if (action.Type == ActionTypes.Bet || action.Type == ActionTypes.Raise)
+                        actedSinceBet.Clear();
+                    actedSinceBet.Add(p);
+                    action.NextPlayerToAct = null;
+                    if (Enumerable.Range(0, n).Count(i => dealtIn[i] && !folded[i]) > 1)
+                    {
+                        // The next player after this one who still owes the bet or has not acted
+                        // since it; with nobody left the street is over and the first player able
+                        // to act on the next street is next, unless all but one are all-in.
+                        int position = actingOrder.IndexOf(p);
+                        for (int k = 1; k <= actingOrder.Count && action.NextPlayerToAct == null; k++)
+                        {
+                            int i = actingOrder[(position + k) % actingOrder.Count];
+                            if (CanAct(i) && (!actedSinceBet.Contains(i) || streetBet[i] < currentBet - ChipsEpsilon))
+                                action.NextPlayerToAct = Players[i];
+                        }
+
+                        var ableToAct = Enumerable.Range(0, n).Where(CanAct).ToList();
+                        if (action.NextPlayerToAct == null && street != Streets.River && ableToAct.Count > 1)
+                            action.NextPlayerToAct = Players[ableToAct.OrderBy(i => postflopOrder[i]).First()];
+                    }
                 }
             }
 

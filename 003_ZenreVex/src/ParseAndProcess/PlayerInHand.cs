@@ -72,6 +72,11 @@ namespace ZenreVex.ParseAndProcess
         public bool IsCardsKnown => PocketCards != null;
 
         /// <summary>
+        /// The player folded in the hand so far.
+        /// </summary>
+        public bool IsFolded => Hand.StreetDatas.Any(x => x.Actions.Any(a => a.Nickname == Nickname && a.Type == ActionTypes.Fold));
+
+        /// <summary>
         /// The pocket cards; null when unknown.
         /// </summary>
         public List<Card> ListCards => PocketCards?.ListCards;

@@ -16,6 +16,8 @@ namespace ZenreVex.Poker
 
         private static readonly Dictionary<Rooms, string> abbreviations = ReadAbbreviations();
 
+        private static readonly Dictionary<Rooms, string> classNames = ReadClassNames();
+
         /// <summary>
         /// The room's Name attribute text, which can differ from the member name: "Winning" for
         /// WinningPokerNetwork. A value with no declared member gives its number.
@@ -32,6 +34,28 @@ namespace ZenreVex.Poker
         public static string ToAbbreviation(this Rooms room)
         {
             return abbreviations.TryGetValue(room, out string abbreviation) ? abbreviation : room.ToString();
+        }
+
+        /// <summary>
+        /// The window class of the room's tables, from its ClassName attribute; null for a room
+        /// whose tables are not looked for by class.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            return classNames.TryGetValue(room, out string className) ? className : null;
+        }
+
+        private static Dictionary<Rooms, string> ReadClassNames()
+        {
+            var result = new Dictionary<Rooms, string>();
+            foreach (FieldInfo field in typeof(Rooms).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                var className = field.GetCustomAttribute<ClassNameAttribute>()?.ClassName;
+                if (className != null)
+                    result[(Rooms)field.GetValue(null)] = className;
+            }
+
+            return result;
         }
 
         private static Dictionary<Rooms, string> ReadNames()
