@@ -3,8 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Common;
+using Gurock.SmartInspect;
+using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Hud;
+using ZenreVex.Hud.Entities;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using Xunit;
 
@@ -26,6 +30,30 @@ namespace CalsaLia.Tests
         {
             SingleFileObject.ConfigDirectory = previousConfig;
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void WithoutALicenceOnlyATableWithinTheFreeStakesGetsAHud()
+        {
+            Assert.Null(LicenseProvider.LicenseInfoAnswer);
+            Assert.Null(LicenseProvider.TrialInfoAnswer);
+            string logFile = Path.Combine(dir, "hud.log");
+            var smartInspect = new SmartInspect("test") { Connections = $"file(filename=\"{logFile}\")", Enabled = true };
+
+            // The table's log tells whether the gate stopped the HUD. Past the gate the table's
+            // window is measured, which cannot be done here (no window system under Mono).
+            (bool stopped, Exception error) CreateHud(double bigBlind)
+            {
+                var manager = new TableHudManager(new IntPtr(7), Rooms.PokerStars, false) { Log = new SessionAdvanced(smartInspect, "table") };
+                var hand = new Hand { GameNumber = 1, Room = Rooms.PokerStars, BBAmount = bigBlind, SBAmount = bigBlind / 2, TableName = "Aludra " + bigBlind };
+                var error = Record.Exception(() => manager.CreateHud(new HudData { Hand = hand, HandSource = HandSources.AutoImport, TableHwnd = manager.TableHwnd }));
+                Assert.False(manager.IsHudCreated);
+                using (var reader = new StreamReader(new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    return (reader.ReadToEnd().Split('\n').Any(x => x.Contains("Aludra " + bigBlind) && x.Contains("Out of stakes")), error);
+            }
+
+            Assert.False(CreateHud(0.25).stopped);
+            Assert.Equal((true, null), CreateHud(0.5));
         }
 
         [Fact]

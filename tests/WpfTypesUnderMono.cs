@@ -7,9 +7,10 @@ namespace CalsaLia.Tests
     /// <summary>
     /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
     /// BorderOptions has a Thickness property, cell contents have alignments and display options
-    /// describe themselves in a TextBlock of Inlines, so under Mono a stand-in
-    /// PresentationFramework with an empty Thickness, TextBlock and Inline and the two alignment
-    /// enums is handed in when the real one can't be found. Nothing ever makes one of them.
+    /// describe themselves in a TextBlock of Inlines, and a table's HUD manager keeps its view in a
+    /// FrameworkElement, a Grid and a Window, so under Mono a stand-in PresentationFramework with an
+    /// empty Thickness, TextBlock, Inline, FrameworkElement, Grid and Window, the two alignment enums
+    /// and Dock is handed in when the real one can't be found. Nothing ever makes one of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -32,8 +33,12 @@ namespace CalsaLia.Tests
                     module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
                     module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.Controls.Grid", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
                     DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
                     DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
+                    DefineEnum(module, "System.Windows.Controls.Dock", "Left", "Top", "Right", "Bottom");
                 }
                 return presentationFramework;
             };

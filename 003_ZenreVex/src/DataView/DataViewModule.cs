@@ -10,6 +10,7 @@ namespace ZenreVex.DataView
         public void Initialize()
         {
             Workflow.RegisterInstance(new Database.PlayerNotesProvider());
+            Workflow.RegisterInstance(new StatisticsPopupService());
             Workflow.RegisterInstance<IUncheckedHandsService>(new UncheckedHandsService());
         }
     }

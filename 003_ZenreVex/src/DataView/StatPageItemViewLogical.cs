@@ -42,6 +42,12 @@ namespace ZenreVex.DataView
             // The item's content is its only child.
             switch (statPageItem.Content)
             {
+                case StatsTable statsTable:
+                    AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
+                    break;
+                case PreflopDiagramOptions preflopDiagramOptions:
+                    AddLogicalChild(new PreflopDiagramViewLogical(preflopDiagramOptions, data, context, context.IsHud));
+                    break;
                 case Popup popup:
                     AddLogicalChild(new PopupViewLogical(popup, data, context));
                     break;

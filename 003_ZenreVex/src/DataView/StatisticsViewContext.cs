@@ -35,6 +35,11 @@ namespace ZenreVex.DataView
         public bool IsPreflopChartsRestricted;
         public bool IsDynamicHudEnabled;
 
+        /// <summary>
+        /// The manager of the table a HUD view is shown at; null outside the HUD.
+        /// </summary>
+        public Hud.TableHudManager TableHudManager;
+
         public bool IsMainPopup;
         public bool IsAssignedPopup;
         public bool IsStatsPopup;

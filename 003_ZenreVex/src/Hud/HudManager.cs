@@ -5,16 +5,13 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using ZenreVex.Database;
 using ZenreVex.Common;
-using ZenreVex.Database.Download.VersionChanges;
 using ZenreVex.Hud.Entities;
-using ZenreVex.Hud.Layout;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.ParseAndProcess.MessageParsing;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Hud;
@@ -46,6 +43,22 @@ public class HudManager
 	/// I.e. hands being processed
 	/// </summary>
 	private readonly HashSet<long> processingHands;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public HudManager(IFindTable findTable)
+	{
+		this.findTable = findTable;
+		syncRoot = new object();
+		processingHands = new HashSet<long>();
+		TableHudManagers = new Dictionary<nint, TableHudManager>();
+		regHelper = Get<IRegHelper>();
+		tablesPsdCache = Get<TablesPsdCache>();
+		EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandleHandAutoImported);
+		EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+		EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
+		EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
+		EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved);
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void OnDynamicMessagesReceived(DynamicMessagesSequence msg)
@@ -152,7 +165,7 @@ public class HudManager
 				TableHudManager tableHudManager = GetOrCreateTableHudManager(hand.TableHwnd, hand.Room);
 				if (!processingHands.Contains(hand.GameNumber))
 				{
-					EventAggregator.GetEvent<DynamicNewHandReceived>().Publish(new DynamicHandData(hand.GameNumber, hand.Room, hand.TableHwnd, SideSoftware.PartyCaption));
+					EventAggregator.GetEvent<DynamicNewHandReceived>().Publish(new DynamicHandData(hand.GameNumber, hand.Room, hand.TableHwnd, hand.SideSoftware));
 					processingHands.Add(hand.GameNumber);
 				}
 				// Unlike the other entry points, this handles the hand synchronously while holding

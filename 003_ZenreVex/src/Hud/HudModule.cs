@@ -17,6 +17,8 @@ namespace ZenreVex.Hud
             Workflow.RegisterInstance(new DeanonimManager());
             Workflow.RegisterInstance(new ZoomTablesProvider());
             Workflow.RegisterInstance(new TablesPsdCache());
+            Workflow.RegisterInstance(new HudProfileProxyProvider());
+            Workflow.RegisterInstance<IProfileForGametypeProvider>(new ProfileForGametypeProvider());
             Workflow.RegisterInstance(new HudManager(findTableDynamic));
 
             Workflow.RegisterInstance(new RemoteTitleHelperPSOnce());

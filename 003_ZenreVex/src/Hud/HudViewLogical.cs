@@ -54,6 +54,123 @@ namespace ZenreVex.Hud
         private readonly PreflopChartsDetectionManager _preflopChartsDetectionManager;
 
         /// <summary>
+        /// The HUD of one hand state: the table's menu, the panels of every player the profile's
+        /// items are shown for, turned so that the player on the preferred seat sits there, and
+        /// the last showdown.
+        /// </summary>
+        public HudViewLogical(HudData hudData, HudTableArea hudArea, ISwitchProfileDialogObserver iSwitchProfileDialogObserver)
+        {
+            _hudData = hudData;
+            _hudArea = hudArea;
+            _sessionAdvanced = hudData.TableHudManager?.Log ?? LogSessions.Hud;
+            _playerStatisticsDataProvider = Workflow.Get<PsdCache>();
+            _playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _preflopChartsDetectionManager = Workflow.Get<PreflopChartsDetectionManager>();
+            _noteGroups = new[] { hudData.HudProfile?.Popup, hudData.MainPopupProfile?.Popup }
+                .NotNull()
+                .SelectMany(x => x.GetAllNotesContainersDistinct())
+                .Select(x => x.NoteGroup)
+                .ToList();
+            DisplayDataChangedEventAggregator = new DisplayDataChangedEventAggregator();
+            PlayerStacksizeDataChangedEventAggregator = new PlayerStacksizeDataChangedEventAggregator();
+
+            var hand = hudData.Hand;
+            var preferedSeat = ConfigRooms.I.GetPreferedSeat(hand.TableSize, hand.Room);
+            Offset = hudData.PlayerOnPrefferedSeat != null && preferedSeat > 0 ? hudData.PlayerOnPrefferedSeat.SeatNmb - preferedSeat : 0;
+
+            // Statistics at PokerMaster tables the hero does not play need the licence's mining
+            // rights, and dynamic display options its dynamics.
+            var pokerMasterLicense = PokerMasterLicenseProvider.PokerMasterLicenseAnswer?.PokerMasterSubscriptionInfo(LicenseProvider.Decryptor);
+            var pokerMasterTrial = PokerMasterLicenseProvider.PokerMasterLicenseAnswer?.TrialInfo(LicenseProvider.Decryptor);
+            var isPokerMaster = hand.Room == Rooms.PokerMaster;
+            _statisticsViewContextBase = new StatisticsViewContext
+            {
+                IsHud = true,
+                IsReplayer = hudData.HandSource == HandSources.Replayer,
+                IsLive = hand.IsLive,
+                IsAnonimousTable = hand.IsAnonimousTable,
+                IsStatisticsProhibited = isPokerMaster && !PokerMasterLicenseProvider.HitsLicense(hand, pokerMasterLicense, pokerMasterTrial),
+                IsDynamicHudEnabled = !isPokerMaster || PokerMasterLicenseProvider.IsDynamicsEnabled(pokerMasterLicense, pokerMasterTrial),
+                IsPreflopChartsRestricted = LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor)?.IsSymmetric != true,
+                PopupProfile = hudData.MainPopupProfile,
+                NoteGroups = _noteGroups,
+                TableHudManager = hudData.TableHudManager,
+                FilterStatDataEventAggregator = new FiltersDataChangedEventAggregator(),
+                DisplayDataEventAggregator = DisplayDataChangedEventAggregator,
+                BadgeActivatedEventAggregator = new PlayerBadgeActivatedEventAggregator(),
+                BadgeDeactivatedEventAggregator = new PlayerBadgeDeactivatedEventAggregator(),
+                ExpressionEventAggregator = new ExpressionStatChangedEventAggregator()
+            };
+
+            var menuDeltaParams = new HudDeltaParams(hand.Room, hand.TableSize, hudData.GameType, HudOriginsProvider.HudMenuSeatNmb, Guid.Empty, _statisticsViewContextBase.IsReplayer);
+            var menuPosition = HudDeltaHelper.GetPosition(menuDeltaParams, hudArea.PrescaledClientAreaSize, hudArea.PrescaledGapX, hudArea.PrescaledGapY);
+            AddLogicalChild(new HudMenuLogical(_statisticsViewContextBase)
+            {
+                GameType = hudData.GameTypeOption,
+                HudProfileId = hudData.HudProfile.Id,
+                ISwitchProfileDialogObserver = iSwitchProfileDialogObserver,
+                HudDeltaParams = menuDeltaParams,
+                TableHwnd = hudData.TableHwnd,
+                IsReplayer = _statisticsViewContextBase.IsReplayer
+            }.WithMargin(menuPosition.X, menuPosition.Y).AlignTopLeft());
+
+            foreach (var player in hand.Players.Where(x => !x.IsSittingOut))
+            {
+                AddPlayerStatPageItems(player, hudData);
+            }
+
+            if (hudData.ShowdownHudInfo != null)
+            {
+                AddShowdownHud(hudData.ShowdownHudInfo, hudData, hudArea);
+            }
+        }
+
+        /// <summary>
+        /// The panels of one player's items that hold for the hand state, as Update restores them
+        /// in the replayer; none for a folded player when the HUD hides on folds.
+        /// </summary>
+        private void AddPlayerStatPageItems(PlayerInHand player, HudData hudData)
+        {
+            var displayData = hudData.PlayerDynamicDisplayDatas?.FirstOrDefault(x => x.Player.Nickname == player.Nickname);
+            if (displayData != null &&
+                ((displayData.IsFolded && ConfigHudGeneral.I.HideHudIfFolded) ||
+                 (displayData.IsHeroFolded && ConfigHudGeneral.I.HideHudIfHeroFolded && !_statisticsViewContextBase.IsReplayer)))
+            {
+                return;
+            }
+
+            var isHero = player.Nickname == hudData.PlayerOnPrefferedSeat?.Nickname;
+            var statisticsViewContext = _statisticsViewContextBase.Clone()
+                .WithPlayer(player.Nickname.ToNicknameRoom(hudData.Hand.Room))
+                .TableStatsMode(hudData.IsInTableStatsMode(player.Nickname));
+            statisticsViewContext.IsHudOnHero = isHero;
+            var statisticsViewData = GetStatisticsViewData(player, hudData, statisticsViewContext.IsTableStatsMode);
+
+            foreach (var statPageItem in hudData.HudProfile.Popup.StatPages.SelectMany(x => x.StatPageItems))
+            {
+                if ((isHero && (!statPageItem.ShowOnHero() || _statisticsViewContextBase.IsReplayer)) ||
+                    (statisticsViewContext.IsStatisticsProhibited && !statPageItem.ShouldBeShownIfStatisticsProhibited))
+                {
+                    continue;
+                }
+
+                if (statPageItem.DisplayOptions != null &&
+                    (hudData.Hand.IsInInitialState || displayData == null
+                        ? !DisplayOptionsHelper.HitsOnHandStart(hudData.Hand, player, hudData.PlayerOnPrefferedSeat, statPageItem.DisplayOptions,
+                            statisticsViewData.HandsCount, !statisticsViewData.IsReg, statisticsViewData.GameTypeStatData, statPageItem.ContentFilterId ?? 0)
+                        : !DisplayOptionsHelper.HitsInitialOptions(hudData.Hand, player, hudData.PlayerOnPrefferedSeat, statPageItem.DisplayOptions,
+                              statisticsViewData.HandsCount, !statisticsViewData.IsReg, statisticsViewData.GameTypeStatData, statPageItem.ContentFilterId ?? 0) ||
+                          !DisplayOptionsHelper.HitsDynamicOptions(statPageItem.DisplayOptions, displayData)))
+                {
+                    continue;
+                }
+
+                AddStatPageItem(statPageItem, player, hudData, statisticsViewData, statisticsViewContext);
+            }
+        }
+
+        /// <summary>
         /// Builds the view on a thread-pool task so construction does not block the caller; the
         /// awaiting continuation resumes on the captured context.
         /// </summary>
@@ -173,11 +290,11 @@ namespace ZenreVex.Hud
                                 // satisfy both the initial and the dynamic options.
                                 if (hudData.Hand.IsInInitialState
                                     ? !DisplayOptionsHelper.HitsOnHandStart(hudData.Hand, statisticsViewData.PlayerInHand, hudData.PlayerOnPrefferedSeat, statPageItem.DisplayOptions, 
-                                        handsCount: statisticsViewData.HandsCount, 
-                                        isStatSpreadSampleSmall: !statisticsViewData.IsReg, gameTypeStatData: statisticsViewData.GameTypeStatData, currentPlayerStatSampleId: statPageItem.ContentFilterId ?? 0)
+                                        playerHandsCount: statisticsViewData.HandsCount, 
+                                        playerIsFish: !statisticsViewData.IsReg, gameTypeStatData: statisticsViewData.GameTypeStatData, contextFilterId: statPageItem.ContentFilterId ?? 0)
                                     : !DisplayOptionsHelper.HitsInitialOptions(hudData.Hand, statisticsViewData.PlayerInHand, hudData.PlayerOnPrefferedSeat, statPageItem.DisplayOptions, 
-                                        handsCount: statisticsViewData.HandsCount,
-                                        isStatSpreadSampleSmall: !statisticsViewData.IsReg, gameTypeStatData: statisticsViewData.GameTypeStatData, currentPlayerStatSampleId: statPageItem.ContentFilterId ?? 0) ||
+                                        playerHandsCount: statisticsViewData.HandsCount,
+                                        playerIsFish: !statisticsViewData.IsReg, gameTypeStatData: statisticsViewData.GameTypeStatData, contextFilterId: statPageItem.ContentFilterId ?? 0) ||
                                     !DisplayOptionsHelper.HitsDynamicOptions(statPageItem.DisplayOptions, hudData.PlayerDynamicDisplayDatas.FirstOrDefault(x => x.Player.Nickname == displayData.Player.Nickname)))
                                 {
                                     continue;
@@ -370,7 +487,7 @@ namespace ZenreVex.Hud
                                (_statisticsViewContextBase.IsReplayer &&
                                 (x.DisplayOptions.HideWhenPlayerFolded || (ConfigHudGeneral.I.HideHudIfFolded && !displayData.IsFolded)))) &&
                               DisplayOptionsHelper.HitsDynamicOptions(x.DisplayOptions, displayData) &&
-                              DisplayOptionsHelper.HitsInitialOptions(_hudData.Hand, playerInHand, _hudData.PlayerOnPrefferedSeat, x.DisplayOptions, handsCount: handsCount, isStatSpreadSampleSmall: !playerInHand.IsReg, gameTypeStatData: gameTypeStatData, currentPlayerStatSampleId: x.ContentFilterId ?? 0)) ||
+                              DisplayOptionsHelper.HitsInitialOptions(_hudData.Hand, playerInHand, _hudData.PlayerOnPrefferedSeat, x.DisplayOptions, playerHandsCount: handsCount, playerIsFish: !playerInHand.IsReg, gameTypeStatData: gameTypeStatData, contextFilterId: x.ContentFilterId ?? 0)) ||
                              (_statisticsViewContextBase.IsReplayer &&
                               x.DisplayOptions == null &&
                               ConfigHudGeneral.I.HideHudIfFolded &&

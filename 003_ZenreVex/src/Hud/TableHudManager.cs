@@ -51,6 +51,18 @@ namespace ZenreVex.Hud
         readonly Dictionary<SideSoftware, HandFromMessageManager> _handFromMessageManagers = new Dictionary<SideSoftware, HandFromMessageManager>();
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public TableHudManager(IntPtr tableHwnd, Rooms room, bool isReplayer)
+        {
+            TableHwnd = tableHwnd;
+            Room = room;
+            IsReplayer = isReplayer;
+            Log = ZenreVex.Common.LogSessions.GetTableSession(tableHwnd);
+            _regHelper = Workflow.Get<IRegHelper>();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _tableDynamicHandsFlow = new TableDynamicHandsFlow();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void HandleDynamicMsg(DynamicMessagesSequence msg)
         {
             if (_isDisposed)
@@ -398,6 +410,7 @@ namespace ZenreVex.Hud
                     try
                     {
                         _tableHudViewManager.Create(_hvl, hudData, Log);
+                        IsHudCreated = true;
                     }
                     catch (Exception e)
                     {
@@ -405,8 +418,6 @@ namespace ZenreVex.Hud
                         IsHudCreated = false;
                     }
                 }).Wait();
-
-                IsHudCreated = true;
             }
             finally
             {
