@@ -66,6 +66,27 @@ namespace Common
         }
 
         /// <summary>
+        /// The text after the first occurrence of start; for example "a\r\nb\r\nc" with "\r\n"
+        /// gives "b\r\nc". Null when the string is null or start is not found.
+        /// </summary>
+        public static string FromFirstToEnd(this string str, string start)
+        {
+            if (str == null)
+                return null;
+
+            int startIndex = str.IndexOf(start, StringComparison.Ordinal);
+            return startIndex < 0 ? null : str.Substring(startIndex + start.Length);
+        }
+
+        /// <summary>
+        /// The lines of the text, without line breaks; empty lines are kept.
+        /// </summary>
+        public static string[] GetStrokes(this string str)
+        {
+            return str.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+        }
+
+        /// <summary>
         /// The string with every occurrence of value removed; for example "%Main%" with "%" gives
         /// "Main".
         /// </summary>
@@ -93,6 +114,22 @@ namespace Common
         public static string RemoveLast(this string str, int count)
         {
             return str.Length <= count ? string.Empty : str.Substring(0, str.Length - count);
+        }
+    
+        /// <summary>
+        /// The string ends in a digit, as table names with a number do: "Rio 2".
+        /// </summary>
+        public static bool EndsWithInteger(this string str)
+        {
+            return !string.IsNullOrEmpty(str) && char.IsDigit(str[str.Length - 1]);
+        }
+
+        /// <summary>
+        /// The lines of the text, without their line breaks.
+        /// </summary>
+        public static string[] GetStrokes(this System.Text.StringBuilder text)
+        {
+            return text.ToString().GetStrokes();
         }
     }
 }

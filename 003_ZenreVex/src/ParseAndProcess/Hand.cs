@@ -70,6 +70,52 @@ namespace ZenreVex.ParseAndProcess
         public bool IsDynamic;
 
         /// <summary>
+        /// The table window the hand is played at; zero while unknown.
+        /// </summary>
+        public IntPtr TableHwnd;
+
+        /// <summary>
+        /// Built from the actions the program watched at a table (Live), before the room's own
+        /// history of it is read.
+        /// </summary>
+        public bool IsLive;
+
+        /// <summary>
+        /// A live hand whose actions are not yet confirmed by the table.
+        /// </summary>
+        public bool IsLiveUnverified;
+
+        /// <summary>
+        /// A hand read from a table before anybody acted.
+        /// </summary>
+        public bool IsInInitialState;
+
+        /// <summary>
+        /// The first hand read from a table for its game number.
+        /// </summary>
+        public bool IsStartupDynamicHand;
+
+        /// <summary>
+        /// The room hides the players' nicknames at this table.
+        /// </summary>
+        public bool IsAnonimousTable;
+
+        /// <summary>
+        /// The table window's title, for a hand built at a table.
+        /// </summary>
+        public string TableTitle;
+
+        /// <summary>
+        /// The companion program the table sent the hand through.
+        /// </summary>
+        public Hud.SideSoftware SideSoftware;
+
+        /// <summary>
+        /// The messages of the helper program the hand was built from; null for other hands.
+        /// </summary>
+        public Hud.DynamicMessagesSequence DynamicMessage;
+
+        /// <summary>
         /// Null for cash hands.
         /// </summary>
         public HandTournamentInfo TournamentInfo;
@@ -122,7 +168,12 @@ namespace ZenreVex.ParseAndProcess
         /// <summary>
         /// The hero's nickname as the hand shows it; null when the hand has no hero.
         /// </summary>
-        public string Heroname => HeroPlayerByConfig?.Nickname;
+        public string Heroname
+        {
+            get => HeroPlayerByConfig?.Nickname;
+            // The seated player of this nickname becomes the hero.
+            set => Players.ForEach(x => x.IsHero = x.Nickname == value);
+        }
 
         /// <summary>
         /// The game type of the hand's game type option; null without one.
@@ -134,6 +185,16 @@ namespace ZenreVex.ParseAndProcess
         /// Process.
         /// </summary>
         public double FinalPotSizeInBB { get; private set; }
+
+        /// <summary>
+        /// The chips put into the pots, less what was returned uncalled; set by Process.
+        /// </summary>
+        public double FinalPotSize { get; private set; }
+
+        /// <summary>
+        /// At least two players went to showdown.
+        /// </summary>
+        public bool HasShowDown => Players.Any(x => x.WentToSd);
 
         /// <summary>
         /// Null when nobody of this nickname is seated.
@@ -194,6 +255,14 @@ namespace ZenreVex.ParseAndProcess
         public Streets LastStreet => StreetDatas.Count == 0 ? Streets.Preflop : StreetDatas.Max(x => x.Street);
 
         /// <summary>
+        /// Every action of the hand, street by street, in order.
+        /// </summary>
+        public List<ActionInHand> GetAllActions()
+        {
+            return StreetDatas.SelectMany(x => x.Actions).ToList();
+        }
+
+        /// <summary>
         /// Null when the hand did not reach the street.
         /// </summary>
         public StreetData GetStreetData(Streets street)
@@ -236,6 +305,27 @@ namespace ZenreVex.ParseAndProcess
         /// The hero when he is not sitting out; null otherwise.
         /// </summary>
         public PlayerInHand HeroPlayer => Players.FirstOrDefault(x => x.IsHero && !x.IsSittingOut);
+
+        /// <summary>
+        /// The hero when he is sitting out; null otherwise.
+        /// </summary>
+        public PlayerInHand HeroPlayerSitOuted => Players.FirstOrDefault(x => x.IsHero && x.IsSittingOut);
+
+        /// <summary>
+        /// The player who acts first preflop; set by Process.
+        /// </summary>
+        public PlayerInHand FirstPlayerToAct => Players.FirstOrDefault(x => x.IsFirstToActInHand);
+
+        /// <summary>
+        /// Null before anybody acted.
+        /// </summary>
+        public ActionInHand LastAction => StreetDatas.SelectMany(x => x.Actions).LastOrDefault();
+
+        public bool IsLastActionHerosFold()
+        {
+            var lastAction = LastAction;
+            return lastAction != null && lastAction.Type == ActionTypes.Fold && lastAction.Nickname == Heroname;
+        }
 
         /// <summary>
         /// Players not sitting out who have chips left when the hand ends; set by Process.
@@ -328,6 +418,29 @@ namespace ZenreVex.ParseAndProcess
             catch (Exception ex) when (!throwOnError)
             {
                 LogSessions.Main?.LogExceptionUnique("in Hand.FromHandHistory", new HandParsingException(text, ex), null, Gurock.SmartInspect.Level.Warning);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads and processes a PartyPoker history sent from a table while the hand is played;
+        /// a history that cannot be read is logged and gives null.
+        /// </summary>
+        public static Hand FromPartyPokerDynamicHhOrCatch(string hh, IRegHelper regHelper, IntPtr tableHwnd)
+        {
+            try
+            {
+                Hand hand = new Parsers.PartyPokerHandParser().Parse(hh);
+                hand.HHString = hh;
+                hand.IsDynamic = true;
+                hand.TableHwnd = tableHwnd;
+                hand.GameTypeOption = ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType?.Hits(hand) == true) ?? new GameTypeOption();
+                hand.Process(regHelper ?? global::Common.Workflow.Get<IRegHelper>() ?? new DataView.RegHelper_EveryoneFish());
+                return hand;
+            }
+            catch (Exception ex)
+            {
+                LogSessions.Hud?.LogExceptionUnique($"in Hand.FromPartyPokerDynamicHhOrCatch, table {tableHwnd}", new HandParsingException(hh, ex), null, Gurock.SmartInspect.Level.Warning);
                 return null;
             }
         }
@@ -440,6 +553,13 @@ namespace ZenreVex.ParseAndProcess
             int preflopRaises = 0;
             bool preflopCalled = false;
 
+            // Preflop the blinds act last: heads-up the button acts first, otherwise the player
+            // after the big blind.
+            int dealtCount = dealtIn.Count(x => x);
+            int blindsShift = dealtCount == 2 ? 1 : 2;
+            int ActingRank(int i, bool preflop) => preflop ? (postflopOrder[i] - blindsShift + dealtCount) % dealtCount : postflopOrder[i];
+            bool CanAct(int i) => dealtIn[i] && !folded[i] && stack[i] > ChipsEpsilon;
+
             foreach (StreetData streetData in StreetDatas)
             {
                 Streets street = streetData.Street;
@@ -462,6 +582,8 @@ namespace ZenreVex.ParseAndProcess
                 double lastRaise = isPreflop ? Math.Max(currentBet, BBAmount) : BBAmount;
                 int betLevels = isPreflop ? 1 : 0;
                 ActionInHand previousNonFold = null;
+                var actedSinceBet = new HashSet<int>();
+                var actingOrder = Enumerable.Range(0, n).Where(i => dealtIn[i]).OrderBy(i => ActingRank(i, isPreflop)).ToList();
 
                 foreach (ActionInHand action in streetData.Actions)
                 {
@@ -557,6 +679,28 @@ namespace ZenreVex.ParseAndProcess
 
                     if (action.Type != ActionTypes.Fold)
                         previousNonFold = action;
+
+                    if (action.Type == ActionTypes.Bet || action.Type == ActionTypes.Raise)
+                        actedSinceBet.Clear();
+                    actedSinceBet.Add(p);
+                    action.NextPlayerToAct = null;
+                    if (Enumerable.Range(0, n).Count(i => dealtIn[i] && !folded[i]) > 1)
+                    {
+                        // The next player after this one who still owes the bet or has not acted
+                        // since it; with nobody left the street is over and the first player able
+                        // to act on the next street is next, unless all but one are all-in.
+                        int position = actingOrder.IndexOf(p);
+                        for (int k = 1; k <= actingOrder.Count && action.NextPlayerToAct == null; k++)
+                        {
+                            int i = actingOrder[(position + k) % actingOrder.Count];
+                            if (CanAct(i) && (!actedSinceBet.Contains(i) || streetBet[i] < currentBet - ChipsEpsilon))
+                                action.NextPlayerToAct = Players[i];
+                        }
+
+                        var ableToAct = Enumerable.Range(0, n).Where(CanAct).ToList();
+                        if (action.NextPlayerToAct == null && street != Streets.River && ableToAct.Count > 1)
+                            action.NextPlayerToAct = Players[ableToAct.OrderBy(i => postflopOrder[i]).First()];
+                    }
                 }
             }
 
@@ -708,7 +852,8 @@ namespace ZenreVex.ParseAndProcess
                 ranks[i] = showdown && contesting[i] ? RankCards(Players[i].PocketCards, board) : -1;
 
             var pots = new SidePots(invested, contesting);
-            FinalPotSizeInBB = Ratio(invested.Sum() - pots.Returned.Sum(), BBAmount);
+            FinalPotSize = invested.Sum() - pots.Returned.Sum();
+            FinalPotSizeInBB = Ratio(FinalPotSize, BBAmount);
             var won = new double[n];
             if (contestingIndices.Length > 0)
                 pots.Distribute(ranks, won);
@@ -925,7 +1070,10 @@ namespace ZenreVex.ParseAndProcess
                    || player.PostedBigBlindOutOfQueue
                    || player.PostedStraddle
                    || player.PocketCards != null
-                   || StreetDatas.Any(s => s.Actions.Any(a => a.Nickname == player.Nickname));
+                   || StreetDatas.Any(s => s.Actions.Any(a => a.Nickname == player.Nickname))
+                   // A hand read from a table is dealt to whoever the table does not show sitting
+                   // out, acted or not.
+                   || IsDynamic && !player.IsSittingOut;
         }
 
         private PlayerInHand FindPlayerOrThrow(string nickname)
