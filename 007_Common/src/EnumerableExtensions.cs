@@ -16,6 +16,33 @@ namespace Common
         }
 
         /// <summary>
+        /// The items of source until it fails: an exception thrown while enumerating is logged to
+        /// session, once for each kind of failure, and ends the items instead of reaching the
+        /// caller.
+        /// </summary>
+        public static IEnumerable<T> EnumerateCatch<T>(this IEnumerable<T> source, SessionAdvanced session)
+        {
+            using (var enumerator = source.GetEnumerator())
+            {
+                while (true)
+                {
+                    try
+                    {
+                        if (!enumerator.MoveNext())
+                            yield break;
+                    }
+                    catch (Exception ex)
+                    {
+                        session?.LogExceptionUnique("in EnumerateCatch", ex, ex.GetType().FullName);
+                        yield break;
+                    }
+
+                    yield return enumerator.Current;
+                }
+            }
+        }
+
+        /// <summary>
         /// Runs action on every item, in order.
         /// </summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)

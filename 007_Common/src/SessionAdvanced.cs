@@ -29,5 +29,18 @@ namespace Common
             }
             Write(level, title, ex?.ToString() ?? "null");
         }
+
+        /// <summary>
+        /// Logs the error unless this session already logged one with the same text.
+        /// </summary>
+        public void LogErrorUnqiue(string title)
+        {
+            lock (loggedKeys)
+            {
+                if (!loggedKeys.Add(title))
+                    return;
+            }
+            Write(Level.Error, title, null);
+        }
     }
 }

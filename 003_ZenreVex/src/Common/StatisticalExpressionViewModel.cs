@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Model;
 
@@ -19,6 +20,8 @@ namespace ZenreVex.Common
         private string _value;
 
         private bool _shouldBeBoolean;
+
+        private bool _isVerified;
 
         public StatisticalExpressionViewModel(StatisticalExpression model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
@@ -45,7 +48,30 @@ namespace ZenreVex.Common
             {
                 _value = value;
                 RaisePropertyChanged(nameof(Value));
+                IsVerified = false;
             }
+        }
+
+        /// <summary>
+        /// The text was verified and has not changed since.
+        /// </summary>
+        public bool IsVerified
+        {
+            get { return _isVerified; }
+            private set
+            {
+                _isVerified = value;
+                RaisePropertyChanged(nameof(IsVerified));
+            }
+        }
+
+        /// <summary>
+        /// Verifies that the text is a formula that can be evaluated, and a condition when
+        /// ShouldBeBoolean.
+        /// </summary>
+        public ICommand VerifyCommand
+        {
+            get { return new RelayCommand(Verify); }
         }
 
         /// <summary>
@@ -59,6 +85,12 @@ namespace ZenreVex.Common
                 _shouldBeBoolean = value;
                 RaisePropertyChanged(nameof(ShouldBeBoolean));
             }
+        }
+
+        private void Verify()
+        {
+            object value = ExpressionHelper.TryEvaluate(GetModel(), null);
+            IsVerified = value != null && (!ShouldBeBoolean || value is bool);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace ZenreVex.DataModel
     [ProtoContract]
     public class GameTypeStatData
     {
-        [ProtoMember(1)] public Dictionary<int, StatData> StatDatas = new Dictionary<int, StatData>();
+        [ProtoMember(1)] public Dictionary<int, StatData> FiltersData = new Dictionary<int, StatData>();
         [ProtoMember(2)] public int HandsCount;
         [ProtoMember(3)] public double AmountWon;
 
@@ -20,7 +20,7 @@ namespace ZenreVex.DataModel
         public StatData GetStatData(int filterId)
         {
             StatData statData;
-            return StatDatas.TryGetValue(filterId, out statData) ? statData : null;
+            return FiltersData.TryGetValue(filterId, out statData) ? statData : null;
         }
 
         /// <summary>
@@ -34,8 +34,8 @@ namespace ZenreVex.DataModel
         public StatData GetStatDataOrCreate(int filterId)
         {
             StatData statData;
-            if (!StatDatas.TryGetValue(filterId, out statData))
-                StatDatas.Add(filterId, statData = new StatData());
+            if (!FiltersData.TryGetValue(filterId, out statData))
+                FiltersData.Add(filterId, statData = new StatData());
             return statData;
         }
 
@@ -49,6 +49,17 @@ namespace ZenreVex.DataModel
         {
             AmountWon += amount;
             return this;
+        }
+
+        /// <summary>
+        /// Adds another player's statistics in the same game type to these, filter by filter.
+        /// </summary>
+        public GameTypeStatData AddData(GameTypeStatData other)
+        {
+            foreach (var filterData in other.FiltersData)
+                GetStatDataOrCreate(filterData.Key).AddData(filterData.Value);
+
+            return IncrementHandsCount(other.HandsCount).IncrementAmountWon(other.AmountWon);
         }
     }
 }

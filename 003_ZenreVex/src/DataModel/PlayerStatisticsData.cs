@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
+using ProtoBuf.Meta;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -30,6 +31,13 @@ namespace ZenreVex.DataModel
         [ProtoMember(5)] public List<ReportHandData> ReportHandDatas = new List<ReportHandData>();
 
         [ProtoMember(6)] public int TotalHandsCount;
+
+        /// <summary>
+        /// Reads only the statistics by game type and the hands count of stored statistics, which
+        /// is all range research needs; winnings, the hero's statistics, tournament results and
+        /// the hands report are skipped.
+        /// </summary>
+        public static readonly TypeModel RangeReseachTypeModel = CreateRangeResearchTypeModel();
 
         /// <summary>
         /// Whose statistics these are; set by the cache that holds them, not saved.
@@ -179,6 +187,15 @@ namespace ZenreVex.DataModel
         private static long GetStatDataKey(int filterId, int gameTypeId)
         {
             return ((long)gameTypeId << 32) | (uint)filterId;
+        }
+
+        private static TypeModel CreateRangeResearchTypeModel()
+        {
+            var model = RuntimeTypeModel.Create();
+            model.Add(typeof(PlayerStatisticsData), false)
+                .Add(1, nameof(GameTypeDatas))
+                .Add(6, nameof(TotalHandsCount));
+            return model;
         }
 
         private static GameTypeStatData GetOrCreate(Dictionary<int, GameTypeStatData> datas, int gameTypeId)

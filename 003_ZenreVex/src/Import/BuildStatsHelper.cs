@@ -182,7 +182,7 @@ namespace ZenreVex.Import
             }
         }
 
-        private static bool IsLicensed(Hand hand)
+        public static bool IsLicensed(Hand hand)
         {
             var dec = Workflow.Get<IEncryptedMessageSender>().Decryptor;
             if (hand.Room == Rooms.PokerMaster)

@@ -56,7 +56,7 @@ namespace ZenreVex.Import
 			}
 		}
 
-		private static bool IsSupported(Filter filter)
+		public static bool IsSupported(Filter filter)
 		{
 			try
 			{

@@ -38,6 +38,11 @@ namespace ZenreVex.Model
 			return GameTypes.FirstOrDefault(x => x.Id == id);
 		}
 
+		public GameTypeOption GetGameTypeOrThrow(int id)
+		{
+			return FindGameType(id) ?? throw new InvalidOperationException($"No game type with id {id} is configured");
+		}
+
 		/// <summary>
 		/// A new game type whose id is one above the highest id in use; with game types 1 and 4
 		/// saved it gets 5. The id is remembered once the settings are saved.

@@ -22,6 +22,7 @@ namespace ZenreVex.Model
 			{ typeof(Template<FontOptions>), new EntityFiles("FontTemplates", ".font", null) },
 			{ typeof(PlayerColorMarker), new EntityFiles("ColorMarkers", ".cmarker", null) },
 			{ typeof(PlayerNotes), new EntityFiles("Notes", ".notes", null) },
+			{ typeof(RangeResearch.RangeReport), new EntityFiles("RangeReports", ".rreport", null) },
 		};
 
 		/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.DataModel;
 
 namespace ZenreVex.RangeResearch
 {
@@ -26,5 +27,14 @@ namespace ZenreVex.RangeResearch
 
 		[ProtoMember(5)]
 		public Range HandsRange = new Range(0, double.PositiveInfinity);
+
+		/// <summary>
+		/// The hands range is checked against the player's VPIP opportunities.
+		/// </summary>
+		public bool Contains(BaseStats stats)
+		{
+			return HandsRange.Contains(stats.VpipOpportunities) && VpipRange.Contains(stats.Vpip) && PfrRange.Contains(stats.Pfr)
+				&& VpipPfrDifference.Contains(stats.Vpip - stats.Pfr) && LimpRange.Contains(stats.Limp);
+		}
 	}
 }

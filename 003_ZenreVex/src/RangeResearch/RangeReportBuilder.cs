@@ -16,6 +16,11 @@ namespace ZenreVex.RangeResearch
 
         private RangeReportResultData result;
 
+        public RangeReportBuilder(IRangeReportBuildObserver observer)
+        {
+            this.observer = observer;
+        }
+
         /// <summary>
         /// Runs BuildReport on a thread pool task so the caller is not blocked.
         /// </summary>

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Common;
+using Common.CompositeEvents;
 using ZenreVex.Common;
 using ZenreVex.Common.Controls.CustomControls;
 using ZenreVex.Config;
@@ -19,7 +20,8 @@ namespace ZenreVex.RangeResearch
 {
     public class RangeReportViewModel : MultiEntityViewModel<RangeReport>, IReportLoadingObserver
     {
-        private readonly IRangeResearchDbService rangeResearchDbService;
+        // Set before the base constructor runs SetModel, which reads the stored header.
+        private readonly IRangeResearchDbService rangeResearchDbService = Workflow.Get<IRangeResearchDbService>();
         private CancellationTokenSource cts;
         private List<Rooms> availableRooms;
         private bool suppressReportRebuild;
@@ -50,6 +52,31 @@ namespace ZenreVex.RangeResearch
         private bool isCustomFilterDialogAvailable;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public RangeReportViewModel(RangeReport model) : base(model)
+        {
+            AvailableRooms = EnumHelper.GetValues<Rooms>().ToList();
+            AvailableGameTypes = ConfigGameTypes.I.GameTypes;
+            ReloadColorMarkers();
+            ReloadPopupProfiles();
+            ReloadAliases();
+
+            var eventAggregator = Workflow.EventAggregator;
+            eventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Subscribe(ConfigColorMarkers_ColorMarkersChanged);
+            eventAggregator.GetEvent<SingletonChanged<ConfigGameTypes>>().Subscribe(I_GameTypeDictionaryChanged);
+            eventAggregator.GetEvent<MultiEntityCreated<PopupProfile>>().Subscribe(AvailableProfileOnEntityAdded);
+            eventAggregator.GetEvent<MultiEntityDeleted<PopupProfile>>().Subscribe(AvailableProfileOnEntityDeleted);
+            eventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(AvailableProfileOnEntityChanged);
+            eventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(Repository_OnEntityAdded);
+            eventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnAliasEntityDeleted);
+            eventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAliasEntityChanged);
+
+            // Subscribed after the lists are loaded, so loading saves nothing.
+            PropertyChanged += ReportParameters_PropertyChanged;
+            BaseStatsRange.Changed += BaseStatsRange_OnRangeChanged;
+            Expression.PropertyChanged += ExpressionPropertyChanged;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(RangeReport model)
         {
             base.SetModel(model);
@@ -70,8 +97,9 @@ namespace ZenreVex.RangeResearch
             // used, or null when the repository is empty.
             PopupProfile = model.PopupProfileId.GetEntity<PopupProfile>() ?? Workflow.Get<Repository<PopupProfile>>().ListObjects.FirstOrDefault();
 
-            // A null room in the model stands for any room; GetModel maps AnyRoom back to null.
-            Room = model.Room ?? Rooms.AnyRoom;
+            // A null room in the model stands for any room, shown as Unrecognized; GetModel maps
+            // Unrecognized back to null.
+            Room = model.Room ?? Rooms.Unrecognized;
 
             RangeReportResultHeader reportResult = rangeResearchDbService.GetReportHeader(model.Id);
             if (reportResult != null)
@@ -120,7 +148,7 @@ namespace ZenreVex.RangeResearch
             // GameType must not be null here; SetModel and CanGameTypeChosen keep it set before a
             // build.
             model.GameTypeOptionId = GameType.Id;
-            model.Room = Room == Rooms.AnyRoom ? null : (Rooms?)Room;
+            model.Room = Room == Rooms.Unrecognized ? null : (Rooms?)Room;
             model.PopupProfileId = PopupProfile?.Id ?? 0;
             model.AliasId = SelectedAlias?.Id ?? 0;
             model.CustomFilter = CustomFilterDialog.Entity;
