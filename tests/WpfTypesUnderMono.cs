@@ -6,11 +6,12 @@ namespace CalsaLia.Tests
 {
     /// <summary>
     /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
-    /// BorderOptions has a Thickness property, cell contents have alignments and display options
-    /// describe themselves in a TextBlock of Inlines, and a table's HUD manager keeps its view in a
-    /// FrameworkElement, a Grid and a Window, so under Mono a stand-in PresentationFramework with an
-    /// empty Thickness, TextBlock, Inline, FrameworkElement, Grid and Window, the two alignment enums
-    /// and Dock is handed in when the real one can't be found. Nothing ever makes one of them.
+    /// BorderOptions has a Thickness property, cell contents have alignments, display options
+    /// describe themselves in a TextBlock of Inlines and a filter's actions in Runs, and a table's
+    /// HUD manager keeps its view in a FrameworkElement, a Grid and a Window, so under Mono a
+    /// stand-in PresentationFramework with an empty Thickness, TextBlock, Inline, Run,
+    /// FrameworkElement, Grid and Window, the two alignment enums and Dock is handed in when the
+    /// real one can't be found. Nothing ever makes one of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -32,7 +33,8 @@ namespace CalsaLia.Tests
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
                     module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
                     module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
-                    module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
+                    var inline = module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.Documents.Run", TypeAttributes.Public, inline).CreateType();
                     module.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Controls.Grid", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
