@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Shapes;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 

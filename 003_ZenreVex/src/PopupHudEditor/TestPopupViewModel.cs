@@ -12,6 +12,13 @@ namespace ZenreVex.PopupHudEditor
         private TestTabViewModel _selected;
         private bool _isVerticalOrientation;
 
+        public TestPopupViewModel()
+        {
+            Tabs = new ObservableCollection<TestTabViewModel>();
+            AddNewTabCommand = new RelayCommand(ExecuteAddNewTabCommand);
+            RemoveTabCommand = new RelayCommand<TestTabViewModel>(ExecuteRemoveTabCommand);
+        }
+
         public ObservableCollection<TestTabViewModel> Tabs
         {
             get { return _tabs; }

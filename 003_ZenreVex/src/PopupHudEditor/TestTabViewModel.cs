@@ -12,6 +12,11 @@ namespace ZenreVex.PopupHudEditor
         private string _header;
         private bool _isEditMode;
 
+        public TestTabViewModel()
+        {
+            RenameCommand = new RelayCommand(ExecuteRenameCommand);
+        }
+
         public string TabName
         {
             get { return _header; }
