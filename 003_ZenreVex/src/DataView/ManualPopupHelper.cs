@@ -31,12 +31,7 @@ namespace ZenreVex.DataView
         /// </summary>
         public static Window OpenMainPopup(StatisticsViewData data, StatisticsViewContext context, PopupProfile popupProfile, int selectedTabIndex)
         {
-            var popupView = new PopupViewLogical(popupProfile.Popup, data, context);
-            var border = new BorderLogical(popupView);
-            var rootView = border.GetRootView();
-            border.RootView = rootView;
-
-            InitializePopup(rootView, border, popupView, selectedTabIndex);
+            var rootView = CreatePopupView(popupProfile.Popup, data, context, selectedTabIndex, out var popupView);
             popupView.RootView.DataContext = new MainPopupViewModel(data, context, popupProfile);
 
             var window = new PopupWindow(0, 0) { Content = rootView }.ToMoveWindowByLeftMouse();
@@ -44,6 +39,21 @@ namespace ZenreVex.DataView
             PopupHelper.SetPlayer(window, data.Player);
             window.Show();
             return window;
+        }
+
+        /// <summary>
+        /// The view of the popup for the player's data, bordered, showing its tab at
+        /// selectedTabIndex.
+        /// </summary>
+        public static FrameworkElement CreatePopupView(Popup popup, StatisticsViewData data, StatisticsViewContext context, int selectedTabIndex, out PopupViewLogical popupView)
+        {
+            popupView = new PopupViewLogical(popup, data, context);
+            var border = new BorderLogical(popupView);
+            var rootView = border.GetRootView();
+            border.RootView = rootView;
+
+            InitializePopup(rootView, border, popupView, selectedTabIndex);
+            return rootView;
         }
 
         private static void AddChildrenViews(FrameworkElementLogical logical, FrameworkElement view)

@@ -18,8 +18,7 @@ namespace ZenreVex.Model
 
 		public bool IsReg(BaseStats stats)
 		{
-			return RegularStats.HandsRange.Contains(stats.VpipOpportunities) && RegularStats.VpipRange.Contains(stats.Vpip) && RegularStats.PfrRange.Contains(stats.Pfr)
-				&& RegularStats.VpipPfrDifference.Contains(stats.Vpip - stats.Pfr) && RegularStats.LimpRange.Contains(stats.Limp);
+			return RegularStats.Contains(stats);
 		}
 	}
 }
