@@ -109,6 +109,11 @@ namespace Gurock.SmartInspect
             Write(Level.Message, name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
         }
 
+        public void LogInt(string name, int value)
+        {
+            Write(Level.Message, name + " = " + value, null);
+        }
+
         /// <summary>
         /// A one-line value is logged as name = "value"; a value spanning lines follows the name on
         /// lines of its own.

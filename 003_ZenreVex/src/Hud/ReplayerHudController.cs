@@ -1,6 +1,6 @@
 using System;
 using ZenreVex.Common;
-using ZenreVex.Common.ClientServer.Messages;
+using ZenreVex.Hud.Entities;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -12,8 +12,8 @@ using Common;
 namespace ZenreVex.Hud
 {
     /// <summary>
-    /// Drives a table HUD from replayer events; every entry point locks LockObject, which must be
-    /// set before use.
+    /// Drives a table HUD from replayer events; every entry point locks LockObject, which the
+    /// constructor makes.
     /// </summary>
     public class ReplayerHudController : IDisposable
     {
@@ -35,6 +35,24 @@ namespace ZenreVex.Hud
         public HudProfile HudProfile;
 
         public bool IsEditorsPreview;
+
+        /// <summary>
+        /// The HUD of the replayer's table window follows the hand the replayer shows and each
+        /// step of it; a null hudProfile shows the profile of the hand's game type.
+        /// </summary>
+        public ReplayerHudController(IntPtr tableHwnd, ReplayerViewModel replayerViewModel, HudProfile hudProfile)
+        {
+            _tableHwnd = tableHwnd;
+            _session = LogSessions.GetTableSession(tableHwnd);
+            _name = "Replayer";
+            _tableHudManager = new TableHudManager(tableHwnd, replayerViewModel.CurrentHand.Hand.Room, true);
+            LockObject = new object();
+            ReplayerViewModel = replayerViewModel;
+            HudProfile = hudProfile;
+            _currentReplayerHandViewModel = replayerViewModel.CurrentHand;
+            _currentReplayerHandViewModel.HandStateChanged += OnReplayerHandHandStateChanged;
+            replayerViewModel.CurrentHandChanged += OnReplayerHandChanged;
+        }
 
         /// <summary>
         /// Builds HUD data for the hand's initial state and creates or refreshes the HUD on a
