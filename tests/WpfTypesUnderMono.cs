@@ -6,10 +6,11 @@ namespace CalsaLia.Tests
 {
     /// <summary>
     /// Mono has no WPF. protobuf-net reads the type of every property of a contract, and
-    /// BorderOptions has a Thickness property, cell contents have alignments and display options
-    /// describe themselves in a TextBlock of Inlines, so under Mono a stand-in
-    /// PresentationFramework with an empty Thickness, TextBlock and Inline and the two alignment
-    /// enums is handed in when the real one can't be found. Nothing ever makes one of them.
+    /// BorderOptions has a Thickness property, cell contents have alignments, display options
+    /// describe themselves in a TextBlock of Inlines and a filter's actions in Runs, so under Mono
+    /// a stand-in PresentationFramework with an empty Thickness, TextBlock, Inline and Run and the
+    /// two alignment enums is handed in when the real one can't be found. Nothing ever makes one
+    /// of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -31,7 +32,8 @@ namespace CalsaLia.Tests
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
                     module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
                     module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
-                    module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
+                    var inline = module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
+                    module.DefineType("System.Windows.Documents.Run", TypeAttributes.Public, inline).CreateType();
                     DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
                     DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
                 }

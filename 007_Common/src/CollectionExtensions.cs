@@ -20,5 +20,16 @@ namespace Common
         {
             list.RemoveAll(match);
         }
+
+        /// <summary>
+        /// Removes every item that matches, one Remove call each, so an observable collection
+        /// reports each removal.
+        /// </summary>
+        public static void Remove<T>(this ICollection<T> collection, Predicate<T> match)
+        {
+            foreach (T item in new List<T>(collection))
+                if (match(item))
+                    collection.Remove(item);
+        }
     }
 }

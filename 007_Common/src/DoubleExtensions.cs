@@ -20,8 +20,9 @@ namespace Common
         public static bool IsAlmostEqual(this double value, double value1, double precision = 0.0001)
         {
             // The bound is strict, so a difference exactly equal to the precision counts as
-            // unequal.
-            return Math.Abs(value - value1) < precision;
+            // unequal. Equal infinities (an open bound) are equal, though their difference is not a
+            // number.
+            return value == value1 || Math.Abs(value - value1) < precision;
         }
 
         /// <summary>

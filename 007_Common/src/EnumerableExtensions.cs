@@ -145,6 +145,22 @@ namespace Common
         }
 
         /// <summary>
+        /// Whether at least count items match, without counting past count.
+        /// </summary>
+        public static bool CountAtLeast<T>(this IEnumerable<T> source, int count, Func<T, bool> predicate)
+        {
+            return count <= 0 || source.Where(predicate).Skip(count - 1).Any();
+        }
+
+        /// <summary>
+        /// The item before the last one; throws when there are fewer than two.
+        /// </summary>
+        public static T PrevLast<T>(this IList<T> source)
+        {
+            return source[source.Count - 2];
+        }
+
+        /// <summary>
         /// The largest value of the selector, or default(T) for an empty sequence.
         /// </summary>
         public static T MaxOrDefault<TSource, T>(this IEnumerable<TSource> source, Func<TSource, T> selector)

@@ -7,11 +7,14 @@ namespace Common
     /// View model of a model of type T: SetModel copies the model into the view model, GetModel
     /// writes the view model back into a model.
     /// </summary>
-    public abstract class ViewModelBase<T> : ObservableObject
+    public abstract class ViewModelBase<T> : ObservableObject, IHasParent
     {
         public T Model { get; set; }
 
-        public object Parent { get; }
+        /// <summary>
+        /// The view model this one belongs to; an element moved to another one is given it.
+        /// </summary>
+        public object Parent { get; set; }
 
         protected ViewModelBase(T model, bool setModel = true, object parent = null)
         {

@@ -16,5 +16,13 @@ namespace ZenreVex.Common
             : base(Workflow.Get<Repository<TModel>>()?.ListObjects ?? new List<TModel>(), undoRedoManager, viewModelFactory)
         {
         }
+
+        /// <summary>
+        /// Entity view models are built through their (model) constructor, as MultiEntityViewModel's.
+        /// </summary>
+        public override TViewModel CreateViewModelInstance(TModel model)
+        {
+            return (TViewModel)Activator.CreateInstance(typeof(TViewModel), model);
+        }
     }
 }

@@ -30,14 +30,14 @@ namespace ZenreVex.Common
 
         public RangeViewModel(Range model, Range defaultRange, IRangeChangedObserver observer = null) : base(model)
         {
-            DefaultRange = defaultRange;
+            DefaultValue = defaultRange;
             _observer = observer;
         }
 
         /// <summary>
         /// The bounds the range has when nothing is chosen; null when none was given.
         /// </summary>
-        public Range DefaultRange { get; }
+        public Range DefaultValue { get; }
 
         public override void SetModel(Range model)
         {
@@ -88,6 +88,15 @@ namespace ZenreVex.Common
                 _isRightInfinityPossible = value;
                 RaisePropertyChanged(nameof(IsRightInfinityPossible));
             }
+        }
+
+        /// <summary>
+        /// Turns IsRightInfinityPossible off and returns this range.
+        /// </summary>
+        public RangeViewModel DisableRightInfinity()
+        {
+            IsRightInfinityPossible = false;
+            return this;
         }
 
         /// <summary>

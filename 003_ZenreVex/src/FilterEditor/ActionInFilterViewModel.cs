@@ -21,6 +21,11 @@ namespace ZenreVex.FilterEditor
 	{
 		private bool _isAssigningModel = false;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ActionInFilterViewModel(ActionInFilter model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+		{
+		}
+
 		#region Public properties
 
 		private FilterActionTypes filterActionType;
@@ -262,7 +267,7 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				isEffStacksizeInBB = value;
-				RaisePropertyChanged("IsEffStackOnFirstActionInBB");
+				RaisePropertyChanged("IsEffStacksizeInBB");
 			}
 		}
 
@@ -275,7 +280,7 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				isEffStacksizeInM = value;
-				RaisePropertyChanged("IsInitialEffStacksizeInM");
+				RaisePropertyChanged("IsEffStacksizeInM");
 			}
 		}
 
@@ -288,7 +293,7 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				effStacksizeRange = value;
-				RaisePropertyChanged("EffStackOnFirstActionRange");
+				RaisePropertyChanged("EffStacksizeRange");
 			}
 		}
 
@@ -301,7 +306,7 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				isEffStacksizeAmongVpipedInBB = value;
-				RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInBB");
+				RaisePropertyChanged("IsEffStacksizeAmongVpipedInBB");
 			}
 		}
 
@@ -314,7 +319,7 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				isEffStacksizeAmongVpipedInM = value;
-				RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInM");
+				RaisePropertyChanged("IsEffStacksizeAmongVpipedInM");
 			}
 		}
 
@@ -864,96 +869,96 @@ namespace ZenreVex.FilterEditor
 			// that was unticked or a range reset to its default disappears from the model, and
 			// each key is added at most once below.
 			model.Pars.Clear();
-			SetCheckbox(IsFirstNonFoldActionOnStreet, ActionParameters.IsFirstNonFoldActionOnStreet);
-			SetCheckbox(IsLastNonFoldActionOnStreet, ActionParameters.IsLastNonFoldActionOnStreet);
-			SetCheckbox(IsFirstPlayersActionOnStreet, ActionParameters.IsFirstPlayersActionOnStreet);
-			SetCheckbox(IsLastPlayersActionOnStreet, ActionParameters.IsLastPlayersActionOnStreet);
-            SetCheckbox(IsFirstRaiseOnStreet, ActionParameters.IsFirstRaiseOnStreet);
+			SetCheckbox(model, IsFirstNonFoldActionOnStreet, ActionParameters.IsFirstNonFoldActionOnStreet);
+			SetCheckbox(model, IsLastNonFoldActionOnStreet, ActionParameters.IsLastNonFoldActionOnStreet);
+			SetCheckbox(model, IsFirstPlayersActionOnStreet, ActionParameters.IsFirstPlayersActionOnStreet);
+			SetCheckbox(model, IsLastPlayersActionOnStreet, ActionParameters.IsLastPlayersActionOnStreet);
+            SetCheckbox(model, IsFirstRaiseOnStreet, ActionParameters.IsFirstRaiseOnStreet);
 
-			SetCheckbox(IsInPositionToEveryone, ActionParameters.IsInPositionToEveryone);
-			SetCheckbox(IsOutOfPositionToEveryone, ActionParameters.IsOutOfPositionToEveryone);
-			SetCheckbox(IsInPositionToPlayersVpiped, ActionParameters.IsInPositionPostflopToAllVpiped);
-			SetCheckbox(IsOutOfPositionToPlayersVpiped, ActionParameters.IsOutOfPositionPostflopToAllVpiped);
+			SetCheckbox(model, IsInPositionToEveryone, ActionParameters.IsInPositionToEveryone);
+			SetCheckbox(model, IsOutOfPositionToEveryone, ActionParameters.IsOutOfPositionToEveryone);
+			SetCheckbox(model, IsInPositionToPlayersVpiped, ActionParameters.IsInPositionPostflopToAllVpiped);
+			SetCheckbox(model, IsOutOfPositionToPlayersVpiped, ActionParameters.IsOutOfPositionPostflopToAllVpiped);
 
-			SetCheckbox(PostedStraddle, ActionParameters.PostedStraddle);
-			SetCheckbox(NotPostedStraddle, ActionParameters.NotPostedStraddle);
-			SetCheckbox(IsLimp, ActionParameters.IsLimp);
-			SetCheckbox(IsNotLimp, ActionParameters.IsNotLimp);
+			SetCheckbox(model, PostedStraddle, ActionParameters.PostedStraddle);
+			SetCheckbox(model, NotPostedStraddle, ActionParameters.NotPostedStraddle);
+			SetCheckbox(model, IsLimp, ActionParameters.IsLimp);
+			SetCheckbox(model, IsNotLimp, ActionParameters.IsNotLimp);
 
 			#region Set ranges
 			// The same unit flag chosen in SetModel picks which key pair receives the bet size.
 			// This keeps the save and the load symmetric.
 			if (IsBetSizeInBB)
-				SetRange(BetSizeRange, ActionParameters.AmountInBBLeft, ActionParameters.AmountInBBRight);
+				SetRange(model, BetSizeRange, ActionParameters.AmountInBBLeft, ActionParameters.AmountInBBRight);
 			else
-				SetRange(BetSizeRange, ActionParameters.AmountInMLeft, ActionParameters.AmountInMRight);
-			SetRange(BetSizeToPotRange, ActionParameters.AmountToPotLeft, ActionParameters.AmountToPotRight);
+				SetRange(model, BetSizeRange, ActionParameters.AmountInMLeft, ActionParameters.AmountInMRight);
+			SetRange(model, BetSizeToPotRange, ActionParameters.AmountToPotLeft, ActionParameters.AmountToPotRight);
 
-            SetRange(BetSizeToEffStackRange, ActionParameters.BetSizeToEffStackLeft, ActionParameters.BetSizeToEffStackRight);
-            SetRange(BetSizeToInitialPotOnStreetRange, ActionParameters.AmountToInitialPotLeft, ActionParameters.AmountToInitialPotRight);
-			SetRange(BetSizeToPrevVillActionRange, ActionParameters.AmountToPrevActionLeft, ActionParameters.AmountToPrevActionRight);
+            SetRange(model, BetSizeToEffStackRange, ActionParameters.BetSizeToEffStackLeft, ActionParameters.BetSizeToEffStackRight);
+            SetRange(model, BetSizeToInitialPotOnStreetRange, ActionParameters.AmountToInitialPotLeft, ActionParameters.AmountToInitialPotRight);
+			SetRange(model, BetSizeToPrevVillActionRange, ActionParameters.AmountToPrevActionLeft, ActionParameters.AmountToPrevActionRight);
 
 			// The stack size range is written under BB or M keys according to IsStacksizeInBB,
 			// which mirrors the choice made when loading.
 			if (IsStacksizeInBB)
-				SetRange(StacksizeRange, ActionParameters.StacksizeInBBLeft, ActionParameters.StacksizeInBBRight);
+				SetRange(model, StacksizeRange, ActionParameters.StacksizeInBBLeft, ActionParameters.StacksizeInBBRight);
 			else
-				SetRange(StacksizeRange, ActionParameters.StacksizeInMLeft, ActionParameters.StacksizeInMRight);
-			SetRange(StacksizeToInitialPotRange, ActionParameters.StacksizeToInitPotLeft, ActionParameters.StacksizeToInitPotRight);
+				SetRange(model, StacksizeRange, ActionParameters.StacksizeInMLeft, ActionParameters.StacksizeInMRight);
+			SetRange(model, StacksizeToInitialPotRange, ActionParameters.StacksizeToInitPotLeft, ActionParameters.StacksizeToInitPotRight);
 
 			// The effective stack range follows the same rule: written under one unit's keys only,
 			// chosen by IsEffStacksizeInBB.
 			if (IsEffStacksizeInBB)
-				SetRange(EffStacksizeRange, ActionParameters.EffStacksizeInBBLeft, ActionParameters.EffStacksizeInBBRight);
+				SetRange(model, EffStacksizeRange, ActionParameters.EffStacksizeInBBLeft, ActionParameters.EffStacksizeInBBRight);
 			else
-				SetRange(EffStacksizeRange, ActionParameters.EffStacksizeInMLeft, ActionParameters.EffStacksizeInMRight);
+				SetRange(model, EffStacksizeRange, ActionParameters.EffStacksizeInMLeft, ActionParameters.EffStacksizeInMRight);
 
 			// The effective stack among vpiped players is written under BB or M keys depending on
 			// IsEffStacksizeAmongVpipedInBB.
 			if (IsEffStacksizeAmongVpipedInBB)
-				SetRange(EffStacksizeAmonthVpipedRange, ActionParameters.EffStacksizeAmongVpipedInBBLeft, ActionParameters.EffStacksizeAmongVpipedInBBRight);
+				SetRange(model, EffStacksizeAmonthVpipedRange, ActionParameters.EffStacksizeAmongVpipedInBBLeft, ActionParameters.EffStacksizeAmongVpipedInBBRight);
 			else
-				SetRange(EffStacksizeAmonthVpipedRange, ActionParameters.EffStacksizeAmongVpipedInMLeft, ActionParameters.EffStacksizeAmongVpipedInMRight);
+				SetRange(model, EffStacksizeAmonthVpipedRange, ActionParameters.EffStacksizeAmongVpipedInMLeft, ActionParameters.EffStacksizeAmongVpipedInMRight);
 
-			SetRange(EffStacksizeToPotRange, ActionParameters.EffStacksizeToPotLeft, ActionParameters.EffStacksizeToPotRight);
-			SetRange(EffStacksizeToPrevVillActionRange, ActionParameters.EffStacksizeToPrevActionLeft, ActionParameters.EffStacksizeToPrevActionRight);
+			SetRange(model, EffStacksizeToPotRange, ActionParameters.EffStacksizeToPotLeft, ActionParameters.EffStacksizeToPotRight);
+			SetRange(model, EffStacksizeToPrevVillActionRange, ActionParameters.EffStacksizeToPrevActionLeft, ActionParameters.EffStacksizeToPrevActionRight);
 
-            SetRange(EffStacksizeToInitialPotRange, ActionParameters.EffStacksizeToInitPotLeft, ActionParameters.EffStacksizeToInitPotRight);
-			SetRange(PlayersLeftInHand, ActionParameters.PlayersLeftInHandLeft, ActionParameters.PlayersLeftInHandRight);
-            SetCheckbox(OnlyAllin, ActionParameters.OnlyAllin);
-            SetCheckbox(ExcludeAllIn, ActionParameters.ExcludeAllin);
-            SetCheckbox(IsFish, ActionParameters.IsFish);
-            SetCheckbox(IsReg, ActionParameters.IsReg);
-            SetCheckbox(IsFishOrAtLeastOneRegLeft, ActionParameters.IsFishOrAtLeast2RegsLeft);
-            SetCheckbox(IsHero, ActionParameters.IsHeroByNickname);
-            SetCheckbox(IsNotHero, ActionParameters.IsNotHeroByNickname);
-            SetCheckbox(IsHeroInHand, ActionParameters.IsHeroLeftInHand);
+            SetRange(model, EffStacksizeToInitialPotRange, ActionParameters.EffStacksizeToInitPotLeft, ActionParameters.EffStacksizeToInitPotRight);
+			SetRange(model, PlayersLeftInHand, ActionParameters.PlayersLeftInHandLeft, ActionParameters.PlayersLeftInHandRight);
+            SetCheckbox(model, OnlyAllin, ActionParameters.OnlyAllin);
+            SetCheckbox(model, ExcludeAllIn, ActionParameters.ExcludeAllin);
+            SetCheckbox(model, IsFish, ActionParameters.IsFish);
+            SetCheckbox(model, IsReg, ActionParameters.IsReg);
+            SetCheckbox(model, IsFishOrAtLeastOneRegLeft, ActionParameters.IsFishOrAtLeast2RegsLeft);
+            SetCheckbox(model, IsHero, ActionParameters.IsHeroByNickname);
+            SetCheckbox(model, IsNotHero, ActionParameters.IsNotHeroByNickname);
+            SetCheckbox(model, IsHeroInHand, ActionParameters.IsHeroLeftInHand);
 			#endregion //Set ranges
 			return model;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void SetRange(RangeViewModel value, ActionParameters left, ActionParameters right)
+		private void SetRange(ActionInFilter model, RangeViewModel value, ActionParameters left, ActionParameters right)
 		{
 			// A bound is stored only when it differs from the range's own default. A range left at
 			// its default therefore adds no parameter, and a reload falls back to that same
 			// default in ConstructRange. IsAlmostEqual keeps floating point noise from turning a
 			// default into a stored value.
 			if (!value.Left.IsAlmostEqual(value.DefaultValue.Left))
-				Model.Pars.Add(left, value.Left);
+				model.Pars.Add(left, value.Left);
 			if (!value.Right.IsAlmostEqual(value.DefaultValue.Right))
-				Model.Pars.Add(right, value.Right);
+				model.Pars.Add(right, value.Right);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void SetCheckbox(bool value, ActionParameters checkbox)
+		private void SetCheckbox(ActionInFilter model, bool value, ActionParameters checkbox)
 		{
 			if (value)
 			{
 				// A ticked checkbox is stored as the key with the value 1. Only the key's presence
 				// matters when reading back, because SetModel uses ContainsKey. An unticked box
 				// adds nothing.
-				Model.Pars.Add(checkbox, 1);
+				model.Pars.Add(checkbox, 1);
 			}
 		}
 		#endregion SetModel/GetModel methods

@@ -1,5 +1,5 @@
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Sujan;
 using ZenreVex.Model;
@@ -17,6 +17,24 @@ namespace ZenreVex.FilterEditor
         private readonly UndoRedoManager _undoRedoManager;
 
         private bool _isDeserializeMode;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// The loaded actions are added once the fields they need are set, before the row reports
+        /// changes of its actions to its street.
+        /// </summary>
+        public ActionRowViewModel(ActionRow model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+        {
+            _undoRedoManager = undoRedoManager;
+            Actions = new ObservableCollection<ActionInFilterViewModel>();
+            AddNewActionCommand = new RelayCommand<FilterActionTypes>(OnAddNewAction);
+            RemoveActionCommand = new RelayCommand<ActionInFilterViewModel>(RemoveAction);
+            SetModel(model);
+            Actions.CollectionChanged += OnActionsChanged;
+        }
 
         #endregion
 

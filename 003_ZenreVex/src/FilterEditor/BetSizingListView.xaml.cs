@@ -9,6 +9,11 @@ namespace ZenreVex.FilterEditor
     {
         bool _contentLoaded;
 
+        public BetSizingListView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// InitializeComponent
         /// </summary>

@@ -233,7 +233,8 @@ namespace ZenreVex.FilterEditor
 
         public BetSizingOptionViewModel() : base(null)
         {
-           
+            AvailableActionTypes = new List<ActionTypes> { ActionTypes.Bet, ActionTypes.Raise, ActionTypes.Call };
+            AvailableHandStages = new List<HandStage> { HandStage.Preflop, HandStage.Postflop };
         }
 
         public override void SetModel(BetSizingOption model)

@@ -23,6 +23,12 @@ namespace ZenreVex.FilterEditor
             set { undoRedoManager = value; }
         }
 
+        public BetSizingTabViewModel(Filter model, UndoRedoManager undoRedoManager) : base(model, false)
+        {
+            UndoRedoManager = undoRedoManager;
+            SetModel(model);
+        }
+
         public override void SetModel(Filter model)
         {
             // A new list view model replaces the old one on each SetModel, and the handler is

@@ -25,6 +25,25 @@ namespace ZenreVex.FilterEditor
 		private StreetFilterOptionsViewModel selectedStreet;
 		#endregion
 
+		#region Constructors
+		/// <summary>
+		/// The tab hears the selection, addition and removal of rows and actions from the event
+		/// aggregator; those of other tabs are told apart by Contains.
+		/// </summary>
+		public FilterActionTabViewModel(Filter model, UndoRedoManager undoRedoManager) : base(model, false)
+		{
+			UndoRedoManager = undoRedoManager;
+			Workflow.EventAggregator.GetEvent<ActionRowSelected>().Subscribe(OnActionRowSelected);
+			Workflow.EventAggregator.GetEvent<ActionRowUnselected>().Subscribe(OnActionRowUnselected);
+			Workflow.EventAggregator.GetEvent<ActionRowAdded>().Subscribe(OnActionRowAdded);
+			Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(OnActionSelected);
+			Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(OnActionUnselected);
+			Workflow.EventAggregator.GetEvent<ActionAdded>().Subscribe(OnActionAdded);
+			Workflow.EventAggregator.GetEvent<ActionRemoved>().Subscribe(OnActionRemoved);
+			SetModel(model);
+		}
+		#endregion
+
 		#region Properties
 		/// <summary>
 		/// Undo/redo manager

@@ -18,6 +18,12 @@ namespace ZenreVex.FilterEditor {
         private List<HandStrengthOperators> _availableOperators;
         private Boolean _isSelected;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model, UndoRedoManager undoRedo, object parent) : base(model, true, parent) {
+            this.undoRedo = undoRedo;
+            AvailableOperators = new List<HandStrengthOperators>((HandStrengthOperators[])Enum.GetValues(typeof(HandStrengthOperators)));
+        }
+
         #region Getter & Setter
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -27,6 +27,15 @@ namespace ZenreVex.FilterEditor
         private ICommand _ungroupCommand;
         private RelayCommand<HandStrengthCardViewModel> _removeCardCommand;
 
+        public HandStrengthExpressionPanelViewModel(HandStrengthCard model, UndoRedoManager undoRedoManager) : base(model, false)
+        {
+            this.undoRedoManager = undoRedoManager;
+            Cards = new ObservableCollection<HandStrengthCardViewModel>();
+            Cards.CollectionChanged += SelectedCards_OnCollectionChange;
+            Cards.CollectionChanged += SubscribeCards;
+            InitializeCommands();
+            SetModel(model);
+        }
 
         public override void SetModel(HandStrengthCard model)
         {
@@ -393,6 +402,24 @@ namespace ZenreVex.FilterEditor
             UpdateFirstCard();
             UpdateMaxTreeLevel();
             UpdateIsDefaultProperty();
+        }
+
+        /// <summary>
+        /// The panel hears the requests of its top-level cards, which pass on those of the cards
+        /// nested in them.
+        /// </summary>
+        private void SubscribeCards(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (HandStrengthCardViewModel card in e.OldItems ?? new HandStrengthCardViewModel[0])
+            {
+                card.RequireUpdateEmptyCard -= OnCard_RequireUpdateEmptyCard;
+                card.RequireUpdateTreeCount -= OnCard_RequireUpdateTreeCount;
+            }
+            foreach (HandStrengthCardViewModel card in e.NewItems ?? new HandStrengthCardViewModel[0])
+            {
+                card.RequireUpdateEmptyCard += OnCard_RequireUpdateEmptyCard;
+                card.RequireUpdateTreeCount += OnCard_RequireUpdateTreeCount;
+            }
         }
 
         private void OnCard_RequireUpdateEmptyCard(HandStrengthCardViewModel card)

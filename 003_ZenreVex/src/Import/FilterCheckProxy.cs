@@ -270,6 +270,8 @@ namespace ZenreVex.Import
 		/// </summary>
 		public void ThrowIfNotSupported()
 		{
+			if (Filter.IsStreetsOR)
+				throw new NotSupportedException($"Streets of filter {Filter.Name} combined with OR are not checked on hands");
 			if (!Filter.HandStregth.IsFullPreflopRange || Filter.HandStregth.Card.Items.Count > 0)
 				throw new NotSupportedException($"The hand strength of filter {Filter.Name} is not checked on hands");
 			if (Filter.Streets.Any(x => x.StreetDetails?.InitialPlayersCountRange != null || x.StreetDetails?.InitialPotRange != null))

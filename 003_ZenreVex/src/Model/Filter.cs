@@ -60,6 +60,12 @@ namespace ZenreVex.Model
 		[ProtoMember(8)]
 		public ConfigBetSizing BetSizing;
 
+		/// <summary>
+		/// The streets are alternatives: a hand matching the actions of any one of them hits.
+		/// </summary>
+		[ProtoMember(9)]
+		public bool IsStreetsOR;
+
 		public Filter()
 		{
 			Streets = new List<StreetFilterOptions>();
@@ -115,6 +121,14 @@ namespace ZenreVex.Model
 				copy.Name = newName;
 
 			return new StatBuilder(copy);
+		}
+
+		/// <summary>
+		/// The options the filter sets for the street; null when it sets none.
+		/// </summary>
+		public StreetFilterOptions GetStreetOptions(Streets street)
+		{
+			return Streets.FirstOrDefault(x => x.Street == street);
 		}
 
 		/// <summary>

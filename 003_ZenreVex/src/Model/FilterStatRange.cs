@@ -16,8 +16,11 @@ namespace ZenreVex.Model
 		[ProtoMember(1)]
 		public int FilterId;
 
+		/// <summary>
+		/// A stat is a percentage, so a new condition spans 0 to 100.
+		/// </summary>
 		[ProtoMember(2)]
-		public Range Range;
+		public Range Range = new Range(0, 100);
 
 		[ProtoMember(3)]
 		public int MinOpportuniesCount;

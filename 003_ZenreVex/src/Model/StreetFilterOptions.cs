@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Poker;
 
@@ -27,6 +28,16 @@ namespace ZenreVex.Model
 		public StreetFilterOptions()
 		{
 			ActionRows = new List<ActionRow>();
+		}
+
+		/// <summary>
+		/// True when the street places no condition: no row sets an action and the street details
+		/// set no range.
+		/// </summary>
+		public bool IsDefault()
+		{
+			return ActionRows.All(x => x.Actions.Count == 0)
+				&& (StreetDetails == null || StreetDetails.InitialPlayersCountRange == null && StreetDetails.InitialPotRange == null);
 		}
 	}
 }

@@ -1,0 +1,46 @@
+using System;
+using ZenreVex.FilterEditor;
+using ZenreVex.Model;
+using ZenreVex.PopupHudEditor;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Edits a filter in the filter editor (FilterEditorView on a FilterViewModel), in an OK/Cancel
+    /// dialog, like MultiEntityEditorService does for the other entities.
+    /// </summary>
+    public class FilterEditorSevice : IMultiEntityEditorService<Filter>
+    {
+        /// <summary>
+        /// On OK the edits are written into filter itself, so the loaded copy in the repository
+        /// shows them, and the filter is saved to its file; a locked pack filter is never written.
+        /// </summary>
+        public void ShowEditor(Filter filter)
+        {
+            if (filter == null)
+                throw new ArgumentNullException(nameof(filter));
+
+            var viewModel = new FilterViewModel(filter);
+            if (ShowDialog(viewModel) == null || viewModel.IsEditingBlocked)
+                return;
+
+            viewModel.GetModel(filter).SaveEntity();
+        }
+
+        /// <summary>
+        /// The edited filter is a copy; filter itself is left as it was and nothing is saved.
+        /// </summary>
+        public Filter ShowEditorDialog(Filter filter)
+        {
+            if (filter == null)
+                throw new ArgumentNullException(nameof(filter));
+
+            return ShowDialog(new FilterViewModel(filter));
+        }
+
+        private static Filter ShowDialog(FilterViewModel viewModel)
+        {
+            return new DialogService().ShowOkCancelDialog(viewModel, new OkCancelDialogView(new FilterEditorView { DataContext = viewModel }));
+        }
+    }
+}

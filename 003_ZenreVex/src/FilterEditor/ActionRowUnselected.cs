@@ -1,0 +1,9 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.FilterEditor
+{
+	/// <summary>
+	/// Published through Prism's event aggregator to carry the action row that was unselected.
+	/// </summary>
+	public class ActionRowUnselected : CompositePresentationEvent<ActionRowViewModel> { }
+}
