@@ -31,5 +31,16 @@ namespace Common
                 if (match(item))
                     collection.Remove(item);
         }
+
+        public static void AddIfNotContains<T>(this ICollection<T> collection, T item)
+        {
+            if (!collection.Contains(item))
+                collection.Add(item);
+        }
+
+        public static bool RemoveIfExists<T>(this ICollection<T> collection, T item)
+        {
+            return collection.Remove(item);
+        }
     }
 }

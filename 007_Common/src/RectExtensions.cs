@@ -6,6 +6,14 @@ namespace Common
     public static class RectExtensions
     {
         /// <summary>
+        /// The two rects share some area; rects that only touch at an edge do not.
+        /// </summary>
+        public static bool OverlayedBy(this Rect rect, Rect other)
+        {
+            return rect.Left < other.Right && other.Left < rect.Right && rect.Top < other.Bottom && other.Top < rect.Bottom;
+        }
+
+        /// <summary>
         /// The point of the rect closest to point: point itself when it lies inside, otherwise
         /// moved onto the nearest edge; for example (-5, 20) and the rect 0,0 10x10 give (0, 10).
         /// </summary>

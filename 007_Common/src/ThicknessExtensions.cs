@@ -16,5 +16,21 @@ namespace Common
         {
             return new Thickness(thickness.Left * factor, thickness.Top * factor, thickness.Right * factor, thickness.Bottom * factor);
         }
+
+        /// <summary>
+        /// Every side is zero.
+        /// </summary>
+        public static bool IsDefault(this Thickness thickness)
+        {
+            return thickness.Left == 0 && thickness.Top == 0 && thickness.Right == 0 && thickness.Bottom == 0;
+        }
+
+        /// <summary>
+        /// No side is negative.
+        /// </summary>
+        public static bool IsPositive(this Thickness thickness)
+        {
+            return thickness.Left >= 0 && thickness.Top >= 0 && thickness.Right >= 0 && thickness.Bottom >= 0;
+        }
     }
 }

@@ -4,17 +4,26 @@ using ProtoBuf;
 namespace Common
 {
     /// <summary>
-    /// View model of a model of type T: SetModel copies the model into the view model, GetModel
-    /// writes the view model back into a model.
+    /// A view model whose model type its holder does not know: GetModelBase gives the model it
+    /// edits, written back as ViewModelBase&lt;T&gt;.GetModel() does.
     /// </summary>
-    public abstract class ViewModelBase<T> : ObservableObject, IHasParent
+    public abstract class ViewModelBase : ObservableObject, IHasParent
     {
-        public T Model { get; set; }
-
         /// <summary>
         /// The view model this one belongs to; an element moved to another one is given it.
         /// </summary>
         public object Parent { get; set; }
+
+        public abstract object GetModelBase();
+    }
+
+    /// <summary>
+    /// View model of a model of type T: SetModel copies the model into the view model, GetModel
+    /// writes the view model back into a model.
+    /// </summary>
+    public abstract class ViewModelBase<T> : ViewModelBase
+    {
+        public T Model { get; set; }
 
         protected ViewModelBase(T model, bool setModel = true, object parent = null)
         {
@@ -27,6 +36,11 @@ namespace Common
         public abstract void SetModel(T model);
 
         public abstract T GetModel(T model);
+
+        public override object GetModelBase()
+        {
+            return GetModel();
+        }
 
         /// <summary>
         /// Writes the view model into a new model and returns it; Model itself is left as it was.

@@ -18,5 +18,20 @@ namespace ZenreVex.Common
 			clone.Id = IdHelper.GenerateUniqueId();
 			return clone;
 		}
+
+		/// <summary>
+		/// A copy as above under a new name, added to the loaded repository of T so it can be found
+		/// by its id. Without copyDescription the copy has no description, for a copy whose
+		/// conditions the original's description no longer tells.
+		/// </summary>
+		public T CloneObject(string name, T obj, bool copyDescription = true)
+		{
+			T clone = CloneObject(obj);
+			clone.Name = name;
+			if (!copyDescription)
+				clone.Description = null;
+			Workflow.GetOrThrow<Repository<T>>().AddObject(clone);
+			return clone;
+		}
 	}
 }

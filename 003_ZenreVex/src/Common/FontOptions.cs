@@ -1,4 +1,6 @@
 using System;
+using System.Windows;
+using System.Windows.Controls;
 using ProtoBuf;
 
 namespace ZenreVex.Common
@@ -47,6 +49,22 @@ namespace ZenreVex.Common
 		public FontOptions Clone()
 		{
 			return (FontOptions)MemberwiseClone();
+		}
+
+		private static DependencyProperty valueProperty;
+
+		/// <summary>
+		/// Attached to a TextBlock: the font options (a FontOptionsViewModel) it is drawn with.
+		/// Registered when first asked for.
+		/// </summary>
+		public static DependencyProperty ValueProperty => valueProperty ?? (valueProperty =
+			DependencyProperty.RegisterAttached("Value", typeof(FontOptionsViewModel), typeof(FontOptions), new PropertyMetadata(null, OnValueChanged)));
+
+		private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var font = e.NewValue as FontOptionsViewModel;
+			if (d is TextBlock textBlock && font != null)
+				textBlock.WithFontOptions(font.GetModel());
 		}
 	}
 }

@@ -12,5 +12,12 @@ namespace ZenreVex.Common
 		{
 			DialogContent = dialogContent;
 		}
+
+		/// <summary>
+		/// A dialog whose own part is given afterwards.
+		/// </summary>
+		public OkCancelDialogView()
+		{
+		}
 	}
 }

@@ -105,6 +105,14 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// True when other covers this range, with both bounds of other widened by precision.
+        /// </summary>
+        public bool IsOverlappedBy(Range other, double precision)
+        {
+            return other.Overlaps(this, precision);
+        }
+
+        /// <summary>
         /// True when the two ranges share at least one value, allowing a gap of up to precision.
         /// An empty range intersects nothing.
         /// </summary>

@@ -67,6 +67,23 @@ namespace ZenreVex.Common
 			return objects.FirstOrDefault(x => x.Name == name);
 		}
 
+		/// <summary>
+		/// The source takes the target's place: its id, its folder and its place in the repository,
+		/// and is saved there.
+		/// </summary>
+		public void Overwrite(T source, T target)
+		{
+			objects.Remove(source);
+			int index = objects.IndexOf(target);
+			source.Id = target.Id;
+			source.PathDirectory = target.PathDirectory;
+			if (index == -1)
+				objects.Add(source);
+			else
+				objects[index] = source;
+			source.SaveEntity();
+		}
+
 		public T FindOrThrow(string name)
 		{
 			T entity = GetByName(name);

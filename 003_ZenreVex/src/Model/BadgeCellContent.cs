@@ -15,6 +15,15 @@ namespace ZenreVex.Model
 		[ProtoMember(1)]
 		public Badge Badge;
 
+		public BadgeCellContent()
+		{
+		}
+
+		public BadgeCellContent(Badge badge)
+		{
+			Badge = badge;
+		}
+
 		[ProtoMember(2)]
 		public bool IsPopupAssigned;
 

@@ -162,6 +162,39 @@ namespace ZenreVex.Model
 		}
 
 		/// <summary>
+		/// GetFirstActions on the earliest street where an action matches; empty when none does.
+		/// </summary>
+		public List<ActionInFilter> GetFirstActions(Func<ActionInFilter, bool> predicate)
+		{
+			return Streets.Select(x => x.Street).Distinct().OrderBy(x => x)
+				.Select(x => GetFirstActions(predicate, x))
+				.FirstOrDefault(x => x.Count > 0) ?? new List<ActionInFilter>();
+		}
+
+		/// <summary>
+		/// The options of the street, added empty first when the filter has none for it.
+		/// </summary>
+		public StreetFilterOptions GetOrCreateStreetOptions(Streets street)
+		{
+			StreetFilterOptions options = Streets.FirstOrDefault(x => x.Street == street);
+			if (options == null)
+			{
+				options = new StreetFilterOptions { Street = street };
+				Streets.Add(options);
+			}
+
+			return options;
+		}
+
+		/// <summary>
+		/// The filter sets no hand option.
+		/// </summary>
+		public bool IsHandOptionsDefault()
+		{
+			return HandOptions == null || HandOptions.Count == 0;
+		}
+
+		/// <summary>
 		/// Whether the player's last action, on the latest street where the player acts, is a
 		/// call. Null when the filter sets no action of the player.
 		/// </summary>

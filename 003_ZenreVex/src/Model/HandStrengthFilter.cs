@@ -38,5 +38,13 @@ namespace ZenreVex.Model
 			IsFullPreflopRange = true;
 			Card = new HandStrengthCard();
 		}
+
+		/// <summary>
+		/// Every preflop hand and no hand strength card item: the filter sets no hand strength.
+		/// </summary>
+		public bool IsDefault()
+		{
+			return IsFullPreflopRange && (Card == null || Card.Items.Count == 0);
+		}
 	}
 }

@@ -10,7 +10,7 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class PostflopDiagramCellContent : ProtoObject
+	public class PostflopDiagramCellContent : ProtoObject, IFilterContainer
 	{
 		[ProtoMember(1)]
 		public int FilterId;
@@ -32,6 +32,12 @@ namespace ZenreVex.Model
 
 		[ProtoMember(7)]
 		public bool DivideValuesByWtsd;
+
+		int IFilterContainer.FilterId
+		{
+			get { return FilterId; }
+			set { FilterId = value; }
+		}
 
 		/// <summary>
 		/// Whether the cell has a look of its own; a cell none of whose options is set (as one made

@@ -67,5 +67,13 @@ namespace ZenreVex.Model
 		{
 			return (Content as StatsTable)?.Cells.Any(x => x.ShowOnlyOnHero) == true;
 		}
+
+		/// <summary>
+		/// The item's display options, made default first when it has none.
+		/// </summary>
+		public DisplayOptions GetOrCreateDisplayOptions()
+		{
+			return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+		}
 	}
 }

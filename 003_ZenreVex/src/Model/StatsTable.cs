@@ -31,6 +31,21 @@ namespace ZenreVex.Model
 		[ProtoMember(4)]
 		public bool DisplayAsTableInHud;
 
+		public StatsTable()
+		{
+		}
+
+		public StatsTable(int columnCount, int rowCount)
+		{
+			ColumnCount = columnCount;
+			RowCount = rowCount;
+		}
+
+		public StatsTable(int columnCount, int rowCount, IEnumerable<StatsTableCell> cells) : this(columnCount, rowCount)
+		{
+			Cells = cells.ToList();
+		}
+
 		/// <summary>
 		/// The text cells in reading order: row by row, left to right.
 		/// </summary>
@@ -76,6 +91,17 @@ namespace ZenreVex.Model
 		{
 			if (cell == null) return null;
 			return JoinTexts(GetCellsRange(0, cell.Row, cell.Column - 1, 0));
+		}
+
+		/// <summary>
+		/// Puts the cell in, removing first every cell whose area overlaps the cell's area.
+		/// </summary>
+		public void ReplaceCell(StatsTableCell cell)
+		{
+			Cells.RemoveAll(c =>
+				c.Column < cell.Column + cell.ColumnSpan && cell.Column < c.Column + c.ColumnSpan &&
+				c.Row < cell.Row + cell.RowSpan && cell.Row < c.Row + c.RowSpan);
+			Cells.Add(cell);
 		}
 
 		static string JoinTexts(IEnumerable<StatsTableCell> cells)

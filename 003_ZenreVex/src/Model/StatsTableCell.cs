@@ -70,6 +70,17 @@ namespace ZenreVex.Model
 		[ProtoMember(14)]
 		public bool ShowOnlyOnHero;
 
+		public StatsTableCell()
+		{
+		}
+
+		public StatsTableCell(int column, int row, ProtoObject content)
+		{
+			Column = column;
+			Row = row;
+			Content = content;
+		}
+
 		public bool IsTextual
 		{
 			get { return Content is TextCellContent; }
@@ -116,6 +127,14 @@ namespace ZenreVex.Model
 			return IsContentDefault()
 			       && (background == null || background == "Transparent")
 			       && BorderThickness.IsDefault();
+		}
+
+		/// <summary>
+		/// The cell's display options, made default first when it has none.
+		/// </summary>
+		public DisplayOptions GetOrCreateDisplayOptions()
+		{
+			return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
 		}
 
 		public override string ToString()

@@ -17,5 +17,14 @@ namespace ZenreVex.Model
 
 		[ProtoMember(2)]
 		public Range InitialPotRange;
+
+		/// <summary>
+		/// No condition is set: each range is unset or at its default (2 to 10 players, any pot).
+		/// </summary>
+		public bool IsDefault()
+		{
+			return (InitialPlayersCountRange == null || InitialPlayersCountRange.IsFrom2To10)
+			       && (InitialPotRange == null || InitialPotRange.IsZeroToInf);
+		}
 	}
 }

@@ -17,6 +17,15 @@ namespace ZenreVex.Model
 		[ProtoMember(1)]
 		public string Text;
 
+		public TextCellContent()
+		{
+		}
+
+		public TextCellContent(string text)
+		{
+			Text = text;
+		}
+
 		[ProtoMember(2)]
 		public Templatable<FontOptions> TemplatableFontOptions;
 

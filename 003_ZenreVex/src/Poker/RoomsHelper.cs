@@ -12,6 +12,11 @@ namespace ZenreVex.Poker
         /// </summary>
         public static readonly int RoomsCount = Enum.GetValues(typeof(Rooms)).Length;
 
+        /// <summary>
+        /// Every room declared in Rooms, in the order of their values.
+        /// </summary>
+        public static IEnumerable<Rooms> AllRooms => (Rooms[])Enum.GetValues(typeof(Rooms));
+
         private static readonly Dictionary<Rooms, string> names = ReadNames();
 
         private static readonly Dictionary<Rooms, string> abbreviations = ReadAbbreviations();

@@ -46,6 +46,22 @@ namespace ZenreVex.PopupHudEditor
 
         public RelayCommand<TableSize> AddLastTableSizeCommand { get; set; }
 
+        /// <summary>
+        /// The picking grid goes up to 16 columns by 12 rows; the last sizes are read from the
+        /// config.
+        /// </summary>
+        public AddTableDialogViewModel(IAddTable hud, int maxLastTableSizes = 2)
+        {
+            this.hud = hud;
+            this.maxLastTableSizes = maxLastTableSizes;
+            LastTableSizes = new ObservableCollection<TableSize>(ConfigPopupHudEditor.I.LastAddedTableSizes.Take(maxLastTableSizes));
+            TableSizeDialog = new TableSizeSelectionGridViewModel(16, 12);
+            TableSizeDialog.Selected += TableSizeDialog_Selected;
+            AddLastTableSizeCommand = new RelayCommand<TableSize>(OnAddLastTableSizeCommand, x => x != null);
+            AddFirstPreviousTableCommand = new RelayCommand(() => OnAddLastTableSizeCommand(LastTableSizes[0]), () => LastTableSizes.Count > 0);
+            AddSecondPreviousTableCommand = new RelayCommand(() => OnAddLastTableSizeCommand(LastTableSizes[1]), () => LastTableSizes.Count > 1);
+        }
+
         public void AddTable(int columns, int rows)
         {
             hud.AddTable(columns, rows);

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using Common;
 using ProtoBuf;
+using ZenreVex.Common;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -18,5 +20,17 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         [ProtoMember(1)]
         public string PreviewedHandHistory;
+
+        /// <summary>
+        /// The sizes of the last tables added through the add-table dialog, the latest first.
+        /// </summary>
+        [ProtoMember(2)]
+        public List<TableSize> LastAddedTableSizes = new List<TableSize>();
+
+        /// <summary>
+        /// The postflop diagram settings and size a new diagram is added with.
+        /// </summary>
+        [ProtoMember(3)]
+        public PostflopDiagramDragInfo LastPostflopDiagramInfo = new PostflopDiagramDragInfo();
     }
 }

@@ -16,9 +16,13 @@ namespace ZenreVex.PopupHudEditor
     /// </summary>
     public class DisplayOptionsViewModel : global::Common.ViewModelBase<DisplayOptions>
     {
-	    public event Action ModelUpdated;
-	    public event Action Changed;
+	    public event Action ModelUpdated = delegate { };
+	    public event Action Changed = delegate { };
         public static List<Rooms> _allRoomsList;
+
+        public DisplayOptionsViewModel(DisplayOptions model) : base(model)
+        {
+        }
 
 
 

@@ -50,7 +50,7 @@ namespace ZenreVex.PopupHudEditor
 			return StatPageItemViewModelFactory.GetViewModel(newStatPageItem, vm.UndoRedoManager, vm.Parent);
 		}
 		
-		public T Clone<T>(T obj, MassCloneDialogResult dialogRes) where T : IFilterContainer
+		public T Clone<T>(T obj, MassCloneDialogResult dialogRes) where T : class, IFilterContainer
 		{
 			if(dialogRes == null) throw new ArgumentNullException("dialogRes");
 			T newObj = obj.CloneByProto();

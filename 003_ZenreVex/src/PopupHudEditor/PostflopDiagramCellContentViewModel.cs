@@ -36,6 +36,14 @@ namespace ZenreVex.PopupHudEditor
 
 		#endregion
 
+		public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel parentCell, UndoRedoManager undoRedoManager, bool setModel = true)
+			: base(model, setModel, parentCell)
+		{
+			_parentCell = parentCell;
+			_undoRedoManager = undoRedoManager;
+			_dragObserver = new PostflopDiagramCellDragObserver(this);
+		}
+
 		public StatsTableCellViewModel ParentCell
 		{
 			get { return _parentCell; }

@@ -64,6 +64,17 @@ namespace ZenreVex.PopupHudEditor
         private TemplatableViewModel<BorderOptions, BorderOptionsViewModel> border;
         private Thickness borderThickness;
         private bool showOnlyOnHero;
+        private bool isFold;
+        private bool isSelectionHighlighted;
+
+        public StatsTableCellViewModel(StatsTableViewModel parentTable, StatsTableCell model, UndoRedoManager undoRedoManager, bool isHightlightedUntilMouseLeave = false)
+            : base(model, false, parentTable)
+        {
+            ParentTable = parentTable;
+            UndoRedoManager = undoRedoManager;
+            IsHightlightedUntilMouseLeave = isHightlightedUntilMouseLeave;
+            SetModel(model);
+        }
 
         public override void SetModel(StatsTableCell model)
         {
@@ -480,6 +491,55 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
+        /// <summary>
+        /// The last column the cell covers.
+        /// </summary>
+        public int ColumnRange => Column + ColumnSpan - 1;
+
+        /// <summary>
+        /// The last row the cell covers.
+        /// </summary>
+        public int RowRange => Row + RowSpan - 1;
+
+        /// <summary>
+        /// The columns the cell covers, each with the number of rows it covers there.
+        /// </summary>
+        public Dictionary<int, int> Spans => Enumerable.Range(Column, ColumnSpan).ToDictionary(x => x, x => RowSpan);
+
+        /// <summary>
+        /// A copy of the cell's model as it is now edited.
+        /// </summary>
+        public StatsTableCell Proto => GetModel();
+
+        /// <summary>
+        /// The display options marker of a cell folded into a selection is hidden; the selection
+        /// shows one marker for all its cells.
+        /// </summary>
+        public bool IsFold
+        {
+            get { return isFold; }
+            set
+            {
+                isFold = value;
+                if (value)
+                    IsDisplayOptionsMarkerShown = false;
+                RaisePropertyChanged(nameof(IsFold));
+            }
+        }
+
+        /// <summary>
+        /// The cell is among those a dragged postflop diagram would take.
+        /// </summary>
+        public bool IsSelectionHighlighted
+        {
+            get { return isSelectionHighlighted; }
+            set
+            {
+                isSelectionHighlighted = value;
+                RaisePropertyChanged(nameof(IsSelectionHighlighted));
+            }
+        }
+
         public bool ShowOnlyOnHero
         {
             get { return showOnlyOnHero; }
@@ -580,6 +640,14 @@ namespace ZenreVex.PopupHudEditor
             s.delta = delta;
             UndoRedoManager.Push(x => x.IncrementRowSpan(-s.delta), this, "");
             RowSpan += s.delta;
+        }
+        public void DecrementColumnSpan()
+        {
+            IncrementColumnSpan(-1);
+        }
+        public void DecrementRowSpan()
+        {
+            IncrementRowSpan(-1);
         }
         /// <summary>
         /// Only the cell's top-left position is tested against the inclusive bounds; its span is

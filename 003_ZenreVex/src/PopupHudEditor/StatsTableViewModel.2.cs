@@ -274,7 +274,7 @@ namespace ZenreVex.PopupHudEditor
                     -widthDelta / 2 / ColumnsCount, -heightDelta / 2 / RowsCount,
                     -widthDelta / 2 / ColumnsCount, -heightDelta / 2 / RowsCount);
 
-                // A shift that would make any padding non-positive is dropped for that cell.
+                // A shift that would make any padding negative is dropped for that cell.
                 if (padding.IsPositive())
                     cell.Padding = padding;
             }

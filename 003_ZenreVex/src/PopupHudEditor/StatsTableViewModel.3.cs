@@ -6,9 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.AutomationComponents;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.HUD.Component.NTables;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
@@ -13,6 +16,472 @@ namespace ZenreVex.PopupHudEditor
     public partial class StatsTableViewModel : ViewModelBase<Model.StatsTable>, IDropReceiver<PostflopDiagramDragInfo>,
         IActualSizeObserver, IMultipleFiltersContainer, IMassCloneable, IKeyboardScope
     {
+        // The numbers of columns and rows.
+        private int gxy;
+        private int gxx;
+        // The cells highlighted by the last drag-over of a postflop diagram.
+        private List<StatsTableCellViewModel> gxu = new List<StatsTableCellViewModel>();
+        private StatsTableCellViewModel focusedCell;
+        private AlignmentDialogViewModel alignmentDialog;
+        private bool isSelectionEmpty = true;
+        private double actualWidth;
+        private double actualHeight;
+
+        /// <summary>
+        /// A cell of the table got the focus, or lost it.
+        /// </summary>
+        public event Action<StatsTableCellViewModel> GotFocusedCell;
+        public event Action<StatsTableCellViewModel> LostFocusedCell;
+
+        public StatsTableViewModel(Model.StatsTable model, UndoRedoManager undoRedoManager) : this(model, undoRedoManager, null)
+        {
+        }
+
+        public StatsTableViewModel(Model.StatsTable model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            SelectedCells.CollectionChanged += SelectedCells_CollectionChanged;
+            SetupAlignmentDialog();
+            SetModel(model);
+
+            AddColumnLeftCommand = new RelayCommand(() => AddColumn(FocusedCell.Column), () => FocusedCell != null);
+            AddColumnRightCommand = new RelayCommand(() => AddColumn(FocusedCell.ColumnRange + 1), () => FocusedCell != null);
+            AddRowAboveCommand = new RelayCommand(() => AddRow(FocusedCell.Row), () => FocusedCell != null);
+            AddRowBelowCommand = new RelayCommand(() => AddRow(FocusedCell.RowRange + 1), () => FocusedCell != null);
+            DeleteColumnCommand = new RelayCommand(DeleteColumnExecute, () => FocusedCell != null && ColumnsCount > 1);
+            DeleteRowCommand = new RelayCommand(DeleteRowExecute, () => FocusedCell != null && RowsCount > 1);
+            MergeCellsCommand = new RelayCommand(() => MergeCells(SelectedCells.ToList()), () => IsCellsMakeRectangle(SelectedCells));
+            UnmergeCellsCommand = new RelayCommand(() => UnmergeCells(SelectedCells.ToList()), () => SelectedCells.Any(x => x.IsWide()));
+            CopyCellsCommand = new RelayCommand(() => CopyCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
+            CutCellsCommand = new RelayCommand(CutCellsExecute, () => !IsSelectionEmpty);
+            PasteCellsCommand = new RelayCommand(PasteCellsExecute, () => FocusedCell != null && Buffer.HasData<CopyStatsTableCellsData>());
+            ClearCellsCommand = new RelayCommand(() => ClearCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
+            CopyStyleCommand = new RelayCommand(CopyStyleExecute, () => FocusedCell != null);
+            PasteStyleCommand = new RelayCommand(PasteStyleExecute, () => !IsSelectionEmpty && Buffer.HasData<CellStyle>());
+            MassCloneCommand = new RelayCommand(MassCloneExecute, () => GetSelectedFilterIds().Any());
+            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, () => FocusedCell != null);
+        }
+
+        public UndoRedoManager UndoRedoManager { get; }
+
+        /// <summary>
+        /// Every position of the table is covered by exactly one cell, kept in column-then-row
+        /// order.
+        /// </summary>
+        public ObservableCollection<StatsTableCellViewModel> Cells { get; } = new ObservableCollection<StatsTableCellViewModel>();
+
+        public ObservableCollection<StatsTableCellViewModel> SelectedCells { get; } = new ObservableCollection<StatsTableCellViewModel>();
+
+        /// <summary>
+        /// The cells highlighted as a drop target.
+        /// </summary>
+        public ObservableCollection<StatsTableCellViewModel> HighlightedCells { get; } = new ObservableCollection<StatsTableCellViewModel>();
+
+        public int ColumnsCount
+        {
+            get { return gxy; }
+            set
+            {
+                gxy = value;
+                RaisePropertyChanged(nameof(ColumnsCount));
+            }
+        }
+
+        public int RowsCount
+        {
+            get { return gxx; }
+            set
+            {
+                gxx = value;
+                RaisePropertyChanged(nameof(RowsCount));
+            }
+        }
+
+        /// <summary>
+        /// The cell the table's commands work at; null when none has the focus.
+        /// </summary>
+        public StatsTableCellViewModel FocusedCell
+        {
+            get { return focusedCell; }
+            set
+            {
+                focusedCell = value;
+                RaisePropertyChanged(nameof(FocusedCell));
+            }
+        }
+
+        /// <summary>
+        /// The focused cell's alignment, or with no focused cell one applied to every selected
+        /// cell.
+        /// </summary>
+        public AlignmentDialogViewModel AlignmentDialog
+        {
+            get { return alignmentDialog; }
+            set
+            {
+                alignmentDialog = value;
+                RaisePropertyChanged(nameof(AlignmentDialog));
+            }
+        }
+
+        public bool IsSelectionEmpty
+        {
+            get { return isSelectionEmpty; }
+            set
+            {
+                isSelectionEmpty = value;
+                RaisePropertyChanged(nameof(IsSelectionEmpty));
+            }
+        }
+
+        [UndoRedoTestIgnore]
+        public double ActualWidth
+        {
+            get { return actualWidth; }
+            set
+            {
+                actualWidth = value;
+                RaisePropertyChanged(nameof(ActualWidth));
+            }
+        }
+
+        [UndoRedoTestIgnore]
+        public double ActualHeight
+        {
+            get { return actualHeight; }
+            set
+            {
+                actualHeight = value;
+                RaisePropertyChanged(nameof(ActualHeight));
+            }
+        }
+
+        public ICommand AddColumnLeftCommand { get; }
+        public ICommand AddColumnRightCommand { get; }
+        public ICommand AddRowAboveCommand { get; }
+        public ICommand AddRowBelowCommand { get; }
+        public ICommand DeleteColumnCommand { get; }
+        public ICommand DeleteRowCommand { get; }
+        public ICommand MergeCellsCommand { get; }
+        public ICommand UnmergeCellsCommand { get; }
+        public ICommand CopyCellsCommand { get; }
+        public ICommand CutCellsCommand { get; }
+        public ICommand PasteCellsCommand { get; }
+        public ICommand ClearCellsCommand { get; }
+        public ICommand CopyStyleCommand { get; }
+        public ICommand PasteStyleCommand { get; }
+        public ICommand MassCloneCommand { get; }
+        public ICommand AddPostflopDiagramCommand { get; }
+
+        /// <summary>
+        /// Loads the cells, and gives every position no cell covers an empty text cell.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void SetModel(Model.StatsTable model)
+        {
+            UnselectAllCells();
+            Cells.ToList().ForEach(RemoveCellWithoutUndo);
+            ColumnsCount = model.ColumnCount;
+            RowsCount = model.RowCount;
+
+            var cells = model.Cells
+                .Where(x => x.Column < model.ColumnCount && x.Row < model.RowCount)
+                .Select(x => new StatsTableCellViewModel(this, x, UndoRedoManager))
+                .ToList();
+            for (int column = 0; column < ColumnsCount; column++)
+                for (int row = 0; row < RowsCount; row++)
+                    if (!cells.Any(x => x.Intersects(column, row)))
+                        cells.Add(CreateNewCell(column, row));
+
+            cells.OrderBy(x => x.Column).ThenBy(x => x.Row).ForEach(x => AddCell(x, false));
+        }
+
+        /// <summary>
+        /// Every cell is written, the empty ones too, so the table keeps its layout.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override Model.StatsTable GetModel(Model.StatsTable model)
+        {
+            model.ColumnCount = ColumnsCount;
+            model.RowCount = RowsCount;
+            model.Cells = Cells.Select(x => x.GetModel()).ToList();
+            return model;
+        }
+
+        /// <summary>
+        /// The size a new table of empty cells takes before it is measured.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Size GetEstimatedTableSize(int columns, int rows)
+        {
+            return new Size(columns * StatsTableCellViewModel.MinContentWidth, rows * StatsTableCellViewModel.MinContentHeight);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<int> GetFilterIds()
+        {
+            return GetFilterIds(Cells);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<int> GetSelectedFilterIds()
+        {
+            return GetFilterIds(SelectedCells);
+        }
+
+        /// <summary>
+        /// The filters shown by stat cells and by the filter containers (postflop diagrams) in the
+        /// cells.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static IEnumerable<int> GetFilterIds(IEnumerable<StatsTableCellViewModel> cells)
+        {
+            return cells
+                .Select(x => x.Content is IFilterContainer ? ((IFilterContainer)x.Content).FilterId : x.GetFilterId())
+                .Where(x => x != 0)
+                .ToList();
+        }
+
+        /// <summary>
+        /// A copy of the whole table whose filters are cloned; display conditions go on the page
+        /// item holding the copy, not on its cells.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ViewModelBase MassClone(MassCloneDialogResult dialogResult, object parent, MassCloneHelper massCloneHelper)
+        {
+            Model.StatsTable table = massCloneHelper.CloneCells(Cells.Select(x => x.GetModel()).ToList(), dialogResult, false);
+            table.DisplayAsTableInHud = Model.DisplayAsTableInHud;
+            return new StatsTableViewModel(table, UndoRedoManager, parent);
+        }
+
+        /// <summary>
+        /// Ctrl+C, Ctrl+X and Ctrl+V copy, cut and paste the selected cells; the arrows move the
+        /// focus to the next cell.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool OnKeyPressed(KeyEventArgs e)
+        {
+            if (Keyboard.Modifiers == ModifierKeys.Control)
+            {
+                ICommand command = e.Key == Key.C ? CopyCellsCommand
+                    : e.Key == Key.X ? CutCellsCommand
+                    : e.Key == Key.V ? PasteCellsCommand
+                    : null;
+                if (command == null || !command.CanExecute(null))
+                    return false;
+                command.Execute(null);
+                return true;
+            }
+
+            if (Keyboard.Modifiers == ModifierKeys.None && FocusedCell != null)
+            {
+                int column = e.Key == Key.Left ? FocusedCell.Column - 1 : e.Key == Key.Right ? FocusedCell.ColumnRange + 1 : FocusedCell.Column;
+                int row = e.Key == Key.Up ? FocusedCell.Row - 1 : e.Key == Key.Down ? FocusedCell.RowRange + 1 : FocusedCell.Row;
+                if ((column == FocusedCell.Column && row == FocusedCell.Row) || GetCell(column, row) == null)
+                    return false;
+                FocusCell(column, row);
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The cell's GotFocus handler; the cell also calls it when it is selected. The cell
+        /// becomes the focused one, and the page hears of a cell that really has the focus.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnCellSelected(StatsTableCellViewModel cell)
+        {
+            if (cell == FocusedCell)
+                return;
+            StatsTableCell_OnFocused(cell);
+            if (cell.IsFocused)
+                GotFocusedCell?.Invoke(cell);
+        }
+
+        /// <summary>
+        /// The cell's LostFocus handler.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnCellDeselected(StatsTableCellViewModel cell)
+        {
+            StatsTableCell_OnUnselected(cell);
+            LostFocusedCell?.Invoke(cell);
+        }
+
+        /// <summary>
+        /// The cell's Selected and Unselected handler, raised before its IsSelected changes: a
+        /// selected cell being unselected without the focus is no longer the cell the table's
+        /// commands work at.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnCellSelectionChanged(StatsTableCellViewModel cell)
+        {
+            if (cell.IsSelected && cell == FocusedCell && !cell.IsFocused)
+                FocusedCell = null;
+        }
+
+        /// <summary>
+        /// Called by a cell being unselected: without the focus it no longer shows the selection's
+        /// display options marker.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnCellUnselected(StatsTableCellViewModel cell)
+        {
+            if (!cell.IsFocused)
+                cell.IsDisplayOptionsMarkerShown = false;
+        }
+
+        /// <summary>
+        /// Called by a cell once its IsSelected has changed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnCellSelectedChanged(StatsTableCellViewModel cell)
+        {
+            StatsTableCell_OnSelected(cell);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnDisplayOptionChanged(StatsTableCellViewModel cell)
+        {
+            if (cell.IsSelected)
+                UpdateDisplayOptionsMarkerOnSelection();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnHighlightChanged(StatsTableCellViewModel cell)
+        {
+            if (cell.IsHighLighted)
+                HighlightedCells.AddIfNotContains(cell);
+            else
+                HighlightedCells.RemoveIfExists(cell);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UnhighlightAllCells()
+        {
+            HighlightedCells.ToList().ForEach(x => x.IsHighLighted = false);
+        }
+
+        /// <summary>
+        /// The alignment chosen with no focused cell goes to every selected cell, as one undo step.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AlignmentDialog_AlignmentChanged(AlignmentDialogViewModel sender, AlignmentDialogChangedEventArgs args)
+        {
+            using (new UndoTransaction(UndoRedoManager, "Align cells"))
+                SelectedCells.ToList().ForEach(x => x.SetAlignment(args.HorizontalAlignment, args.VerticalAlignment));
+        }
+
+        /// <summary>
+        /// A cell about to leave the table gives up the focus.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void gxp(StatsTableCellViewModel cell)
+        {
+            if (cell.IsFocused)
+                cell.IsFocused = false;
+            if (cell == FocusedCell)
+                FocusedCell = null;
+        }
+
+        /// <summary>
+        /// A cell put in the table, or taken out to be put back by undo, belongs to this table.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void gxt(StatsTableCellViewModel cell)
+        {
+            cell.ParentTable = this;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveCellWithoutUndo(StatsTableCellViewModel cell)
+        {
+            gxp(cell);
+            cell.IsSelected = false;
+            Cells.Remove(cell);
+            cell.GotFocus -= OnCellSelected;
+            cell.LostFocus -= OnCellDeselected;
+            cell.Selected -= OnCellSelectionChanged;
+            cell.Unselected -= OnCellSelectionChanged;
+            cell.DisplayOptionsChanged -= OnDisplayOptionChanged;
+            cell.IsHighLightedChanged -= OnHighlightChanged;
+            HighlightedCells.RemoveIfExists(cell);
+            gxu.RemoveIfExists(cell);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetCellActualSize(StatsTableCellViewModel cell)
+        {
+            cell.ActualWidth = 0;
+            cell.ActualHeight = 0;
+        }
+
+        /// <summary>
+        /// Only one-cell cells inside the grid are marked in the selection map, and only they get
+        /// a border of the selected block; the focused cell keeps its own frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool CanMarkSelectedCell(StatsTableCellViewModel cell)
+        {
+            return !cell.IsWide() && cell.Column < ColumnsCount && cell.Row < RowsCount;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool CanSetSelectionBorder(StatsTableCellViewModel cell)
+        {
+            return CanMarkSelectedCell(cell) && !cell.IsFocused;
+        }
+
+        /// <summary>
+        /// The cells a dropped diagram takes: its size from the dropped-on cell, moved left and up
+        /// so that it fits the table where it can.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private IntRect GetCellsToInsertPostlopDiagram(PostflopDiagramDragInfo dragInfo)
+        {
+            return new IntRect(
+                Math.Max(0, Math.Min(dragInfo.DropColumn, ColumnsCount - dragInfo.ColumnSpan)),
+                Math.Max(0, Math.Min(dragInfo.DropRow, RowsCount - dragInfo.RowSpan)),
+                dragInfo.ColumnSpan,
+                dragInfo.RowSpan);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CutCellsExecute()
+        {
+            var cells = SelectedCells.ToList();
+            CopyCells(cells, true);
+            ClearCells(cells);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PasteCellsExecute()
+        {
+            PasteCells(Buffer.GetData<CopyStatsTableCellsData>().Cells);
+        }
+
+        /// <summary>
+        /// Removes the one-column cells standing in the column; the wide cells over it are left as
+        /// they are.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DeleteColumnWithoutModifyingExistingCells(int index)
+        {
+            Cells.Where(c => c.Column == index && c.ColumnSpan == 1).ToList().ForEach(RemoveCell);
+        }
+
+        /// <summary>
+        /// Removes the one-row cells standing in the row; the wide cells over it are left as they
+        /// are.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DeleteRowWithoutModifyingExistingCells(int index)
+        {
+            Cells.Where(c => c.Row == index && c.RowSpan == 1).ToList().ForEach(RemoveCell);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPostflopDiagramExecute()
         {
@@ -96,7 +565,7 @@ namespace ZenreVex.PopupHudEditor
         public void ClearCells(IEnumerable<StatsTableCellViewModel> cells)
         {
             using (new UndoTransaction(UndoRedoManager, "Clear cells"))
-                cells.ForEach(x => x.Content = new TextCellContent());
+                cells.ForEach(x => x.SetTextContent(null));
         }
 
 

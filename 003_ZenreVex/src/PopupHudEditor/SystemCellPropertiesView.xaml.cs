@@ -5,5 +5,9 @@ namespace ZenreVex.PopupHudEditor
 {
     public partial class SystemCellPropertiesView : UserControl
     {
+        public SystemCellPropertiesView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -22,6 +22,13 @@ namespace ZenreVex.PopupHudEditor
         bool isPopupAssigned;
         AssignedPopupDialogViewModel assignedPopupDialog;
 
+        protected SystemStatCellContentViewModel(SystemStatCellContent model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, false, parent)
+        {
+            this.undoRedoManager = undoRedoManager;
+            SetModel(model);
+        }
+
         public override void SetModel(SystemStatCellContent model)
         {
             try

@@ -26,6 +26,14 @@ namespace ZenreVex.PopupHudEditor
         private AssignedPopupDialogViewModel _assignedPopupDialog;
         private string _editableCharBuf;
 
+        public TextCellContentViewModel(TextCellContent model, UndoRedoManager undoRedoManager, object parent, bool setModel = true)
+            : base(model, false, parent)
+        {
+            _undoRedoManager = undoRedoManager;
+            if (setModel && model != null)
+                SetModel(model);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(TextCellContent model)
         {

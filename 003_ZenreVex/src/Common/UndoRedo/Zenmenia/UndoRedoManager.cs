@@ -33,6 +33,28 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             Push(new UndoRedoOperation<T>(operation), target, name);
         }
 
+        /// <summary>
+        /// Pushes an operation made for the object it runs on.
+        /// </summary>
+        public void Push<T>(UndoRedoOperation<T> operation)
+        {
+            Record(operation.Execute);
+        }
+
+        /// <summary>
+        /// Pushes an entry that stays with its step both ways: it runs each time the step is undone
+        /// or redone and is kept for the next redo or undo. It is handed the target and the state
+        /// before and after the step; this manager keeps no such state, so both are null.
+        /// </summary>
+        public void Push<T>(Action<T, object, object> operation, T target, string name = "")
+        {
+            Record(() =>
+            {
+                operation(target, null, null);
+                Push(operation, target, name);
+            });
+        }
+
         public void Undo()
         {
             if (undoSteps.Count == 0)
