@@ -959,13 +959,13 @@ namespace ZenreVex.PopupHudEditor
 
 		private void UpdatePositionsPostflopDoesntMatter()
 		{
-			if (IsPositionPostlopDoesntMatter != !IsInPositionToHeroOnPostflop && !IsOutOfPositionToHeroOnPostflop)
+			if (IsPositionPostlopDoesntMatter != (!IsInPositionToHeroOnPostflop && !IsOutOfPositionToHeroOnPostflop))
 				IsPositionPostlopDoesntMatter = !IsPositionPostlopDoesntMatter;
 		}
 
 		private void UpdateIsPositionPreflopDoesntMatter()
 		{
-			if (IsActsOnPreflopDoesntMatter != !IsActsOnPreflopAfterHero && !IsActsOnPreflopBeforeHero)
+			if (IsActsOnPreflopDoesntMatter != (!IsActsOnPreflopAfterHero && !IsActsOnPreflopBeforeHero))
 				IsActsOnPreflopDoesntMatter = !IsActsOnPreflopDoesntMatter;
 		}
 

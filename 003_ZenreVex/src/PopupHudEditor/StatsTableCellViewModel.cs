@@ -502,11 +502,6 @@ namespace ZenreVex.PopupHudEditor
         public int RowRange => Row + RowSpan - 1;
 
         /// <summary>
-        /// The columns the cell covers, each with the number of rows it covers there.
-        /// </summary>
-        public Dictionary<int, int> Spans => Enumerable.Range(Column, ColumnSpan).ToDictionary(x => x, x => RowSpan);
-
-        /// <summary>
         /// A copy of the cell's model as it is now edited.
         /// </summary>
         public StatsTableCell Proto => GetModel();

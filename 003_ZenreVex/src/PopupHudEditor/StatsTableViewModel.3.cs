@@ -82,7 +82,7 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetColumnActualWidth(int column)
         {
-            var minSpan = int.MinValue;
+            var minSpan = int.MaxValue;
             var minSpanActualWidth = 0.0;
             foreach (var cell in Cells.Where(c => c.Column == column))
             {
@@ -115,7 +115,7 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetRowActualHeight(int row)
         {
-            var minSpan = int.MinValue;
+            var minSpan = int.MaxValue;
             var minSpanActualHeight = 0.0;
             foreach (var cell in Cells.Where(c => c.Row == row))
             {

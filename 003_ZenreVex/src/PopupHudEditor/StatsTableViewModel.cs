@@ -589,15 +589,15 @@ namespace ZenreVex.PopupHudEditor
         {
             using (new UndoTransaction(UndoRedoManager, "Paste cells"))
             {
-                int maxColInCopy = cells.Max(x => x.Column);
-                int maxRowInCopy = cells.Max(x => x.Row);
+                int maxColInCopy = cells.Max(x => x.Column + x.ColumnSpan - 1);
+                int maxRowInCopy = cells.Max(x => x.Row + x.RowSpan - 1);
                 int startColumn = FocusedCell.Column;
                 int startRow = FocusedCell.Row;
                 // Cells arrive with positions relative to the copied block (CopyCells subtracts
-                // the minimum column and row), so a block whose cells sit at columns 0..2 gives
-                // maxColInCopy = 2, and pasting at column 4 yields maxColInResult = 5.
-                int maxColInResult = startColumn + maxColInCopy - 1;
-                int maxRowInResult = startRow + maxRowInCopy - 1;
+                // the minimum column and row), so a block whose cells cover columns 0..2 gives
+                // maxColInCopy = 2, and pasting at column 4 yields maxColInResult = 6.
+                int maxColInResult = startColumn + maxColInCopy;
+                int maxRowInResult = startRow + maxRowInCopy;
                 // A fresh row is inserted in front of every target row whose span is not all
                 // default cells, so pasted content pushes existing rows down instead of
                 // overwriting them.
@@ -621,7 +621,9 @@ namespace ZenreVex.PopupHudEditor
                     cellVm.Row += startRow;
                     // A single cell replaces exactly the cell at its target position; a spanning
                     // cell first removes every cell its column and row range covers, so no two
-                    // cells overlap after AddCell.
+                    // cells overlap after AddCell. Wide cells reaching into the range are unmerged
+                    // first, so that removing them leaves no position without a cell.
+                    UnmergeCells(GetCells(cellVm.Column, cellVm.Row, cellVm.ColumnRange, cellVm.RowRange).Where(x => x.IsWide()).ToList());
                     if (cellVm.ColumnSpan == 1 && cellVm.RowSpan == 1)
                         RemoveCell(GetCell(cellVm.Column, cellVm.Row));
                     else
@@ -642,13 +644,13 @@ namespace ZenreVex.PopupHudEditor
             {
                 SetColumnsCount(ColumnsCount + 1);
                 ShiftCells(index, 0, 1, 0);
-                var existingCells = Cells.Where(c => c.Row == 0).ToList();
+                var existingCells = Cells.ToList();
                 var cellsAdded = new List<StatsTableCellViewModel>();
                 for (int i = 0; i < RowsCount;)
                 {
-                    // Only the top row is scanned; a top-row cell already spanning across the
-                    // insert index is widened once instead of adding a new cell beside it.
-                    var cell = existingCells.FirstOrDefault(c =>index <= c.ColumnRange && c.Column <= index && c.Row == i);
+                    // A cell already spanning across the insert index is widened once, for all the
+                    // rows it covers, instead of a new cell being added in it.
+                    var cell = existingCells.FirstOrDefault(c =>index <= c.ColumnRange && c.Column <= index && c.Row <= i && i <= c.RowRange);
                     if (cell != null && !cellsAdded.Contains(cell))
                     {
                         cell.IncrementColumnSpan(1);
@@ -669,18 +671,23 @@ namespace ZenreVex.PopupHudEditor
             using (new UndoTransaction(UndoRedoManager, "Delete column"))
             {
                 SetColumnsCount(ColumnsCount - 1);
+                // The cells starting in the column go and the wide cells crossing it lose it; the
+                // cells after it move left once, by ShiftCells, which undo shifts back. A wide cell
+                // that started in the column goes on from there, one column narrower, as a copy
+                // added after the shift, so that undo's shift back leaves it alone.
+                var cellsToRemove = Cells.Where(c => c.Column == index).ToList();
+                cellsToRemove.ForEach(RemoveCell);
                 GetWideCells()
-                    .Where(c => c.Column == index)
-                    .ForEach(c => RemoveCell(c));
-                // This entry only runs when the step is undone or redone and removes wide cells
-                // whose spans reach past the last remaining column.
-                UndoRedoManager.Push(
-                    (vm, oldDict, newDict) => vm.GetWideCells().Where(c => c.Spans.Keys.Any(x => x > vm.ColumnsCount - 1)).ToList().ForEach(c => vm.RemoveCell(c)), this, "");
-                Cells
-                    .Where(c => c.Column > index)
+                    .Where(c => c.Column < index && index <= c.ColumnRange)
                     .ToList()
-                    .ForEach(c => c.Column -= 1);
+                    .ForEach(c => c.DecrementColumnSpan());
                 ShiftCells(index + 1, 0, -1, 0);
+                foreach (var cell in cellsToRemove.Where(c => c.ColumnSpan > 1))
+                {
+                    var model = cell.GetModel();
+                    model.ColumnSpan -= 1;
+                    AddCell(new StatsTableCellViewModel(this, model, UndoRedoManager), true);
+                }
             }
         }
 
@@ -725,13 +732,13 @@ namespace ZenreVex.PopupHudEditor
             {
                 SetRowsCount(RowsCount + 1);
                 ShiftCells(0, index, 0, 1);
-                var existingCells = Cells.Where(c => c.Column == 0).ToList();
+                var existingCells = Cells.ToList();
                 var cellsAdded = new List<StatsTableCellViewModel>();
                 for (int i = 0; i < ColumnsCount;)
                 {
-                    // Only the first column is scanned; a cell already spanning across the insert
-                    // index gets a larger row span instead of a new cell.
-                    var cell = existingCells.FirstOrDefault(c => index <= c.RowRange && c.Row <= index && c.Column == i);
+                    // A cell already spanning across the insert index gets a larger row span once,
+                    // for all the columns it covers, instead of a new cell being added in it.
+                    var cell = existingCells.FirstOrDefault(c => index <= c.RowRange && c.Row <= index && c.Column <= i && i <= c.ColumnRange);
                     if (cell != null && !cellsAdded.Contains(cell))
                     {
                         cell.IncrementRowSpan(1);
@@ -752,16 +759,22 @@ namespace ZenreVex.PopupHudEditor
             using (new UndoTransaction(UndoRedoManager, "Delete row"))
             {
                 SetRowsCount(RowsCount - 1);
+                // As in DeleteColumn: the cells starting in the row go, the wide cells crossing it
+                // lose it, the cells below move up once, and a wide cell that started in the row
+                // goes on from there as a copy one row lower.
+                var cellsToRemove = Cells.Where(c => c.Row == index).ToList();
+                cellsToRemove.ForEach(RemoveCell);
                 GetWideCells()
-                    .Where(c => c.Row == index)
-                    .ForEach(c => RemoveCell(c));
-                UndoRedoManager.Push(
-                    (vm, oldDict, newDict) => vm.GetWideCells().Where(c => c.Spans.Keys.Any(x => x < vm.RowsCount)).ToList().ForEach(c => vm.RemoveCell(c)), this, "");
-                Cells
-                    .Where(c => c.Row > index)
+                    .Where(c => c.Row < index && index <= c.RowRange)
                     .ToList()
-                    .ForEach(c => c.Row -= 1);
+                    .ForEach(c => c.DecrementRowSpan());
                 ShiftCells(0, index + 1, 0, -1);
+                foreach (var cell in cellsToRemove.Where(c => c.RowSpan > 1))
+                {
+                    var model = cell.GetModel();
+                    model.RowSpan -= 1;
+                    AddCell(new StatsTableCellViewModel(this, model, UndoRedoManager), true);
+                }
             }
         }
 

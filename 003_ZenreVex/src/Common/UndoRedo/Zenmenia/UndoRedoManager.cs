@@ -41,20 +41,6 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             Record(operation.Execute);
         }
 
-        /// <summary>
-        /// Pushes an entry that stays with its step both ways: it runs each time the step is undone
-        /// or redone and is kept for the next redo or undo. It is handed the target and the state
-        /// before and after the step; this manager keeps no such state, so both are null.
-        /// </summary>
-        public void Push<T>(Action<T, object, object> operation, T target, string name = "")
-        {
-            Record(() =>
-            {
-                operation(target, null, null);
-                Push(operation, target, name);
-            });
-        }
-
         public void Undo()
         {
             if (undoSteps.Count == 0)
