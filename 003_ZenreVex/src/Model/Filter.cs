@@ -60,6 +60,12 @@ namespace ZenreVex.Model
 		[ProtoMember(8)]
 		public ConfigBetSizing BetSizing;
 
+		/// <summary>
+		/// The streets are alternatives: a hand matching the actions of any one of them hits.
+		/// </summary>
+		[ProtoMember(9)]
+		public bool IsStreetsOR;
+
 		public Filter()
 		{
 			Streets = new List<StreetFilterOptions>();
@@ -118,6 +124,14 @@ namespace ZenreVex.Model
 		}
 
 		/// <summary>
+		/// The options the filter sets for the street; null when it sets none.
+		/// </summary>
+		public StreetFilterOptions GetStreetOptions(Streets street)
+		{
+			return Streets.FirstOrDefault(x => x.Street == street);
+		}
+
+		/// <summary>
 		/// Every action of every row on the street, in row order; empty when the street sets no
 		/// actions.
 		/// </summary>
@@ -145,6 +159,39 @@ namespace ZenreVex.Model
 				.Select(x => x.Actions.FirstOrDefault(predicate))
 				.Where(x => x != null)
 				.ToList();
+		}
+
+		/// <summary>
+		/// GetFirstActions on the earliest street where an action matches; empty when none does.
+		/// </summary>
+		public List<ActionInFilter> GetFirstActions(Func<ActionInFilter, bool> predicate)
+		{
+			return Streets.Select(x => x.Street).Distinct().OrderBy(x => x)
+				.Select(x => GetFirstActions(predicate, x))
+				.FirstOrDefault(x => x.Count > 0) ?? new List<ActionInFilter>();
+		}
+
+		/// <summary>
+		/// The options of the street, added empty first when the filter has none for it.
+		/// </summary>
+		public StreetFilterOptions GetOrCreateStreetOptions(Streets street)
+		{
+			StreetFilterOptions options = Streets.FirstOrDefault(x => x.Street == street);
+			if (options == null)
+			{
+				options = new StreetFilterOptions { Street = street };
+				Streets.Add(options);
+			}
+
+			return options;
+		}
+
+		/// <summary>
+		/// The filter sets no hand option.
+		/// </summary>
+		public bool IsHandOptionsDefault()
+		{
+			return HandOptions == null || HandOptions.Count == 0;
 		}
 
 		/// <summary>

@@ -6,9 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.AutomationComponents;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.HUD.Component.NTables;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -84,7 +82,7 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetColumnActualWidth(int column)
         {
-            var minSpan = int.MinValue;
+            var minSpan = int.MaxValue;
             var minSpanActualWidth = 0.0;
             foreach (var cell in Cells.Where(c => c.Column == column))
             {
@@ -117,7 +115,7 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetRowActualHeight(int row)
         {
-            var minSpan = int.MinValue;
+            var minSpan = int.MaxValue;
             var minSpanActualHeight = 0.0;
             foreach (var cell in Cells.Where(c => c.Row == row))
             {
