@@ -32,6 +32,14 @@ namespace Common
                     collection.Remove(item);
         }
 
+        /// <summary>
+        /// Removes every item that matches, as Remove(match) does.
+        /// </summary>
+        public static void RemoveAll<T>(this ICollection<T> collection, Predicate<T> match)
+        {
+            collection.Remove(match);
+        }
+
         public static void AddIfNotContains<T>(this ICollection<T> collection, T item)
         {
             if (!collection.Contains(item))

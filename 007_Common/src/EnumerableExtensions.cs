@@ -92,6 +92,14 @@ namespace Common
         }
 
         /// <summary>
+        /// Maps every item with selector into a new observable collection.
+        /// </summary>
+        public static ObservableCollection<TResult> ToObservableCollection<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
+        {
+            return new ObservableCollection<TResult>(source.Select(selector));
+        }
+
+        /// <summary>
         /// The items that are not equal to item, in their order.
         /// </summary>
         public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> source, T item)

@@ -5,6 +5,24 @@ namespace Common
 {
     public static class RectExtensions
     {
+        public static Rect Shift(this Rect rect, double dx, double dy)
+        {
+            return new Rect(rect.X + dx, rect.Y + dy, rect.Width, rect.Height);
+        }
+
+        public static Point Center(this Rect rect)
+        {
+            return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        /// <summary>
+        /// Position and size rounded to the given digits; a NaN size stays NaN.
+        /// </summary>
+        public static Rect Rounded(this Rect rect, int digits)
+        {
+            return new Rect(Math.Round(rect.X, digits), Math.Round(rect.Y, digits), Math.Round(rect.Width, digits), Math.Round(rect.Height, digits));
+        }
+
         /// <summary>
         /// The two rects share some area; rects that only touch at an edge do not.
         /// </summary>

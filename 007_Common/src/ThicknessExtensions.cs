@@ -9,6 +9,20 @@ namespace Common
             return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);
         }
 
+        public static Thickness Shift(this Thickness thickness, Thickness delta)
+        {
+            return thickness.Shift(delta.Left, delta.Top, delta.Right, delta.Bottom);
+        }
+
+        /// <summary>
+        /// Each side divided by its own divisor; for example 30,20,30,20 by 3,2,3,2 gives
+        /// 10,10,10,10.
+        /// </summary>
+        public static Thickness Divide(this Thickness thickness, double left, double top, double right, double bottom)
+        {
+            return new Thickness(thickness.Left / left, thickness.Top / top, thickness.Right / right, thickness.Bottom / bottom);
+        }
+
         /// <summary>
         /// Every side times factor; for example 1,0,1,0 times 2 gives 2,0,2,0.
         /// </summary>

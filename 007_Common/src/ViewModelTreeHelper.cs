@@ -1,8 +1,10 @@
+using System.Collections.Generic;
+
 namespace Common
 {
     /// <summary>
-    /// Walks up the view models a view model belongs to (IHasParent.Parent), leaving out the view
-    /// model itself.
+    /// Walks up the view models a view model belongs to (IHasParent.Parent), or down the ones it
+    /// holds (IParent.GetChildren), leaving out the view model itself.
     /// </summary>
     public static class ViewModelTreeHelper
     {
@@ -27,6 +29,32 @@ namespace Common
                 if (parent is T found)
                     root = found;
             return root;
+        }
+
+        /// <summary>
+        /// All of them, the nearest first.
+        /// </summary>
+        public static IEnumerable<object> GetAllParents(this object viewModel)
+        {
+            for (object parent = (viewModel as IHasParent)?.Parent; parent != null; parent = (parent as IHasParent)?.Parent)
+                yield return parent;
+        }
+
+        /// <summary>
+        /// Every view model it holds, at any depth: each child followed by its own children.
+        /// </summary>
+        public static IEnumerable<object> GetAllChildren(this object viewModel)
+        {
+            var parent = viewModel as IParent;
+            if (parent == null)
+                yield break;
+
+            foreach (object child in parent.GetChildren())
+            {
+                yield return child;
+                foreach (object descendant in child.GetAllChildren())
+                    yield return descendant;
+            }
         }
     }
 }

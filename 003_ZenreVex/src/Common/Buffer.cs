@@ -8,7 +8,7 @@ namespace ZenreVex.Common
     {
         private static object data;
 
-        public static void SetData(object value)
+        public static void SetData<T>(T value)
         {
             data = value;
         }

@@ -55,6 +55,12 @@ namespace ZenreVex.Config
         public string OffsuitBackground = "#FFD2D2D2";
 
         /// <summary>
+        /// The size id a new diagram is added with: the size last chosen for one in the editor.
+        /// </summary>
+        [ProtoMember(12)]
+        public int LastCreatedDiagramSizeId = 6;
+
+        /// <summary>
         /// The groups the restricted preflop view totals hands by, in the order it lists them. A
         /// hand falls into the first group holding it; the last groups hold every suited and every
         /// offsuit hand, so each hand has one.

@@ -9,7 +9,18 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class HandsContainer : ProtoObject
+	public class HandsContainer : ProtoObject, IFilterContainer
 	{
+		/// <summary>
+		/// The filter whose hands the list shows; 0 for none.
+		/// </summary>
+		[ProtoMember(1)]
+		public int FilterId;
+
+		int IFilterContainer.FilterId
+		{
+			get { return FilterId; }
+			set { FilterId = value; }
+		}
 	}
 }

@@ -22,6 +22,12 @@ namespace ZenreVex.Model
 		[ProtoMember(3)]
 		public PopupTabsPlacement TabsPlacement;
 
+		/// <summary>
+		/// The tabs are drawn in the smaller size.
+		/// </summary>
+		[ProtoMember(4)]
+		public bool IsSmallerTabsSize;
+
 		public Popup()
 		{
 		}

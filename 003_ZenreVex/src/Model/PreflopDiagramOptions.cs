@@ -10,7 +10,7 @@ namespace ZenreVex.Model
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
-	public class PreflopDiagramOptions : ProtoObject
+	public class PreflopDiagramOptions : ProtoObject, IFilterContainer
 	{
 		[ProtoMember(1)]
 		public int FilterId;
@@ -25,6 +25,12 @@ namespace ZenreVex.Model
 		public PreflopDiagramOptions(int filterId)
 		{
 			FilterId = filterId;
+		}
+
+		int IFilterContainer.FilterId
+		{
+			get { return FilterId; }
+			set { FilterId = value; }
 		}
 	}
 }

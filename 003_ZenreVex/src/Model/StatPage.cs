@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -15,6 +16,15 @@ namespace ZenreVex.Model
 	{
 		[ProtoMember(1)]
 		public List<StatPageItem> StatPageItems = new List<StatPageItem>();
+
+		/// <summary>
+		/// The tab title, kept as the Name.
+		/// </summary>
+		public string Title
+		{
+			get { return Name; }
+			set { Name = value; }
+		}
 
 		/// <summary>
 		/// The first stats table placed directly on this page, or null when there is none.
@@ -39,6 +49,14 @@ namespace ZenreVex.Model
 		public IEnumerable<Popup> GetChildPopups()
 		{
 			return StatPageItems.Select(x => x.Content).OfType<Popup>();
+		}
+
+		/// <summary>
+		/// A deep copy of the page, its items included.
+		/// </summary>
+		public StatPage Clone()
+		{
+			return this.CloneByProto();
 		}
 
 		/// <summary>

@@ -49,6 +49,12 @@ namespace ZenreVex.Model
 		public Guid IdInPage;
 
 		/// <summary>
+		/// The border drawn around the item.
+		/// </summary>
+		[ProtoMember(6)]
+		public BorderOptions Border;
+
+		/// <summary>
 		/// The filter a preflop diagram shows; null for other contents.
 		/// </summary>
 		public int? ContentFilterId => (Content as PreflopDiagramOptions)?.FilterId;

@@ -32,5 +32,15 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         [ProtoMember(3)]
         public PostflopDiagramDragInfo LastPostflopDiagramInfo = new PostflopDiagramDragInfo();
+
+        /// <summary>
+        /// The widths the editor's properties panel and filters tree were last dragged to; NaN
+        /// sizes them to their content.
+        /// </summary>
+        [ProtoMember(4)]
+        public double PropertiesPanelWidth = double.NaN;
+
+        [ProtoMember(5)]
+        public double FiltersTreeWidth = double.NaN;
     }
 }

@@ -10,5 +10,11 @@ namespace ZenreVex.PopupHudEditor
     {
         public Point Point;
         public TableSize TableSize;
+
+        public CreateTableCommandParameter(double x, double y, int columns, int rows)
+        {
+            Point = new Point(x, y);
+            TableSize = new TableSize(columns, rows);
+        }
     }
 }

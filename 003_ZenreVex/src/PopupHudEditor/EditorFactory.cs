@@ -7,10 +7,9 @@ using ZenreVex.Model;
 namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
-    /// Makes the editor view model of a cell's or a page item's content from its model. Cell
-    /// contents are known here; the editor registers the view models of the other page item
-    /// contents (Register). A model is given the view model registered for its own type, or else
-    /// for the nearest of its base types.
+    /// Makes the editor view model of a cell's or a page item's content from its model; more can
+    /// be registered (Register). A model is given the view model registered for its own type, or
+    /// else for the nearest of its base types.
     /// </summary>
     public static class EditorFactory
     {
@@ -31,6 +30,10 @@ namespace ZenreVex.PopupHudEditor
             Register<NicknameCellContent>((m, u, p) => new NicknameCellContentViewModel(m, u, p));
             Register<HandsCounterCellContent>((m, u, p) => new HandsCounterCellContentViewModel(m, p));
             Register<NotesIconCellContent>((m, u, p) => new NotesIconCellContentViewModel(m, p));
+            Register<Popup>((m, u, p) => new PopupViewModel(m, p));
+            Register<NotesContainer>((m, u, p) => new NotesContainerViewModel(m, p));
+            Register<HandsContainer>((m, u, p) => new HandsContainerViewModel(m, u, p));
+            Register<PreflopDiagramOptions>((m, u, p) => new PreflopDiagramViewModel(m, u, p));
         }
 
         /// <summary>

@@ -11,8 +11,16 @@ namespace ZenreVex.PopupHudEditor
   {
     private const double PropertiesMinWidth = 325;
 
+    public EditorWindow()
+    {
+      this.InitializeComponent();
+      this.PropertiesView.Width = ConfigPopupHudEditor.I.PropertiesPanelWidth;
+      this.FiltersTreeView.Width = ConfigPopupHudEditor.I.FiltersTreeWidth;
+    }
+
     private void CloseWindowCommand(object sender, RoutedEventArgs e)
     {
+      this.Close();
     }
 
     private void ShowNewTableListButtonClick(object sender, RoutedEventArgs e)

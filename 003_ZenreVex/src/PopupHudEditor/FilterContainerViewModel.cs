@@ -3,7 +3,6 @@ using Common;
 using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Sujan;
-using ZenreVex.Common.UndoRedo.Sujan.Commmands;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor

@@ -31,6 +31,20 @@ namespace ZenreVex.PopupHudEditor
 		
 		#endregion
 
+		public PopupViewModel(Popup model, object parent)
+			: base(model, false, parent)
+		{
+			BackgroundColorPicker = new ColorPickerViewModel(model.Background);
+			BackgroundColorPicker.SelectedColorChanged += color => Background = color;
+			InitializeCommands();
+			SetModel(model);
+			foreach (StatPageViewModel statPage in StatPages)
+			{
+				statPage.Selected += StatPageSelected;
+				statPage.Unselected += StatPageUnselected;
+			}
+		}
+
 		#region Properties
 		public bool IsRootPopup
 		{

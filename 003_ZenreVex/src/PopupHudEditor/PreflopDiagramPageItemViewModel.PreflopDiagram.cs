@@ -1,7 +1,6 @@
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Converters;
 using ZenreVex.Common.UndoRedo.Sujan;
 using ZenreVex.Config;
 using ZenreVex.DataView;
@@ -13,6 +12,13 @@ namespace ZenreVex.PopupHudEditor
     {
         private readonly PreflopDiagramViewModel previewDiagram;
         private readonly UndoRedoManager undoRedoManager;
+
+        public PreflopDiagramPageItemViewModel(StatPageItem model, PreflopDiagramViewModel previewDiagram, UndoRedoManager undoRedoManager, object parent = null)
+            : base(model, previewDiagram, undoRedoManager, parent)
+        {
+            this.previewDiagram = previewDiagram;
+            this.undoRedoManager = undoRedoManager;
+        }
 
         public override void Shift(DeltaSize delta)
         {

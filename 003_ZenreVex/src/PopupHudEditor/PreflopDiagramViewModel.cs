@@ -1,9 +1,7 @@
 using System.Windows.Input;
 using Common;
-using Common.Autoenable;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Sujan;
-using ZenreVex.Common.UndoRedo.Sujan.Commmands;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Model;
@@ -17,6 +15,14 @@ namespace ZenreVex.PopupHudEditor
         private double edge;
         private ICommand incrementSizeCommand;
         private ICommand decrementSizeCommand;
+
+        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent = null)
+            : base(model, undoRedoManager, parent)
+        {
+            this.undoRedoManager = undoRedoManager;
+            IncrementSizeCommand = new RelayCommand(IncrementSizeExecute);
+            DecrementSizeCommand = new RelayCommand(DecrementSizeExecute);
+        }
 
         public override PreflopDiagramOptions GetModel(PreflopDiagramOptions model)
         {

@@ -23,6 +23,11 @@ namespace ZenreVex.PopupHudEditor
         private StatPageViewModel statPageOfDragItem;
         private StatPageViewModel targetPage;
 
+        public StatPageItemDragObserver(StatPageItemViewModel draggedItem)
+        {
+            this.draggedItem = draggedItem;
+        }
+
         /// <summary>
         /// Places the dragged item on the target page, keeping its on-screen position in the
         /// target's coordinates and clamped so it stays at least 2 from the top-left and 10 inside

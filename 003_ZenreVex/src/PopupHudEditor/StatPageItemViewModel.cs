@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
+using Common.Extensions;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -33,6 +34,15 @@ namespace ZenreVex.PopupHudEditor
     private ICommand copyPageItemCommand;
 
     public event Action<StatPageItemViewModel> Selected;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public StatPageItemViewModel(StatPageItem model, ViewModelBase content, UndoRedoManager undoRedoManager, object parent = null)
+      : base(model, true, parent)
+    {
+      this.UndoRedoManager = undoRedoManager;
+      this.Content = content;
+      this.CopyPageItemCommand = (ICommand) new RelayCommand(new System.Action(this.DragHandler_DragStarted));
+    }
 
     public event Action<StatPageItemViewModel> Unselected;
 
@@ -500,7 +510,7 @@ namespace ZenreVex.PopupHudEditor
       }
       else
       {
-        content = EditorFactory.GetViewModel<object>(this.Content.GetModelBase().CloneByProto<object>(), (UndoRedoManager) null, this.UndoRedoManager);
+        content = EditorFactory.GetViewModel<object>(this.Content.GetModelBase().CloneByProto<object>(), this.UndoRedoManager, (object) null);
       }
       // The item model is built without content and cloned by proto, so the copy shares no state
       // with this item.

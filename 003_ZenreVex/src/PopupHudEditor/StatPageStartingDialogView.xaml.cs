@@ -19,6 +19,10 @@ namespace ZenreVex.PopupHudEditor {
 
 		public CreateTableCommandParameter CreateTableCommandParameter { get; set; }
 
+		public StatPageStartingDialogView() {
+			InitializeComponent();
+		}
+
 		private void _MakeClickableDontTouchPopupAfterAnimationStart(object s, EventArgs e) {
 			ShowStartingText(0);
 		}

@@ -286,6 +286,20 @@ namespace ZenreVex.PopupHudEditor
 
         #region constructor
 
+        public StatPageViewModel(StatPage model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            selectedChildElements = new ObservableCollection<ISelectable>();
+            selectedChildElements.CollectionChanged += OnSelectedChildElementsChanged;
+            StatPageItems = new ObservableCollection<StatPageItemViewModel>();
+            StatPageItems.CollectionChanged += OnCollectionChanged;
+            IsItemsCollectionEmpty = true;
+            AddTableDialog = new AddTableDialogViewModel(this);
+            InitCommands();
+            SetModel(model);
+        }
+
         private void InitCommands()
         {
             AddTabsCommand = new RelayCommand<Point>(AddTabsCommandExecute);

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Linq;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -11,6 +12,13 @@ namespace ZenreVex.PopupHudEditor
         private readonly StatsTableViewModel statsTable;
         private readonly UndoRedoManager undoRedoManager;
         private UndoTransaction undoTransaction;
+
+        public StatsTablePageItemViewModel(StatPageItem model, StatsTableViewModel statsTable, UndoRedoManager undoRedoManager, object parent = null)
+            : base(model, statsTable, undoRedoManager, parent)
+        {
+            this.statsTable = statsTable;
+            this.undoRedoManager = undoRedoManager;
+        }
 
         /// <summary>
         /// A zero-size change always passes; otherwise every non-diagram cell must keep a positive

@@ -37,7 +37,7 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
-        public StatsTableViewModel(Model.StatsTable model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+        public StatsTableViewModel(Model.StatsTable model, UndoRedoManager undoRedoManager, object parent = null) : base(model, false, parent)
         {
             UndoRedoManager = undoRedoManager;
             SelectedCells.CollectionChanged += SelectedCells_CollectionChanged;
@@ -52,10 +52,10 @@ namespace ZenreVex.PopupHudEditor
             DeleteRowCommand = new RelayCommand(DeleteRowExecute, () => FocusedCell != null && RowsCount > 1);
             MergeCellsCommand = new RelayCommand(() => MergeCells(SelectedCells.ToList()), () => IsCellsMakeRectangle(SelectedCells));
             UnmergeCellsCommand = new RelayCommand(() => UnmergeCells(SelectedCells.ToList()), () => SelectedCells.Any(x => x.IsWide()));
-            CopyCellsCommand = new RelayCommand(() => CopyCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
-            CutCellsCommand = new RelayCommand(CutCellsExecute, () => !IsSelectionEmpty);
-            PasteCellsCommand = new RelayCommand(PasteCellsExecute, () => FocusedCell != null && Buffer.HasData<CopyStatsTableCellsData>());
-            ClearCellsCommand = new RelayCommand(() => ClearCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
+            CopyCommand = new RelayCommand(() => CopyCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
+            CutCommand = new RelayCommand(CutCellsExecute, () => !IsSelectionEmpty);
+            PasteCommand = new RelayCommand(PasteCellsExecute, () => FocusedCell != null && Buffer.HasData<CopyStatsTableCellsData>());
+            ClearCommand = new RelayCommand(() => ClearCells(SelectedCells.ToList()), () => !IsSelectionEmpty);
             CopyStyleCommand = new RelayCommand(CopyStyleExecute, () => FocusedCell != null);
             PasteStyleCommand = new RelayCommand(PasteStyleExecute, () => !IsSelectionEmpty && Buffer.HasData<CellStyle>());
             MassCloneCommand = new RelayCommand(MassCloneExecute, () => GetSelectedFilterIds().Any());
@@ -164,10 +164,10 @@ namespace ZenreVex.PopupHudEditor
         public ICommand DeleteRowCommand { get; }
         public ICommand MergeCellsCommand { get; }
         public ICommand UnmergeCellsCommand { get; }
-        public ICommand CopyCellsCommand { get; }
-        public ICommand CutCellsCommand { get; }
-        public ICommand PasteCellsCommand { get; }
-        public ICommand ClearCellsCommand { get; }
+        public ICommand CopyCommand { get; }
+        public ICommand CutCommand { get; }
+        public ICommand PasteCommand { get; }
+        public ICommand ClearCommand { get; }
         public ICommand CopyStyleCommand { get; }
         public ICommand PasteStyleCommand { get; }
         public ICommand MassCloneCommand { get; }
@@ -263,9 +263,9 @@ namespace ZenreVex.PopupHudEditor
         {
             if (Keyboard.Modifiers == ModifierKeys.Control)
             {
-                ICommand command = e.Key == Key.C ? CopyCellsCommand
-                    : e.Key == Key.X ? CutCellsCommand
-                    : e.Key == Key.V ? PasteCellsCommand
+                ICommand command = e.Key == Key.C ? CopyCommand
+                    : e.Key == Key.X ? CutCommand
+                    : e.Key == Key.V ? PasteCommand
                     : null;
                 if (command == null || !command.CanExecute(null))
                     return false;

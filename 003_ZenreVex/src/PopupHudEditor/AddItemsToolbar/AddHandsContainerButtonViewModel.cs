@@ -17,7 +17,8 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 				},
 				new HandsContainerViewModel(
 					new HandsContainer(),
-					UndoRedoManager),
+					UndoRedoManager,
+					null),
 				UndoRedoManager);
 		}
 

@@ -26,7 +26,7 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 					{
 						SizeId = ConfigPreflopDiagram.I.LastCreatedDiagramSizeId,
 					},
-					UndoRedoManager.HasRedoOperations),
+					UndoRedoManager),
 				UndoRedoManager);
 		}
 

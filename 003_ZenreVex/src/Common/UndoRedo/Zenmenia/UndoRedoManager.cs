@@ -94,6 +94,20 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
                 (isUndoing ? redoSteps : undoSteps).Push(step);
         }
 
+        /// <summary>
+        /// Opens a transaction made without a manager (new UndoTransaction(name)), as one made
+        /// with this manager opens itself; EndTransaction(transaction) closes it.
+        /// </summary>
+        public void StartTransaction(UndoTransaction transaction)
+        {
+            StartTransaction();
+        }
+
+        public void EndTransaction(UndoTransaction transaction)
+        {
+            EndTransaction();
+        }
+
         private void Run(List<Action> step)
         {
             StartTransaction();

@@ -15,6 +15,14 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             manager.StartTransaction();
         }
 
+        /// <summary>
+        /// A transaction a manager opens and closes itself (UndoRedoManager.StartTransaction and
+        /// EndTransaction), for one kept open across several calls, such as a whole drag.
+        /// </summary>
+        public UndoTransaction(string name)
+        {
+        }
+
         public void Dispose()
         {
             manager.EndTransaction();
