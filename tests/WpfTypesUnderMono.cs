@@ -11,11 +11,13 @@ namespace CalsaLia.Tests
     /// HUD manager keeps its view in a FrameworkElement, a Grid and a Window, so under Mono a
     /// stand-in PresentationFramework with an empty Thickness, TextBlock, Inline, Run,
     /// FrameworkElement, Grid and Window, the two alignment enums and Dock is handed in when the
-    /// real one can't be found. Nothing ever makes one of them.
+    /// real one can't be found; likewise a stand-in PresentationCore with an empty KeyEventArgs,
+    /// which the editor's keyboard scopes (a stat page) take. Nothing ever makes one of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
         static AssemblyBuilder presentationFramework;
+        static AssemblyBuilder presentationCore;
         static bool installed;
 
         public static void Install()
@@ -25,6 +27,16 @@ namespace CalsaLia.Tests
             installed = true;
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
             {
+                if (new AssemblyName(e.Name).Name == "PresentationCore")
+                {
+                    if (presentationCore == null)
+                    {
+                        presentationCore = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+                        presentationCore.DefineDynamicModule("PresentationCore")
+                            .DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
+                    }
+                    return presentationCore;
+                }
                 if (new AssemblyName(e.Name).Name != "PresentationFramework")
                     return null;
                 if (presentationFramework == null)

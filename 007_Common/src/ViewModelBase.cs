@@ -45,11 +45,12 @@ namespace Common
         /// <summary>
         /// Writes the view model into a new model and returns it; Model itself is left as it was.
         /// The new model is a protobuf copy of Model, so the members this view model does not edit
-        /// (an entity's Id, say) keep their values; without a Model it is a new T.
+        /// (an entity's Id, say) keep their values; without a Model it is a new T. A value type (a
+        /// Rect, say) is copied as it is.
         /// </summary>
         public T GetModel()
         {
-            T model = Model != null ? Serializer.DeepClone(Model) : (T)Activator.CreateInstance(typeof(T), true);
+            T model = Model == null ? (T)Activator.CreateInstance(typeof(T), true) : typeof(T).IsValueType ? Model : Serializer.DeepClone(Model);
             return GetModel(model);
         }
     }

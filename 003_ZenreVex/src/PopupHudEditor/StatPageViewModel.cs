@@ -1024,12 +1024,12 @@ namespace ZenreVex.PopupHudEditor
         }
 
         /// <summary>
-        /// Unselection always starts from the root page, so selections inside nested tabs are
-        /// cleared as well.
+        /// Unselection always starts from the root page (this page when it is the root), so
+        /// selections inside nested tabs are cleared as well.
         /// </summary>
         private void UnselectAll()
         {
-            var rootStatPage = ViewModelTreeHelper.FindRootParent<StatPageViewModel>(this);
+            var rootStatPage = ViewModelTreeHelper.FindRootParent<StatPageViewModel>(this) ?? this;
             if (rootStatPage != null)
                 rootStatPage.UnselectAllAndChilds();
         }

@@ -1,0 +1,53 @@
+using System.Linq;
+using System.Windows;
+using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
+using ZenreVex.PopupHudEditor;
+using Xunit;
+
+namespace CalsaLia.Tests
+{
+    public class EditorCanvasTests
+    {
+        public EditorCanvasTests() => WpfTypesUnderMono.Install();
+
+        [Fact]
+        public void PageItemsAreAddedPastedAndDeletedWithUndo()
+        {
+            var page = new StatPageViewModel(new StatPage { Title = "Stats" }, new UndoRedoManager(), null);
+            page.AddNotesContainerCommands.Execute(new Point(10, 20));
+            page.AddHandsContainerCommand.Execute(new Point(500, 20));
+            var notes = page.StatPageItems[0];
+            var hands = page.StatPageItems[1];
+            // Each added item becomes the only selection.
+            Assert.Equal(new[] { false, true }, page.StatPageItems.Select(x => x.IsSelected));
+            Assert.IsType<NotesContainerViewModel>(notes.Content);
+
+            page.CopySelectedItemsCommand.Execute(null);
+            Assert.True(page.PasteCommand.CanExecute(new Point(100, 200)));
+            page.PasteCommand.Execute(new Point(100, 200));
+            var pasted = page.StatPageItems[2];
+            Assert.IsType<HandsContainerViewModel>(pasted.Content);
+            Assert.NotSame(hands.Content, pasted.Content);
+            Assert.Equal((100d, 200d, 600d, 600d), (pasted.Bounds.X, pasted.Bounds.Y, pasted.Bounds.Width, pasted.Bounds.Height));
+            Assert.True(pasted.IsSelected && hands.IsSelected);
+
+            page.UndoRedoManager.Undo();
+            Assert.Equal(new[] { notes, hands }, page.StatPageItems);
+            page.UndoRedoManager.Redo();
+            Assert.Equal(new[] { notes, hands, pasted }, page.StatPageItems);
+
+            // The two selected items go in one step and come back in their places.
+            Assert.True(page.DeleleSelectedItemsCommand.CanExecute(null));
+            page.DeleleSelectedItemsCommand.Execute(null);
+            Assert.Equal(new[] { notes }, page.StatPageItems);
+            Assert.False(page.IsItemsCollectionEmpty);
+            page.UndoRedoManager.Undo();
+            Assert.Equal(new[] { notes, hands, pasted }, page.StatPageItems);
+
+            var saved = page.GetModel();
+            Assert.Equal("Stats", saved.Title);
+            Assert.Equal(new[] { typeof(NotesContainer), typeof(HandsContainer), typeof(HandsContainer) }, saved.StatPageItems.Select(x => x.Content.GetType()));
+        }
+    }
+}
