@@ -49,5 +49,34 @@ namespace CalsaLia.Tests
             Assert.Equal("Stats", saved.Title);
             Assert.Equal(new[] { typeof(NotesContainer), typeof(HandsContainer), typeof(HandsContainer) }, saved.StatPageItems.Select(x => x.Content.GetType()));
         }
+
+        [Fact]
+        public void TabsAreAddedRemovedAndPastedWithUndo()
+        {
+            var popup = new PopupViewModel(new Popup(new[] { new StatPage { Title = "Main" }, new StatPage { Title = "Preflop" } }), null);
+            var main = popup.StatPages[0];
+            Assert.Same(main, popup.SelectedStatPage);
+
+            popup.AddNewTabCommand.Execute(null);
+            var added = popup.StatPages[2];
+            Assert.Equal("New tab", added.Title);
+            Assert.Same(added, popup.SelectedStatPage);
+
+            // Removing a tab selects the one that took its place; undo puts it back where it was.
+            popup.RemoveTabCommand.Execute(main);
+            Assert.Equal(new[] { "Preflop", "New tab" }, popup.StatPages.Select(x => x.Title));
+            Assert.Same(popup.StatPages[0], popup.SelectedStatPage);
+            popup.TabsUndoCommand.Execute(null);
+            Assert.Equal(new[] { "Main", "Preflop", "New tab" }, popup.StatPages.Select(x => x.Title));
+
+            main.CopyPageCommand.Execute(null);
+            popup.PasteCommand.Execute(added);
+            Assert.Equal(new[] { "Main", "Preflop", "Main", "New tab" }, popup.StatPages.Select(x => x.Title));
+            Assert.NotSame(main, popup.StatPages[2]);
+
+            popup.SwitchTabsPlacementCommand.Execute(PopupTabsPlacement.LeftTop);
+            Assert.True(popup.IsTabsVertical && !popup.IsTabsBottom);
+            Assert.Equal(PopupTabsPlacement.LeftTop, popup.GetModel().TabsPlacement);
+        }
     }
 }

@@ -6,6 +6,11 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 	/// <summary> Interaction logic for AddItemButtonView.xaml </summary>
 	public partial class AddItemButtonView : UserControl
 	{
+		public AddItemButtonView()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Icon, caption and command of one toolbar button; all three default to null until bound.
 		/// </summary>
