@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.PopupHudEditor;
@@ -6,9 +11,19 @@ using Xunit;
 
 namespace CalsaLia.Tests
 {
-    public class EditorTests
+    public class EditorTests : IDisposable
     {
+        readonly string workingDir = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
+        readonly string previousDir = Environment.CurrentDirectory;
+
         public EditorTests() => WpfTypesUnderMono.Install();
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = previousDir;
+            if (Directory.Exists(workingDir))
+                Directory.Delete(workingDir, true);
+        }
 
         [Fact]
         public void PositionsAreShownAsSeatCheckBoxesAndReadBack()
@@ -56,6 +71,74 @@ namespace CalsaLia.Tests
             Assert.True(shown.IsReg);
             Assert.Equal((0d, 40d), (shown.InitialStacksizeInBBRange.Left, shown.InitialStacksizeInBBRange.Right));
             Assert.False(shown.IsDefault());
+        }
+            [Fact]
+        public void MassCloneByPositionsAndStackNamesTheCloneAndTakesTheSameNamedFiltersPlace()
+        {
+            var (filters, threeBet) = Filters();
+            var old = new Filter { Id = 2, Name = "3bet BTN vs SB, stack 20 - 40bb" };
+            filters.AddObject(old);
+            var result = new MassCloneDialogResult
+            {
+                CloneByParameters = true, PlayerPosition = Positions.BTN, VillainPosition = Positions.SB,
+                EffStackOnFirstActionRange = new Range(20, 40), IsStacksizeInBB = true, PlayersCount = new Range(2, 10),
+                OverwriteExistingFiltersWithSameName = true
+            };
+            var helper = new MassCloneHelper();
+
+            var clone = helper.CloneFilter(threeBet, result);
+
+            Assert.Equal(("3bet BTN vs SB, stack 20 - 40bb", 2), (clone.Name, clone.Id));
+            Assert.Equal(new[] { "3bet", clone.Name }, filters.ListObjects.Select(x => x.Name));
+            Assert.Equal((double)Positions.BTN, clone.HandOptions[HandOptionParameters.PlayersPosition]);
+            var villain = clone.GetAllActions(Streets.Preflop)[0];
+            var hero = clone.GetAllActions(Streets.Preflop)[1];
+            Assert.Equal((Positions.SB, PositionExtensions.AllPositions), (villain.Positions, hero.Positions));
+            Assert.Equal(new Dictionary<ActionParameters, double> { { ActionParameters.StacksizeInBBLeft, 20 }, { ActionParameters.StacksizeInBBRight, 40 } }, hero.Pars);
+            Assert.Equal(Positions.CO, threeBet.GetAllActions(Streets.Preflop)[1].Positions);
+            // Another cell showing the same filter gets the same clone.
+            Assert.Same(clone, helper.CloneFilter(threeBet, result));
+        }
+
+        [Fact]
+        public void MassCloneByACustomFilterNamesWithPrefixAndSuffixAndPlacesTheCellsAtTheOrigin()
+        {
+            var (filters, threeBet) = Filters();
+            var template = new Filter();
+            template.GetOrCreateStreetOptions(Streets.Flop).ActionRows.Add(new ActionRow { Actions = { new ActionInFilter(ActionTypes.Bet, true) } });
+            var result = new MassCloneDialogResult { CloneByCustomFilter = true, CustomFilter = template, Prefix = "SRP ", Suffix = " cbet" };
+            var cells = new List<StatsTableCell>
+            {
+                new StatsTableCell(2, 1, new TextCellContent("3bet")) { ColumnSpan = 2 },
+                new StatsTableCell(2, 2, new StatCellContent<Filter>(threeBet)),
+                new StatsTableCell(3, 2, new StatCellContent<Filter>(threeBet)),
+            };
+
+            var table = new MassCloneHelper().CloneCells(cells, result);
+
+            Assert.Equal((2, 2), (table.ColumnCount, table.RowCount));
+            Assert.Equal(new[] { (0, 0, 2), (0, 1, 1), (1, 1, 1) }, table.Cells.Select(x => (x.Column, x.Row, x.ColumnSpan)));
+            var clone = filters.ListObjects.Single(x => x.Name == "SRP 3bet cbet");
+            Assert.Equal(new int?[] { null, clone.Id, clone.Id }, table.Cells.Select(x => x.ContentFilterId));
+            Assert.Equal(ActionTypes.Bet, clone.GetAllActions(Streets.Flop).Single().Type);
+            Assert.Equal(2, clone.GetAllActions(Streets.Preflop).Count);
+            Assert.Equal(1, cells[1].ContentFilterId);
+        }
+
+        (Repository<Filter>, Filter) Filters()
+        {
+            Directory.CreateDirectory(workingDir);
+            Environment.CurrentDirectory = workingDir;
+            var filters = new Repository<Filter>();
+            Workflow.RegisterInstance(filters);
+            Workflow.RegisterInstance(new Factory<Filter>());
+            var threeBet = new Filter { Id = 1, Name = "3bet" };
+            threeBet.GetOrCreateStreetOptions(Streets.Preflop).ActionRows.Add(new ActionRow
+            {
+                Actions = { new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Raise, true) { Positions = Positions.CO } }
+            });
+            filters.AddObject(threeBet);
+            return (filters, threeBet);
         }
     }
 }
