@@ -59,6 +59,14 @@ namespace CalsaLia.Tests
 
         void ILoadStatusObserver.OnStartupDialogClosed(bool success) => throw new InvalidOperationException("No dialog is expected");
 
+        void IConnectionObserver.OnConnectionLost()
+        {
+        }
+
+        void IConnectionObserver.OnReconnected()
+        {
+        }
+
         [Fact]
         public async Task TheDatabaseIsCreatedAndBuiltOnTheConfiguredServer()
         {

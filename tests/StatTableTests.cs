@@ -126,6 +126,14 @@ namespace CalsaLia.Tests
             public void OnStartupDialogOpened() => throw new InvalidOperationException("No dialog is expected");
 
             public void OnStartupDialogClosed(bool success) => throw new InvalidOperationException("No dialog is expected");
+
+            public void OnConnectionLost()
+            {
+            }
+
+            public void OnReconnected()
+            {
+            }
         }
     }
 }

@@ -1,9 +1,12 @@
+using ClientServerCommon;
+
 namespace ZenreVex
 {
     /// <summary>
-    /// Told how the program's loading goes, e.g. by the splash screen.
+    /// Told how the program's loading goes, e.g. by the splash screen, the connection to the
+    /// licence server included.
     /// </summary>
-    public interface ILoadStatusObserver
+    public interface ILoadStatusObserver : IConnectionObserver
     {
         void OnStatusChanged(string newStatus);
 

@@ -1,4 +1,5 @@
 using System.Reflection;
+using ClientServerCommon;
 
 namespace ZenreVex
 {
@@ -9,5 +10,10 @@ namespace ZenreVex
 		/// where no program assembly started the process.
 		/// </summary>
 		public static readonly string VersionString = (Assembly.GetEntryAssembly() ?? typeof(VersionProvider).Assembly).GetName().Version.ToString();
+
+		/// <summary>
+		/// The licence server's answer about this version; null until it has come.
+		/// </summary>
+		public static VersionInfo VersionInfo;
 	}
 }

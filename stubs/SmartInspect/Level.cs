@@ -8,6 +8,7 @@ namespace Gurock.SmartInspect
     {
         Message,
         Warning,
-        Error
+        Error,
+        Fatal
     }
 }

@@ -104,6 +104,16 @@ namespace Gurock.SmartInspect
             Write(Level.Error, title, ex?.ToString() ?? "null");
         }
 
+        public void LogException(string title, Exception ex, Level level)
+        {
+            Write(level, title, ex?.ToString() ?? "null");
+        }
+
+        public void WatchInt(string name, int value)
+        {
+            Write(Level.Message, name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
+        }
+
         public void WatchDouble(string name, double value)
         {
             Write(Level.Message, name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture), null);

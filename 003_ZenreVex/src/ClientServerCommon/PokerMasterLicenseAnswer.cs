@@ -1,3 +1,4 @@
+using Gurock.SmartInspect;
 using ProtoBuf;
 
 namespace ClientServerCommon
@@ -27,6 +28,15 @@ namespace ClientServerCommon
 		public PokerMasterSubscriptionInfo PokerMasterSubscriptionInfo(StreamDecryptor decryptor)
 		{
 			return EncryptedSubscriptionInfo == null ? null : decryptor.Decrypt<PokerMasterSubscriptionInfo>(EncryptedSubscriptionInfo);
+		}
+
+		/// <summary>
+		/// Logs the trial and the subscription as answered, "none" for each the answer lacks.
+		/// </summary>
+		public void Log(Session session, StreamDecryptor decryptor)
+		{
+			session.LogObject("PokerMaster trial", (object)TrialInfo(decryptor) ?? "none");
+			session.LogObject("PokerMaster subscription", (object)PokerMasterSubscriptionInfo(decryptor) ?? "none");
 		}
 	}
 }

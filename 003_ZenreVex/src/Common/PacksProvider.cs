@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using ZenreVex.Model;
 
 namespace ZenreVex.Common
 {
@@ -11,6 +15,22 @@ namespace ZenreVex.Common
 	{
 		public const string KeySettingName = "ZENREVEX_PACK_KEY";
 		public const string IVSettingName = "ZENREVEX_PACK_IV";
+
+		/// <summary>
+		/// The packs the loaded filters, expression stats, HUDs and popups come from; null until
+		/// CheckUserPacksIds has run.
+		/// </summary>
+		public static HashSet<string> UsedPacksIds;
+
+		public static void CheckUserPacksIds()
+		{
+			UsedPacksIds = new HashSet<string>(PackIds<Filter>().Concat(PackIds<ExpressionStat>()).Concat(PackIds<HudProfile>()).Concat(PackIds<PopupProfile>()));
+		}
+
+		static IEnumerable<string> PackIds<T>() where T : MultiEntity
+		{
+			return Workflow.GetOrThrow<Repository<T>>().ListObjects.Where(x => x.IsLocked).Select(x => x.PackId);
+		}
 
 		public static byte[] Key
 		{

@@ -46,6 +46,14 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
+		/// Takes the entity out of the loaded ones; its file stays.
+		/// </summary>
+		public void RemoveObject(T entity)
+		{
+			objects.Remove(entity);
+		}
+
+		/// <summary>
 		/// The loaded entities, in the order they were added.
 		/// </summary>
 		public List<T> ListObjects => objects.ToList();

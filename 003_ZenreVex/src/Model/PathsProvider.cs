@@ -23,6 +23,8 @@ namespace ZenreVex.Model
 			{ typeof(PlayerColorMarker), new EntityFiles("ColorMarkers", ".cmarker", null) },
 			{ typeof(PlayerNotes), new EntityFiles("Notes", ".notes", null) },
 			{ typeof(RangeResearch.RangeReport), new EntityFiles("RangeReports", ".rreport", null) },
+			{ typeof(Badge), new EntityFiles("Badges", ".badge", null) },
+			{ typeof(PlayerAlias), new EntityFiles("PlayerAliases", ".alias", null) },
 		};
 
 		/// <summary>

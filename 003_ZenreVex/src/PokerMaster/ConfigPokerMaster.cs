@@ -25,6 +25,12 @@ namespace ZenreVex.PokerMaster
         public double HudRadiusY = 0.38;
 
         /// <summary>
+        /// The licence server has told of a PokerMaster subscription of the user, active or not.
+        /// </summary>
+        [ProtoMember(3)]
+        public bool IsRelevantToUser;
+
+        /// <summary>
         /// Where a seat's HUD panels start by default, as a share of the table's client area.
         /// </summary>
         public Point GetHudOrigin(int tableSize, int seatNmb)
