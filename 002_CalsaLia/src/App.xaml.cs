@@ -38,8 +38,8 @@ namespace CalsaLia
 
             if (ZenreVex.Config.ConfigLanguage.I.CustomLanguage != null)
             {
-                // Only En maps to "en-US". Every other configured language falls back to "ru".
-                var lang = ZenreVex.Config.ConfigLanguage.I.CustomLanguage == ZenreVex.Common.Languages.En ? "en-US" : "ru";
+                // Only English maps to "en-US". Every other configured language falls back to "ru".
+                var lang = ZenreVex.Config.ConfigLanguage.I.CustomLanguage == ZenreVex.Common.Languages.English ? "en-US" : "ru";
 
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(lang);
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(lang);
@@ -93,6 +93,8 @@ namespace CalsaLia
                 MessageBox.Show(alert);
 
                 ApplicationHelper.ShutDown();
+
+                return;
             }
 
             if (ApplicationInstanceHelper.IsAnotherInstanceExisted(5000))

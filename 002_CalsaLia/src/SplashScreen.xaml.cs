@@ -9,6 +9,10 @@ namespace CalsaLia
 	/// </summary>
 	public partial class SplashScreen : Window
 	{
+		public SplashScreen() {
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Quits the application through ApplicationHelper rather than just closing this window.
 		/// </summary>

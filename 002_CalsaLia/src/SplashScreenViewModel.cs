@@ -36,10 +36,10 @@ namespace CalsaLia
 		}
 
 		/// <summary>
-		/// Only records the status; the connecting message stays until the next OnStatusChanged.
+		/// Brings back the status the connecting message replaced.
 		/// </summary>
 		public void OnReconnected() {
-			lastStatus = Status;
+			Status = lastStatus;
 		}
 
 		public void OnStatusChanged(string newStatus) {

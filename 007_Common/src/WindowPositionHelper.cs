@@ -45,5 +45,14 @@ namespace Common
             };
             return wnd;
         }
+
+        /// <summary>
+        /// Lets the window be moved by dragging it with the left mouse anywhere on it, as a window
+        /// without a title bar needs.
+        /// </summary>
+        public static void InitM(this Window wnd)
+        {
+            wnd.MouseLeftButtonDown += (s, e) => wnd.DragMove();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Globalization;
+using ZenreVex.Config;
 
 namespace ZenreVex.Common
 {
@@ -12,6 +13,16 @@ namespace ZenreVex.Common
         public static Languages GetDefaultLanguage()
         {
             return CultureInfo.InstalledUICulture.TwoLetterISOLanguageName == "ru" ? Languages.Русский : Languages.English;
+        }
+
+        /// <summary>
+        /// Before the program loads, every thread is set to read the program's texts in its
+        /// language (ConfigLanguage.Language): ru for Русский, en-US otherwise. Numbers and dates
+        /// keep the user's formats unless a language was picked (App.OnStartup).
+        /// </summary>
+        public static void OnPreviewApplicatonLoading()
+        {
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(ConfigLanguage.I.Language == Languages.Русский ? "ru" : "en-US");
         }
 
         /// <summary>
