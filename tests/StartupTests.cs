@@ -28,6 +28,9 @@ namespace CalsaLia.Tests
         readonly string previousConfigDir = SingleFileObject.ConfigDirectory;
         readonly int port = FreePort();
         readonly List<string> events = new List<string>();
+        // BadgesCache keeps the badge repository it first finds, so the modules' new one is
+        // taken back out for the tests that follow.
+        readonly Repository<Badge> previousBadges = Workflow.Get<Repository<Badge>>();
         LicenseServer.Program server;
 
         public StartupTests()
@@ -39,6 +42,7 @@ namespace CalsaLia.Tests
         public void Dispose()
         {
             server?.Stop();
+            Workflow.RegisterInstance(previousBadges);
             LicenseProvider.LicenseInfoAnswer = null;
             LicenseProvider.TrialInfoAnswer = null;
             LicenseProvider.Decryptor = null;

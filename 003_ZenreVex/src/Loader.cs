@@ -26,12 +26,12 @@ namespace ZenreVex {
 			LogSessions.Enable();
 			LogSessions.OnStart();
 
-			// ShutDown is called here, but the loader does not return, so the steps below still
-			// follow the call.
+			// Loading stops once ShutDown is called.
 			if (!WindowsRolesHelper.IsAdministrator()) {
 				MessageBox.Show("Please, start application from Administrator. (Right click on calsalia's icon -> Run as Administrator)");
 				Telemetric.Main.TrackEvent(TeleEvents.RunNotFromAdmin);
 				ApplicationHelper.ShutDown();
+				return false;
 			}
 
 			// Runs before the database is touched so the update can act on the first run.
@@ -159,9 +159,9 @@ namespace ZenreVex {
 			if (pokerMasterLicenseAnswer != null) {
 				pokerMasterLicenseAnswer.Log(LogSessions.PokerMaster, LicenseProvider.Decryptor);
 
-				Telemetric.SetContextProperty(TeleProperties.HasActivePokerMasterTrial, pokerMasterLicenseAnswer.TrialInfo(LicenseProvider.Decryptor)?.IsActive);
-				// When TrialInfo returns null both this and the active flag are null, not false.
-				Telemetric.SetContextProperty(TeleProperties.HasExpiredPokerMasterTrial, !pokerMasterLicenseAnswer.TrialInfo(LicenseProvider.Decryptor)?.IsActive);
+				Telemetric.SetContextProperty(TeleProperties.HasActivePokerMasterTrial, pokerMasterLicenseAnswer.TrialInfo(LicenseProvider.Decryptor)?.IsActive ?? false);
+				// Without a trial both flags are false: none is active and none has expired.
+				Telemetric.SetContextProperty(TeleProperties.HasExpiredPokerMasterTrial, !(pokerMasterLicenseAnswer.TrialInfo(LicenseProvider.Decryptor)?.IsActive ?? true));
 				// A missing add-on trial is reported as 0 days left.
 				Telemetric.Main.TrackMetric(TeleMetrics.DaysPokerMasterTrialLeft, pokerMasterLicenseAnswer.TrialInfo(LicenseProvider.Decryptor)?.DaysLeft ?? 0);
 
@@ -197,7 +197,7 @@ namespace ZenreVex {
 			LogSessions.Enable();
 
 			LogSessions.OnStart();
-			new CommonModule().Initialize();
+			new Common.CommonModule().Initialize();
 
 			// Starts the bundled server only when it is not running, so a second start is avoided.
 			if (!PgBundledServerHelper.IsServerActive(ConfigDbServer.I.DataDirectory, LogSessions.Database)) {
