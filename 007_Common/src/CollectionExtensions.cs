@@ -31,5 +31,24 @@ namespace Common
                 if (match(item))
                     collection.Remove(item);
         }
+
+        /// <summary>
+        /// Removes every item that matches, as Remove(match) does.
+        /// </summary>
+        public static void RemoveAll<T>(this ICollection<T> collection, Predicate<T> match)
+        {
+            collection.Remove(match);
+        }
+
+        public static void AddIfNotContains<T>(this ICollection<T> collection, T item)
+        {
+            if (!collection.Contains(item))
+                collection.Add(item);
+        }
+
+        public static bool RemoveIfExists<T>(this ICollection<T> collection, T item)
+        {
+            return collection.Remove(item);
+        }
     }
 }

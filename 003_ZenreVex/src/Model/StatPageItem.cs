@@ -49,6 +49,12 @@ namespace ZenreVex.Model
 		public Guid IdInPage;
 
 		/// <summary>
+		/// The border drawn around the item.
+		/// </summary>
+		[ProtoMember(6)]
+		public BorderOptions Border;
+
+		/// <summary>
 		/// The filter a preflop diagram shows; null for other contents.
 		/// </summary>
 		public int? ContentFilterId => (Content as PreflopDiagramOptions)?.FilterId;
@@ -66,6 +72,14 @@ namespace ZenreVex.Model
 		public bool ShowOnHero()
 		{
 			return (Content as StatsTable)?.Cells.Any(x => x.ShowOnlyOnHero) == true;
+		}
+
+		/// <summary>
+		/// The item's display options, made default first when it has none.
+		/// </summary>
+		public DisplayOptions GetOrCreateDisplayOptions()
+		{
+			return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
 		}
 	}
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using Common;
 using ProtoBuf;
+using ZenreVex.Common;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -18,5 +20,27 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         [ProtoMember(1)]
         public string PreviewedHandHistory;
+
+        /// <summary>
+        /// The sizes of the last tables added through the add-table dialog, the latest first.
+        /// </summary>
+        [ProtoMember(2)]
+        public List<TableSize> LastAddedTableSizes = new List<TableSize>();
+
+        /// <summary>
+        /// The postflop diagram settings and size a new diagram is added with.
+        /// </summary>
+        [ProtoMember(3)]
+        public PostflopDiagramDragInfo LastPostflopDiagramInfo = new PostflopDiagramDragInfo();
+
+        /// <summary>
+        /// The widths the editor's properties panel and filters tree were last dragged to; NaN
+        /// sizes them to their content.
+        /// </summary>
+        [ProtoMember(4)]
+        public double PropertiesPanelWidth = double.NaN;
+
+        [ProtoMember(5)]
+        public double FiltersTreeWidth = double.NaN;
     }
 }

@@ -286,6 +286,20 @@ namespace ZenreVex.PopupHudEditor
 
         #region constructor
 
+        public StatPageViewModel(StatPage model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            selectedChildElements = new ObservableCollection<ISelectable>();
+            selectedChildElements.CollectionChanged += OnSelectedChildElementsChanged;
+            StatPageItems = new ObservableCollection<StatPageItemViewModel>();
+            StatPageItems.CollectionChanged += OnCollectionChanged;
+            IsItemsCollectionEmpty = true;
+            AddTableDialog = new AddTableDialogViewModel(this);
+            InitCommands();
+            SetModel(model);
+        }
+
         private void InitCommands()
         {
             AddTabsCommand = new RelayCommand<Point>(AddTabsCommandExecute);
@@ -1010,12 +1024,12 @@ namespace ZenreVex.PopupHudEditor
         }
 
         /// <summary>
-        /// Unselection always starts from the root page, so selections inside nested tabs are
-        /// cleared as well.
+        /// Unselection always starts from the root page (this page when it is the root), so
+        /// selections inside nested tabs are cleared as well.
         /// </summary>
         private void UnselectAll()
         {
-            var rootStatPage = ViewModelTreeHelper.FindRootParent<StatPageViewModel>(this);
+            var rootStatPage = ViewModelTreeHelper.FindRootParent<StatPageViewModel>(this) ?? this;
             if (rootStatPage != null)
                 rootStatPage.UnselectAllAndChilds();
         }

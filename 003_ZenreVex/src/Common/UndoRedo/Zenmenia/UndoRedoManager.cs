@@ -33,6 +33,14 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             Push(new UndoRedoOperation<T>(operation), target, name);
         }
 
+        /// <summary>
+        /// Pushes an operation made for the object it runs on.
+        /// </summary>
+        public void Push<T>(UndoRedoOperation<T> operation)
+        {
+            Record(operation.Execute);
+        }
+
         public void Undo()
         {
             if (undoSteps.Count == 0)
@@ -84,6 +92,20 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             transaction = null;
             if (step.Count > 0)
                 (isUndoing ? redoSteps : undoSteps).Push(step);
+        }
+
+        /// <summary>
+        /// Opens a transaction made without a manager (new UndoTransaction(name)), as one made
+        /// with this manager opens itself; EndTransaction(transaction) closes it.
+        /// </summary>
+        public void StartTransaction(UndoTransaction transaction)
+        {
+            StartTransaction();
+        }
+
+        public void EndTransaction(UndoTransaction transaction)
+        {
+            EndTransaction();
         }
 
         private void Run(List<Action> step)
