@@ -41,6 +41,8 @@ namespace ZenreVex {
 			LogSessions.Config.LogString(nameof(ConfigDbServer), JsonHelper.Serialize(ConfigDbServer.I));
 			LogSessions.Config.LogString(nameof(ConfigGameTypes), JsonHelper.Serialize(ConfigGameTypes.I));
 
+			// The database dialog is registered before the modules, for the start-up dialog.
+			Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
 			await DatabaseLoader.LoadAsync(observer);
 
 			// Database creation and cleanup are done only for the bundled server; on a custom
