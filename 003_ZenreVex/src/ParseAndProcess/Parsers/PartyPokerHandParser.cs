@@ -98,7 +98,7 @@ public class PartyPokerHandParser
                 // The blinds stay in the preflop bets; every later street starts from nothing.
                 if (streetType != Streets.Preflop)
                     streetBets.Clear();
-                street = AddStreet(hand, streetType, streetType == Streets.Preflop ? null : ReadCards(line));
+                street = PokerStarsHandParser.AddStreet(hand, streetType, streetType == Streets.Preflop ? null : ReadCards(line));
                 continue;
             }
 
@@ -250,20 +250,6 @@ public class PartyPokerHandParser
         hand.DatePlayed = DateTime.ParseExact(date.Groups[1].Value + " " + date.Groups[2].Value, "MMMM d, H:mm:ss yyyy", CultureInfo.InvariantCulture);
     }
 
-    private static StreetData AddStreet(Hand hand, Streets streetType, List<Card> cards)
-    {
-        var street = new StreetData { Street = streetType };
-        if (cards != null && cards.Count > 0)
-        {
-            street.StreetBoardCards = cards;
-            if (streetType == Streets.Turn || streetType == Streets.River)
-                street.BoardStreetCard = cards[cards.Count - 1];
-        }
-
-        hand.StreetDatas.Add(street);
-        return street;
-    }
-
     private static PlayerInHand FindActor(string line, List<PlayerInHand> byNicknameLength)
     {
         return byNicknameLength.FirstOrDefault(x => line.StartsWith(x.Nickname + " ", StringComparison.Ordinal));
@@ -275,13 +261,13 @@ public class PartyPokerHandParser
     /// </summary>
     private static List<Card> ReadCards(string text)
     {
-        string content = ReadBracketContent(text);
+        string content = PokerStarsHandParser.ReadBracketContent(text);
         return string.IsNullOrWhiteSpace(content) ? null : content.Replace(",", " ").ReadCards();
     }
 
     private static double ReadBracketAmount(string text)
     {
-        string content = ReadBracketContent(text);
+        string content = PokerStarsHandParser.ReadBracketContent(text);
         return content == null ? 0 : ReadAmount(content);
     }
 
@@ -293,12 +279,5 @@ public class PartyPokerHandParser
     {
         string number = new string(text.Where(x => char.IsDigit(x) || x == '.').ToArray());
         return number.Length == 0 ? 0 : double.Parse(number, CultureInfo.InvariantCulture);
-    }
-
-    private static string ReadBracketContent(string text)
-    {
-        int open = text.IndexOf('[');
-        int close = open < 0 ? -1 : text.IndexOf(']', open);
-        return close < 0 ? null : text.Substring(open + 1, close - open - 1);
     }
 }

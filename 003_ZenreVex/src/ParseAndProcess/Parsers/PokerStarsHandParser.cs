@@ -192,7 +192,7 @@ public class PokerStarsHandParser
         return hand;
     }
 
-    private static StreetData AddStreet(Hand hand, Streets streetType, List<Card> cards)
+    internal static StreetData AddStreet(Hand hand, Streets streetType, List<Card> cards)
     {
         var street = new StreetData { Street = streetType };
         if (cards != null && cards.Count > 0)
@@ -378,7 +378,7 @@ public class PokerStarsHandParser
     /// <summary>
     /// The text inside the first [...] of the string; null when there is none.
     /// </summary>
-    private static string ReadBracketContent(string text)
+    internal static string ReadBracketContent(string text)
     {
         int open = text.IndexOf('[');
         int close = open < 0 ? -1 : text.IndexOf(']', open);
