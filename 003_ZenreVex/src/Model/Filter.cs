@@ -200,10 +200,7 @@ namespace ZenreVex.Model
 		/// </summary>
 		public bool? IsLastPlayersActionCall()
 		{
-			ActionInFilter lastPlayersAction = Streets
-				.OrderBy(x => x.Street)
-				.Select(x => GetAllPlayerActions(x.Street).LastOrDefault())
-				.LastOrDefault(x => x != null);
+			ActionInFilter lastPlayersAction = GetLastPlayersAction();
 
 			if (lastPlayersAction == null)
 				return null;
@@ -217,15 +214,24 @@ namespace ZenreVex.Model
 		/// </summary>
 		public bool? IsLastPlayersActionRaise()
 		{
-			ActionInFilter lastPlayersAction = Streets
-				.OrderBy(x => x.Street)
-				.Select(x => GetAllPlayerActions(x.Street).LastOrDefault())
-				.LastOrDefault(x => x != null);
+			ActionInFilter lastPlayersAction = GetLastPlayersAction();
 
 			if (lastPlayersAction == null)
 				return null;
 
 			return lastPlayersAction.Type == ActionTypes.Raise;
+		}
+
+		/// <summary>
+		/// The player's last action on the latest street where the player acts; null when the
+		/// filter sets no action of the player.
+		/// </summary>
+		private ActionInFilter GetLastPlayersAction()
+		{
+			return Streets
+				.OrderBy(x => x.Street)
+				.Select(x => GetAllPlayerActions(x.Street).LastOrDefault())
+				.LastOrDefault(x => x != null);
 		}
 
 		/// <summary>
