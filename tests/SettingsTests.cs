@@ -89,5 +89,16 @@ namespace CalsaLia.Tests
             Assert.Equal(new DateTime(2020, 1, 4), new DateTime(2019, 12, 30).ToDateHash().IncrementDays(5).ToDateTime());
             Assert.True(hash < hash.IncrementDays(5));
         }
+
+        [Fact]
+        public void SwitchDatabaseSavesTheChosenServerAndDatabase()
+        {
+            SwitchDatabase.Program.Save(new[] { "localhost", "5433", "ann", "a b", "tracker2" });
+
+            var saved = new ZenreVex.Database.ConfigDbServer().Load();
+            Assert.True(saved.IsUsingCustomServer);
+            Assert.Equal(new ServerConnection { Host = "localhost", Port = 5433, User = "ann", Password = "a b" }, saved.ServerConnection);
+            Assert.Equal("tracker2", saved.DatabaseName);
+        }
     }
 }
