@@ -15,6 +15,7 @@ using ZenreVex.Import;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
+using ZenreVex.Telemetry;
 using Npgsql;
 using NpgsqlTypes;
 using Xunit;
@@ -220,6 +221,11 @@ Seat 3: Cid (big blind) folded before Flop";
         {
             await ImportFiles(string.Join("\n\n\n", hands));
             RegisterStatisticsServices();
+            BuildUnbuiltHands();
+        }
+
+        static void BuildUnbuiltHands()
+        {
             using (var observer = new BuildStatsWorkerObserver())
                 ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
         }
@@ -261,6 +267,30 @@ Seat 3: Cid (big blind) folded before Flop";
             Assert.Null(Vpip("Ann"));
             Assert.Equal(0, DatabaseService.GetBuiltHandsCount());
             Assert.True(new UnbuiltHandsProvider().HasUnbuiltHands());
+        }
+
+        [Fact]
+        public async Task TheStartLoadsTheStoredPlayersAndEachBuiltHandAddsToThem()
+        {
+            // Loading reports the most active players to telemetry, which sends nothing here.
+            WpfTypesUnderMono.Install();
+            Telemetric.Main.TelemetryConfiguration.DisableTelemetry = true;
+            await BuildStats(Hand(1001));
+            await ImportFiles(string.Join("\n\n\n", Hand(1002).Replace("Cid", "Dan"), Hand(1003, 5)));
+            // The program starts again on the database.
+            new DatabaseModule().Initialize();
+            DatabaseModule.LoadPlayers();
+            var players = Workflow.Get<PlayersRepository>();
+            int Hands(PlayersRepository repository, string nickname) => repository.GetPlayer(nickname.ToNicknameRoom(Rooms.PokerStars))?.HandsCount ?? 0;
+            Assert.Equal((1, 1, 0), (Hands(players, "Ann"), Hands(players, "Cid"), Hands(players, "Dan")));
+
+            // The hand above the free limits builds nothing.
+            BuildUnbuiltHands();
+
+            var stored = new PlayersRepository();
+            stored.Reload();
+            Assert.Equal((2, 1, 1), (Hands(players, "Ann"), Hands(players, "Cid"), Hands(players, "Dan")));
+            Assert.Equal((2, 1, 1), (Hands(stored, "Ann"), Hands(stored, "Cid"), Hands(stored, "Dan")));
         }
 
         [Fact]

@@ -10,9 +10,10 @@ namespace CalsaLia.Tests
     /// describe themselves in a TextBlock of Inlines and a filter's actions in Runs, and a table's
     /// HUD manager keeps its view in a FrameworkElement, a Grid and a Window, so under Mono a
     /// stand-in PresentationFramework with an empty Thickness, TextBlock, Inline, Run,
-    /// FrameworkElement, Grid and Window, the two alignment enums and Dock is handed in when the
-    /// real one can't be found; likewise a stand-in PresentationCore with an empty KeyEventArgs,
-    /// which the editor's keyboard scopes (a stat page) take. Nothing ever makes one of them.
+    /// FrameworkElement, Grid and Window, the two alignment enums, Dock and SystemParameters' screen
+    /// size (telemetry's) is handed in when the real one can't be found; likewise a stand-in
+    /// PresentationCore with an empty KeyEventArgs, which the editor's keyboard scopes (a stat page)
+    /// take. Nothing ever makes one of them.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -53,6 +54,15 @@ namespace CalsaLia.Tests
                     DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
                     DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
                     DefineEnum(module, "System.Windows.Controls.Dock", "Left", "Top", "Right", "Bottom");
+                    // Telemetry reads the screen size; it is 0x0.
+                    var parameters = module.DefineType("System.Windows.SystemParameters", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+                    foreach (var name in new[] { "get_PrimaryScreenWidth", "get_PrimaryScreenHeight" })
+                    {
+                        var il = parameters.DefineMethod(name, MethodAttributes.Public | MethodAttributes.Static, typeof(double), Type.EmptyTypes).GetILGenerator();
+                        il.Emit(OpCodes.Ldc_R8, 0d);
+                        il.Emit(OpCodes.Ret);
+                    }
+                    parameters.CreateType();
                 }
                 return presentationFramework;
             };

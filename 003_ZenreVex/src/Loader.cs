@@ -70,6 +70,7 @@ namespace ZenreVex {
 			observer.OnStatusChanged("Loading application...");
 			await Task.Factory.StartNew(() => {
 				new ZenreVexModule().Initialize(null);
+				DatabaseModule.LoadPlayers();
 			});
 
 			ZenreVexModule.OverrideMetadata();

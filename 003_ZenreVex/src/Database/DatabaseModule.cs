@@ -21,5 +21,14 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(new BadgesCache());
             Workflow.RegisterInstance(new ZenreVex.Common.ImageCache());
         }
+
+        /// <summary>
+        /// Loads the registered players and their base stats from the database, for the players list.
+        /// </summary>
+        public static void LoadPlayers()
+        {
+            Workflow.Get<PlayersBaseStatsRepository>().WaitLoadingPlayers();
+            Workflow.Get<PlayersRepository>().Load();
+        }
     }
 }

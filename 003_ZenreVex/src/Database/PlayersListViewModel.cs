@@ -687,13 +687,16 @@ namespace ZenreVex.Database
 		private void OnHandHistoryProcessed(Hand hand)
 		{
 			// While fewer than 20 players are listed, every processed hand rebuilds the list.
-			// Above that, the user has to refresh.
-			if (PlayersCount < 20 && !IsUpdatingPlayers)
+			// Above that, the user has to refresh. Hands are built off the UI thread.
+			DispatcherHelper.Invoke(delegate
 			{
-				IsInCashMode = _playersRepository.TourneyHandsCount < _playersRepository.CashHandsCount;
-				UpdateAllPlayers(GetCriteria(), toSort: true);
-				IsRefreshRequired = false;
-			}
+				if (PlayersCount < 20 && !IsUpdatingPlayers)
+				{
+					IsInCashMode = _playersRepository.TourneyHandsCount < _playersRepository.CashHandsCount;
+					UpdateAllPlayers(GetCriteria(), toSort: true);
+					IsRefreshRequired = false;
+				}
+			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

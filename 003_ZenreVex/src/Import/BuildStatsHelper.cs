@@ -143,6 +143,7 @@ namespace ZenreVex.Import
                         }
 
                         HandsBuiltCount++;
+                        Workflow.EventAggregator.GetEvent<HandHistoryProcessed>().Publish(hand);
                     }
                 }
 
