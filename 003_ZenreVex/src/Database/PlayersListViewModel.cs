@@ -372,7 +372,7 @@ namespace ZenreVex.Database
 			}
 		}, () => !IsInCashMode);
 
-		public RelayCommand<PlayerInListViewModel> OpenMainPopupCommand => new RelayCommand<PlayerInListViewModel>(ProcessOpenPopupRequest);
+		public RelayCommand<PlayerInListViewModel> OpenMainPopupCommand => new RelayCommand<PlayerInListViewModel>(ProcessOpenPopupRequest, x => x != null);
 
 		public ICommand SwitchToTrnyModeCommand => new RelayCommand(delegate
 		{
