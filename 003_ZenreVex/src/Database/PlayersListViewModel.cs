@@ -702,11 +702,14 @@ namespace ZenreVex.Database
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnTournamentSummaryProcessed(TournamentSummaryParseData tournamentSummary)
 		{
-			if (PlayersCount < 20 && !IsUpdatingPlayers)
+			DispatcherHelper.Invoke(delegate
 			{
-				UpdateAllPlayers(GetCriteria(), toSort: true);
-				IsRefreshRequired = false;
-			}
+				if (PlayersCount < 20 && !IsUpdatingPlayers)
+				{
+					UpdateAllPlayers(GetCriteria(), toSort: true);
+					IsRefreshRequired = false;
+				}
+			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
