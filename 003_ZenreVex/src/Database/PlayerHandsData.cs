@@ -12,6 +12,11 @@ namespace ZenreVex.Database
         public PlayerWinningsSummary WinningsSummary = new PlayerWinningsSummary();
 
         /// <summary>
+        /// The player's nickname, for views to bind to.
+        /// </summary>
+        public string Nickname => Player.Nickname;
+
+        /// <summary>
         /// Cash and tournament hands together.
         /// </summary>
         public int HandsCount => WinningsSummary.CashWinData.HandsCount + WinningsSummary.TournamentsWinData.HandsCount;
