@@ -188,6 +188,8 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
 
     public ICommand RefreshCommand { get; set; }
 
+    public ICommand OpenSessionsCommand { get; set; }
+
     /// <summary>
     /// The tournaments are read while the window opens; the tab, and the player or alias chosen
     /// last, come back from ConfigReports. Auto-imported hands may call for a refresh
@@ -204,6 +206,7 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
             SelectedPlayersProvider = new MultiplePlayerSelectionProvider(this)
         };
         RefreshCommand = new RelayCommand(() => UpdateReportsWithServerData(null), CanUpdatePlayerData);
+        OpenSessionsCommand = new RelayCommand(OpenSessions);
         CashReports = new ObservableCollection<ReportViewModel>
         {
             new WinningsReportViewModel(ReportTypes.Results, false, _tournamentInfoRepository),
@@ -332,6 +335,18 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
         // Reloading touches bound properties, so it is run on the UI thread when called from
         // elsewhere.
         DispatcherHelper.InvokeIfNotSTA(OnPlayerDataUpdated, DispatcherPriority.Normal);
+    }
+
+    /// <summary>
+    /// The sessions window's view model chooses the player or alias saved in ConfigSessions, so the
+    /// one chosen here is saved there first and loaded once.
+    /// </summary>
+    private void OpenSessions()
+    {
+        var selection = PlayerDialog.SelectedPlayersProvider.Selection;
+        ConfigSessions.I.LastSelectedAliasId = (selection as PlayerAlias)?.Id ?? 0;
+        ConfigSessions.I.LastSelectedPlayer = selection as NicknameRoom?;
+        new SessionsWindow { DataContext = new SessionsWindowViewModel() }.Show();
     }
 
     private bool CanUpdatePlayerData()
