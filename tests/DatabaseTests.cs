@@ -177,6 +177,43 @@ Seat 3: Cid (big blind) folded before Flop";
             Assert.Contains("PokerStars Hand #1002:", text);
         }
 
+        [Fact]
+        public async Task ATournamentsStoredSummaryIsExportedBesideItsHands()
+        {
+            await ImportFiles(@"PokerStars Hand #2001: Tournament #77, $10+$1 USD Hold'em No Limit - Level I (10/20) - 2020/05/01 12:30:45 ET
+Table '77 1' 9-max Seat #1 is the button
+Seat 1: Ann (1500 in chips)
+Seat 2: Bob (1500 in chips)
+Seat 3: Cid (1500 in chips)
+Bob: posts small blind 10
+Cid: posts big blind 20
+*** HOLE CARDS ***
+Ann: raises 40 to 60
+Bob: folds
+Cid: folds
+Uncalled bet (40) returned to Ann
+Ann collected 50 from pot
+*** SUMMARY ***
+Total pot 50 | Rake 0
+Seat 1: Ann (button) collected (50)
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) folded before Flop");
+            const string summary = "PokerStars Tournament #77, No Limit Hold'em\nBuy-In: $10/$1 USD\n3 players\nTournament started 2020/05/01 12:00:00 ET\n  1: Ann (Germany), $30.00 (100%)\nYou finished in 1st place.";
+            var summaryFile = Path.Combine(configDir, "TS20200501 T77.txt");
+            File.WriteAllText(summaryFile, summary);
+            Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
+            ImportHelper.ImportLightFromFiles(new[] { summaryFile }, CancellationToken.None, new LightImportObserver(), DateTime.MinValue);
+            Workflow.RegisterInstance(new HandsSaveService());
+            var exportDir = Path.Combine(configDir, "export");
+
+            var result = await new ExportHandsHelper().ExportAsync("SELECT hand_id FROM hands".ExecuteQuery(r => r.GetInt32(0)).ToHandsFromDatabase(false, false),
+                exportDir, CancellationToken.None, new TournamentSummaryTextProvider(), false);
+
+            Assert.Equal(1, result.TournamentSummariesSaved);
+            Assert.Contains("PokerStars Hand #2001:", File.ReadAllText(Path.Combine(exportDir, "HH20200501 T77.txt")));
+            Assert.Equal(summary.Replace("\n", Environment.NewLine), File.ReadAllText(Path.Combine(exportDir, "TS20200501 T77.txt")));
+        }
+
         static void InsertPlayerPdi(string nickname, int cashHands, double netWon)
         {
             var summary = new PlayerWinningsSummary();

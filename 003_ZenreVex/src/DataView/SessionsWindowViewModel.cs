@@ -2,6 +2,9 @@ using System;
 using System.Linq;
 using ZenreVex.Common;
 using System.Windows;
+using System.Windows.Input;
+using System.Collections.Generic;
+using Common;
 using ZenreVex.Poker;
 using ZenreVex.Database;
 using ZenreVex.Model;
@@ -120,6 +123,13 @@ namespace ZenreVex.DataView
 			}
 		}
 
+		public ICommand ExportCommand { get; }
+
+		/// <summary>
+		/// The hands of the session chosen in the list shown; null while none is.
+		/// </summary>
+		private List<ReportHandData> SelectedSessionHands => IsTourneysMode ? TournamentSessions.SelectedSession?.HandDatas : CashSessions.SelectedSession?.HandDatas;
+
 		/// <summary>
 		/// The mode, the date range and the player or alias chosen last come back from
 		/// ConfigSessions.
@@ -140,6 +150,15 @@ namespace ZenreVex.DataView
 				SelectedPlayersProvider = new MultiplePlayerSelectionProvider(this)
 			};
 			PlayerDialog.SelectedPlayersProvider.SelectSaved(ConfigSessions.I.LastSelectedAliasId, ConfigSessions.I.LastSelectedPlayer);
+			ExportCommand = new RelayCommand(ExportSelectedSession, () => SelectedSessionHands != null);
+		}
+
+		/// <summary>
+		/// Exports the chosen session's hands with their tournaments' stored summaries.
+		/// </summary>
+		private async void ExportSelectedSession()
+		{
+			await new ExportHandsHelper().ExportWithDialog(SelectedSessionHands.Select(x => x.HandId), new TournamentSummaryTextProvider());
 		}
 
 		/// <summary>

@@ -190,6 +190,8 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
 
     public ICommand OpenSessionsCommand { get; set; }
 
+    public ICommand ExportHandsCommand { get; set; }
+
     /// <summary>
     /// The tournaments are read while the window opens; the tab, and the player or alias chosen
     /// last, come back from ConfigReports. Auto-imported hands may call for a refresh
@@ -207,6 +209,7 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
         };
         RefreshCommand = new RelayCommand(() => UpdateReportsWithServerData(null), CanUpdatePlayerData);
         OpenSessionsCommand = new RelayCommand(OpenSessions);
+        ExportHandsCommand = new RelayCommand(ExportHands, () => SelectedReport?.Psd != null);
         CashReports = new ObservableCollection<ReportViewModel>
         {
             new WinningsReportViewModel(ReportTypes.Results, false, _tournamentInfoRepository),
@@ -347,6 +350,21 @@ public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
         ConfigSessions.I.LastSelectedAliasId = (selection as PlayerAlias)?.Id ?? 0;
         ConfigSessions.I.LastSelectedPlayer = selection as NicknameRoom?;
         new SessionsWindow { DataContext = new SessionsWindowViewModel() }.Show();
+    }
+
+    /// <summary>
+    /// Exports the hands the reports are built from with their tournaments' stored summaries.
+    /// </summary>
+    private async void ExportHands()
+    {
+        var psd = SelectedReport.Psd;
+        List<int> handIds;
+        lock (psd)
+        {
+            handIds = psd.ReportHandDatas.Select(x => x.HandId).ToList();
+        }
+
+        await new ExportHandsHelper().ExportWithDialog(handIds, new TournamentSummaryTextProvider());
     }
 
     private bool CanUpdatePlayerData()
