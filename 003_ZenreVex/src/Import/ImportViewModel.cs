@@ -427,8 +427,8 @@ namespace ZenreVex.Import
 				return;
 			}
 
-			// Raised directly, so it throws if no handler is attached; the same holds for the
-			// other three events.
+			// Raised directly, as the other three events: ImportAnimatedCardsView, placed in
+			// ImportView, handles them once loaded.
 			BuildStatsWithoutLightImportStarted();
 
 			await BuildStatsAsync((_cancellationTokenSource = new CancellationTokenSource()).Token, MinDatePlayedToImport);
