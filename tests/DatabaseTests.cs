@@ -162,6 +162,20 @@ Seat 3: Cid (big blind) folded before Flop";
         }
 
         [Fact]
+        public async Task AFileOfHandsBeforeTheImportDateIsImportedOnceTheDateAllowsIt()
+        {
+            await ImportFiles();
+            var file = Path.Combine(configDir, "old.txt");
+            File.WriteAllText(file, Hand(1001));
+
+            ImportHelper.ImportLightFromFiles(new[] { file }, CancellationToken.None, new LightImportObserver(), new DateTime(2020, 6, 1));
+            Assert.Equal(0, "SELECT count(*) FROM hands".ExecuteInt());
+
+            ImportHelper.ImportLightFromFiles(new[] { file }, CancellationToken.None, new LightImportObserver(), new DateTime(2020, 4, 1));
+            Assert.Equal(1, "SELECT count(*) FROM hands".ExecuteInt());
+        }
+
+        [Fact]
         public async Task ImportedHandsAreExportedAsText()
         {
             await ImportFiles(string.Join("\n\n\n", Hand(1001), Hand(1002)));

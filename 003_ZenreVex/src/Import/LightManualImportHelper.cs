@@ -171,11 +171,11 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// The number of hands saved.
+        /// The number of hands left out as played before the import date.
         /// </summary>
         public int ImportHands(IEnumerable<HandLightParseResult> hands)
         {
-            var imported = 0;
+            var outdated = 0;
             HandLightParseResult handLight = null;
             var enumerator = hands.GetEnumerator();
             while (true)
@@ -189,6 +189,7 @@ namespace ZenreVex.Import
 
                     if (handLight.DatePlayed < importDate)
                     {
+                        outdated++;
                         observer.OnOutdatedHand(handLight);
                     }
                     else if (!checkDuplicates.DoesHandsExistsInDb(handLight.Room, handLight.GameNumber))
@@ -198,7 +199,6 @@ namespace ZenreVex.Import
                         observer.OnHandImported(handLight);
 
                         importedHandsCount++;
-                        imported++;
 
                         if (handLight.DatePlayed < minDatePlayed)
                             minDatePlayed = handLight.DatePlayed ?? DateTime.Now;
@@ -239,7 +239,7 @@ namespace ZenreVex.Import
                     LogSessions.Import.LogExceptionUnique("in ImportHelper.ImportLightHands", ex, null, Level.Warning);
                 }
             }
-            return imported;
+            return outdated;
         }
 
         public bool ImportTournamentSummary(string summaryText, TournamentSummaryParseData parseData)
