@@ -343,34 +343,45 @@ Seat 3: Cid (big blind) folded before Flop";
             }
         }
 
-        [Fact]
-        public async Task AutoImportImportsWhatIsWrittenIntoTheWatchedFoldersAndBuildsIt()
+        /// <summary>
+        /// Starts the auto-import worker on this test's database; the game numbers of the hands it
+        /// publishes are added to the list.
+        /// </summary>
+        async Task<AutoImportWorker> StartAutoImport(List<long> autoImported)
         {
             await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
             RegisterStatisticsServices();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(x => autoImported.Add(x.GameNumber));
+            var worker = Workflow.Get<AutoImportWorker>();
+            worker.Start();
+            return worker;
+        }
+
+        static void WaitFor(List<long> autoImported, int count)
+        {
+            for (int i = 0; i < 300 && autoImported.Count < count; i++)
+                Thread.Sleep(100);
+        }
+
+        [Fact]
+        public async Task AutoImportImportsWhatIsWrittenIntoTheWatchedFoldersAndBuildsIt()
+        {
             var folder = Path.Combine(configDir, "watched");
             var file = Path.Combine(folder, "Alpha.txt");
             Directory.CreateDirectory(folder);
             File.WriteAllText(file, Hand(1001).Replace("*** HOLE CARDS ***", "*** HOLE CARDS ***\nDealt to Ann [Ah Kh]"));
             ConfigAutoImport.I.AutoImportFolders.Add(folder);
             var autoImported = new List<long>();
-            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(x => autoImported.Add(x.GameNumber));
-            var worker = Workflow.Get<AutoImportWorker>();
-            worker.Start();
-            void WaitFor(int count)
-            {
-                for (int i = 0; i < 300 && autoImported.Count < count; i++)
-                    Thread.Sleep(100);
-            }
+            var worker = await StartAutoImport(autoImported);
             try
             {
-                WaitFor(1);
+                WaitFor(autoImported, 1);
                 Assert.Equal(new long[] { 1001 }, autoImported);
                 Assert.Equal((1, 1), (Vpip("Ann").Cases, Vpip("Ann").Opportunities));
                 Assert.Equal("Ann", ConfigHeronames.I.GetHeroname(Rooms.PokerStars));
 
                 File.AppendAllText(file, "\n\n\n" + Hand(1002));
-                WaitFor(2);
+                WaitFor(autoImported, 2);
                 Assert.Equal(new long[] { 1001, 1002 }, autoImported);
                 Assert.Equal(2, DatabaseService.GetBuiltHandsCount());
             }
@@ -379,6 +390,47 @@ Seat 3: Cid (big blind) folded before Flop";
                 worker.Stop();
                 ConfigAutoImport.I.AutoImportFolders.Clear();
                 ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
+            }
+        }
+
+        [Fact]
+        public async Task AutoImportTakesTheHandsStoredInAnotherDatabaseAfterItsLastPass()
+        {
+            var side = databaseName + "_side";
+            await DatabaseLoader.CreateDatabaseIfNotExists(side, Server, this);
+            // Stored now, played on 2020/05/01.
+            void StoreInSide(long gameNumber)
+            {
+                using (var connection = ConnectionProvider.OpenConnection(Server, side))
+                using (var command = new NpgsqlCommand("INSERT INTO hands (date_played, room_id, game_number, hh) VALUES (:date_played, :room_id, :game_number, :hh)", connection))
+                {
+                    command.Parameters.AddWithValue("date_played", new DateTime(2020, 5, 1, 12, 30, 45));
+                    command.Parameters.AddWithValue("room_id", (short)Rooms.PokerStars);
+                    command.Parameters.AddWithValue("game_number", gameNumber);
+                    command.Parameters.AddWithValue("hh", Hand(gameNumber));
+                    command.ExecuteNonQuery();
+                }
+            }
+            StoreInSide(1001);
+            ConfigAutoImport.I.SideServerConnection = Server;
+            ConfigAutoImport.I.SideDatabaseName = side;
+            ConfigAutoImport.I.ResetSideTrackerService();
+            ConfigAutoImport.I.EnableImportFromSideTracker = true;
+            var autoImported = new List<long>();
+            var worker = await StartAutoImport(autoImported);
+            try
+            {
+                WaitFor(autoImported, 1);
+                StoreInSide(1002);
+                WaitFor(autoImported, 2);
+                Assert.Equal(new long[] { 1001, 1002 }, autoImported);
+            }
+            finally
+            {
+                worker.Stop();
+                ConfigAutoImport.I.EnableImportFromSideTracker = false;
+                ConfigAutoImport.I.ResetSideTrackerService();
+                PgDatabaseHelper.DropDatabase(Server, side);
             }
         }
 

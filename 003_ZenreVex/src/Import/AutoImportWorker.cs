@@ -21,7 +21,9 @@ namespace ZenreVex.Import
 
         private CancellationTokenSource cancellation;
 
-        private DateTime lastSideTrackerPass = DateTime.MinValue;
+        private ISideTrackerDbService sideTracker;
+
+        private int lastSideHandId;
 
         public static bool IsStarted { get; private set; }
 
@@ -69,10 +71,21 @@ namespace ZenreVex.Import
             var imported = files.Count == 0 ? 0 : ImportHelper.ImportLightFromFiles(files, cancellationToken, importObserver, DateTime.MinValue);
             if (ConfigAutoImport.I.EnableImportFromSideTracker)
             {
-                // The second tracker's hands played since the last pass began.
-                var passStarted = DateTime.Now;
-                imported += ImportHelper.ImportLightFromHh(ConfigAutoImport.I.SideTrackerService.GetAllHands(lastSideTrackerPass), cancellationToken, importObserver, DateTime.MinValue);
-                lastSideTrackerPass = passStarted;
+                // The second tracker's hands stored after the last one taken from it, from its first
+                // hand when it is another. The hands are read one by one in order, so the last id
+                // set is the last hand read.
+                var service = ConfigAutoImport.I.SideTrackerService;
+                if (service != sideTracker)
+                {
+                    sideTracker = service;
+                    lastSideHandId = 0;
+                }
+
+                imported += ImportHelper.ImportLightFromHh(sideTracker.GetHandsAfter(lastSideHandId).Select(x =>
+                {
+                    lastSideHandId = x.HandId;
+                    return x.Hh;
+                }), cancellationToken, importObserver, DateTime.MinValue);
             }
 
             if (imported == 0 && importObserver.TournamentSummariesImportedCount == 0)

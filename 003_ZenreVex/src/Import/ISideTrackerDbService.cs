@@ -15,5 +15,10 @@ namespace ZenreVex.Import
         /// The text of every hand played since minDatePlayed, read as the sequence is read.
         /// </summary>
         IEnumerable<string> GetAllHands(DateTime minDatePlayed);
+
+        /// <summary>
+        /// The text of every hand stored after the hand of that id, with its id, in the order stored.
+        /// </summary>
+        IEnumerable<(int HandId, string Hh)> GetHandsAfter(int handId);
     }
 }

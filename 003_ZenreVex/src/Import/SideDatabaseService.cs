@@ -27,14 +27,26 @@ namespace ZenreVex.Import
         /// </summary>
         public IEnumerable<string> GetAllHands(DateTime minDatePlayed)
         {
+            return Read("SELECT hh FROM hands WHERE date_played IS NULL OR date_played >= :min_date_played ORDER BY hand_id",
+                new NpgsqlParameter("min_date_played", minDatePlayed), reader => reader.GetString(0));
+        }
+
+        public IEnumerable<(int HandId, string Hh)> GetHandsAfter(int handId)
+        {
+            return Read("SELECT hand_id, hh FROM hands WHERE hand_id > :hand_id ORDER BY hand_id",
+                new NpgsqlParameter("hand_id", handId), reader => (reader.GetInt32(0), reader.GetString(1)));
+        }
+
+        private IEnumerable<T> Read<T>(string sql, NpgsqlParameter parameter, Func<NpgsqlDataReader, T> read)
+        {
             using (var connection = ConnectionProvider.OpenConnection(serverConnection, databaseName))
-            using (var command = new NpgsqlCommand("SELECT hh FROM hands WHERE date_played IS NULL OR date_played >= :min_date_played ORDER BY hand_id", connection))
+            using (var command = new NpgsqlCommand(sql, connection))
             {
-                command.Parameters.AddWithValue("min_date_played", minDatePlayed);
+                command.Parameters.Add(parameter);
                 using (var reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        yield return reader.GetString(0);
+                        yield return read(reader);
                 }
             }
         }
