@@ -43,6 +43,18 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void ALoggingPageSavesIntoTheLiveSettings()
+        {
+            var page = ConfigPage.Create(typeof(ConfigLogging));
+            Assert.True(page.IsAutoView);
+            page.SimpleProperties.Single(x => x.Name == nameof(ConfigLogging.IsPokerMasterLoggingEnabled)).SetValue(page.ViewModel, true);
+            page.Save();
+
+            Assert.True(ConfigLogging.I.IsPokerMasterLoggingEnabled);
+            Assert.True(new ConfigLogging().Load().IsPokerMasterLoggingEnabled);
+        }
+
+        [Fact]
         public void WindowPlacementsAreKept()
         {
             var positions = new ZenreVex.Common.Windows.ConfigWindowsPositions();

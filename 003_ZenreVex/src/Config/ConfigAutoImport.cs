@@ -10,6 +10,7 @@ namespace ZenreVex.Config
     /// </summary>
     [ProtoContract]
     [Config]
+    [ViewModel(typeof(ConfigAutoImportViewModel))]
     public class ConfigAutoImport : SingleFileObject<ConfigAutoImport>
     {
         [ProtoMember(1, OverwriteList = true)]

@@ -57,7 +57,7 @@ namespace ZenreVex.Config
 
                 Workflow.Get<IMessageDialogService>().ShowOkDialog("Restart application to apply language");
                 // Saved immediately, since the new language only applies after restart.
-                GetModel().Save();
+                GetModel(ConfigLanguage.I).Save();
             }
         }
     }
