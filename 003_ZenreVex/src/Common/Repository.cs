@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Common;
+using ZenreVex.Model;
 
 namespace ZenreVex.Common
 {
@@ -51,6 +53,23 @@ namespace ZenreVex.Common
 		public void RemoveObject(T entity)
 		{
 			objects.Remove(entity);
+		}
+
+		/// <summary>
+		/// Takes the entity out of the loaded ones and moves its file, when it has one, to
+		/// BinDirectory.
+		/// </summary>
+		public void DeleteObject(T entity)
+		{
+			RemoveObject(entity);
+			string file = Path.Combine(entity.PathDirectory ?? PathsProvider.GetAbsoluteDir<T>(), entity.GetFileName());
+			if (!File.Exists(file))
+				return;
+
+			DirectoryHelper.CreateIfNotExists(BinDirectory);
+			string binFile = Path.Combine(BinDirectory, Path.GetFileName(file));
+			File.Delete(binFile);
+			File.Move(file, binFile);
 		}
 
 		/// <summary>

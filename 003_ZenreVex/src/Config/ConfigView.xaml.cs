@@ -17,6 +17,7 @@ namespace ZenreVex.Config
         {
             InitializeComponent();
             DatabaseTab.Content = new ConfigDatabaseViewModel(Workflow.Get<ImportStateProvider>());
+            AliasesTab.Content = new PlayerAliasesViewModel();
             foreach (ConfigPage page in ConfigPage.CreatePages())
                 ConfigTabs.Items.Add(CreateTab(page));
         }

@@ -23,5 +23,7 @@ namespace ZenreVex.Database
         {
             WinningsSummary.Add(data.WinningsSummary);
         }
+
+        public override string ToString() => Player.ToString();
     }
 }

@@ -19,5 +19,10 @@ namespace ZenreVex.Poker
         {
             return new[] { this };
         }
+
+        /// <summary>
+        /// The nickname and its room, as lists show a player: "Hero (PokerStars)".
+        /// </summary>
+        public override string ToString() => $"{Nickname} ({Room})";
     }
 }
