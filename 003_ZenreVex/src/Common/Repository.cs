@@ -56,12 +56,13 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Takes the entity out of the loaded ones and moves its file, when it has one, to
-		/// BinDirectory.
+		/// Takes the entity out of the loaded ones, publishes it as deleted and moves its file, when
+		/// it has one, to BinDirectory.
 		/// </summary>
 		public void DeleteObject(T entity)
 		{
 			RemoveObject(entity);
+			Workflow.EventAggregator.GetEvent<MultiEntityDeleted<T>>().Publish(entity);
 			string file = Path.Combine(entity.PathDirectory ?? PathsProvider.GetAbsoluteDir<T>(), entity.GetFileName());
 			if (!File.Exists(file))
 				return;

@@ -69,6 +69,7 @@ namespace ZenreVex.Config
         {
             NewAlias.Id = IdHelper.GenerateUniqueId();
             AliasRepository.AddObject(NewAlias.SaveEntity());
+            Workflow.EventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Publish(NewAlias);
             NewAlias = null;
             RaisePropertyChanged(nameof(Aliases));
         }
