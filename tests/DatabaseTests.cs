@@ -270,8 +270,16 @@ Seat 3: Cid (big blind) folded before Flop");
         /// </summary>
         internal async Task BuildStats(params string[] hands)
         {
+            await BuildStats(new[] { VpipFilter() }, hands);
+        }
+
+        /// <summary>
+        /// Imports the hands and builds their statistics with the filters given.
+        /// </summary>
+        internal async Task BuildStats(IEnumerable<Filter> filters, params string[] hands)
+        {
             await ImportFiles(string.Join("\n\n\n", hands));
-            RegisterStatisticsServices();
+            RegisterStatisticsServices(filters);
             BuildUnbuiltHands();
         }
 
@@ -281,7 +289,7 @@ Seat 3: Cid (big blind) folded before Flop");
                 ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
         }
 
-        static void RegisterStatisticsServices()
+        static void RegisterStatisticsServices(IEnumerable<Filter> filters = null)
         {
             // The badges cache reads the badge repository once, when it is first created.
             if (Workflow.Get<Repository<Badge>>() == null)
@@ -289,18 +297,29 @@ Seat 3: Cid (big blind) folded before Flop");
             new DatabaseModule().Initialize();
             new ImportModule().Initialize();
             Workflow.RegisterInstance<IEncryptedMessageSender>(new NoLicenceAnswers());
+            var repository = new Repository<Filter>();
+            foreach (var filter in filters ?? new[] { VpipFilter() })
+                repository.AddObject(filter);
+            Workflow.RegisterInstance(repository);
+        }
+
+        static Filter VpipFilter()
+        {
             var vpip = new Filter { Id = 1, Name = "VPIP" };
             var preflop = new StreetFilterOptions { Street = Streets.Preflop };
             foreach (var villainRaises in new[] { false, true })
                 foreach (var type in new[] { ActionTypes.Call, ActionTypes.Raise })
                     preflop.ActionRows.Add(new ActionRow { Actions = (villainRaises ? new[] { new ActionInFilter(ActionTypes.Raise, false) } : new ActionInFilter[0]).Append(new ActionInFilter(type, true)).ToList() });
             vpip.Streets.Add(preflop);
-            var filters = new Repository<Filter>();
-            filters.AddObject(vpip);
-            Workflow.RegisterInstance(filters);
+            return vpip;
         }
 
-        static StatData Vpip(string nickname) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(1, 0);
+        /// <summary>
+        /// The player's statistics of the filter, built for no game type; null when none were.
+        /// </summary>
+        internal static StatData Stat(string nickname, int filterId) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(filterId, 0);
+
+        static StatData Vpip(string nickname) => Stat(nickname, 1);
 
         [Fact]
         public async Task StatisticsAreBuiltFromTheImportedHandsAndCleared()
