@@ -16,7 +16,7 @@ namespace ZenreVex.Import
 	/// opportunity when the hand reaches that action's turn, and the case when the player makes
 	/// it.
 	/// </summary>
-	public class FilterCheckProxy
+	public partial class FilterCheckProxy
 	{
 		public readonly Filter Filter;
 
