@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -148,6 +149,49 @@ namespace CalsaLia.Tests
 
             Assert.Equal(new[] { "lost", "reconnected" }, events);
             Assert.NotNull(messageSender.Decryptor);
+        }
+
+        [Fact]
+        public void ComponentLoadStartsTheBundledServerAndConnectsToIt()
+        {
+            // A stand-in pg_ctl for the bundled server's: it is not running, and starting it
+            // succeeds; the server is this machine's.
+            var bin = Path.Combine(configDir, "pgsql", "bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "pg_ctl"), "#!/bin/sh\necho \"$@\" >> \"$(dirname \"$0\")/calls\"\n[ \"$1\" = start ]\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "pg_ctl")).WaitForExit();
+            PgBundledServerHelper.PgsqlBinDirectory = bin;
+            var config = ConfigDbServer.I;
+            config.IsUsingCustomServer = false;
+            config.BundledServerPort = DatabaseTests.Server.Port;
+            config.BundledServerUser = DatabaseTests.Server.User;
+            config.BundledServerPassword = DatabaseTests.Server.Password;
+            config.BundledServerDatabaseName = databaseName;
+            config.Save();
+            config.Load();
+            PgDatabaseHelper.CreateDatabase(config.ServerConnection, databaseName);
+            ConnectionProvider.IConnectionProvider = null;
+            // The start logs the program's version, read from the program in the working folder.
+            File.WriteAllText(Path.Combine(configDir, "CalsaLia.exe"), "");
+            string workingFolder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = configDir;
+            try
+            {
+                Loader.ComponentLoad();
+            }
+            catch (TypeLoadException) when (Type.GetType("Mono.Runtime") != null)
+            {
+                // The modules it initializes last load WPF types, which Mono does not have.
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingFolder;
+            }
+
+            Assert.Contains($"-p {DatabaseTests.Server.Port}", File.ReadAllLines(Path.Combine(bin, "calls")).Single(x => x.StartsWith("start ")));
+            Assert.Equal(databaseName, "SELECT current_database()".ExecuteQuery(r => r.GetString(0)).Single());
+            // The bundled connection names the server "localhost": its pool is not the one Dispose clears.
+            Npgsql.NpgsqlConnection.ClearAllPools();
         }
     }
 }

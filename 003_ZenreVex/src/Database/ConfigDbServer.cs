@@ -24,7 +24,7 @@ namespace ZenreVex.Database
 	    public ServerConnection BundledServerConnection;
 
         [ProtoMember(1)]
-        public string BundledServerDatabaseName;
+        public string BundledServerDatabaseName = "calsalia";
 
 		[ProtoMember(2)]
 		public bool IsUsingCustomServer;
@@ -37,6 +37,19 @@ namespace ZenreVex.Database
 
 	    [ProtoMember(5)]
 	    public string CustomDataDirectory;
+
+	    /// <summary>
+	    /// The port the bundled server is started on, and as whom the program connects to it:
+	    /// BundledServerConnection is made of them on each run.
+	    /// </summary>
+	    [ProtoMember(6)]
+	    public int BundledServerPort = 5433;
+
+	    [ProtoMember(7)]
+	    public string BundledServerUser = "postgres";
+
+	    [ProtoMember(8)]
+	    public string BundledServerPassword = "";
 
 	    public ServerConnection ServerConnection => IsUsingCustomServer ? CustomServerConnection : BundledServerConnection;
 
@@ -69,7 +82,10 @@ namespace ZenreVex.Database
                 File.Move(pathOld, Path);
             }
 
-            return base.Load();
+            base.Load();
+            // The bundled server runs on this machine.
+            BundledServerConnection = new ServerConnection { Host = "localhost", Port = BundledServerPort, User = BundledServerUser, Password = BundledServerPassword };
+            return this;
         }
 
 		/// <summary>
