@@ -106,6 +106,8 @@ namespace ZenreVex.Import
 			opp = CaseStreet != null || isCase;
 			if (!opp)
 				return null;
+			if (!HitsHandStrength(hand, player, ref isCase))
+				return null;
 
 			var allActions = hand.StreetDatas.SelectMany(x => x.Actions).ToList();
 			int hitedIndex = hitedAction == null ? -1 : allActions.IndexOf(hitedAction);
@@ -277,8 +279,6 @@ namespace ZenreVex.Import
 		{
 			if (Filter.IsStreetsOR)
 				throw new NotSupportedException($"Streets of filter {Filter.Name} combined with OR are not checked on hands");
-			if (!Filter.HandStregth.IsFullPreflopRange || Filter.HandStregth.Card.Items.Count > 0)
-				throw new NotSupportedException($"The hand strength of filter {Filter.Name} is not checked on hands");
 			if (Filter.Streets.Any(x => x.StreetDetails?.InitialPlayersCountRange != null || x.StreetDetails?.InitialPotRange != null))
 				throw new NotSupportedException($"The street details of filter {Filter.Name} are not checked on hands");
 

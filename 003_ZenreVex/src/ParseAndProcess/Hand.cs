@@ -474,6 +474,7 @@ namespace ZenreVex.ParseAndProcess
             if (regHelper == null)
                 throw new ArgumentNullException(nameof(regHelper));
 
+            handStrengthAnalyzer = null;
             int n = Players.Count;
             var indexByNickname = new Dictionary<string, int>();
             for (int i = 0; i < n; i++)
@@ -1024,6 +1025,13 @@ namespace ZenreVex.ParseAndProcess
         /// Every board card dealt in the hand.
         /// </summary>
         public Board Board => new Board(string.Concat(GetBoardCards(Streets.River).Select(x => x.Abbreviation)));
+
+        private HandStrengthAnalyzer handStrengthAnalyzer;
+
+        /// <summary>
+        /// The players' hand values and board textures, worked out once after Process.
+        /// </summary>
+        public HandStrengthAnalyzer HandStrengthAnalyzer => handStrengthAnalyzer ?? (handStrengthAnalyzer = new HandStrengthAnalyzer(this));
 
         /// <summary>
         /// Board cards dealt up to and including the street.

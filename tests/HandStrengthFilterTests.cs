@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+using Xunit;
+
+namespace CalsaLia.Tests
+{
+    public class HandStrengthFilterTests
+    {
+        /// <summary>
+        /// Ann raises on the button with 9c9d, Cid calls from the big blind with 7h2h; Ann bets on
+        /// the flop, Cid calls, both check to the showdown on a Ks turn and a 3s river.
+        /// </summary>
+        static string Hand(long gameNumber, string flop, double bet)
+        {
+            string pot = (0.65 + 2 * bet).ToString("0.##", CultureInfo.InvariantCulture);
+            string amount = bet.ToString("0.##", CultureInfo.InvariantCulture);
+            return $@"PokerStars Hand #{gameNumber}:  Hold'em No Limit ($0.05/$0.1 USD) - 2020/05/01 12:30:45
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Ann ($10 in chips)
+Seat 2: Bob ($10 in chips)
+Seat 3: Cid ($10 in chips)
+Bob: posts small blind $0.05
+Cid: posts big blind $0.1
+*** HOLE CARDS ***
+Ann: raises $0.2 to $0.3
+Bob: folds
+Cid: calls $0.2
+*** FLOP *** [{flop}]
+Cid: checks
+Ann: bets ${amount}
+Cid: calls ${amount}
+*** TURN *** [{flop}] [Ks]
+Cid: checks
+Ann: checks
+*** RIVER *** [{flop} Ks] [3s]
+Cid: checks
+Ann: checks
+*** SHOW DOWN ***
+Ann: shows [9c 9d] (three of a kind, Nines)
+Cid: shows [7h 2h] (a hand)
+Ann collected ${pot} from pot
+*** SUMMARY ***
+Total pot ${pot} | Rake $0
+Board [{flop} Ks 3s]
+Seat 1: Ann (button) showed [9c 9d] and won (${pot})
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) showed [7h 2h] and lost";
+        }
+
+        static readonly string[] Hands = { Hand(1001, "9h 7d 2c", 0.3), Hand(1002, "Ah 9h 2c", 0.6) };
+
+        static HandStrengthCardOperator Op(HandStrengthOperators op) => new HandStrengthCardOperator { Operator = op };
+
+        static readonly HandStrengthCardCell AceHighFlop = new HandStrengthCardCell { FlopBoardMask = FlopBoard.HighCardA };
+
+        [Fact]
+        public async Task AHandStrengthCountsThePlayersInItsRangeWhoseHandMeetsItsCards()
+        {
+            // Not an ace-high flop, and a set or two pair; of the pocket pairs only nines.
+            int nines = new PocketCards("9c9d").GetPreflopCellNmb();
+            var filter = new Filter { Id = 2, Name = "sets" };
+            filter.HandStregth.PreflopRange = Enumerable.Range(0, 169).Select(x => x == nines).ToArray();
+            filter.HandStregth.IsFullPreflopRange = false;
+            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not), AceHighFlop, Op(HandStrengthOperators.And),
+                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { filter }, Hands);
+
+                // Ann's set and Cid's two pair count on 9h7d2c only; Cid's 72 is out of the range
+                // and Bob's cards are unknown.
+                Assert.Equal((1, 1), (DatabaseTests.Stat("Ann", 2).Cases, DatabaseTests.Stat("Ann", 2).Opportunities));
+                Assert.Equal((0, 1), (DatabaseTests.Stat("Cid", 2).Cases, DatabaseTests.Stat("Cid", 2).Opportunities));
+                Assert.Equal(0, DatabaseTests.Stat("Bob", 2)?.Opportunities ?? 0);
+            }
+        }
+    }
+}
