@@ -59,6 +59,17 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
 
         static readonly HandStrengthCardCell AceHighFlop = new HandStrengthCardCell { FlopBoardMask = FlopBoard.HighCardA };
 
+        /// <summary>
+        /// The player raises preflop and bets the flop.
+        /// </summary>
+        static Filter Cbet()
+        {
+            var filter = new Filter { Id = 3, Name = "cbet" };
+            filter.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, true) } } } });
+            filter.Streets.Add(new StreetFilterOptions { Street = Streets.Flop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Bet, true) } } } });
+            return filter;
+        }
+
         [Fact]
         public async Task AHandStrengthCountsThePlayersInItsRangeWhoseHandMeetsItsCards()
         {
@@ -79,6 +90,27 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
                 Assert.Equal((1, 1), (DatabaseTests.Stat("Ann", 2).Cases, DatabaseTests.Stat("Ann", 2).Opportunities));
                 Assert.Equal((0, 1), (DatabaseTests.Stat("Cid", 2).Cases, DatabaseTests.Stat("Cid", 2).Opportunities));
                 Assert.Equal(0, DatabaseTests.Stat("Bob", 2)?.Opportunities ?? 0);
+            }
+        }
+
+        [Fact]
+        public async Task ABoardGroupCountsTheHandsOnItsBoards()
+        {
+            var aceHigh = new Filter { Id = 21, Name = "ace high" };
+            aceHigh.HandStregth.Card.Items.Add(AceHighFlop);
+            var groups = new Repository<FilterGroup>();
+            groups.AddObject(new FilterGroup { Id = 31, Name = "A high", Abbreviation = "A", FilterId = aceHigh.Id });
+            Workflow.RegisterInstance(groups);
+            var cbet = Cbet();
+            cbet.BoardGroupsIds.Add(31);
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { cbet, aceHigh }, Hands);
+
+                Assert.Equal(2, DatabaseTests.Stat("Ann", 3).Cases);
+                var boardGroup = DatabaseTests.Stat("Ann", 3).GetBoardGroupStatData(31);
+                Assert.Equal((1, 1), (boardGroup.Cases, boardGroup.Opportunites));
             }
         }
     }

@@ -35,14 +35,7 @@ namespace ZenreVex.Import
 			if (checkData == null)
 				return;
 
-			if (node.Filter.GroupsIds.Count > 0)
-			{
-				checkData.HitedGroups = filterGroups
-					.Where(x => node.Filter.GroupsIds.Contains(x.FilterGroup.Id) && x.FilterCheckProxy.Check(hand, player)?.HitCaseOpp.Case == true)
-					.Select(x => x.ShortId)
-					.ToList();
-			}
-
+			node.FilterCheckProxy.CheckGroups(checkData, filterGroups);
 			filterDatas[node.Filter.Id] = checkData;
 			node.ChildNodesOpp.ForEach(x => CheckNode(x, hand, player, filterGroups, filterDatas));
 			if (checkData.HitCaseOpp.Case)

@@ -28,7 +28,8 @@ namespace ZenreVex.Model
 		public Dictionary<HandOptionParameters, double> HandOptions;
 
 		/// <summary>
-		/// Ids of the board groups the postflop diagram of this filter is split into.
+		/// Ids of the board groups the postflop diagram of this filter is split into; empty means
+		/// the groups set in ConfigPostflopDiagram.
 		/// </summary>
 		[ProtoMember(3)]
 		public List<int> GroupsIds;
@@ -279,22 +280,34 @@ namespace ZenreVex.Model
 			if (BoardGroupsIds.Count > 0)
 				return BoardGroupsIds;
 
+			return GetStreetGroupIds(ConfigBoardGroups.I.FlopGroups, ConfigBoardGroups.I.TurnGroups, ConfigBoardGroups.I.RiverGroups);
+		}
+
+		/// <summary>
+		/// The filter's own postflop diagram groups, or the groups ConfigPostflopDiagram sets for
+		/// the filter's street when it has none; none for a preflop filter.
+		/// </summary>
+		public List<int> GetPostflopGroupsIds()
+		{
+			if (GroupsIds.Count > 0)
+				return GroupsIds;
+
+			return GetStreetGroupIds(ConfigPostflopDiagram.I.FlopGroups, ConfigPostflopDiagram.I.TurnGroups, ConfigPostflopDiagram.I.RiverGroups);
+		}
+
+		private List<int> GetStreetGroupIds(List<int> flopGroups, List<int> turnGroups, List<int> riverGroups)
+		{
 			switch (GetCaseStreet())
 			{
 				case Poker.Streets.Flop:
-					return ConfigBoardGroups.I.FlopGroups;
+					return flopGroups;
 				case Poker.Streets.Turn:
-					return ConfigBoardGroups.I.TurnGroups;
+					return turnGroups;
 				case Poker.Streets.River:
-					return ConfigBoardGroups.I.RiverGroups;
+					return riverGroups;
 				default:
 					return new List<int>();
 			}
-		}
-
-		public List<int> GetPostflopGroupsIds()
-		{
-			return GroupsIds;
 		}
 	}
 }
