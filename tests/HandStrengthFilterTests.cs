@@ -113,5 +113,23 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
                 Assert.Equal((1, 1), (boardGroup.Cases, boardGroup.Opportunites));
             }
         }
+
+        [Fact]
+        public async Task ABetSizeCountsTheBetsMadeInItAndThoseThatCouldBe()
+        {
+            var cbet = Cbet();
+            var small = new BetSizingOption { ActionType = ActionTypes.Bet, HandStage = HandStage.Postflop, ToPot = true,
+                AmountRange = new Range(0, 0.6), StacksizeToXRange = new Range(0, double.PositiveInfinity), Description = "up to 60% pot" };
+            cbet.BetSizing.BetSizingOptions.Add(small);
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { cbet }, Hands);
+
+                // 0.3 into 0.65 is in the size, 0.6 is not but could have been.
+                var sizing = DatabaseTests.Stat("Ann", 3).BetSizingDataSet.GetStatValue(small.IdShort);
+                Assert.Equal((1, 2), (sizing.Cases, sizing.Opps));
+            }
+        }
     }
 }
