@@ -106,6 +106,8 @@ namespace ZenreVex.Import
 			opp = CaseStreet != null || isCase;
 			if (!opp)
 				return null;
+			if (!HitsHandStrength(hand, player, ref isCase))
+				return null;
 
 			var allActions = hand.StreetDatas.SelectMany(x => x.Actions).ToList();
 			int hitedIndex = hitedAction == null ? -1 : allActions.IndexOf(hitedAction);
@@ -122,7 +124,8 @@ namespace ZenreVex.Import
 				NextVillainsAction = hitedIndex < 0 ? null : allActions.Skip(hitedIndex + 1).FirstOrDefault(x => x.Nickname != player.Nickname),
 				LastHerosActionTypeInFilter = CaseStreet == null ? (ActionTypes?)null : Filter.GetAllPlayerActions(CaseStreet.Value).Last().Type,
 				AmountWon = player.AmountWonInHand,
-				ActionProfit = hitedAction == null ? player.AmountWonInHand : player.AmountWonInHand + hitedAction.InvestedBeforeAction
+				ActionProfit = hitedAction == null ? player.AmountWonInHand : player.AmountWonInHand + hitedAction.InvestedBeforeAction,
+				BetSizingData = GetBetSizingData(hand, player, hitedAction, isCase)
 			};
 		}
 
@@ -277,8 +280,6 @@ namespace ZenreVex.Import
 		{
 			if (Filter.IsStreetsOR)
 				throw new NotSupportedException($"Streets of filter {Filter.Name} combined with OR are not checked on hands");
-			if (!Filter.HandStregth.IsFullPreflopRange || Filter.HandStregth.Card.Items.Count > 0)
-				throw new NotSupportedException($"The hand strength of filter {Filter.Name} is not checked on hands");
 			if (Filter.Streets.Any(x => x.StreetDetails?.InitialPlayersCountRange != null || x.StreetDetails?.InitialPotRange != null))
 				throw new NotSupportedException($"The street details of filter {Filter.Name} are not checked on hands");
 
