@@ -45,10 +45,38 @@ namespace ZenreVex.ParseAndProcess
         public List<string> VillainsLeftInHand { get; internal set; }
 
         /// <summary>
+        /// Those of VillainsLeftInHand who had called, bet or raised preflop before this action.
+        /// </summary>
+        public List<string> VpipedVillainsLeftInHand { get; internal set; }
+
+        /// <summary>
+        /// The chips the player had behind before the action, in big blinds, in M and to the pot
+        /// the street began with.
+        /// </summary>
+        public double StacksizeInBB { get; internal set; }
+
+        public double StacksizeInM { get; internal set; }
+
+        public double StacksizeToInitialPot { get; internal set; }
+
+        /// <summary>
         /// The player faced a bet (or the blinds) and had chips beyond the call, and an opponent
         /// who was not all-in could still answer; in limit games the bets were not capped yet.
         /// </summary>
         public bool IsRaisePossible { get; internal set; }
+
+        /// <summary>
+        /// A raise was possible and the smallest one would not have left the player almost all-in.
+        /// </summary>
+        public bool IsRaiseNotAllinPossible { get; internal set; }
+
+        /// <summary>
+        /// The player faced a bet whose call leaves him almost all-in (IsCallAllinPossible) or
+        /// does not (IsCallNotAllinPossible).
+        /// </summary>
+        public bool IsCallAllinPossible { get; internal set; }
+
+        public bool IsCallNotAllinPossible { get; internal set; }
 
         /// <summary>
         /// After the bet, raise or call the player's chips left are at most a tenth of the pot,
@@ -67,6 +95,8 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public double EffPotBeforeAction { get; internal set; }
 
+        public double PotBeforeActionInBB { get; internal set; }
+
         public double EffStacksizeInBB { get; internal set; }
 
         /// <summary>
@@ -80,10 +110,36 @@ namespace ZenreVex.ParseAndProcess
         public double EffStacksizeToPrevAction { get; internal set; }
 
         /// <summary>
+        /// The effective stack divided by the pot before the action and by the pot the street
+        /// began with.
+        /// </summary>
+        public double EffStacksizeToPot { get; internal set; }
+
+        public double EffStacksizeToInitialPot { get; internal set; }
+
+        /// <summary>
+        /// The effective stack against VpipedVillainsLeftInHand only; 0 when there are none.
+        /// </summary>
+        public double EffStacksizeAmongVpipedInBB { get; internal set; }
+
+        public double EffStacksizeAmongVpipedInM { get; internal set; }
+
+        /// <summary>
         /// The bet or raise amount, limited to what an opponent could match, divided by the pot
         /// before the action.
         /// </summary>
         public double AmountToPot { get; internal set; }
+
+        /// <summary>
+        /// AmountEff divided by the pot the street began with.
+        /// </summary>
+        public double AmountToInitialPot { get; internal set; }
+
+        /// <summary>
+        /// The chips the action puts in, as AmountEff counts them, divided by the effective stack:
+        /// 1 for all-in.
+        /// </summary>
+        public double BetSizeToEffStack { get; internal set; }
 
         /// <summary>
         /// A bet or raise cut to what the opponents can still cover; other actions' amount.

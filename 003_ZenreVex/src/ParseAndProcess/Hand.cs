@@ -506,6 +506,7 @@ namespace ZenreVex.ParseAndProcess
             var lastActionStreet = new Streets[n];
             var allinStreet = new Streets?[n];
             var facing = new PreflopActionFacing?[n];
+            var vpiped = new bool[n];
 
             double Put(int i, double amount)
             {
@@ -595,9 +596,13 @@ namespace ZenreVex.ParseAndProcess
                     double toCall = Math.Min(Math.Max(currentBet - streetBet[p], 0), stack[p]);
                     double pot = invested.Sum();
                     var opponents = Enumerable.Range(0, n).Where(o => o != p && dealtIn[o] && !folded[o]).ToList();
+                    var vpipedOpponents = opponents.Where(o => vpiped[o]).ToList();
                     double maxOpponentCover = opponents.Count == 0 ? 0 : opponents.Max(o => stack[o] + streetBet[o]);
                     bool canBeAnswered = opponents.Any(o => stack[o] > ChipsEpsilon);
-                    double effStacksize = Math.Max(0, Math.Min(stack[p], maxOpponentCover - streetBet[p]));
+                    double EffStacksizeAgainst(List<int> villains) => villains.Count == 0 ? 0 : Math.Max(0, Math.Min(stack[p], villains.Max(o => stack[o] + streetBet[o]) - streetBet[p]));
+                    bool LeavesAlmostAllin(double put) => stack[p] - put <= AlmostAllinPotShare * (pot + put);
+                    double effStacksize = EffStacksizeAgainst(opponents);
+                    double effStacksizeAmongVpiped = EffStacksizeAgainst(vpipedOpponents);
                     double previousAmount = previousNonFold?.Amount ?? 0;
                     double amountEff = action.Type == ActionTypes.Bet || action.Type == ActionTypes.Raise
                         ? Math.Min(action.Amount, maxOpponentCover)
@@ -608,12 +613,24 @@ namespace ZenreVex.ParseAndProcess
                     action.AmountToCall = toCall;
                     action.InvestedBeforeAction = invested[p];
                     action.VillainsLeftInHand = opponents.Select(o => Players[o].Nickname).ToList();
+                    action.VpipedVillainsLeftInHand = vpipedOpponents.Select(o => Players[o].Nickname).ToList();
+                    action.StacksizeInBB = Ratio(stack[p], BBAmount);
+                    action.StacksizeInM = Ratio(stack[p], m);
+                    action.StacksizeToInitialPot = Ratio(stack[p], streetData.InitialPot);
                     action.EffStacksize = effStacksize;
                     action.EffPotBeforeAction = pot;
+                    action.PotBeforeActionInBB = Ratio(pot, BBAmount);
                     action.EffStacksizeInBB = Ratio(effStacksize, BBAmount);
                     action.EffStacksizeInM = Ratio(effStacksize, m);
                     action.EffStacksizeToPrevAction = Ratio(effStacksize, previousAmount);
+                    action.EffStacksizeToPot = Ratio(effStacksize, pot);
+                    action.EffStacksizeToInitialPot = Ratio(effStacksize, streetData.InitialPot);
+                    action.EffStacksizeAmongVpipedInBB = Ratio(effStacksizeAmongVpiped, BBAmount);
+                    action.EffStacksizeAmongVpipedInM = Ratio(effStacksizeAmongVpiped, m);
                     action.AmountToPot = Ratio(amountEff, pot);
+                    action.AmountToInitialPot = Ratio(amountEff, streetData.InitialPot);
+                    // A raise states the total, so the chips already bet on the street come off.
+                    action.BetSizeToEffStack = Ratio(action.Type == ActionTypes.Raise ? amountEff - streetBet[p] : amountEff, effStacksize);
                     action.AmountEff = amountEff;
                     action.AmountEffInBB = Ratio(amountEff, BBAmount);
                     action.AmountEffInM = Ratio(amountEff, m);
@@ -626,6 +643,9 @@ namespace ZenreVex.ParseAndProcess
                     action.PossibleRaiseAmountRange = action.IsRaisePossible
                         ? GetPossibleRaiseRange(street, currentBet, lastRaise, streetBet[p], stack[p], pot)
                         : new Range();
+                    action.IsRaiseNotAllinPossible = action.IsRaisePossible && !LeavesAlmostAllin(action.PossibleRaiseAmountRange.Left - streetBet[p]);
+                    action.IsCallAllinPossible = toCall > ChipsEpsilon && LeavesAlmostAllin(toCall);
+                    action.IsCallNotAllinPossible = toCall > ChipsEpsilon && !LeavesAlmostAllin(toCall);
 
                     if (isPreflop && facing[p] == null)
                         facing[p] = ToPreflopActionFacing(preflopRaises, preflopCalled);
@@ -670,6 +690,7 @@ namespace ZenreVex.ParseAndProcess
                     }
 
                     bool putChips = action.Type != ActionTypes.Fold && action.Type != ActionTypes.Check;
+                    vpiped[p] |= isPreflop && putChips;
                     action.IsAlmostAllin = putChips && stack[p] <= AlmostAllinPotShare * invested.Sum();
                     if (action.IsAlmostAllin && allinStreet[p] == null)
                         allinStreet[p] = street;
