@@ -154,7 +154,7 @@ namespace ZenreVex.Import
 					if (!expected.IsPlayersAction || (expected.Positions & player.Position) == 0)
 						return RowResult.Broken;
 
-					bool hits = ActionHits(expected, action);
+					bool hits = ActionHits(expected, action, hand, actor);
 					if (k == caseIndex)
 					{
 						hitedAction = action;
@@ -168,7 +168,7 @@ namespace ZenreVex.Import
 
 					k++;
 				}
-				else if (!expected.IsPlayersAction && (expected.Positions & actor.Position) != 0 && ActionHits(expected, action))
+				else if (!expected.IsPlayersAction && (expected.Positions & actor.Position) != 0 && ActionHits(expected, action, hand, actor))
 				{
 					k++;
 				}
@@ -183,7 +183,7 @@ namespace ZenreVex.Import
 			return k > caseIndex && caseIndex >= 0 ? RowResult.Opp : RowResult.Broken;
 		}
 
-		private static bool ActionHits(ActionInFilter expected, ActionInHand action)
+		private static bool ActionHits(ActionInFilter expected, ActionInHand action, Hand hand, PlayerInHand actor)
 		{
 			var type = action.Type == ActionTypes.CallBBV1 ? ActionTypes.Call : action.Type;
 			if (expected.Type != type)
@@ -191,14 +191,14 @@ namespace ZenreVex.Import
 
 			foreach (var par in expected.Pars)
 			{
-				if (!ParameterHits(par.Key, par.Value, action))
+				if (!ParameterHits(par.Key, par.Value, action, hand, actor))
 					return false;
 			}
 
 			return true;
 		}
 
-		private static bool ParameterHits(ActionParameters parameter, double value, ActionInHand action)
+		private static bool ParameterHits(ActionParameters parameter, double value, ActionInHand action, Hand hand, PlayerInHand actor)
 		{
 			switch (parameter)
 			{
@@ -237,7 +237,7 @@ namespace ZenreVex.Import
 				case ActionParameters.EffStacksizeToPrevActionRight:
 					return action.EffStacksizeToPrevAction <= value;
 				default:
-					throw new NotSupportedException($"Action parameter {parameter} is not checked on hands");
+					return ParameterHitsInHand(parameter, value, action, hand, actor);
 			}
 		}
 
@@ -286,8 +286,6 @@ namespace ZenreVex.Import
 			{
 				if (action.PlayerId != 0 || action.StatRanges.Count > 0)
 					throw new NotSupportedException($"Player ids and stat ranges of filter {Filter.Name} are not checked on hands");
-				foreach (var par in action.Pars)
-					ParameterHits(par.Key, par.Value, new ActionInHand());
 			}
 
 			foreach (var option in Filter.HandOptions)
