@@ -62,14 +62,17 @@ Cid: posts big blind $0.1
         {
             var outOfPosition = Filter(11, new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true).SetPar(ActionParameters.IsOutOfPositionToEveryone));
             var inPositionToVpiped = Filter(12, new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true).SetPar(ActionParameters.IsInPositionPostflopToAllVpiped));
+            // A flag holding 0 asks for its opposite.
+            var notOutOfPosition = Filter(13, new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true).SetPar(ActionParameters.IsOutOfPositionToEveryone, 0));
             using (var database = new DatabaseTests())
             {
-                await database.BuildStats(new[] { outOfPosition, inPositionToVpiped }, BlindsCall,
+                await database.BuildStats(new[] { outOfPosition, inPositionToVpiped, notOutOfPosition }, BlindsCall,
                     Hand(2002, "Dan: raises $0.2 to $0.3", "Ann: calls $0.3", "Bob: folds", "Cid: folds", "*** FLOP *** [2c 7d 9h]", "Dan: bets $0.4", "Ann: folds"));
 
                 // The small blind acts first after the flop; the big blind acts after him only.
                 Assert.Equal(new[] { (0, 1), (1, 2), (0, 2) }, new[] { "Ann", "Bob", "Cid" }.Select(x => CasesOpps(x, outOfPosition)));
                 Assert.Equal(new[] { (1, 1), (0, 2), (0, 2) }, new[] { "Ann", "Bob", "Cid" }.Select(x => CasesOpps(x, inPositionToVpiped)));
+                Assert.Equal(new[] { (1, 1), (0, 2), (1, 2) }, new[] { "Ann", "Bob", "Cid" }.Select(x => CasesOpps(x, notOutOfPosition)));
             }
         }
 

@@ -12,8 +12,7 @@ namespace ZenreVex.Import
 	{
 		/// <summary>
 		/// The action parameters ParameterHits leaves to this file, checked on the action, its actor
-		/// and the hand. A flag is set by its presence whatever its value, as the filter editor
-		/// reads it. Positions are the order of acting after the flop.
+		/// and the hand. Positions are the order of acting after the flop.
 		/// </summary>
 		private static bool ParameterHitsInHand(ActionParameters parameter, double value, ActionInHand action, Hand hand, PlayerInHand actor)
 		{

@@ -194,7 +194,10 @@ namespace ZenreVex.Import
 
 			foreach (var par in expected.Pars)
 			{
-				if (!ParameterHits(par.Key, par.Value, action, hand, actor))
+				// A flag (the parameters before the ranges) holding 0 asks for its opposite, as the
+				// parameter helpers read it (EnumParametersHelper.GetBool).
+				bool negated = par.Key < ActionParameters.AmountInBBLeft && par.Value == 0;
+				if (ParameterHits(par.Key, par.Value, action, hand, actor) == negated)
 					return false;
 			}
 
