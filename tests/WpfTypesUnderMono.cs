@@ -11,9 +11,10 @@ namespace CalsaLia.Tests
     /// HUD manager keeps its view in a FrameworkElement, a Grid and a Window, so under Mono a
     /// stand-in PresentationFramework with an empty Thickness, TextBlock, Inline, Run,
     /// FrameworkElement, Grid and Window, the two alignment enums, Dock and SystemParameters' screen
-    /// size (telemetry's) is handed in when the real one can't be found; likewise a stand-in
-    /// PresentationCore with an empty KeyEventArgs, which the editor's keyboard scopes (a stat page)
-    /// take. Nothing ever makes one of them.
+    /// size (telemetry's) is handed in when the real one can't be found, with the GridLength of a
+    /// grid logical's columns; likewise a stand-in PresentationCore with an empty KeyEventArgs, which
+    /// the editor's keyboard scopes (a stat page) take, and the Brush a preflop diagram's fields
+    /// hold. Nothing makes one of them but GridLength.Auto.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -33,8 +34,9 @@ namespace CalsaLia.Tests
                     if (presentationCore == null)
                     {
                         presentationCore = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                        presentationCore.DefineDynamicModule("PresentationCore")
-                            .DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
+                        var coreModule = presentationCore.DefineDynamicModule("PresentationCore");
+                        coreModule.DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
+                        coreModule.DefineType("System.Windows.Media.Brush", TypeAttributes.Public).CreateType();
                     }
                     return presentationCore;
                 }
@@ -44,13 +46,26 @@ namespace CalsaLia.Tests
                 {
                     presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
-                    module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType)).CreateType();
+                    // A margin's four sides are dropped.
+                    var thickness = module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType));
+                    thickness.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(double), typeof(double), typeof(double), typeof(double) })
+                        .GetILGenerator().Emit(OpCodes.Ret);
+                    thickness.CreateType();
                     module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
                     var inline = module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Documents.Run", TypeAttributes.Public, inline).CreateType();
                     module.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Controls.Grid", TypeAttributes.Public).CreateType();
                     module.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
+                    // A grid column's width: GridLength.Auto is the empty value.
+                    var gridLength = module.DefineType("System.Windows.GridLength", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType));
+                    var auto = gridLength.DefineMethod("get_Auto", MethodAttributes.Public | MethodAttributes.Static, gridLength, Type.EmptyTypes).GetILGenerator();
+                    auto.DeclareLocal(gridLength);
+                    auto.Emit(OpCodes.Ldloca_S, (byte)0);
+                    auto.Emit(OpCodes.Initobj, gridLength);
+                    auto.Emit(OpCodes.Ldloc_0);
+                    auto.Emit(OpCodes.Ret);
+                    gridLength.CreateType();
                     DefineEnum(module, "System.Windows.HorizontalAlignment", "Left", "Center", "Right", "Stretch");
                     DefineEnum(module, "System.Windows.VerticalAlignment", "Top", "Center", "Bottom", "Stretch");
                     DefineEnum(module, "System.Windows.Controls.Dock", "Left", "Top", "Right", "Bottom");

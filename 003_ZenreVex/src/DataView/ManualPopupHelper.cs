@@ -37,6 +37,9 @@ namespace ZenreVex.DataView
             var window = new PopupWindow(0, 0) { Content = rootView }.ToMoveWindowByLeftMouse();
             PopupHelper.SetIsMainPopup(window, true);
             PopupHelper.SetPlayer(window, data.Player);
+            SaveNotesInWindowHelper.SetEnabled(window, true);
+            SaveNotesInWindowHelper.SetInstance(window, new SaveNotesInWindowHelper(window));
+            SaveNotesInWindowHelper.SetPlayer(window, data.Player);
             window.Show();
             return window;
         }

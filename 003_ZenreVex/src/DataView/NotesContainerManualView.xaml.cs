@@ -55,7 +55,8 @@ namespace ZenreVex.DataView
             this.AddNoteView(this.NewNote(), 0);
             Workflow.Get<Database.PlayerNotesProvider>().QuickNoteAdded.Subscribe(0, this.Player, null, this.OnQuickNoteAdded);
 
-            SaveNotesInWindowHelper.GetInstance(this.FindParentLogical<Window>()).AddNotesContainer(this);
+            // Only popup windows save notes; the HUD's window has no helper.
+            SaveNotesInWindowHelper.GetInstance(this.FindParentLogical<Window>())?.AddNotesContainer(this);
         }
 
         public IEnumerable<NoteManualView> NoteViews

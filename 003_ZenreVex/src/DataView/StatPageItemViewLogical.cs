@@ -51,6 +51,12 @@ namespace ZenreVex.DataView
                 case Popup popup:
                     AddLogicalChild(new PopupViewLogical(popup, data, context));
                     break;
+                case NotesContainer notesContainer:
+                    AddLogicalChild(new NotesContainerViewLogical(notesContainer, data, statPageItem.Bounds.Size));
+                    break;
+                case HandsContainer handsContainer:
+                    AddLogicalChild(new HandsContainerViewLogical(data.Clone().WithStatData(data.GameTypeStatData?.GetStatData(handsContainer.FilterId)), context, statPageItem.Bounds.Size, handsContainer.FilterId.GetFilter()));
+                    break;
             }
         }
 

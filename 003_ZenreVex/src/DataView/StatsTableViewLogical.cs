@@ -318,8 +318,8 @@ namespace ZenreVex.DataView
 
         /// <summary>
         /// Picks a view by content type, and the first match wins. Content with no match, or
-        /// content disabled by the context flags, gets an empty GridLogical. Text content with
-        /// blank text gives null.
+        /// content disabled by the context flags, gets an empty GridLogical, as does text content
+        /// with blank text.
         /// </summary>
         public FrameworkElementLogical GetContentLogicalView(StatsTableCell cell, StatisticsViewData data, StatisticsViewContext context)
         {
@@ -351,7 +351,7 @@ namespace ZenreVex.DataView
 					return new TextCellContentViewLogical(iTextStat, statDataToUse, context) { Margin = GetPadding(cell) }.SetColumnRow(cell.Column, cell.Row, cell.ColumnSpan, cell.RowSpan);
 				}
 				
-				return null;
+				return new GridLogical();
             }
             
 

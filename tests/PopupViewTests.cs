@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Windows;
+using ZenreVex;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using ZenreVex.RangeResearch;
+using Xunit;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Popup, HUD and range research views as their logical trees build them, before any WPF
+    /// element is made.
+    /// </summary>
+    public class PopupViewTests
+    {
+        public PopupViewTests() => WpfTypesUnderMono.Install();
+
+        [Fact]
+        public void APopupPageBuildsItsNotesAndHandsContainersAndABlankTextCell()
+        {
+            var player = "Bob".ToNicknameRoom(Rooms.PokerStars);
+            var notes = new NotesContainer { NoteGroupTitle = "Reads" };
+            var read = new Note { NoteGroupId = notes.NoteGroupId };
+            var data = new StatisticsViewData
+            {
+                Psd = new PlayerStatisticsData { Player = player },
+                PlayerNotes = new PlayerNotes { Player = player, Notes = { new Note { NoteGroupId = Guid.NewGuid() }, read } }
+            };
+            var page = new StatPage { StatPageItems =
+            {
+                new StatPageItem { Content = notes, Bounds = new Rect(0, 0, 400, 300) },
+                new StatPageItem { Content = new HandsContainer(), Bounds = new Rect(400, 0, 600, 600) }
+            } };
+            var context = new StatisticsViewContext { IsMainPopup = true };
+
+            var items = new PopupViewLogical(new Popup(new[] { page }), data, context).Children.Single().Children;
+
+            Assert.Equal(new[] { typeof(NotesContainerViewLogical), typeof(HandsContainerViewLogical) }, items.Select(x => x.FirstChild.GetType()));
+            Assert.Equal(new[] { read }, ((NotesContainerViewLogical)items[0].FirstChild).InitialNotes);
+            // The editor adds blank cells with an empty text content.
+            var blank = new StatsTableCell(0, 0, new TextCellContent());
+            Assert.IsType<GridLogical>(new StatsTableViewLogical(data, context).GetContentLogicalView(blank, data, context));
+        }
+    }
+}
