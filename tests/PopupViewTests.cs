@@ -46,5 +46,19 @@ namespace CalsaLia.Tests
             var blank = new StatsTableCell(0, 0, new TextCellContent());
             Assert.IsType<GridLogical>(new StatsTableViewLogical(data, context).GetContentLogicalView(blank, data, context));
         }
+
+        [Fact]
+        public void AStackSizeCellOutsideAHandShowsNoStackUntilTheHudPublishesOne()
+        {
+            var utg = Hand.FromHandHistory(HandHistoryParserTests.Cash).FindPlayer("Utg");
+            var stacks = new PlayerStacksizeDataChangedEventAggregator();
+            var data = new StatisticsViewData { Psd = new PlayerStatisticsData { Player = "Utg".ToNicknameRoom(Rooms.PokerStars) } };
+            var cell = new StacksizeViewLogical(new StacksizeCellContent(), data, new StatisticsViewContext { StacksizeEventAggregator = stacks });
+            Assert.Equal("--", cell.StatValueString);
+
+            stacks.OnStacksizeDataChanged(utg, Rooms.PokerStars);
+
+            Assert.Equal(("50", true), (cell.StatValueString, cell.RequiresUpdate));
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace ZenreVex.DataView
         /// </summary>
         public override double? GetValue(StatisticsViewData data, StatisticsViewContext context)
         {
-            return data.PlayerInHand.EffStacksizeInBBDynamic;
+            return data.PlayerInHand?.EffStacksizeInBBDynamic;
         }
 
         public override string StatName => "Effective stack size in big blinds";

@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
 
         public override double? GetValue(StatisticsViewData data, StatisticsViewContext context)
         {
-            return data.PlayerInHand.EffStacksizeVsHeroInBBDynamic;
+            return data.PlayerInHand?.EffStacksizeVsHeroInBBDynamic;
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
         /// </summary>
         public override string GetStatValueString(StatisticsViewData data, StatisticsViewContext context)
         {
-            if (!data.PlayerInHand.EffStacksizeVsHeroInBBDynamic.HasValue || data.PlayerInHand.IsHero)
+            if (data.PlayerInHand?.EffStacksizeVsHeroInBBDynamic == null || data.PlayerInHand.IsHero)
                 return "--";
             
             return base.GetStatValueString(data, context);

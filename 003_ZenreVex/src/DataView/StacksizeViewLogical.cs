@@ -20,6 +20,7 @@ namespace ZenreVex.DataView
             this.statCellContent = statCellContent;
             this.context = context;
             Update(statCellContent, data, context);
+            context.StacksizeEventAggregator?.Subscribe(data.Player, PlayerStacksizeDataChangedEventAggregatorOnDataChanged);
         }
         
         private void PlayerStacksizeDataChangedEventAggregatorOnDataChanged(PlayerInHand playerInHand)
@@ -39,8 +40,8 @@ namespace ZenreVex.DataView
         
         public override double? GetValue(StatisticsViewData data, StatisticsViewContext context)
         {
-            // Negative stacks are clamped to 0.
-            return Math.Max(0, data.PlayerInHand.StacksizeInBBDynamic);
+            // Negative stacks are clamped to 0; outside a hand (popups) there is none.
+            return data.PlayerInHand == null ? null : Math.Max(0, data.PlayerInHand.StacksizeInBBDynamic);
         }
 
         public override string GetStatValueString(StatisticsViewData data, StatisticsViewContext context)

@@ -66,12 +66,14 @@ namespace ZenreVex.DataView
         /// <summary>
         /// Tell the views of this player about filter stat, dynamic display data, badge and
         /// expression stat changes; a popup creates them when missing and its clones share them.
+        /// Stack size changes come from the HUD only.
         /// </summary>
         public FiltersDataChangedEventAggregator FilterStatDataEventAggregator;
         public DisplayDataChangedEventAggregator DisplayDataEventAggregator;
         public PlayerBadgeActivatedEventAggregator BadgeActivatedEventAggregator;
         public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;
         public ExpressionStatChangedEventAggregator ExpressionEventAggregator;
+        public PlayerStacksizeDataChangedEventAggregator StacksizeEventAggregator;
 
         public bool IsHerosStatistics => IsHerosStatisticsMode;
 

@@ -100,7 +100,8 @@ namespace ZenreVex.Hud
                 DisplayDataEventAggregator = DisplayDataChangedEventAggregator,
                 BadgeActivatedEventAggregator = new PlayerBadgeActivatedEventAggregator(),
                 BadgeDeactivatedEventAggregator = new PlayerBadgeDeactivatedEventAggregator(),
-                ExpressionEventAggregator = new ExpressionStatChangedEventAggregator()
+                ExpressionEventAggregator = new ExpressionStatChangedEventAggregator(),
+                StacksizeEventAggregator = PlayerStacksizeDataChangedEventAggregator
             };
 
             var menuDeltaParams = new HudDeltaParams(hand.Room, hand.TableSize, hudData.GameType, HudOriginsProvider.HudMenuSeatNmb, Guid.Empty, _statisticsViewContextBase.IsReplayer);
