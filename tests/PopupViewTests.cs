@@ -60,5 +60,24 @@ namespace CalsaLia.Tests
 
             Assert.Equal(("50", true), (cell.StatValueString, cell.RequiresUpdate));
         }
+
+        [Fact]
+        public void WithTheLicenceRefusedARangeResearchReportIsRestrictedAndShowsNoPostflopDiagram()
+        {
+            Assert.Null(LicenseProvider.LicenseInfoAnswer);
+            var report = new RangeReport { CustomPopup = new Popup() };
+            var result = new RangeReportResultViewModel(new RangeReportResult
+            {
+                Header = new RangeReportResultHeader(report, 0, 0, 0, 0, DateTime.Now),
+                Data = new RangeReportResultData()
+            });
+
+            result.Load();
+
+            // A restricted table shows no postflop diagram in its cell.
+            var context = result.StatisticsViewContext;
+            var diagram = new StatsTableCell(0, 0, new PostflopDiagramCellContent());
+            Assert.IsType<GridLogical>(new StatsTableViewLogical(result.StatisticsViewData, context).GetContentLogicalView(diagram, result.StatisticsViewData, context));
+        }
     }
 }

@@ -32,7 +32,10 @@ namespace ZenreVex.DataView
         public PlayerStatisticsData TablePsd;
         public bool IsStatisticsProhibited;
         public bool IsRestrictionsApplied;
-        public bool IsPreflopChartsRestricted;
+        /// <summary>
+        /// The licence's restriction of preflop charts: the restriction the views apply.
+        /// </summary>
+        public bool IsPreflopChartsRestricted { get => IsRestrictionsApplied; set => IsRestrictionsApplied = value; }
         public bool IsDynamicHudEnabled;
 
         /// <summary>

@@ -86,6 +86,7 @@ namespace ZenreVex.RangeResearch
                 IsRangeResearchSingleStatReport = IsCustomStatMode,
                 RangeReseachReport = report,
                 RangeResearchReportCustomFilter = report.CustomFilter,
+                IsPreflopChartsRestricted = LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor)?.IsSymmetric != true,
                 PopupProfile = report.IsCustomPopupReport ? new PopupProfile { Popup = report.CustomPopup } : report.PopupProfileId.GetEntity<PopupProfile>()
             };
             StatisticsViewData = new StatisticsViewData
