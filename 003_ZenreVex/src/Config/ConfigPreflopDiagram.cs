@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common;
 using ProtoBuf;
+using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker.Entities;
 
@@ -29,11 +30,14 @@ namespace ZenreVex.Config
         [ProtoMember(4)]
         public bool SeparateAlternativeRangeInStatInfo;
 
+        /// <summary>
+        /// By default every raise cell is red and every call cell green, whatever its share.
+        /// </summary>
         [ProtoMember(5, OverwriteList = true)]
-        public List<ColorRange> RaiseColorRanges = new List<ColorRange>();
+        public List<ColorRange> RaiseColorRanges = new List<ColorRange> { new ColorRange { Color = "#FFE53935", Range = new Range(0, double.PositiveInfinity) } };
 
         [ProtoMember(6, OverwriteList = true)]
-        public List<ColorRange> CallColorRanges = new List<ColorRange>();
+        public List<ColorRange> CallColorRanges = new List<ColorRange> { new ColorRange { Color = "#FF8BC34A", Range = new Range(0, double.PositiveInfinity) } };
 
         [ProtoMember(7, OverwriteList = true)]
         public List<PreflopRangeGroup> ActionProfitRanges = new List<PreflopRangeGroup>();
