@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.Runtime.CompilerServices;
 using ZenreVex.ParseAndProcess;
 
@@ -33,6 +34,12 @@ namespace ZenreVex.DataView
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return HandViewProps.Hand; }
+        }
+
+        public DateTime DatePlayed
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Hand.DatePlayed; }
         }
 
         /// <summary>
