@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.DataView.Classes;
@@ -110,11 +111,11 @@ namespace CalsaLia.Tests
             try
             {
                 var plot = HandPlotInfo.FromHand(Hand.FromHandHistory(HandHistoryParserTests.Cash));
-                HandPostService.ServerUrl = $"http://127.0.0.1:{port}/hands/";
+                ConfigHandShare.I.ServerUrl = $"http://127.0.0.1:{port}/hands/";
                 string link = await HandPostService.Post(plot.HandHistory);
                 Assert.Equal(plot.HandHistory, new WebClient { Encoding = Encoding.UTF8 }.DownloadString(link));
 
-                HandPostService.ServerUrl = $"http://127.0.0.1:{FreePort()}/hands/";
+                ConfigHandShare.I.ServerUrl = $"http://127.0.0.1:{FreePort()}/hands/";
                 Assert.Null(await HandPostService.Post(plot.HandHistory));
             }
             finally

@@ -2,20 +2,16 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using ZenreVex.Common;
+using ZenreVex.Config;
 
 namespace ZenreVex.DataView.Classes
 {
     /// <summary>
-    /// Shares a hand: posts its history as text to the hand-sharing server, which answers with the
-    /// link to the shared hand.
+    /// Shares a hand: posts its history as text to the hand-sharing server (ConfigHandShare), which
+    /// answers with the link to the shared hand.
     /// </summary>
     public static class HandPostService
     {
-        /// <summary>
-        /// Address the hand histories are posted to.
-        /// </summary>
-        public static string ServerUrl { get; set; } = "http://127.0.0.1:8765/hands/";
-
         /// <summary>
         /// The link the server answers with, or null when posting fails or the answer is blank.
         /// </summary>
@@ -26,13 +22,13 @@ namespace ZenreVex.DataView.Classes
                 using (var client = new WebClient { Encoding = Encoding.UTF8 })
                 {
                     client.Headers[HttpRequestHeader.ContentType] = "text/plain; charset=utf-8";
-                    string answer = await client.UploadStringTaskAsync(ServerUrl, handHistory);
+                    string answer = await client.UploadStringTaskAsync(ConfigHandShare.I.ServerUrl, handHistory);
                     return string.IsNullOrWhiteSpace(answer) ? null : answer.Trim();
                 }
             }
             catch (WebException e)
             {
-                LogSessions.Network?.LogException("Can't post the hand to " + ServerUrl, e);
+                LogSessions.Network?.LogException("Can't post the hand to " + ConfigHandShare.I.ServerUrl, e);
                 return null;
             }
         }
