@@ -32,7 +32,10 @@ namespace ZenreVex.DataView
         public PlayerStatisticsData TablePsd;
         public bool IsStatisticsProhibited;
         public bool IsRestrictionsApplied;
-        public bool IsPreflopChartsRestricted;
+        /// <summary>
+        /// The licence's restriction of preflop charts: the restriction the views apply.
+        /// </summary>
+        public bool IsPreflopChartsRestricted { get => IsRestrictionsApplied; set => IsRestrictionsApplied = value; }
         public bool IsDynamicHudEnabled;
 
         /// <summary>
@@ -66,12 +69,14 @@ namespace ZenreVex.DataView
         /// <summary>
         /// Tell the views of this player about filter stat, dynamic display data, badge and
         /// expression stat changes; a popup creates them when missing and its clones share them.
+        /// Stack size changes come from the HUD only.
         /// </summary>
         public FiltersDataChangedEventAggregator FilterStatDataEventAggregator;
         public DisplayDataChangedEventAggregator DisplayDataEventAggregator;
         public PlayerBadgeActivatedEventAggregator BadgeActivatedEventAggregator;
         public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;
         public ExpressionStatChangedEventAggregator ExpressionEventAggregator;
+        public PlayerStacksizeDataChangedEventAggregator StacksizeEventAggregator;
 
         public bool IsHerosStatistics => IsHerosStatisticsMode;
 
