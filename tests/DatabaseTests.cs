@@ -303,7 +303,7 @@ Seat 3: Cid (big blind) folded before Flop");
             Workflow.RegisterInstance(repository);
         }
 
-        static Filter VpipFilter()
+        internal static Filter VpipFilter()
         {
             var vpip = new Filter { Id = 1, Name = "VPIP" };
             var preflop = new StreetFilterOptions { Street = Streets.Preflop };

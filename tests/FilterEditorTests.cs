@@ -105,7 +105,7 @@ namespace CalsaLia.Tests
             Assert.Equal(new long[] { 1001, 1002 }, raises.Hands.Select(x => x.Hand.GameNumber).OrderBy(x => x));
             Assert.All(raises.Hands, x => Assert.Equal("Ann", x.HitedPlayer));
             Assert.Equal((0, 2, false), (calls.Hands.Count, calls.CheckedHandsCount, calls.HasMoreHands));
-            Assert.NotNull(new TestFilterViewModel(new Filter { IsStreetsOR = true }).Message);
+            Assert.NotNull(new TestFilterViewModel(new Filter { HandOptions = { { (HandOptionParameters)99, 1 } } }).Message);
         }
     }
 }

@@ -115,9 +115,10 @@ namespace CalsaLia.Tests
             var pfr = Filter(2, (Streets.Preflop, new[] { Row(P(ActionTypes.Raise)) }));
             var cbet = Filter(3, (Streets.Preflop, new[] { Row(P(ActionTypes.Raise)) }), (Streets.Flop, new[] { Row(P(ActionTypes.Bet)) }));
             var checkRaise = Filter(4, (Streets.Preflop, new[] { Row(V(ActionTypes.Raise), P(ActionTypes.Call)) }), (Streets.Flop, new[] { Row(P(ActionTypes.Check), V(ActionTypes.Bet), P(ActionTypes.Raise)) }));
-            var byPlayerId = Filter(5, (Streets.Preflop, new[] { Row(new ActionInFilter(ActionTypes.Raise, true) { PlayerId = 7 }) }));
+            var unknownOption = Filter(5, (Streets.Preflop, new[] { Row(P(ActionTypes.Raise)) }));
+            unknownOption.HandOptions.Add((HandOptionParameters)99, 1);
             var filters = new Repository<Filter>();
-            foreach (var filter in new[] { cbet, vpip, pfr, checkRaise, byPlayerId })
+            foreach (var filter in new[] { cbet, vpip, pfr, checkRaise, unknownOption })
                 filters.AddObject(filter);
             Workflow.RegisterInstance(filters);
 
@@ -129,7 +130,7 @@ namespace CalsaLia.Tests
             // A c-bet can only be made by the preflop raiser, so it is checked under that case.
             Assert.Equal(4, graph.FiltersCount);
             Assert.Same(cbet, graph.FindNode(pfr).ChildNodesCase.Single().Filter);
-            Assert.Null(graph.FindNode(byPlayerId));
+            Assert.Null(graph.FindNode(unknownOption));
             string CaseOpp(string player, Filter filter) => datas[player].TryGetValue(filter.Id, out var data)
                 ? (data.HitCaseOpp.Case ? "case" : "opp") : "-";
             Assert.Equal(new[] { "opp", "case", "opp", "case" }, new[] { "Utg", "Btn Guy", "Small", "Big" }.Select(x => CaseOpp(x, vpip)));

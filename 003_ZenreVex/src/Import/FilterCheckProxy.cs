@@ -55,7 +55,9 @@ namespace ZenreVex.Import
 		/// </summary>
 		public CheckFilterData Check(Hand hand, PlayerInHand player)
 		{
-			if (!HitsHandOptions(hand))
+			if (Filter.IsStreetsOR && orStreet == null && Filter.Streets.Count > 1)
+				return CheckStreetsOR(hand, player);
+			if (!HitsHandOptions(hand, player) || !HitsStreetDetails(hand))
 				return null;
 
 			bool opp = true;
@@ -140,6 +142,7 @@ namespace ZenreVex.Import
 		private static RowResult MatchRow(List<ActionInFilter> row, List<ActionInHand> actions, Hand hand, PlayerInHand player, out ActionInHand hitedAction)
 		{
 			hitedAction = null;
+			Dictionary<int, string> playerIds = null;
 			int caseIndex = row.FindLastIndex(x => x.IsPlayersAction);
 			int k = 0;
 			foreach (var action in actions)
@@ -151,7 +154,7 @@ namespace ZenreVex.Import
 				var actor = action.Nickname == player.Nickname ? player : hand.FindPlayer(action.Nickname);
 				if (actor == player)
 				{
-					if (!expected.IsPlayersAction || (expected.Positions & player.Position) == 0)
+					if (!expected.IsPlayersAction || (expected.Positions & player.Position) == 0 || !ActorHits(expected, action, hand, player, ref playerIds))
 						return RowResult.Broken;
 
 					bool hits = ActionHits(expected, action);
@@ -168,7 +171,7 @@ namespace ZenreVex.Import
 
 					k++;
 				}
-				else if (!expected.IsPlayersAction && (expected.Positions & actor.Position) != 0 && ActionHits(expected, action))
+				else if (!expected.IsPlayersAction && (expected.Positions & actor.Position) != 0 && ActionHits(expected, action) && ActorHits(expected, action, hand, player, ref playerIds))
 				{
 					k++;
 				}
@@ -241,12 +244,12 @@ namespace ZenreVex.Import
 			}
 		}
 
-		private bool HitsHandOptions(Hand hand)
+		private bool HitsHandOptions(Hand hand, PlayerInHand player)
 		{
-			return Filter.HandOptions.All(x => HandOptionHits(x.Key, x.Value, hand));
+			return Filter.HandOptions.All(x => HandOptionHits(x.Key, x.Value, hand, player));
 		}
 
-		private static bool HandOptionHits(HandOptionParameters option, double value, Hand hand)
+		private static bool HandOptionHits(HandOptionParameters option, double value, Hand hand, PlayerInHand player)
 		{
 			switch (option)
 			{
@@ -265,7 +268,7 @@ namespace ZenreVex.Import
 				case HandOptionParameters.IsZoom:
 					return hand.IsZoom == (value != 0);
 				default:
-					throw new NotSupportedException($"Hand option {option} is not checked on hands");
+					return OtherHandOptionHits(option, value, hand, player);
 			}
 		}
 
@@ -275,23 +278,17 @@ namespace ZenreVex.Import
 		/// </summary>
 		public void ThrowIfNotSupported()
 		{
-			if (Filter.IsStreetsOR)
-				throw new NotSupportedException($"Streets of filter {Filter.Name} combined with OR are not checked on hands");
 			if (!Filter.HandStregth.IsFullPreflopRange || Filter.HandStregth.Card.Items.Count > 0)
 				throw new NotSupportedException($"The hand strength of filter {Filter.Name} is not checked on hands");
-			if (Filter.Streets.Any(x => x.StreetDetails?.InitialPlayersCountRange != null || x.StreetDetails?.InitialPotRange != null))
-				throw new NotSupportedException($"The street details of filter {Filter.Name} are not checked on hands");
 
 			foreach (var action in StreetRows.SelectMany(x => x.Value).SelectMany(x => x))
 			{
-				if (action.PlayerId != 0 || action.StatRanges.Count > 0)
-					throw new NotSupportedException($"Player ids and stat ranges of filter {Filter.Name} are not checked on hands");
 				foreach (var par in action.Pars)
 					ParameterHits(par.Key, par.Value, new ActionInHand());
 			}
 
 			foreach (var option in Filter.HandOptions)
-				HandOptionHits(option.Key, option.Value, new Hand());
+				HandOptionHits(option.Key, option.Value, new Hand(), new PlayerInHand(null));
 		}
 	}
 }

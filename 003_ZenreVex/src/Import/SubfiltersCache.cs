@@ -8,8 +8,9 @@ namespace ZenreVex.Import
 	/// <summary>
 	/// Which filters are subfilters of which. A filter is a subfilter of another when every hand
 	/// giving it an opportunity gives the other one too: it sets the same hand options and more,
-	/// and the same actions up to the other's case action, where the player acts too. Only
-	/// filters with one line of actions are related this way.
+	/// and the same actions up to the other's case action, where the player acts too, without stat
+	/// ranges there. Only filters with one line of actions, whose streets are not combined with OR
+	/// and set no details, are related this way.
 	/// </summary>
 	public class SubfiltersCache
 	{
@@ -20,7 +21,7 @@ namespace ZenreVex.Import
 			foreach (var filter in filters)
 			{
 				var streets = new FilterCheckProxy(filter).StreetRows;
-				lines[filter] = streets.All(x => x.Value.Count == 1)
+				lines[filter] = !filter.IsStreetsOR && filter.Streets.All(x => x.StreetDetails == null || x.StreetDetails.IsDefault()) && streets.All(x => x.Value.Count == 1)
 					? streets.SelectMany(x => x.Value[0].Select(a => new KeyValuePair<Streets, ActionInFilter>(x.Key, a))).ToList()
 					: null;
 			}
@@ -58,7 +59,7 @@ namespace ZenreVex.Import
 			}
 
 			return subline[caseIndex].Key == line[caseIndex].Key && subline[caseIndex].Value.IsPlayersAction
-			       && (subline[caseIndex].Value.Positions & ~line[caseIndex].Value.Positions) == 0;
+			       && (subline[caseIndex].Value.Positions & ~line[caseIndex].Value.Positions) == 0 && line[caseIndex].Value.StatRanges.Count == 0;
 		}
 
 		/// <summary>

@@ -1,0 +1,111 @@
+using System.Linq;
+using System.Threading.Tasks;
+using ZenreVex.Common;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+using Xunit;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// Hand options, stat ranges and streets combined with OR, checked in statistics building.
+    /// </summary>
+    public class HandOptionTests
+    {
+        static Filter PlayerRaises(int id) => new Filter
+        {
+            Id = id,
+            Name = "Raise " + id,
+            Streets = { new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, true) } } } } }
+        };
+
+        static (int, int)? CasesOpps(string nickname, int filterId)
+        {
+            var stat = DatabaseTests.Stat(nickname, filterId);
+            return stat == null ? ((int, int)?)null : (stat.Cases, stat.Opportunities);
+        }
+
+        [Fact]
+        public async Task PlayersPositionIsTheCheckedPlayersAndMaxBbTheBigBlindOfALockedPack()
+        {
+            var vpip = DatabaseTests.VpipFilter();
+            vpip.HandOptions.Add(HandOptionParameters.PlayersPosition, (double)(Positions.BTN | Positions.BB));
+            vpip.HandOptions.Add(HandOptionParameters.MaxBb, 0.15);
+            using (var database = new DatabaseTests())
+            {
+                // $0.10 and $0.20 big blinds; Ann is on the button, Bob on the small blind, Cid on the big blind.
+                await database.BuildStats(new[] { vpip }, DatabaseTests.Hand(1001), DatabaseTests.Hand(1002, 2));
+
+                Assert.Equal((1, 1), CasesOpps("Ann", vpip.Id));
+                Assert.Equal((0, 1), CasesOpps("Cid", vpip.Id));
+                Assert.Null(CasesOpps("Bob", vpip.Id));
+            }
+        }
+
+        [Fact]
+        public async Task AStatRangeTakesThePlayersStatsBuiltBeforeTheHand()
+        {
+            var vpip = DatabaseTests.VpipFilter();
+            var looseRaise = PlayerRaises(2);
+            looseRaise.Streets[0].ActionRows[0].Actions[0].StatRanges.Add(new FilterStatRange { FilterId = vpip.Id, Range = new Range(50, 100) });
+            // Cid, whose VPIP is 0 by then, raises on the button.
+            string cidRaises = DatabaseTests.Hand(1003).Replace("Ann", "Tmp").Replace("Cid", "Ann").Replace("Tmp", "Cid");
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { vpip, looseRaise }, DatabaseTests.Hand(1001), DatabaseTests.Hand(1002), cidRaises);
+
+                // Ann had no stats at her first raise.
+                Assert.Equal((1, 1), CasesOpps("Ann", looseRaise.Id));
+                Assert.Null(CasesOpps("Cid", looseRaise.Id));
+            }
+        }
+
+        [Fact]
+        public async Task StreetsCombinedWithOrCountAHandMeetingAnyOfThem()
+        {
+            var filter = new Filter
+            {
+                Id = 1,
+                Name = "Call a raise or bet the flop",
+                IsStreetsOR = true,
+                Streets =
+                {
+                    new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true) } } } },
+                    new StreetFilterOptions { Street = Streets.Flop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Bet, true) } } } }
+                }
+            };
+            const string flopBet = @"PokerStars Hand #1002:  Hold'em No Limit ($0.05/$0.1 USD) - 2020/05/01 12:31:45
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Ann ($10 in chips)
+Seat 2: Bob ($10 in chips)
+Seat 3: Cid ($10 in chips)
+Bob: posts small blind $0.05
+Cid: posts big blind $0.1
+*** HOLE CARDS ***
+Ann: raises $0.2 to $0.3
+Bob: folds
+Cid: calls $0.2
+*** FLOP *** [2c 7d 9h]
+Cid: checks
+Ann: bets $0.4
+Cid: folds
+Uncalled bet ($0.4) returned to Ann
+Ann collected $0.65 from pot
+*** SUMMARY ***
+Total pot $0.65 | Rake $0
+Board [2c 7d 9h]
+Seat 1: Ann (button) collected ($0.65)
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) folded on the Flop";
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { filter }, DatabaseTests.Hand(1001), flopBet);
+
+                // Ann never calls a raise, yet her flop bet is a case.
+                Assert.Equal((1, 1), CasesOpps("Ann", filter.Id));
+                Assert.Equal((1, 2), CasesOpps("Cid", filter.Id));
+                Assert.Equal((0, 2), CasesOpps("Bob", filter.Id));
+            }
+        }
+    }
+}
