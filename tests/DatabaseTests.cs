@@ -283,7 +283,7 @@ Seat 3: Cid (big blind) folded before Flop");
             BuildUnbuiltHands();
         }
 
-        static void BuildUnbuiltHands()
+        internal static void BuildUnbuiltHands()
         {
             using (var observer = new BuildStatsWorkerObserver())
                 ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);

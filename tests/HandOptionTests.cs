@@ -1,6 +1,10 @@
+using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ZenreVex.Common;
+using ZenreVex.FilterEditor;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Xunit;
@@ -105,6 +109,26 @@ Seat 3: Cid (big blind) folded on the Flop";
                 Assert.Equal((1, 1), CasesOpps("Ann", filter.Id));
                 Assert.Equal((1, 2), CasesOpps("Cid", filter.Id));
                 Assert.Equal((0, 2), CasesOpps("Bob", filter.Id));
+            }
+        }
+
+        [Fact]
+        public async Task AFilterSavedInTheEditorIsBuiltAsSaved()
+        {
+            WpfTypesUnderMono.Install();
+            var raise = PlayerRaises(1);
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { raise }, DatabaseTests.Hand(1001));
+                var editor = new FilterViewModel(raise);
+                editor.ActionTab.PreflopOptions.ActionRows[0].Actions.Single().Positions.IsBTN = false;
+
+                FilterEditorSevice.Save(editor, raise);
+                ImportHelper.ImportLightFromHh(new[] { DatabaseTests.Hand(1002) }, CancellationToken.None, new LightImportObserver(), DateTime.MinValue);
+                DatabaseTests.BuildUnbuiltHands();
+
+                // Ann raises on the button, which the saved filter leaves out.
+                Assert.Equal((1, 1), CasesOpps("Ann", raise.Id));
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using Common;
 using ZenreVex.FilterEditor;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
@@ -24,7 +25,17 @@ namespace ZenreVex.Common
             if (ShowDialog(viewModel) == null || viewModel.IsEditingBlocked)
                 return;
 
+            Save(viewModel, filter);
+        }
+
+        /// <summary>
+        /// Writes the edits into filter, saves it to its file and publishes it as saved, so the
+        /// filters prepared for statistics building are prepared again.
+        /// </summary>
+        public static void Save(FilterViewModel viewModel, Filter filter)
+        {
             viewModel.GetModel(filter).SaveEntity();
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<Filter>>().Publish(filter);
         }
 
         /// <summary>

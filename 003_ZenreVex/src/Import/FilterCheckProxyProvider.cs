@@ -7,11 +7,22 @@ using ZenreVex.Model;
 namespace ZenreVex.Import
 {
 	/// <summary>
-	/// The prepared filters by filter id, each prepared once.
+	/// The prepared filters by filter id, each prepared once and again after it is saved.
 	/// </summary>
 	public class FilterCheckProxyProvider
 	{
 		private readonly Dictionary<int, FilterCheckProxy> proxies = new Dictionary<int, FilterCheckProxy>();
+
+		public FilterCheckProxyProvider()
+		{
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<Filter>>().Subscribe(OnFilterSaved);
+		}
+
+		private void OnFilterSaved(Filter filter)
+		{
+			lock (proxies)
+				proxies.Remove(filter.Id);
+		}
 
 		/// <summary>
 		/// Null when no loaded filter has this id or hands are not checked for one of its

@@ -11,7 +11,7 @@ namespace ZenreVex.Import
 	/// <summary>
 	/// The loaded filters and filter groups statistics are built for, prepared for checking hands.
 	/// A filter whose conditions hands are not checked for is logged and left out. The filters
-	/// are prepared again when the loaded ones change.
+	/// are prepared again when the loaded ones change or one is saved.
 	/// </summary>
 	public class PreparedFiltersRepository
 	{
@@ -20,6 +20,24 @@ namespace ZenreVex.Import
 		private List<FilterGroup> preparedFilterGroups;
 		private FiltersGraph filtersGraph;
 		private List<FilterGroupProxy> filterGroups;
+
+		public PreparedFiltersRepository()
+		{
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<Filter>>().Subscribe(OnFilterSaved);
+		}
+
+		/// <summary>
+		/// A filter saved in the editor holds its edits in the loaded object, so the filters and
+		/// groups are prepared again.
+		/// </summary>
+		private void OnFilterSaved(Filter filter)
+		{
+			lock (lockObject)
+			{
+				preparedFilters = null;
+				preparedFilterGroups = null;
+			}
+		}
 
 		/// <summary>
 		/// The filters are the same for every game type: statistics are kept apart by the hand's
