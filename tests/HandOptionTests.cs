@@ -131,5 +131,12 @@ Seat 3: Cid (big blind) folded on the Flop";
                 Assert.Equal((1, 1), CasesOpps("Ann", raise.Id));
             }
         }
+
+        [Fact]
+        public void APreflopDiagramShowsCallAndRaiseHandsOfAFilterEndingInBoth()
+        {
+            Assert.Null(DatabaseTests.VpipFilter().IsLastPlayersActionRaise());
+            Assert.True(PlayerRaises(1).IsLastPlayersActionRaise());
+        }
     }
 }

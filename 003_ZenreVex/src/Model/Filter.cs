@@ -210,13 +210,20 @@ namespace ZenreVex.Model
 
 		/// <summary>
 		/// Whether the player's last action, on the latest street where the player acts, is a
-		/// raise. Null when the filter sets no action of the player.
+		/// raise. Null when the filter sets no action of the player, or when its rows there end in
+		/// different actions of the player (VPIP's call or raise).
 		/// </summary>
 		public bool? IsLastPlayersActionRaise()
 		{
 			ActionInFilter lastPlayersAction = GetLastPlayersAction();
 
 			if (lastPlayersAction == null)
+				return null;
+
+			Poker.Streets street = GetCaseStreet();
+			if (Streets.Where(x => x.Street == street).SelectMany(x => x.ActionRows)
+			    .Select(x => x.Actions.LastOrDefault(a => a.IsPlayersAction))
+			    .Any(x => x != null && x.Type != lastPlayersAction.Type))
 				return null;
 
 			return lastPlayersAction.Type == ActionTypes.Raise;
