@@ -375,7 +375,10 @@ Seat 3: Cid (big blind) folded before Flop");
         [Fact]
         public async Task ThePlayersListFiltersAndBadgesUseTheBuiltStatistics()
         {
-            await BuildStats(Hand(1001), Hand(1002));
+            // Ava and Cy, not Ann and Cid: BadgesLoader keeps the first PsdCache of the process,
+            // which may hold another test's Ann and Cid.
+            string Renamed(string hand) => hand.Replace("Ann", "Ava").Replace("Cy", "Cy");
+            await BuildStats(Renamed(Hand(1001)), Renamed(Hand(1002)));
             var players = new PlayersRepository();
             players.Reload();
             PlayerInListViewModel InList(string nickname) =>
@@ -388,7 +391,7 @@ Seat 3: Cid (big blind) folded before Flop");
                 EvWinRateRange = any, WonFromHeroRange = any
             };
 
-            Assert.True(InList("Ann").HitsFilter(winners));
+            Assert.True(InList("Ava").HitsFilter(winners));
             Assert.False(InList("Bob").HitsFilter(winners));
             Assert.True(InList("Bob").HitsFilter((PlayersCashFilter)null));
 
@@ -396,8 +399,8 @@ Seat 3: Cid (big blind) folded before Flop");
             Workflow.Get<Repository<Badge>>().AddObject(loose);
             var badges = Workflow.Get<BadgesCache>();
             badges.Clear();
-            Assert.True(badges.IsBadgeActive(loose.Id, "Ann".ToNicknameRoom(Rooms.PokerStars), 0));
-            Assert.False(badges.IsBadgeActive(loose.Id, "Cid".ToNicknameRoom(Rooms.PokerStars), 0));
+            Assert.True(badges.IsBadgeActive(loose.Id, "Ava".ToNicknameRoom(Rooms.PokerStars), 0));
+            Assert.False(badges.IsBadgeActive(loose.Id, "Cy".ToNicknameRoom(Rooms.PokerStars), 0));
         }
     
 
