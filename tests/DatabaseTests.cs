@@ -315,9 +315,10 @@ Seat 3: Cid (big blind) folded before Flop");
         }
 
         /// <summary>
-        /// The player's statistics of the filter, built for no game type; null when none were.
+        /// The player's statistics of the filter in the first game type, which these hands fall in
+        /// (cash no limit of the default game types); null when none were built.
         /// </summary>
-        internal static StatData Stat(string nickname, int filterId) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(filterId, 0);
+        internal static StatData Stat(string nickname, int filterId) => new PsdCache().GetPsd(nickname.ToNicknameRoom(Rooms.PokerStars))?.GetStatDataFull(filterId, ConfigGameTypes.I.FirstGameType.Id);
 
         static StatData Vpip(string nickname) => Stat(nickname, 1);
 
@@ -396,8 +397,8 @@ Seat 3: Cid (big blind) folded before Flop");
             Workflow.Get<Repository<Badge>>().AddObject(loose);
             var badges = Workflow.Get<BadgesCache>();
             badges.Clear();
-            Assert.True(badges.IsBadgeActive(loose.Id, "Ann".ToNicknameRoom(Rooms.PokerStars), 0));
-            Assert.False(badges.IsBadgeActive(loose.Id, "Cid".ToNicknameRoom(Rooms.PokerStars), 0));
+            Assert.True(badges.IsBadgeActive(loose.Id, "Ann".ToNicknameRoom(Rooms.PokerStars), ConfigGameTypes.I.FirstGameType.Id));
+            Assert.False(badges.IsBadgeActive(loose.Id, "Cid".ToNicknameRoom(Rooms.PokerStars), ConfigGameTypes.I.FirstGameType.Id));
         }
     
 

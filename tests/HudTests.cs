@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows;
 using ZenreVex.DataView;
 using ZenreVex.Hud;
 using ZenreVex.ParseAndProcess;
@@ -49,6 +50,21 @@ namespace CalsaLia.Tests
             // Caption programs send cents, the handle in hex and the hero's name; the ante goes back on the stacks.
             var caption = (StartHandMessageData)DynamicMessageParser.Parse($"StartHand{FS}880002{FS}1A2B{FS}50{FS}100{FS}10{FS}6{FS}Hero{FS}0{GS}Hero{GS}10000{GS}0{GS}1", SideSoftware.StarsCaption);
             Assert.Equal((new IntPtr(0x1A2B), 1d, "Hero", 100.1), (caption.TableHwnd, caption.BBAmount, caption.Heroname, caption.Players.Single().InitialStacksize));
+        }
+
+        [Fact]
+        public void AnOffsetSavedAtATableMovesThePanelAtTheTablesNextHud()
+        {
+            // The hands fall in the default game types, which the offsets are kept by.
+            Hand first = Hand.FromHandHistory(HandHistoryParserTests.Cash), next = Hand.FromHandHistory(HandHistoryParserTests.Cash);
+            var size = new Size(800, 600);
+            var element = Guid.NewGuid();
+            HudDeltaParams Panel(Hand hand) => new HudDeltaParams(hand.Room, hand.TableSize, hand.GameType, 2, element, false);
+            Point origin = HudDeltaHelper.GetPosition(Panel(first), size, 5, 5);
+
+            ConfigHudDeltas.I.ShiftDelta(Panel(first), new Point(0.05, 0));
+
+            Assert.Equal(origin.X + 40, HudDeltaHelper.GetPosition(Panel(next), size, 5, 5).X, 6);
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace CalsaLia.Tests
         {
             var small = Cash(71, 0, 0.15);
             var big = Cash(72, 0.15, 1);
-            ConfigGameTypes.I.GameTypes.AddRange(new[] { small, big });
+            ConfigGameTypes.I.GameTypes.InsertRange(0, new[] { small, big });
             try
             {
                 await database.BuildStats(HeroHand(1001, 1), HeroHand(1002, 2), HeroHand(1003, 2));

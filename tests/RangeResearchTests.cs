@@ -28,7 +28,7 @@ namespace CalsaLia.Tests
         public RangeResearchTests()
         {
             WpfTypesUnderMono.Install();
-            ConfigGameTypes.I.GameTypes.Add(cash);
+            ConfigGameTypes.I.GameTypes.Insert(0, cash);
         }
 
         public void Dispose()

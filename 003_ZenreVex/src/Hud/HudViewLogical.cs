@@ -421,10 +421,9 @@ namespace ZenreVex.Hud
 
             foreach (var showdownSeatHudInfoViewLogical in info.SeatInfos)
             {
-                // Rotates showdown seats by hero's distance from the preferred seat so they line
-                // up with hero's rotated view; with no hero there is no rotation.
-                var heroOffset = info.Hand.HeroPlayerByConfig != null ? (info.Hand.HeroPlayerByConfig.SeatNmb - ConfigRooms.I.GetPreferedSeat(hudData.Hand.TableSize, hudData.Hand.Room)) : 0;
-                hudDeltaParams = new HudDeltaParams(hudData.Hand.Room, hudData.Hand.TableSize, hudData.GameType, SeatNmbHelper.Offset(showdownSeatHudInfoViewLogical.SeatNmb, info.Hand.TableSize, heroOffset), Guid.Empty, false, true);
+                // Rotates showdown seats by Offset, as the players' panels, so they line up with
+                // the rotated view.
+                hudDeltaParams = new HudDeltaParams(hudData.Hand.Room, hudData.Hand.TableSize, hudData.GameType, SeatNmbHelper.Offset(showdownSeatHudInfoViewLogical.SeatNmb, info.Hand.TableSize, Offset), Guid.Empty, false, true);
                 hudPos = HudDeltaHelper.GetPosition(hudDeltaParams, hudArea.PrescaledClientAreaSize, _hudArea.PrescaledGapX, _hudArea.PrescaledGapY);
                 AddLogicalChild(new ShowdownHudSeatViewLogical(showdownSeatHudInfoViewLogical.SeatNmb, _statisticsViewContextBase , hudDeltaParams, showdownSeatHudInfoViewLogical).WithMargin(hudPos.X, hudPos.Y).AlignTopLeft());
             }

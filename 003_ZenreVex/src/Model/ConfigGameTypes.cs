@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
@@ -37,6 +39,28 @@ namespace ZenreVex.Model
 
 		private static ConfigGameTypes instance;
 		public static ConfigGameTypes I => instance ?? (instance = new ConfigGameTypes().Load());
+
+		/// <summary>
+		/// Loads the saved game types; with none saved, cash and tournament game types for no limit,
+		/// pot limit and limit, each over any players, table size and stake, so every hand has one.
+		/// </summary>
+		public override ConfigGameTypes Load()
+		{
+			base.Load();
+			if (GameTypes.Count == 0)
+			{
+				foreach (bool isCash in new[] { true, false })
+				{
+					for (int limit = 0; limit < 3; limit++)
+					{
+						GameTypeOption option = NewGameTypeOptionUniqueId();
+						option.GameType = new GameType { IsCash = isCash, IsTourney = !isCash, IsNoLimit = limit == 0, IsPotLimit = limit == 1, IsLimit = limit == 2, PlayersInHandRange = new Range(2, 10), TableSizeRange = new Range(2, 10), BBAmountRange = new Range(0, double.PositiveInfinity) };
+						GameTypes.Add(option);
+					}
+				}
+			}
+			return this;
+		}
 
 		/// <summary>
 		/// The first configured game type; null when there is none.
