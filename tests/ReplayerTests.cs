@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.Replayer;
 using ZenreVex.Replayer.Helpers;
 using Xunit;
 
@@ -8,6 +10,63 @@ namespace CalsaLia.Tests
 {
     public class ReplayerTests
     {
+        /// <summary>
+        /// Ann raises to $0.30, Cid calls; on the flop Ann bets and Cid folds.
+        /// </summary>
+        const string Flopped = @"PokerStars Hand #3001:  Hold'em No Limit ($0.05/$0.10 USD) - 2020/05/01 12:30:45
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Ann ($10 in chips)
+Seat 2: Bob ($10 in chips)
+Seat 3: Cid ($10 in chips)
+Bob: posts small blind $0.05
+Cid: posts big blind $0.10
+*** HOLE CARDS ***
+Ann: raises $0.20 to $0.30
+Bob: folds
+Cid: calls $0.20
+*** FLOP *** [2c 7d 9h]
+Cid: checks
+Ann: bets $0.40
+Cid: folds
+Uncalled bet ($0.40) returned to Ann
+Ann collected $0.65 from pot
+*** SUMMARY ***
+Total pot $0.65 | Rake $0
+Board [2c 7d 9h]
+Seat 1: Ann (button) collected ($0.65)
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) folded on the Flop";
+
+        public ReplayerTests()
+        {
+            WpfTypesUnderMono.Install();
+        }
+
+        [Fact]
+        public void ThePotShowsCents()
+        {
+            var replayer = new ReplayerHandViewModel(Hand.FromHandHistory(Flopped), "Ann", false);
+
+            replayer.OnNextAction();
+
+            Assert.Equal(0.45, replayer.Pot);
+        }
+
+        [Fact]
+        public void AStepBackToPreflopLeavesTheFlopForTheWindowToTakeOff()
+        {
+            var replayer = new ReplayerHandViewModel(Hand.FromHandHistory(Flopped), "Ann", false);
+            var left = new List<Streets>();
+            replayer.StreetCardsBackAnimated += left.Add;
+            replayer.OnSwitchStreet(Streets.Flop);
+
+            replayer.OnPreviousAction();
+
+            Assert.Equal(Streets.Flop, Assert.Single(left));
+            Assert.Equal(Streets.Preflop, replayer.CurrentStreet);
+            Assert.Null(replayer.CurrentHandState.BoardCards);
+        }
+
         [Fact]
         public void AHandIsSteppedThroughStreetByStreetWithThePotAtEachStep()
         {

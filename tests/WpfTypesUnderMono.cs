@@ -13,7 +13,7 @@ namespace CalsaLia.Tests
     /// FrameworkElement, Grid and Window, the two alignment enums, Dock and SystemParameters' screen
     /// size (telemetry's) is handed in when the real one can't be found; likewise a stand-in
     /// PresentationCore with an empty KeyEventArgs, which the editor's keyboard scopes (a stat page)
-    /// take. Nothing ever makes one of them.
+    /// take, and a BitmapImage that loads nothing, the replayer's table image (the only one made).
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -26,6 +26,8 @@ namespace CalsaLia.Tests
             if (installed || Type.GetType("Mono.Runtime") == null)
                 return;
             installed = true;
+            // WPF registers the pack scheme of resource addresses (the replayer's images).
+            UriParser.Register(new GenericUriParser(GenericUriParserOptions.GenericAuthority), "pack", -1);
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
             {
                 if (new AssemblyName(e.Name).Name == "PresentationCore")
@@ -33,8 +35,14 @@ namespace CalsaLia.Tests
                     if (presentationCore == null)
                     {
                         presentationCore = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                        presentationCore.DefineDynamicModule("PresentationCore")
-                            .DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
+                        var module = presentationCore.DefineDynamicModule("PresentationCore");
+                        module.DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
+                        var bitmapImage = module.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public);
+                        var il = bitmapImage.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(Uri) }).GetILGenerator();
+                        il.Emit(OpCodes.Ldarg_0);
+                        il.Emit(OpCodes.Call, typeof(object).GetConstructor(Type.EmptyTypes));
+                        il.Emit(OpCodes.Ret);
+                        bitmapImage.CreateType();
                     }
                     return presentationCore;
                 }

@@ -9,10 +9,10 @@ namespace Common
     public static class DoubleExtensions
     {
         /// <summary>
-        /// The value rounded to digits decimal places, halves away from zero: 7.46 with 1 gives
-        /// 7.5, 2.5 with 0 gives 3, and 28.999999 with 0 gives 29.
+        /// The value rounded to digits decimal places (two by default, as amounts are), halves away
+        /// from zero: 7.46 with 1 gives 7.5, 2.5 with 0 gives 3, and 18.549999 gives 18.55.
         /// </summary>
-        public static double Rounded(this double value, int digits = 0)
+        public static double Rounded(this double value, int digits = 2)
         {
             return Math.Round(value, digits, MidpointRounding.AwayFromZero);
         }

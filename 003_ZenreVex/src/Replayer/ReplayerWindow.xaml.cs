@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
 using ZenreVex.Hud;
@@ -33,6 +34,22 @@ namespace ZenreVex.Replayer
             InitializeComponent();
             HandView.SizeChanged += (s, e) => _replayerViewModel.CurrentHand.ReplayerSize = e.NewSize;
             _replayerViewModel.CurrentHandChanged += x => x.ReplayerSize = HandView.RenderSize;
+            _replayerViewModel.CurrentHand.StreetCardsBackAnimated += OnStreetCardsBackAnimated;
+            _replayerViewModel.CurrentHandChanged += x =>
+            {
+                x.StreetCardsBackAnimated -= OnStreetCardsBackAnimated;
+                x.StreetCardsBackAnimated += OnStreetCardsBackAnimated;
+            };
+        }
+
+        /// <summary>
+        /// A step back to an earlier street leaves the later board shown; once the step is done,
+        /// the board is the one of the state stepped to.
+        /// </summary>
+        private void OnStreetCardsBackAnimated(Poker.Streets street)
+        {
+            var hand = _replayerViewModel.CurrentHand;
+            Dispatcher.BeginInvoke(new Action(() => hand.BoardCards = hand.CurrentHandState.BoardCards?.ToList()));
         }
 
         public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
