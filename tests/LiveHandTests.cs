@@ -66,5 +66,27 @@ namespace CalsaLia.Tests
             Assert.Contains("Seat 2: B folded", lines);
             Assert.Throws<InvalidOperationException>(() => builder.OnStreetChanged("2c7d9sThKs"));
         }
+
+        [Fact]
+        public void TheTextOfAHandAllInPreflopHasTheShowdownAndTheWinnerCollects()
+        {
+            var init = new InitialHandStateLive { GameNumber = 8, StartDate = new DateTime(2024, 1, 2), TableName = "T", TableSize = 2, SBAmount = 0.5, BBAmount = 1, DealerSeatNmb = 0 };
+            init.Seats.Add(new InitialSeatStateLive { SeatNmb = 0, Nickname = "A", Stacksize = 100, IsDealer = true, PostedSmallBlind = true, InitialBetAmount = 0.5 });
+            init.Seats.Add(new InitialSeatStateLive { SeatNmb = 1, Nickname = "B", Stacksize = 100, PostedBigBlind = true, IsHero = true, PocketCards = new PocketCards("AhAd"), InitialBetAmount = 1 });
+            var builder = new HandLiveBuilder { HandState = new HandStateLive { InitialState = init } };
+            builder.SeatsStates = new[] { new SeatStateLive { SeatNmb = 0, BetAmount = 0.5 }, new SeatStateLive { SeatNmb = 1, BetAmount = 1 } };
+            builder.HandleSeatStateChanged(new SeatStateLive { SeatNmb = 0, BetAmount = 100 });
+            builder.HandleSeatStateChanged(new SeatStateLive { SeatNmb = 1, BetAmount = 100 });
+            foreach (string board in new[] { "2c7d9s", "2c7d9sTh", "2c7d9sThKs" })
+                builder.OnStreetChanged(board, true);
+            builder.HandleShownCards(0, new PocketCards("QhQd"));
+
+            var lines = new PokerStarsLiveHhConverter().Convert(builder.HandState).Split('\n');
+
+            Assert.Contains("*** SHOW DOWN ***", lines);
+            Assert.Contains("A: shows [Qh Qd]", lines);
+            Assert.Contains("B collected $200 from pot", lines);
+            Assert.DoesNotContain(lines, x => x.StartsWith("A collected"));
+        }
     }
 }

@@ -21,7 +21,6 @@ namespace ZenreVex.Live
             Board b;
             StringBuilder sb;
             InitialHandStateLive initState;
-            ActionTypes? lastAgressiveNonFoldAction;
             InitialSeatStateLive SBseat;
             InitialSeatStateLive BBseat;
 
@@ -109,11 +108,10 @@ namespace ZenreVex.Live
             // The pot is all investments minus the returned bet, e.g. 10 + 10 + 30 with 20
             // uncalled gives 30.
             totalPot = sd.Investments.Sum(x => x) - sd.UncalledBet;
-            lastAgressiveNonFoldAction = state.StreetActions.Last().LastNonFoldAction;
 
-            // A showdown is written only when the hand reached the river and the last non-fold
-            // action there was a call or check.
-            if (state.LastStreet == Streets.River && (lastAgressiveNonFoldAction == ActionTypes.Call || lastAgressiveNonFoldAction == ActionTypes.Check))
+            // A showdown is written when more than one player is left, also when they were all in
+            // before the river.
+            if (initState.Seats.Count(x => !state.IsFolded(x.SeatNmb)) > 1)
             {
                 sb.Append("\n*** SHOW DOWN ***");
 
@@ -127,12 +125,10 @@ namespace ZenreVex.Live
 
                     sb.Append(String.Format("\n{0}: shows [{1}]", seat.Nickname, seat.PocketCards.AbbreviationAhJs.SplitCards(" ")));
                 }
-
-                foreach (HandWinnerData winner in winners)
-                    sb.Append(String.Format("\n{0} collected ${1} from pot", winner.Nickname, winner.Pot.ToString(CultureInfo.InvariantCulture)));
             }
-            else
-                sb.Append(String.Format("\n{0} collected ${1} from pot", initState.GetNickname(sd.UncalledBetSetNmb), totalPot.ToString(CultureInfo.InvariantCulture)));
+
+            foreach (HandWinnerData winner in winners)
+                sb.Append(String.Format("\n{0} collected ${1} from pot", winner.Nickname, winner.Pot.ToString(CultureInfo.InvariantCulture)));
 
             sb.Append("\n*** SUMMARY ***");
 
