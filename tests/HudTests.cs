@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows;
+using Common;
+using ZenreVex.Database;
 using ZenreVex.DataView;
 using ZenreVex.Hud;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using Xunit;
@@ -65,6 +70,27 @@ namespace CalsaLia.Tests
             ConfigHudDeltas.I.ShiftDelta(Panel(first), new Point(0.05, 0));
 
             Assert.Equal(origin.X + 40, HudDeltaHelper.GetPosition(Panel(next), size, 5, 5).X, 6);
+        }
+
+        [Fact]
+        public void AHudsBadgeAggregatorIsLetGoWithTheHudAndHeardWhileItLives()
+        {
+            var player = "Ann".ToNicknameRoom(Rooms.PokerStars);
+            var kept = new PlayerBadgeActivatedEventAggregator();
+            var activated = new List<int>();
+            kept.Subscribe(7, player, null, x => activated.Add(7));
+            WeakReference dropped = null;
+            var hud = new Thread(() => dropped = new WeakReference(new PlayerBadgeActivatedEventAggregator()));
+            hud.Start();
+            hud.Join();
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Workflow.EventAggregator.GetEvent<PlayerBadgeActivated>().Publish(new PlayersBadgeEventArgs(player, 7, new GameTypeOption()));
+
+            Assert.False(dropped.IsAlive);
+            Assert.Equal(new[] { 7 }, activated);
+            GC.KeepAlive(kept);
         }
 
         [Fact]
