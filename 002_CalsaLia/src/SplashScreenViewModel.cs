@@ -6,7 +6,7 @@ namespace CalsaLia
 {
 	public class SplashScreenViewModel : ObservableObject, ILoadStatusObserver, IConnectionObserver
 	{
-		private bool isVisible;
+		private bool isVisible = true;
 		public bool IsVisible
 		{
 			get { return isVisible; }
