@@ -154,6 +154,7 @@ namespace CalsaLia.Tests
         [Fact]
         public void ComponentLoadStartsTheBundledServerAndConnectsToIt()
         {
+            WpfTypesUnderMono.Install();
             // A stand-in pg_ctl for the bundled server's: it is not running, and starting it
             // succeeds; the server is this machine's.
             var bin = Path.Combine(configDir, "pgsql", "bin");

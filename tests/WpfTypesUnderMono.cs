@@ -13,8 +13,9 @@ namespace CalsaLia.Tests
     /// FrameworkElement, Grid and Window, the two alignment enums, Dock and SystemParameters' screen
     /// size (telemetry's) is handed in when the real one can't be found, with the GridLength of a
     /// grid logical's columns; likewise a stand-in PresentationCore with an empty KeyEventArgs, which
-    /// the editor's keyboard scopes (a stat page) take, and the Brush a preflop diagram's fields
-    /// hold. Nothing makes one of them but GridLength.Auto.
+    /// the editor's keyboard scopes (a stat page) take, the Brush a preflop diagram's fields hold,
+    /// and a BitmapImage that loads nothing, the replayer's table image. Nothing makes one of them
+    /// but GridLength.Auto and the table image.
     /// </summary>
     static class WpfTypesUnderMono
     {
@@ -27,6 +28,8 @@ namespace CalsaLia.Tests
             if (installed || Type.GetType("Mono.Runtime") == null)
                 return;
             installed = true;
+            // WPF registers the pack scheme of resource addresses (the replayer's images).
+            UriParser.Register(new GenericUriParser(GenericUriParserOptions.GenericAuthority), "pack", -1);
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
             {
                 if (new AssemblyName(e.Name).Name == "PresentationCore")
@@ -37,6 +40,12 @@ namespace CalsaLia.Tests
                         var coreModule = presentationCore.DefineDynamicModule("PresentationCore");
                         coreModule.DefineType("System.Windows.Input.KeyEventArgs", TypeAttributes.Public).CreateType();
                         coreModule.DefineType("System.Windows.Media.Brush", TypeAttributes.Public).CreateType();
+                        var bitmapImage = coreModule.DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public);
+                        var il = bitmapImage.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(Uri) }).GetILGenerator();
+                        il.Emit(OpCodes.Ldarg_0);
+                        il.Emit(OpCodes.Call, typeof(object).GetConstructor(Type.EmptyTypes));
+                        il.Emit(OpCodes.Ret);
+                        bitmapImage.CreateType();
                     }
                     return presentationCore;
                 }
