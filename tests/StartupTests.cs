@@ -36,6 +36,8 @@ namespace CalsaLia.Tests
 
         public StartupTests()
         {
+            // The modules meet WPF types; a failed load of them would stay failed for later tests.
+            WpfTypesUnderMono.Install();
             SingleFileObject.ConfigDirectory = configDir;
             ConfigLicense.I.ServerPort = port;
         }
@@ -154,7 +156,6 @@ namespace CalsaLia.Tests
         [Fact]
         public void ComponentLoadStartsTheBundledServerAndConnectsToIt()
         {
-            WpfTypesUnderMono.Install();
             // A stand-in pg_ctl for the bundled server's: it is not running, and starting it
             // succeeds; the server is this machine's.
             var bin = Path.Combine(configDir, "pgsql", "bin");
