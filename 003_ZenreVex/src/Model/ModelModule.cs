@@ -29,6 +29,9 @@ namespace ZenreVex.Model
 			Register<FilterGroup>();
 			Register<Badge>();
 			Register<PlayerAlias>();
+			Register<Template<FontOptions>>();
+			Register<Template<CellBackground>>();
+			Register<Template<BorderOptions>>();
 		}
 
 		static void Register<T>() where T : MultiEntity

@@ -20,6 +20,8 @@ namespace ZenreVex.Model
 			{ typeof(PopupProfile), new EntityFiles("Popups", ".popup", ".lpopup") },
 			{ typeof(FilterGroup), new EntityFiles("FilterGroups", ".fgroup", null) },
 			{ typeof(Template<FontOptions>), new EntityFiles("FontTemplates", ".font", null) },
+			{ typeof(Template<CellBackground>), new EntityFiles("BackgroundTemplates", ".background", null) },
+			{ typeof(Template<BorderOptions>), new EntityFiles("BorderTemplates", ".border", null) },
 			{ typeof(PlayerColorMarker), new EntityFiles("ColorMarkers", ".cmarker", null) },
 			{ typeof(PlayerNotes), new EntityFiles("Notes", ".notes", null) },
 			{ typeof(RangeResearch.RangeReport), new EntityFiles("RangeReports", ".rreport", null) },
