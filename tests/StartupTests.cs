@@ -27,6 +27,7 @@ namespace CalsaLia.Tests
         readonly string databaseName = "calsalia_test_" + Guid.NewGuid().ToString("N").Substring(0, 12);
         readonly string configDir = Path.Combine(Path.GetTempPath(), "startup-config-" + Guid.NewGuid().ToString("N"));
         readonly string previousConfigDir = SingleFileObject.ConfigDirectory;
+        readonly string previousDir = Environment.CurrentDirectory;
         readonly int port = FreePort();
         readonly List<string> events = new List<string>();
         // BadgesCache keeps the badge repository it first finds, so the modules' new one is
@@ -51,6 +52,7 @@ namespace CalsaLia.Tests
             if (PgDatabaseHelper.DatabaseExists(databaseName, DatabaseTests.Server))
                 PgDatabaseHelper.DropDatabase(DatabaseTests.Server, databaseName);
             SingleFileObject.ConfigDirectory = previousConfigDir;
+            Environment.CurrentDirectory = previousDir;
         }
 
         static int FreePort()
@@ -89,7 +91,11 @@ namespace CalsaLia.Tests
             Assert.True(DatabaseService.IsBuilt(DatabaseTests.Server, databaseName));
 
             // ZenreVexModule.Initialize's modules that load no WPF type (DatabaseTests registers
-            // the database and import modules).
+            // the database and import modules). The model's saves its default profiles in the
+            // working folder, written with the WPF stand-ins.
+            WpfTypesUnderMono.Install();
+            Directory.CreateDirectory(configDir);
+            Environment.CurrentDirectory = configDir;
             new ModelModule().Initialize();
             new LicenseModule().Initialize();
             PacksProvider.CheckUserPacksIds();

@@ -18,7 +18,8 @@ namespace ZenreVex.Model
 
 		/// <summary>
 		/// Loads the stored entities of each type from its folder under Config in the working
-		/// directory and registers them as Repository&lt;T&gt;, with a Factory&lt;T&gt; for each.
+		/// directory and registers them as Repository&lt;T&gt;, with a Factory&lt;T&gt; for each;
+		/// then makes the default profiles when none is stored.
 		/// </summary>
 		public void Initialize()
 		{
@@ -32,6 +33,7 @@ namespace ZenreVex.Model
 			Register<Template<FontOptions>>();
 			Register<Template<CellBackground>>();
 			Register<Template<BorderOptions>>();
+			DefaultProfiles.CreateIfNone();
 		}
 
 		static void Register<T>() where T : MultiEntity
