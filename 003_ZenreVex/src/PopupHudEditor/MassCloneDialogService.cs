@@ -11,7 +11,7 @@ namespace ZenreVex.PopupHudEditor
             // The OK/Cancel shell and the inner view take different data contexts, the window view
             // model and its Content. MaxHeight keeps the dialog at 780 or less.
             return new DialogService().ShowDialog<MassCloneDialogResult>(vm, new Common.OkCancelDialogView() { DataContext = vm,
-                                                                                        Content = new MassCloneDialogView() { DataContext = vm.Content},
+                                                                                        DialogContent = new MassCloneDialogView() { DataContext = vm.Content},
                                                                                         MaxHeight = 780});
         }
     }
