@@ -94,8 +94,7 @@ namespace CalsaLia.Tests
 
             // ZenreVexModule.Initialize's modules that load no WPF type (DatabaseTests registers
             // the database and import modules). The model's saves its default profiles in the
-            // working folder, written with the WPF stand-ins.
-            WpfTypesUnderMono.Install();
+            // working folder.
             Directory.CreateDirectory(configDir);
             Environment.CurrentDirectory = configDir;
             new ModelModule().Initialize();
@@ -181,7 +180,6 @@ namespace CalsaLia.Tests
             ConnectionProvider.IConnectionProvider = null;
             // The start logs the program's version, read from the program in the working folder.
             File.WriteAllText(Path.Combine(configDir, "CalsaLia.exe"), "");
-            string workingFolder = Environment.CurrentDirectory;
             Environment.CurrentDirectory = configDir;
             try
             {
@@ -190,10 +188,6 @@ namespace CalsaLia.Tests
             catch (TypeLoadException) when (Type.GetType("Mono.Runtime") != null)
             {
                 // The modules it initializes last load WPF types, which Mono does not have.
-            }
-            finally
-            {
-                Environment.CurrentDirectory = workingFolder;
             }
 
             Assert.Contains($"-p {DatabaseTests.Server.Port}", File.ReadAllLines(Path.Combine(bin, "calls")).Single(x => x.StartsWith("start ")));
