@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
@@ -48,6 +49,47 @@ namespace CalsaLia.Tests
             var saved = page.GetModel();
             Assert.Equal("Stats", saved.Title);
             Assert.Equal(new[] { typeof(NotesContainer), typeof(HandsContainer), typeof(HandsContainer) }, saved.StatPageItems.Select(x => x.Content.GetType()));
+        }
+
+        [Fact]
+        public void DisplayConditionsAreAppliedToTwoSelectedItemsWithUndo()
+        {
+            var page = new PopupViewModel(new Popup(new[] { new StatPage() }), null).StatPages[0];
+            page.AddNotesContainerCommands.Execute(new Point(10, 20));
+            page.AddHandsContainerCommand.Execute(new Point(500, 20));
+            var notes = page.StatPageItems[0];
+            var hands = page.StatPageItems[1];
+            // Ctrl+click adds the notes to the selection: the panel shows the conditions to apply.
+            page.OnSelectionInitiated(new SelectionInitiatedArgs { Source = notes, IsControlPressed = true });
+            Assert.Same(StatPageViewModel.DefaultDisplayOptionsProvider, page.SelectedPropertiesProvider);
+            StatPageViewModel.DefaultDisplayOptionsProvider.DisplayOptions.IsReg = true;
+
+            page.MassApplyDisplayOptionsCommand.Execute(null);
+            Assert.True(notes.DisplayOptions.GetModel().IsReg && hands.DisplayOptions.GetModel().IsReg);
+            page.UndoRedoManager.Undo();
+            Assert.False(notes.DisplayOptions.GetModel().IsReg || hands.DisplayOptions.GetModel().IsReg);
+            StatPageViewModel.DefaultDisplayOptionsProvider.DisplayOptions.IsReg = false;
+        }
+
+        [Fact]
+        public void AnItemDraggedIntoTabsOnItsPageGoesBackByOneUndo()
+        {
+            var page = new PopupViewModel(new Popup(new[] { new StatPage() }), null).StatPages[0];
+            page.AddTabsCommand.Execute(new Point(100, 100));
+            page.AddNotesContainerCommands.Execute(new Point(10, 10));
+            var tabsPage = ((PopupViewModel)page.StatPageItems[0].Content).StatPages[0];
+            var notes = page.StatPageItems[1];
+
+            // Dragged by its top bar until its centre is over the tabs.
+            notes.OnDragStarted(400, 300);
+            notes.OnDragDelta(300, 300, HorizontalAlignment.Stretch, VerticalAlignment.Top);
+            notes.OnDragCompleted();
+            Assert.Equal(new[] { notes }, tabsPage.StatPageItems);
+            Assert.DoesNotContain(notes, page.StatPageItems);
+
+            page.UndoRedoManager.Undo();
+            Assert.Contains(notes, page.StatPageItems);
+            Assert.Empty(tabsPage.StatPageItems);
         }
 
         [Fact]

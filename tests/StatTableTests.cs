@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Common;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
@@ -14,6 +15,7 @@ using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.PopupHudEditor;
 using Xunit;
 
 namespace CalsaLia.Tests
@@ -89,6 +91,28 @@ namespace CalsaLia.Tests
             Assert.False(DisplayOptionsHelper.HitsInitialOptionsBasedOnPreviousHand(hand, Player("Big"), null, nextBigBlind, 100, false, null, 0));
             Assert.Equal(Positions.SB, Player("Big").EstimatedPositionInNextHand);
             Assert.Equal(3, hand.EstimatedActivePlayersCountInNextHand);
+        }
+
+        [Fact]
+        public void RedoAfterAddingAColumnAndAfterMergingGivesTheTableAsItWasBeforeTheUndo()
+        {
+            var undo = new UndoRedoManager();
+            var table = new StatsTableViewModel(new StatsTable(2, 2, new[] { new StatsTableCell(0, 0, new TextCellContent("a")), new StatsTableCell(1, 0, new TextCellContent("b")) }), undo);
+            string Layout() => $"{table.ColumnsCount}x{table.RowsCount} " + string.Join(" ", table.Cells.OrderBy(x => x.Column).ThenBy(x => x.Row)
+                .Select(x => $"({x.Column},{x.Row} {x.ColumnSpan}x{x.RowSpan} '{((TextCellContent)x.GetModel().Content).Text}')"));
+
+            table.AddColumn(1);
+            string added = Layout();
+            undo.Undo();
+            undo.Redo();
+            Assert.Equal(added, Layout());
+
+            table.MergeCells(new[] { table.GetCell(0, 0), table.GetCell(1, 0), table.GetCell(0, 1), table.GetCell(1, 1) }.ToList());
+            string merged = Layout();
+            Assert.StartsWith("3x2 (0,0 2x2 'a') (2,0 1x1 'b')", merged);
+            undo.Undo();
+            undo.Redo();
+            Assert.Equal(merged, Layout());
         }
 
         [Fact]

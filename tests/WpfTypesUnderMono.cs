@@ -9,7 +9,7 @@ namespace CalsaLia.Tests
     /// BorderOptions has a Thickness property, cell contents have alignments, display options
     /// describe themselves in a TextBlock of Inlines and a filter's actions in Runs, and a table's
     /// HUD manager keeps its view in a FrameworkElement, a Grid and a Window, so under Mono a
-    /// stand-in PresentationFramework with an empty Thickness, TextBlock, Inline, Run,
+    /// stand-in PresentationFramework with a Thickness of four sides, an empty TextBlock, Inline, Run,
     /// FrameworkElement, Grid and Window, the two alignment enums, Dock and SystemParameters' screen
     /// size (telemetry's) is handed in when the real one can't be found, with the GridLength of a
     /// grid logical's columns; likewise a stand-in PresentationCore with an empty KeyEventArgs, which
@@ -46,10 +46,32 @@ namespace CalsaLia.Tests
                 {
                     presentationFramework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
                     var module = presentationFramework.DefineDynamicModule("PresentationFramework");
-                    // A margin's four sides are dropped.
+                    // A margin's four sides, which a table's cells pad themselves with.
                     var thickness = module.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed, typeof(ValueType));
-                    thickness.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(double), typeof(double), typeof(double), typeof(double) })
-                        .GetILGenerator().Emit(OpCodes.Ret);
+                    var constructor = thickness.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(double), typeof(double), typeof(double), typeof(double) }).GetILGenerator();
+                    var uniform = thickness.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(double) }).GetILGenerator();
+                    var sides = new[] { "Left", "Top", "Right", "Bottom" };
+                    for (int i = 0; i < sides.Length; i++)
+                    {
+                        var field = thickness.DefineField("_" + sides[i], typeof(double), FieldAttributes.Private);
+                        constructor.Emit(OpCodes.Ldarg_0);
+                        constructor.Emit(OpCodes.Ldarg_S, (byte)(i + 1));
+                        constructor.Emit(OpCodes.Stfld, field);
+                        uniform.Emit(OpCodes.Ldarg_0);
+                        uniform.Emit(OpCodes.Ldarg_1);
+                        uniform.Emit(OpCodes.Stfld, field);
+                        var get = thickness.DefineMethod("get_" + sides[i], MethodAttributes.Public | MethodAttributes.SpecialName, typeof(double), Type.EmptyTypes).GetILGenerator();
+                        get.Emit(OpCodes.Ldarg_0);
+                        get.Emit(OpCodes.Ldfld, field);
+                        get.Emit(OpCodes.Ret);
+                        var set = thickness.DefineMethod("set_" + sides[i], MethodAttributes.Public | MethodAttributes.SpecialName, null, new[] { typeof(double) }).GetILGenerator();
+                        set.Emit(OpCodes.Ldarg_0);
+                        set.Emit(OpCodes.Ldarg_1);
+                        set.Emit(OpCodes.Stfld, field);
+                        set.Emit(OpCodes.Ret);
+                    }
+                    constructor.Emit(OpCodes.Ret);
+                    uniform.Emit(OpCodes.Ret);
                     thickness.CreateType();
                     module.DefineType("System.Windows.Controls.TextBlock", TypeAttributes.Public).CreateType();
                     var inline = module.DefineType("System.Windows.Documents.Inline", TypeAttributes.Public).CreateType();

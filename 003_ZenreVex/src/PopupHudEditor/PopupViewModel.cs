@@ -28,12 +28,23 @@ namespace ZenreVex.PopupHudEditor
 		private ColorPickerViewModel _colorPicker;
 		private bool _isTabsVertical;
 		private bool _isTabsBottom;
+		private readonly UndoRedoManager _pagesUndoRedoManager;
 		
 		#endregion
 
 		public PopupViewModel(Popup model, object parent)
+			: this(model, (parent as StatPageViewModel)?.UndoRedoManager, parent)
+		{
+		}
+
+		/// <summary>
+		/// Tabs placed on a page give their pages that page's undo history, so an item moved
+		/// between them undoes in one step; without one (the editor's popup) each page keeps its own.
+		/// </summary>
+		public PopupViewModel(Popup model, UndoRedoManager pagesUndoRedoManager, object parent = null)
 			: base(model, false, parent)
 		{
+			_pagesUndoRedoManager = pagesUndoRedoManager;
 			BackgroundColorPicker = new ColorPickerViewModel(model.Background);
 			BackgroundColorPicker.SelectedColorChanged += color => Background = color;
 			InitializeCommands();
@@ -58,7 +69,7 @@ namespace ZenreVex.PopupHudEditor
 			// user change in SelectedStatPage.
 			_changeBackgroundFromModel = true;
 
-			StatPages = model.StatPages.ToObservableCollection<Model.StatPage, StatPageViewModel>(m => new StatPageViewModel(m, new UndoRedoManager(), this));
+			StatPages = model.StatPages.ToObservableCollection<Model.StatPage, StatPageViewModel>(m => new StatPageViewModel(m, PageUndoRedoManager(), this));
 			SelectedStatPage = StatPages.FirstOrDefault();
 
 			Background = model.Background;
@@ -236,7 +247,7 @@ namespace ZenreVex.PopupHudEditor
 		{
 			// The buffered page is cloned through its model, so the pasted tab shares no state
 			// with the copied one.
-			StatPageViewModel statPageItemViewModel = new StatPageViewModel(Common.Buffer.GetData<StatPageViewModel>().GetModel().Clone(), new UndoRedoManager(), this); 
+			StatPageViewModel statPageItemViewModel = new StatPageViewModel(Common.Buffer.GetData<StatPageViewModel>().GetModel().Clone(), PageUndoRedoManager(), this); 
 
 			// A null target, or a target not found in the list, pastes at the end.
 			int index = item != null ? StatPages.IndexOf(item) : StatPages.Count;
@@ -254,7 +265,7 @@ namespace ZenreVex.PopupHudEditor
 				StatPageViewModel statPageViewModel = new StatPageViewModel(new StatPage
 				{
 					Name = "New tab"
-				}, new UndoRedoManager(), this);
+				}, PageUndoRedoManager(), this);
 
 				AddStatPage(statPageViewModel);
 				statPageViewModel.IsSelected = true;
@@ -303,7 +314,7 @@ namespace ZenreVex.PopupHudEditor
 			StatPageViewModel newStatPage = new StatPageViewModel(new Model.StatPage
 			{
 				Title = statPage.Title
-			}, new UndoRedoManager(), this);
+			}, PageUndoRedoManager(), this);
 
 			// The page is marked selected before it is added, so InsertStatPage makes it
 			// SelectedStatPage.
@@ -313,6 +324,11 @@ namespace ZenreVex.PopupHudEditor
 				.Cast<StatPageItemViewModel>().ForEach(x => newStatPage.AddItem(x, true));
 
 			AddStatPage(newStatPage);
+		}
+
+		private UndoRedoManager PageUndoRedoManager()
+		{
+			return _pagesUndoRedoManager ?? new UndoRedoManager();
 		}
 
 		public void AddStatPage(StatPageViewModel statPage)

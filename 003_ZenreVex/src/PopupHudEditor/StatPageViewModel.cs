@@ -22,7 +22,7 @@ namespace ZenreVex.PopupHudEditor
         private ObservableCollection<ISelectable> selectedChildElements;
         private StatsTableCellViewModel firstSelectedCell;
         private bool isDraggingInitiated;
-        public static DefaultDisplayOptionsProvider DefaultDisplayOptionsProvider = new DefaultDisplayOptionsProvider();
+        public static DefaultDisplayOptionsProvider DefaultDisplayOptionsProvider = new DefaultDisplayOptionsProvider { DisplayOptions = new DisplayOptionsViewModel(new DisplayOptions()) };
         private string title;
         private ObservableCollection<StatPageItemViewModel> statPageItems;
         private Point visibleAreaCenter;

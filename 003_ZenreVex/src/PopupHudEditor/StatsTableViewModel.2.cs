@@ -47,9 +47,9 @@ namespace ZenreVex.PopupHudEditor
                 HighlightedCells.RemoveIfExists(cell);
                 gxu.RemoveIfExists(cell);
 
-                // The undo step reinserts the cell without pushing a new undo entry. It is pushed
-                // only after the cell is fully detached.
-                UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => d.InsertCell(index, cell, false)), this, "");
+                // The undo step reinserts the cell and pushes its removal, which redo runs. It is
+                // pushed only after the cell is fully detached.
+                UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => d.InsertCell(index, cell, true)), this, "");
 
                 gxt(cell);
             }
@@ -316,16 +316,17 @@ namespace ZenreVex.PopupHudEditor
 
         public void SetColumnsCount(int count)
         {
-            // The value from before the change is captured so that undo restores it.
+            // The value from before the change is captured so that undo restores it, pushing the
+            // redo in turn.
             int buf = gxy;
-            UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => { d.ColumnsCount = buf; }), this, "");
+            UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => d.SetColumnsCount(buf)), this, "");
             ColumnsCount = count;
         }
 
         public void SetRowsCount(int count)
         {
             int buf = gxx;
-            UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => { d.RowsCount = buf; }), this, "");
+            UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(d => d.SetRowsCount(buf)), this, "");
             RowsCount = count;
         }
 
