@@ -1,8 +1,10 @@
 using System.Linq;
 using System.Windows.Input;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
+using ZenreVex.PopupHudEditor.AddItemsToolbar;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -23,6 +25,12 @@ namespace ZenreVex.PopupHudEditor
             SelectedPopup = RootPopup;
             UndoCommand = new RelayCommand(() => UndoRedoManager.Undo(), () => UndoRedoManager?.HasUndoOperations == true);
             RedoCommand = new RelayCommand(() => UndoRedoManager.Redo(), () => UndoRedoManager?.HasRedoOperations == true);
+            Filters = new FiltersListViewModel(RootPopup.GetFilterIds().Distinct().GetEntities<Filter>().NotNull().ToList());
+            AddStatsTableButton = new AddStatsTableButtonViewModel(() => UndoRedoManager);
+            AddTabsButton = new AddTabsButtonViewModel(() => UndoRedoManager);
+            AddNotesContainerButton = new AddNotesContainerButtonViewModel(() => UndoRedoManager);
+            AddHandsContainerButton = new AddHandsContainerButtonViewModel(() => UndoRedoManager);
+            AddPreflopDiagramButton = new AddPreflopDiagramButtonViewModel(() => UndoRedoManager);
         }
 
         public PopupViewModel RootPopup { get; }
@@ -45,6 +53,25 @@ namespace ZenreVex.PopupHudEditor
         public ICommand UndoCommand { get; }
 
         public ICommand RedoCommand { get; }
+
+        /// <summary>
+        /// The filters the popup shows, listed beside it to be edited.
+        /// </summary>
+        public FiltersListViewModel Filters { get; }
+
+        /// <summary>
+        /// The add-item toolbar: each button is dragged onto a page, its item taking the undo
+        /// history of the page worked in.
+        /// </summary>
+        public AddItemButtonViewModel AddStatsTableButton { get; }
+
+        public AddItemButtonViewModel AddTabsButton { get; }
+
+        public AddItemButtonViewModel AddNotesContainerButton { get; }
+
+        public AddItemButtonViewModel AddHandsContainerButton { get; }
+
+        public AddItemButtonViewModel AddPreflopDiagramButton { get; }
 
         private UndoRedoManager UndoRedoManager => SelectedPopup?.SelectedStatPage?.UndoRedoManager;
 

@@ -5,6 +5,7 @@ namespace ZenreVex.PopupHudEditor
   using System.Windows.Controls;
   using System.Windows.Controls.Primitives;
   using System.Windows.Input;
+  using global::Common;
   using ZenreVex.Common;
 
   public partial class EditorWindow : MaterialDalronexDesign.MaterialWindow
@@ -26,6 +27,91 @@ namespace ZenreVex.PopupHudEditor
     private void ShowNewTableListButtonClick(object sender, RoutedEventArgs e)
     {
       this.newTablePopup.IsOpen = true;
+    }
+
+    private void CloseNewTablePopup(object sender, RoutedEventArgs e)
+    {
+      this.newTablePopup.IsOpen = false;
+    }
+
+    /// <summary>
+    /// The edit is kept: the profile is saved with it once the window has closed.
+    /// </summary>
+    private void SaveButtonClick(object sender, RoutedEventArgs e)
+    {
+      this.Close();
+    }
+
+    /// <summary>
+    /// A click on what can be selected (a page item, a table cell) goes to the root page, which
+    /// decides what it selects and focuses; a left click on a page's empty space clears the
+    /// selection and makes that page the one worked in, a right click there marks where its menu
+    /// adds and pastes items.
+    /// </summary>
+    private void OnWorkingAreaMouseDown(object sender, MouseButtonEventArgs e)
+    {
+      Func<UIElement, bool> isTarget = x => (x as FrameworkElement)?.DataContext is ISelectable || (x as FrameworkElement)?.DataContext is StatPageViewModel;
+      UIElement element = e.OriginalSource as UIElement;
+      if (element != null && !isTarget(element))
+        element = element.FindParent(isTarget);
+
+      object target = (element as FrameworkElement)?.DataContext;
+      if (target is ISelectable selectable)
+      {
+        selectable.FindRootParent<ISelectionScope>()?.OnSelectionInitiated(new SelectionInitiatedArgs
+        {
+          Source = selectable,
+          IsControlPressed = (Keyboard.Modifiers & ModifierKeys.Control) != 0,
+          IsShiftPressed = (Keyboard.Modifiers & ModifierKeys.Shift) != 0,
+          IsRightButtonPressed = e.ChangedButton == MouseButton.Right
+        });
+      }
+      else if (target is StatPageViewModel page)
+      {
+        if (e.ChangedButton == MouseButton.Right)
+          page.ContextMenuOpenPoint = e.GetPosition(element);
+        else
+          page.OnEmptySpaceClick();
+      }
+    }
+
+    /// <summary>
+    /// The items added in the middle of a page go to the middle of what it shows.
+    /// </summary>
+    private void OnStatPageSizeChanged(object sender, SizeChangedEventArgs e)
+    {
+      ((StatPageViewModel)((FrameworkElement)sender).DataContext).VisibleAreaCenter = new Point(e.NewSize.Width / 2, e.NewSize.Height / 2);
+    }
+
+    /// <summary>
+    /// A page item's thumbs move it (the bar on top) or resize it (the side and corner handles),
+    /// told apart by their alignments.
+    /// </summary>
+    private void OnItemDragStarted(object sender, DragStartedEventArgs e)
+    {
+      FrameworkElement item = (FrameworkElement)((Thumb)sender).Parent;
+      ((StatPageItemViewModel)item.DataContext).OnDragStarted(item.ActualWidth, item.ActualHeight);
+    }
+
+    private void OnItemDragDelta(object sender, DragDeltaEventArgs e)
+    {
+      Thumb thumb = (Thumb)sender;
+      ((StatPageItemViewModel)thumb.DataContext).OnDragDelta(e.HorizontalChange, e.VerticalChange, thumb.HorizontalAlignment, thumb.VerticalAlignment);
+    }
+
+    private void OnItemDragCompleted(object sender, DragCompletedEventArgs e)
+    {
+      ((StatPageItemViewModel)((Thumb)sender).DataContext).OnDragCompleted();
+    }
+
+    private void OnTabTitleEdited(object sender, RoutedEventArgs e)
+    {
+      ((StatPageViewModel)((FrameworkElement)sender).DataContext).IsHeaderInEditMode = false;
+    }
+
+    private void OnTextCellEdited(object sender, RoutedEventArgs e)
+    {
+      ((TextCellContentViewModel)((FrameworkElement)sender).DataContext).IsInEditMode = false;
     }
 
     private void OnKeyDown(object sender, RoutedEventArgs e)

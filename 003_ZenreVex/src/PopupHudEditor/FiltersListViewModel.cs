@@ -19,6 +19,11 @@ namespace ZenreVex.PopupHudEditor
 
         public ICommand RemoveFilterCommand => new RelayCommand<MultiEntityViewModel<Filter>>(x => Items.Remove(x), x => x != null);
 
+        /// <summary>
+        /// Opens the filter in the filter editor, which saves it on OK.
+        /// </summary>
+        public ICommand EditFilterCommand => new RelayCommand<MultiEntityViewModel<Filter>>(x => Workflow.GetOrThrow<IMultiEntityEditorService<Filter>>().ShowEditor(x.Model), x => x != null);
+
         public override MultiEntityViewModel<Filter> CreateViewModelInstance(Filter model)
         {
             return new MultiEntityViewModel<Filter>(model);

@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using MaterialDalronexDesign;
 using Common;
+using ZenreVex.Common;
 
 namespace ZenreVex.PopupHudEditor {
 	public partial class StatPageStartingDialogView : UserControl {
@@ -19,7 +21,12 @@ namespace ZenreVex.PopupHudEditor {
 
 		public CreateTableCommandParameter CreateTableCommandParameter { get; set; }
 
+		/// <summary>
+		/// The table button adds a table of the size added last, as the toolbar's table does.
+		/// </summary>
 		public StatPageStartingDialogView() {
+			TableSize size = ConfigPopupHudEditor.I.LastAddedTableSizes.FirstOrDefault() ?? new TableSize(16, 12);
+			CreateTableCommandParameter = new CreateTableCommandParameter(0, 0, size.Columns, size.Rows);
 			InitializeComponent();
 		}
 
