@@ -78,32 +78,9 @@ namespace CalsaLia.Tests
                     new StreetFilterOptions { Street = Streets.Flop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Bet, true) } } } }
                 }
             };
-            const string flopBet = @"PokerStars Hand #1002:  Hold'em No Limit ($0.05/$0.1 USD) - 2020/05/01 12:31:45
-Table 'Alpha' 6-max Seat #1 is the button
-Seat 1: Ann ($10 in chips)
-Seat 2: Bob ($10 in chips)
-Seat 3: Cid ($10 in chips)
-Bob: posts small blind $0.05
-Cid: posts big blind $0.1
-*** HOLE CARDS ***
-Ann: raises $0.2 to $0.3
-Bob: folds
-Cid: calls $0.2
-*** FLOP *** [2c 7d 9h]
-Cid: checks
-Ann: bets $0.4
-Cid: folds
-Uncalled bet ($0.4) returned to Ann
-Ann collected $0.65 from pot
-*** SUMMARY ***
-Total pot $0.65 | Rake $0
-Board [2c 7d 9h]
-Seat 1: Ann (button) collected ($0.65)
-Seat 2: Bob (small blind) folded before Flop
-Seat 3: Cid (big blind) folded on the Flop";
             using (var database = new DatabaseTests())
             {
-                await database.BuildStats(new[] { filter }, DatabaseTests.Hand(1001), flopBet);
+                await database.BuildStats(new[] { filter }, DatabaseTests.Hand(1001), ReplayerTests.Flopped);
 
                 // Ann never calls a raise, yet her flop bet is a case.
                 Assert.Equal((1, 1), CasesOpps("Ann", filter.Id));

@@ -13,7 +13,7 @@ namespace CalsaLia.Tests
         /// <summary>
         /// Ann raises to $0.30, Cid calls; on the flop Ann bets and Cid folds.
         /// </summary>
-        const string Flopped = @"PokerStars Hand #3001:  Hold'em No Limit ($0.05/$0.10 USD) - 2020/05/01 12:30:45
+        internal const string Flopped = @"PokerStars Hand #3001:  Hold'em No Limit ($0.05/$0.10 USD) - 2020/05/01 12:30:45
 Table 'Alpha' 6-max Seat #1 is the button
 Seat 1: Ann ($10 in chips)
 Seat 2: Bob ($10 in chips)
