@@ -245,6 +245,24 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void TheSessionsWindowOpensOnAFreshWorkingFolder()
+        {
+            var previousConfig = SingleFileObject.ConfigDirectory;
+            SingleFileObject.ConfigDirectory = Path.Combine(Path.GetTempPath(), "sessions-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var sessions = new SessionsWindowViewModel();
+
+                Assert.True(sessions.DateRange.AllTime);
+                Assert.Equal(DateTime.Now.AddMonths(-1).ToString(ReportDateRangeViewModel.DateFormat), sessions.DateRange.DateStarts);
+            }
+            finally
+            {
+                SingleFileObject.ConfigDirectory = previousConfig;
+            }
+        }
+
+        [Fact]
         public async Task PositionsReportSumsTheFilteredShortHandedCashHandsBySeat()
         {
             var previousConfig = SingleFileObject.ConfigDirectory;

@@ -103,14 +103,24 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
-        public void SwitchDatabaseSavesTheChosenServerAndDatabase()
+        public void SwitchDatabaseKeepsTheBundledServerForAnotherOfItsDatabasesAndSavesAnyOtherServer()
         {
-            SwitchDatabase.Program.Save(new[] { "localhost", "5433", "ann", "a b", "tracker2" });
+            var config = ZenreVex.Database.ConfigDbServer.I;
+            config.IsUsingCustomServer = false;
+            config.BundledServerConnection = new ServerConnection { Host = "localhost", Port = 5433, User = "postgres", Password = "" };
+
+            SwitchDatabase.Program.Save(new[] { "localhost", "5433", "postgres", "", "tracker2" });
 
             var saved = new ZenreVex.Database.ConfigDbServer().Load();
-            Assert.True(saved.IsUsingCustomServer);
-            Assert.Equal(new ServerConnection { Host = "localhost", Port = 5433, User = "ann", Password = "a b" }, saved.ServerConnection);
+            Assert.False(saved.IsUsingCustomServer);
             Assert.Equal("tracker2", saved.DatabaseName);
+
+            SwitchDatabase.Program.Save(new[] { "pghost", "5433", "ann", "a b", "tracker3" });
+
+            saved = new ZenreVex.Database.ConfigDbServer().Load();
+            Assert.True(saved.IsUsingCustomServer);
+            Assert.Equal(new ServerConnection { Host = "pghost", Port = 5433, User = "ann", Password = "a b" }, saved.ServerConnection);
+            Assert.Equal("tracker3", saved.DatabaseName);
         }
     }
 }

@@ -106,7 +106,7 @@ namespace ZenreVex.Config
                 return new RelayCommand(
                    () =>
                    {
-                       var result = Workflow.Get<IDatabaseDialogService>().ShowDialog(SideServerConnection, DatabaseTypes.HM1 | DatabaseTypes.HM2 | DatabaseTypes.PT4, selectedDatabase:SideDatabaseName);
+                       var result = Workflow.Get<IDatabaseDialogService>().ShowDialog(SideServerConnection, DatabaseTypesHelper.AllDatabaseTypes, selectedDatabase:SideDatabaseName);
                        // A null result means the dialog was cancelled, and the current database
                        // and connection are kept.
                        if (result != null)

@@ -41,11 +41,11 @@ namespace ZenreVex.DataView
         }
 
         /// <summary>
-        /// All time until a range is saved.
+        /// All time until now, until a range is saved.
         /// </summary>
         public ReportDateRange DateRange
         {
-            get => dateRange ?? new ReportDateRange { AllTime = true };
+            get => dateRange ?? new ReportDateRange { AllTime = true, DateEnds = System.DateTime.Now };
             set => dateRange = value;
         }
 
