@@ -17,10 +17,10 @@ namespace ZenreVex.Common
         /// skipped as a default and left at the constructor's value.
         /// </summary>
         [ProtoMember(1, IsRequired = true)]
-        public double Left;
+        public double Left { get; set; }
 
         [ProtoMember(2, IsRequired = true)]
-        public double Right;
+        public double Right { get; set; }
 
         /// <summary>
         /// Zero to 100, the whole span of a percentage. Shared, so compare with it and never change it.

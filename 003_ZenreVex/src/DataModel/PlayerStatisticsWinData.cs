@@ -9,15 +9,15 @@ namespace ZenreVex.DataModel
     [ProtoContract]
     public class PlayerStatisticsWinData
     {
-        [ProtoMember(1)] public double NetWon;
-        [ProtoMember(2)] public double AllinEv;
-        [ProtoMember(3)] public double NetWonInBB;
-        [ProtoMember(4)] public double AllinEvInBB;
+        [ProtoMember(1)] public double NetWon { get; set; }
+        [ProtoMember(2)] public double AllinEv { get; set; }
+        [ProtoMember(3)] public double NetWonInBB { get; set; }
+        [ProtoMember(4)] public double AllinEvInBB { get; set; }
         /// <summary>
         /// What the player won from the hero, in the main currency; negative when lost to him.
         /// </summary>
-        [ProtoMember(5)] public double NetWonFromHero;
-        [ProtoMember(6)] public int HandsCount;
+        [ProtoMember(5)] public double NetWonFromHero { get; set; }
+        [ProtoMember(6)] public int HandsCount { get; set; }
 
         /// <summary>
         /// Big blinds won per 100 hands; 0 with no hands.

@@ -12,8 +12,8 @@ namespace ZenreVex.DataModel
     [ProtoContract]
     public class PlayerWinningsSummary
     {
-        [ProtoMember(1)] public PlayerStatisticsWinData CashWinData = new PlayerStatisticsWinData();
-        [ProtoMember(2)] public TournamentsWinData TournamentsWinData = new TournamentsWinData();
+        [ProtoMember(1)] public PlayerStatisticsWinData CashWinData { get; set; } = new PlayerStatisticsWinData();
+        [ProtoMember(2)] public TournamentsWinData TournamentsWinData { get; set; } = new TournamentsWinData();
 
         public void Add(PlayerWinningsSummary summary)
         {

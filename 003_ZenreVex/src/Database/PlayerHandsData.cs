@@ -9,7 +9,7 @@ namespace ZenreVex.Database
     public class PlayerHandsData
     {
         public NicknameRoom Player;
-        public PlayerWinningsSummary WinningsSummary = new PlayerWinningsSummary();
+        public PlayerWinningsSummary WinningsSummary { get; set; } = new PlayerWinningsSummary();
 
         /// <summary>
         /// The player's nickname, for views to bind to.

@@ -44,28 +44,28 @@ namespace ZenreVex.Database
 		#region Properties
 
 		[ProtoMember(1)]
-		public Range HandsRange;
+		public Range HandsRange { get; set; }
 
 		[ProtoMember(2)]
-		public Range VpipRange;
+		public Range VpipRange { get; set; }
 
 		[ProtoMember(3)]
-		public Range PfrRange;
+		public Range PfrRange { get; set; }
 
 		[ProtoMember(4)]
-		public Range WonRange;
+		public Range WonRange { get; set; }
 
 		[ProtoMember(5)]
-		public Range WonEvRange;
+		public Range WonEvRange { get; set; }
 
 		[ProtoMember(6)]
-		public Range WinRateRange;
+		public Range WinRateRange { get; set; }
 
 		[ProtoMember(7)]
-		public Range EvWinRateRange;
+		public Range EvWinRateRange { get; set; }
 
 		[ProtoMember(8)]
-		public Range WonFromHeroRange;
+		public Range WonFromHeroRange { get; set; }
 
 		#endregion Properties
 

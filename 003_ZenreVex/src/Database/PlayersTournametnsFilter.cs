@@ -11,22 +11,22 @@ namespace ZenreVex.Database
 	public class PlayersTournametnsFilter
 	{
 		[ProtoMember(1)]
-		public Range HandsRange;
+		public Range HandsRange { get; set; }
 
 		[ProtoMember(2)]
-		public Range VpipRange;
+		public Range VpipRange { get; set; }
 
 		[ProtoMember(3)]
-		public Range PfrRange;
+		public Range PfrRange { get; set; }
 
 		[ProtoMember(4)]
-		public Range WonRange;
+		public Range WonRange { get; set; }
 
 		[ProtoMember(5)]
-		public Range RoiRange;
+		public Range RoiRange { get; set; }
 
 		[ProtoMember(6)]
-		public Range TournamentsCountRange;
+		public Range TournamentsCountRange { get; set; }
 
 		public bool IsDefault() => HandsRange.IsZeroToInf &&
 									VpipRange.IsFrom0To100 && PfrRange.IsFrom0To100 && WonRange.IsInfToInf &&
