@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using Common;
@@ -57,6 +58,8 @@ namespace CalsaLia.Tests
             Assert.Equal((new IntPtr(0x1A2B), 1d, "Hero", 100.1), (caption.TableHwnd, caption.BBAmount, caption.Heroname, caption.Players.Single().InitialStacksize));
         }
 
+        static HudDeltaParams Panel(Hand hand, Guid element) => new HudDeltaParams(hand.Room, hand.TableSize, hand.GameType, 2, element, false);
+
         [Fact]
         public void AnOffsetSavedAtATableMovesThePanelAtTheTablesNextHud()
         {
@@ -64,12 +67,27 @@ namespace CalsaLia.Tests
             Hand first = Hand.FromHandHistory(HandHistoryParserTests.Cash), next = Hand.FromHandHistory(HandHistoryParserTests.Cash);
             var size = new Size(800, 600);
             var element = Guid.NewGuid();
-            HudDeltaParams Panel(Hand hand) => new HudDeltaParams(hand.Room, hand.TableSize, hand.GameType, 2, element, false);
-            Point origin = HudDeltaHelper.GetPosition(Panel(first), size, 5, 5);
+            Point origin = HudDeltaHelper.GetPosition(Panel(first, element), size, 5, 5);
 
-            ConfigHudDeltas.I.ShiftDelta(Panel(first), new Point(0.05, 0));
+            ConfigHudDeltas.I.ShiftDelta(Panel(first, element), new Point(0.05, 0));
 
-            Assert.Equal(origin.X + 40, HudDeltaHelper.GetPosition(Panel(next), size, 5, 5).X, 6);
+            Assert.Equal(origin.X + 40, HudDeltaHelper.GetPosition(Panel(next, element), size, 5, 5).X, 6);
+        }
+
+        [Fact]
+        public void AHudBuildsTwiceAtATableForAHandWithNoGameTypeAfterAPanelWasDragged()
+        {
+            // The settings' game types cover no hand: each gets an option without a game type.
+            Hand untyped = Hand.FromHandHistory(new StringBuilder(HandHistoryParserTests.Cash), null, new GameTypeOption(), null, false, true);
+            Hand typed = Hand.FromHandHistory(HandHistoryParserTests.Cash);
+            var size = new Size(800, 600);
+            var element = Guid.NewGuid();
+            Point origin = HudDeltaHelper.GetPosition(Panel(untyped, element), size, 5, 5);
+
+            ConfigHudDeltas.I.ShiftDelta(Panel(untyped, element), new Point(0.05, 0));
+
+            Assert.Equal(origin.X + 40, HudDeltaHelper.GetPosition(Panel(untyped, element), size, 5, 5).X, 6);
+            Assert.Equal(origin, HudDeltaHelper.GetPosition(Panel(typed, element), size, 5, 5));
         }
 
         [Fact]

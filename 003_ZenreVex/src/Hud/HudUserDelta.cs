@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using ProtoBuf;
 namespace ZenreVex.Hud
@@ -37,7 +38,7 @@ namespace ZenreVex.Hud
 		}
 		public bool Hits(HudDeltaParams pars)
 		{
-			bool hits = Room == pars.Room && TableSize == pars.TableSize && GameType.Equals(pars.GameType) && SeatNmb == pars.SeatNmb && ElementGuid.Equals(pars.ElementGuid) && pars.IsShownCards == IsShownCards;
+			bool hits = Room == pars.Room && TableSize == pars.TableSize && EqualityComparer<Poker.GameType>.Default.Equals(GameType, pars.GameType) && SeatNmb == pars.SeatNmb && ElementGuid.Equals(pars.ElementGuid) && pars.IsShownCards == IsShownCards;
 
             // When synchronising with the real game, replayer-saved offsets never match, so only
             // live-table offsets apply everywhere.
