@@ -70,7 +70,7 @@ namespace ZenreVex.Model
 				table.Cells.Add(new StatsTableCell(i, table.RowCount - 1, new StatCellContent<Filter>(filters[i])));
 			}
 
-			var item = new StatPageItem { Content = table, Bounds = new Rect(0, 0, double.NaN, double.NaN), IdInPage = Guid.NewGuid() };
+			var item = new StatPageItem { Content = table, Bounds = new Rect(10, 10, double.NaN, double.NaN), IdInPage = Guid.NewGuid() };
 			return new Popup(new[] { new StatPage { Name = pageName, StatPageItems = { item } } });
 		}
 	}
