@@ -10,7 +10,7 @@ namespace ZenreVex.Common
     /// Editable, searchable view of a saved entity. Renames are written through to the repository
     /// copy of the entity.
     /// </summary>
-    public class MultiEntityViewModel<T> : ViewModelBase<T>, ISearchableItem where T : MultiEntity
+    public class MultiEntityViewModel<T> : ViewModelBase<T>, ISearchableItem, IDragSource where T : MultiEntity
     {
         #region Fields
 
@@ -156,6 +156,15 @@ namespace ZenreVex.Common
         }
 
         #endregion
+
+        /// <summary>
+        /// The entity itself is dragged, e.g. from the editor's left panel onto a cell.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetDragData()
+        {
+            return Model;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()

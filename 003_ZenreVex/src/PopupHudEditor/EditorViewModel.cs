@@ -55,9 +55,16 @@ namespace ZenreVex.PopupHudEditor
         public ICommand RedoCommand { get; }
 
         /// <summary>
-        /// The filters the popup shows, listed beside it to be edited.
+        /// The filters the popup shows, listed beside it to be edited and dragged onto cells.
         /// </summary>
         public FiltersListViewModel Filters { get; }
+
+        /// <summary>
+        /// The saved badges and expression stats, listed beside the filters to be dragged onto cells.
+        /// </summary>
+        public MultiEntityListViewModel<Badge, MultiEntityViewModel<Badge>> Badges { get; } = new(null, null);
+
+        public MultiEntityListViewModel<ExpressionStat, MultiEntityViewModel<ExpressionStat>> ExpressionStats { get; } = new(null, null);
 
         /// <summary>
         /// The add-item toolbar: each button is dragged onto a page, its item taking the undo
