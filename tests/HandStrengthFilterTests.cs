@@ -94,6 +94,24 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
         }
 
         [Fact]
+        public async Task ANotOnAGroupOfCardsCountsItsOpportunitiesAndCases()
+        {
+            // Calls a raise without a set or two pair on the flop.
+            var filter = new Filter { Id = 4, Name = "no set or two pair" };
+            filter.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true) } } } });
+            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not),
+                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { filter }, Hands);
+
+                // Cid's two pair on 9h7d2c is an opportunity, his pair on Ah9h2c the case.
+                Assert.Equal((1, 2), (DatabaseTests.Stat("Cid", 4).Cases, DatabaseTests.Stat("Cid", 4).Opportunities));
+            }
+        }
+
+        [Fact]
         public async Task ABoardGroupCountsTheHandsOnItsBoards()
         {
             var aceHigh = new Filter { Id = 21, Name = "ace high" };

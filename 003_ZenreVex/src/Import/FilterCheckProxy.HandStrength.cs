@@ -8,13 +8,15 @@ namespace ZenreVex.Import
 {
 	public partial class FilterCheckProxy
 	{
-		private static readonly Dictionary<HandStrengthOperators, string> ExpressionOperators = new Dictionary<HandStrengthOperators, string>
+		// Each operator's join, and its join in a card under a Not (De Morgan: the card's Or terms
+		// are bracketed and joined by And); Not, AndNot and OrNot negate the next item.
+		private static readonly Dictionary<HandStrengthOperators, string[]> ExpressionOperators = new Dictionary<HandStrengthOperators, string[]>
 		{
-			{ HandStrengthOperators.And, " && " },
-			{ HandStrengthOperators.Or, " || " },
-			{ HandStrengthOperators.Not, "!" },
-			{ HandStrengthOperators.AndNot, " && !" },
-			{ HandStrengthOperators.OrNot, " || !" }
+			{ HandStrengthOperators.And, new[] { " && ", " || " } },
+			{ HandStrengthOperators.Or, new[] { " || ", ") && (" } },
+			{ HandStrengthOperators.Not, new[] { "", "" } },
+			{ HandStrengthOperators.AndNot, new[] { " && ", " || " } },
+			{ HandStrengthOperators.OrNot, new[] { " || ", ") && (" } }
 		};
 
 		private HandStrengthProxy handStrength;
@@ -22,7 +24,8 @@ namespace ZenreVex.Import
 		/// <summary>
 		/// The card tree as the expression HandStrengthAnalyzer checks: cells are keyed c0c, c1c...
 		/// so that no key is part of another, a nested card is bracketed and a Not stands right
-		/// before what it negates.
+		/// before the cell it negates: a Not before a card is pushed down to the card's cells, the
+		/// only place HandStrengthAnalyzer reads one for the opportunity.
 		/// </summary>
 		private static HandStrengthProxy ToHandStrengthProxy(HandStrengthCard card)
 		{
@@ -31,24 +34,29 @@ namespace ZenreVex.Import
 			return proxy;
 		}
 
-		private static string ToExpression(HandStrengthCard card, Dictionary<string, HandStrengthCardCell> cells)
+		private static string ToExpression(HandStrengthCard card, Dictionary<string, HandStrengthCardCell> cells, bool negated = false)
 		{
-			var expression = new StringBuilder();
+			var expression = new StringBuilder(negated ? "(" : "");
+			bool not = negated;
 			foreach (var item in card.Items)
 			{
 				if (item is HandStrengthCardCell cell)
 				{
 					string key = "c" + cells.Count + "c";
 					cells.Add(key, cell);
-					expression.Append(key);
+					expression.Append(not ? "!" : "").Append(key);
 				}
 				else if (item is HandStrengthCard nested)
-					expression.Append("(").Append(ToExpression(nested, cells)).Append(")");
+					expression.Append("(").Append(ToExpression(nested, cells, not)).Append(")");
 				else
-					expression.Append(ExpressionOperators[((HandStrengthCardOperator)item).Operator]);
+				{
+					var op = ((HandStrengthCardOperator)item).Operator;
+					expression.Append(ExpressionOperators[op][negated ? 1 : 0]);
+					not = negated != (op >= HandStrengthOperators.Not);
+				}
 			}
 
-			return expression.ToString();
+			return expression.Append(negated ? ")" : "").ToString();
 		}
 
 		/// <summary>
