@@ -16,7 +16,7 @@ namespace CalsaLia.Tests
         /// Ann raises on the button with 9c9d, Cid calls from the big blind with 7h2h; Ann bets on
         /// the flop, Cid calls, both check to the showdown on a Ks turn and a 3s river.
         /// </summary>
-        static string Hand(long gameNumber, string flop, double bet)
+        internal static string Hand(long gameNumber, string flop, double bet)
         {
             string pot = (0.65 + 2 * bet).ToString("0.##", CultureInfo.InvariantCulture);
             string amount = bet.ToString("0.##", CultureInfo.InvariantCulture);

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading.Tasks;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.DataView.Services;
@@ -65,6 +67,29 @@ namespace CalsaLia.Tests
             var acesOnly = new PreflopRangeHoldem();
             acesOnly.AddHandNumber(0);
             Assert.Empty(Diagram("D").GetDataProxy(false, 0, true, acesOnly.Range, true, true).RaiseHands);
+        }
+
+        [Fact]
+        public async Task AVpipChartHoldsTheCallAndRaiseHandsAndNoFold()
+        {
+            // Ann raises with 9c9d and Cid calls with 7h2h; then Cid, the hero, folds 7c2d to a raise.
+            string cidFolds = DatabaseTests.Hand(1002).Replace("*** HOLE CARDS ***", "*** HOLE CARDS ***\nDealt to Cid [7c 2d]");
+            using (var database = new DatabaseTests())
+            {
+                try
+                {
+                    await database.BuildStats(HandStrengthFilterTests.Hand(1001, "9h 7d 2c", 0.3), cidFolds);
+                    PreflopDiagramDataProxy Chart(string nickname) => DatabaseTests.Stat(nickname, 1).GetPreflopDiagramData().GetDataProxy(false, 0, true, null, false, true);
+
+                    Assert.Equal(new[] { (byte)new PocketCards("7h2h").GetPreflopCellNmb() }, Chart("Cid").CallHands.Keys);
+                    Assert.Empty(Chart("Cid").RaiseHands);
+                    Assert.Equal(new[] { (byte)new PocketCards("9c9d").GetPreflopCellNmb() }, Chart("Ann").RaiseHands.Keys);
+                }
+                finally
+                {
+                    ConfigHeronames.I.Heronames.Remove(Rooms.PokerStars);
+                }
+            }
         }
 
         [Fact]

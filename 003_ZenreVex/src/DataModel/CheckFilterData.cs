@@ -31,7 +31,7 @@ namespace ZenreVex.DataModel
         /// </summary>
         public ActionInHand NextVillainsAction;
         /// <summary>
-        /// Type of the player's last action set in the filter, when it sets one.
+        /// Type of the player's last action set in the filter, when it sets one for every row.
         /// </summary>
         public ActionTypes? LastHerosActionTypeInFilter;
 

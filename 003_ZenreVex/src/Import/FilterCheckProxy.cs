@@ -124,7 +124,7 @@ namespace ZenreVex.Import
 				HitedAction = hitedAction,
 				NextHerosAction = hitedIndex < 0 ? null : allActions.Skip(hitedIndex + 1).FirstOrDefault(x => x.Nickname == player.Nickname),
 				NextVillainsAction = hitedIndex < 0 ? null : allActions.Skip(hitedIndex + 1).FirstOrDefault(x => x.Nickname != player.Nickname),
-				LastHerosActionTypeInFilter = CaseStreet == null ? (ActionTypes?)null : Filter.GetAllPlayerActions(CaseStreet.Value).Last().Type,
+				LastHerosActionTypeInFilter = CaseStreet == null || Filter.IsLastPlayersActionRaise() == null ? (ActionTypes?)null : Filter.GetAllPlayerActions(CaseStreet.Value).Last().Type,
 				AmountWon = player.AmountWonInHand,
 				ActionProfit = hitedAction == null ? player.AmountWonInHand : player.AmountWonInHand + hitedAction.InvestedBeforeAction,
 				BetSizingData = GetBetSizingData(hand, player, hitedAction, isCase)
