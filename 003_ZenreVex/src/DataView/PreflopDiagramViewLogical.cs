@@ -143,8 +143,8 @@ namespace ZenreVex.DataView
         double num4 = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.RaiseHands);
         // With no action known, call and raise hands are merged into one series, so their two
         // per-cell averages are blended by cell count: 10 call cells at 0.2 and 30 raise cells at
-        // 0.6 give (10*0.2 + 30*0.6) / 40 = 0.5. Both dictionaries empty gives 0/0, which is NaN.
-        double num5 = (double)(preflopDiagramDataProxy.CallHands.Count * num3 + num4 * (double)preflopDiagramDataProxy.RaiseHands.Count) / (double)(preflopDiagramDataProxy.CallHands.Count + preflopDiagramDataProxy.RaiseHands.Count);
+        // 0.6 give (10*0.2 + 30*0.6) / 40 = 0.5; an empty side, whose average is NaN, is left out.
+        double num5 = (double)((preflopDiagramDataProxy.CallHands.Count == 0 ? 0.0 : preflopDiagramDataProxy.CallHands.Count * num3) + (preflopDiagramDataProxy.RaiseHands.Count == 0 ? 0.0 : num4 * (double)preflopDiagramDataProxy.RaiseHands.Count)) / (double)(preflopDiagramDataProxy.CallHands.Count + preflopDiagramDataProxy.RaiseHands.Count);
         foreach (byte item2 in preflopDiagramDataProxy.CallHands.Select((KeyValuePair<byte, List<int>> x) => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select((KeyValuePair<byte, List<int>> x) => x.Key)).Distinct())
         {
           List<int> list4 = preflopDiagramDataProxy.GetHands(isCallHand: true, item2);
