@@ -23,6 +23,11 @@ namespace CalsaLia.Tests
             Streets = { new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, true) } } } } }
         };
 
+        /// <summary>
+        /// Cid raises on the button; Bob and Ann fold their blinds.
+        /// </summary>
+        static string CidRaises(long gameNumber) => DatabaseTests.Hand(gameNumber).Replace("Ann", "Tmp").Replace("Cid", "Ann").Replace("Tmp", "Cid");
+
         static (int, int)? CasesOpps(string nickname, int filterId)
         {
             var stat = DatabaseTests.Stat(nickname, filterId);
@@ -53,14 +58,33 @@ namespace CalsaLia.Tests
             var looseRaise = PlayerRaises(2);
             looseRaise.Streets[0].ActionRows[0].Actions[0].StatRanges.Add(new FilterStatRange { FilterId = vpip.Id, Range = new Range(50, 100) });
             // Cid, whose VPIP is 0 by then, raises on the button.
-            string cidRaises = DatabaseTests.Hand(1003).Replace("Ann", "Tmp").Replace("Cid", "Ann").Replace("Tmp", "Cid");
             using (var database = new DatabaseTests())
             {
-                await database.BuildStats(new[] { vpip, looseRaise }, DatabaseTests.Hand(1001), DatabaseTests.Hand(1002), cidRaises);
+                await database.BuildStats(new[] { vpip, looseRaise }, DatabaseTests.Hand(1001), DatabaseTests.Hand(1002), CidRaises(1003));
 
                 // Ann had no stats at her first raise.
                 Assert.Equal((1, 1), CasesOpps("Ann", looseRaise.Id));
                 Assert.Null(CasesOpps("Cid", looseRaise.Id));
+            }
+        }
+
+        [Fact]
+        public async Task AStatRangeTakesTheStatsOfTheHandsPlayedBeforeWhateverTheImportOrder()
+        {
+            var vpip = DatabaseTests.VpipFilter();
+            var tightRaise = PlayerRaises(2);
+            tightRaise.Streets[0].ActionRows[0].Actions[0].StatRanges.Add(new FilterStatRange { FilterId = vpip.Id, Range = new Range(0, 50) });
+            // Ann folds her big blind to Cid's raise, ten minutes later she raises on the button;
+            // the raise is imported first.
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { vpip, tightRaise });
+                foreach (string hand in new[] { DatabaseTests.Hand(1002).Replace("12:30:45", "12:40:45"), CidRaises(1001) })
+                    ImportHelper.ImportLightFromHh(new[] { hand }, CancellationToken.None, new LightImportObserver(), DateTime.MinValue);
+                DatabaseTests.BuildUnbuiltHands();
+
+                // Her VPIP was 0 at the raise.
+                Assert.Equal((1, 1), CasesOpps("Ann", tightRaise.Id));
             }
         }
 

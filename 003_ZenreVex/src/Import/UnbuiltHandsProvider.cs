@@ -36,19 +36,23 @@ namespace ZenreVex.Import
         public IEnumerable<Hand> GetUnbuiltHands(DateTime minDatePlayed)
         {
             var lastHandId = 0;
+            DateTime? lastDatePlayed = DateTime.MinValue;
             while (true)
             {
+                // In the order the hands were played, those without a date last.
                 var page = QueryExtensions.ExecuteQuery(
-                    "SELECT hand_id, hh FROM hands WHERE NOT is_built AND hand_id > :lastId AND (date_played IS NULL OR date_played >= :minDate) " +
-                    "ORDER BY hand_id LIMIT :pageSize",
-                    dr => (Id: dr.GetInt32(0), Hh: dr.GetString(1)),
+                    "SELECT hand_id, hh, date_played FROM hands WHERE NOT is_built AND (date_played IS NULL OR date_played >= :minDate) " +
+                    "AND (COALESCE(date_played, 'infinity'), hand_id) > (COALESCE(:lastDate, 'infinity'), :lastId) ORDER BY date_played, hand_id LIMIT :pageSize",
+                    dr => (Id: dr.GetInt32(0), Hh: dr.GetString(1), Date: dr.IsDBNull(2) ? (DateTime?)null : dr.GetDateTime(2)),
                     new NpgsqlParameter("lastId", NpgsqlDbType.Integer) { Value = lastHandId },
+                    new NpgsqlParameter("lastDate", NpgsqlDbType.Timestamp) { Value = (object)lastDatePlayed ?? DBNull.Value },
                     new NpgsqlParameter("minDate", NpgsqlDbType.Timestamp) { Value = minDatePlayed },
                     new NpgsqlParameter("pageSize", NpgsqlDbType.Integer) { Value = PageSize });
 
                 foreach (var row in page)
                 {
                     lastHandId = row.Id;
+                    lastDatePlayed = row.Date;
 
                     Hand hand;
                     try
