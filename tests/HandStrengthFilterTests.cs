@@ -16,7 +16,7 @@ namespace CalsaLia.Tests
         /// Ann raises on the button with 9c9d, Cid calls from the big blind with 7h2h; Ann bets on
         /// the flop, Cid calls, both check to the showdown on a Ks turn and a 3s river.
         /// </summary>
-        static string Hand(long gameNumber, string flop, double bet)
+        internal static string Hand(long gameNumber, string flop, double bet)
         {
             string pot = (0.65 + 2 * bet).ToString("0.##", CultureInfo.InvariantCulture);
             string amount = bet.ToString("0.##", CultureInfo.InvariantCulture);
@@ -90,6 +90,24 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
                 Assert.Equal((1, 1), (DatabaseTests.Stat("Ann", 2).Cases, DatabaseTests.Stat("Ann", 2).Opportunities));
                 Assert.Equal((0, 1), (DatabaseTests.Stat("Cid", 2).Cases, DatabaseTests.Stat("Cid", 2).Opportunities));
                 Assert.Equal(0, DatabaseTests.Stat("Bob", 2)?.Opportunities ?? 0);
+            }
+        }
+
+        [Fact]
+        public async Task ANotOnAGroupOfCardsCountsItsOpportunitiesAndCases()
+        {
+            // Calls a raise without a set or two pair on the flop.
+            var filter = new Filter { Id = 4, Name = "no set or two pair" };
+            filter.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true) } } } });
+            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not),
+                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { filter }, Hands);
+
+                // Cid's two pair on 9h7d2c is an opportunity, his pair on Ah9h2c the case.
+                Assert.Equal((1, 2), (DatabaseTests.Stat("Cid", 4).Cases, DatabaseTests.Stat("Cid", 4).Opportunities));
             }
         }
 
