@@ -35,6 +35,13 @@ namespace ZenreVex.Import
 		/// </summary>
 		public readonly Streets? CaseStreet;
 
+		/// <summary>
+		/// The player's last action in the filter; null when it sets none or its rows end in
+		/// different actions of the player (VPIP's call or raise). Worked out on first use, as the
+		/// filter makes a proxy of its own to find its case street.
+		/// </summary>
+		private readonly Lazy<ActionTypes?> lastPlayersActionType;
+
 		public FilterCheckProxy(Filter filter)
 		{
 			Filter = filter;
@@ -45,6 +52,7 @@ namespace ZenreVex.Import
 				.ToList();
 			var playersStreets = StreetRows.Where(x => x.Value.Any(r => r.Any(a => a.IsPlayersAction))).ToList();
 			CaseStreet = playersStreets.Count == 0 ? (Streets?)null : playersStreets.Last().Key;
+			lastPlayersActionType = new Lazy<ActionTypes?>(() => CaseStreet == null || filter.IsLastPlayersActionRaise() == null ? (ActionTypes?)null : filter.GetAllPlayerActions(CaseStreet.Value).Last().Type);
 		}
 
 		public bool IsPreflopFilter => (CaseStreet ?? StreetRows.Select(x => x.Key).LastOrDefault()) == Streets.Preflop;
@@ -124,7 +132,7 @@ namespace ZenreVex.Import
 				HitedAction = hitedAction,
 				NextHerosAction = hitedIndex < 0 ? null : allActions.Skip(hitedIndex + 1).FirstOrDefault(x => x.Nickname == player.Nickname),
 				NextVillainsAction = hitedIndex < 0 ? null : allActions.Skip(hitedIndex + 1).FirstOrDefault(x => x.Nickname != player.Nickname),
-				LastHerosActionTypeInFilter = CaseStreet == null || Filter.IsLastPlayersActionRaise() == null ? (ActionTypes?)null : Filter.GetAllPlayerActions(CaseStreet.Value).Last().Type,
+				LastHerosActionTypeInFilter = lastPlayersActionType.Value,
 				AmountWon = player.AmountWonInHand,
 				ActionProfit = hitedAction == null ? player.AmountWonInHand : player.AmountWonInHand + hitedAction.InvestedBeforeAction,
 				BetSizingData = GetBetSizingData(hand, player, hitedAction, isCase)
