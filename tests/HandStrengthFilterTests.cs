@@ -112,6 +112,20 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
         }
 
         [Fact]
+        public void AGroupedCardConditionIsRestrictedLikeASingleOne()
+        {
+            var grouped = new Filter();
+            grouped.HandStregth.Card.Items.Add(new HandStrengthCard { Items = { AceHighFlop } });
+            var notSetOrTwoPair = new Filter();
+            notSetOrTwoPair.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not),
+                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+
+            Assert.True(grouped.DependsOnBoard());
+            Assert.True(notSetOrTwoPair.DependsOnHoleCardsPs());
+            Assert.False(notSetOrTwoPair.DependsOnBoard());
+        }
+
+        [Fact]
         public async Task ABoardGroupCountsTheHandsOnItsBoards()
         {
             var aceHigh = new Filter { Id = 21, Name = "ace high" };

@@ -84,7 +84,7 @@ namespace ZenreVex.Model
 		/// </summary>
 		public bool DependsOnBoard()
 		{
-			return HandStregth.Card.Items.OfType<HandStrengthCardCell>().Any(x => x.RequiresBoardHit);
+			return HandStregth.Card.GetAllCells().Any(x => x.RequiresBoardHit);
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace ZenreVex.Model
 		public bool DependsOnHoleCardsPs()
 		{
 			return !HandStregth.IsFullPreflopRange
-			       || HandStregth.Card.Items.OfType<HandStrengthCardCell>().Any(x => x.FlopHandValueMask != 0 || x.TurnHandValueMask != 0 || x.RiverHandValueMask != 0);
+			       || HandStregth.Card.GetAllCells().Any(x => x.FlopHandValueMask != 0 || x.TurnHandValueMask != 0 || x.RiverHandValueMask != 0);
 		}
 
 		/// <summary>

@@ -18,5 +18,20 @@ namespace ZenreVex.Model
 		/// </summary>
 		[ProtoMember(1)]
 		public List<ProtoObject> Items = new List<ProtoObject>();
+
+		/// <summary>
+		/// The cells of the card and of its nested cards, in reading order.
+		/// </summary>
+		public IEnumerable<HandStrengthCardCell> GetAllCells()
+		{
+			foreach (ProtoObject item in Items)
+			{
+				if (item is HandStrengthCardCell cell)
+					yield return cell;
+				else if (item is HandStrengthCard card)
+					foreach (HandStrengthCardCell nestedCell in card.GetAllCells())
+						yield return nestedCell;
+			}
+		}
 	}
 }
