@@ -262,23 +262,18 @@ namespace CalsaLia.Tests
             }
         }
 
-        [Fact]
-        public async Task PositionsReportSumsTheFilteredShortHandedCashHandsBySeat()
+        /// <summary>
+        /// A report of the hands, built once the filter set from its editor is applied.
+        /// </summary>
+        static async Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, Action<ReportHandDataFilterViewModel> setFilter, params ReportHandData[] hands)
         {
             var previousConfig = SingleFileObject.ConfigDirectory;
             SingleFileObject.ConfigDirectory = Path.Combine(Path.GetTempPath(), "reports-" + Guid.NewGuid().ToString("N"));
             try
             {
-                var bb = CashHand(50, -50);
-                bb.Position = Positions.BB;
-                var twoFish = CashHand(50, 100);
-                twoFish.FishPositions = Positions.BB | Positions.SB;
-                var tourney = CashHand(50, 100);
-                tourney.IsTourney = true;
                 var psd = new PlayerStatisticsData();
-                psd.ReportHandDatas.AddRange(new[] { CashHand(50, 200), bb, twoFish, CashHand(50, 500, 9), tourney, CashHand(50, -100) });
-
-                var report = new WinningsReportViewModel(ZenreVex.DataView.Reports.ReportTypes.Positions, false, null);
+                psd.ReportHandDatas.AddRange(hands);
+                var report = new WinningsReportViewModel(type, false, null);
                 var updated = new TaskCompletionSource<bool>();
                 report.PropertyChanged += (_, e) =>
                 {
@@ -286,21 +281,47 @@ namespace CalsaLia.Tests
                         updated.TrySetResult(true);
                 };
                 report.Psd = psd;
-                report.FilterState.ReportFilter.ReportHandDataFilter.FishCount.Right = 1;
+                setFilter(report.FilterState.ReportFilter.ReportHandDataFilter);
                 report.FilterState.ApplyFilterCommand.Execute(null);
                 Assert.Same(updated.Task, await Task.WhenAny(updated.Task, Task.Delay(10000)));
-
-                // Neither the 9-max hand, the tournament hand nor the hand with two fish is counted.
-                Assert.Equal(new object[] { Positions.BB, Positions.BTN }, report.Rows.Select(x => x.Title));
-                Assert.Equal(new[] { 1, 2 }, report.Rows.Select(x => x.WinningsData.HandsCount));
-                Assert.Equal(2.0, report.Rows[1].WinningsData.AmountWonInBB, 6);
-                Assert.Equal(3, report.Total.HandsCount);
-                Assert.Equal(1.0, report.Total.AmountWonInBB, 6);
+                return report;
             }
             finally
             {
                 SingleFileObject.ConfigDirectory = previousConfig;
             }
+        }
+
+        [Fact]
+        public async Task PositionsReportSumsTheFilteredShortHandedCashHandsBySeat()
+        {
+            var bb = CashHand(50, -50);
+            bb.Position = Positions.BB;
+            var twoFish = CashHand(50, 100);
+            twoFish.FishPositions = Positions.BB | Positions.SB;
+            var tourney = CashHand(50, 100);
+            tourney.IsTourney = true;
+
+            var report = await FilteredReport(ZenreVex.DataView.Reports.ReportTypes.Positions, x => x.FishCount.Right = 1,
+                CashHand(50, 200), bb, twoFish, CashHand(50, 500, 9), tourney, CashHand(50, -100));
+
+            // Neither the 9-max hand, the tournament hand nor the hand with two fish is counted.
+            Assert.Equal(new object[] { Positions.BB, Positions.BTN }, report.Rows.Select(x => x.Title));
+            Assert.Equal(new[] { 1, 2 }, report.Rows.Select(x => x.WinningsData.HandsCount));
+            Assert.Equal(2.0, report.Rows[1].WinningsData.AmountWonInBB, 6);
+            Assert.Equal(3, report.Total.HandsCount);
+            Assert.Equal(1.0, report.Total.AmountWonInBB, 6);
+        }
+
+        [Fact]
+        public async Task AReportFilteredByWonHandsCountsOnlyTheHandsThePlayerWon()
+        {
+            var won = CashHand(50, 200);
+            won.WonHand = true;
+
+            var report = await FilteredReport(ZenreVex.DataView.Reports.ReportTypes.Results, x => x.WonHand = true, won, CashHand(50, -100), CashHand(50, -50));
+
+            Assert.Equal((1, 4.0), (report.Total.HandsCount, report.Total.AmountWonInBB));
         }
     }
 }

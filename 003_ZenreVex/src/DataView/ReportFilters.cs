@@ -247,6 +247,8 @@ namespace ZenreVex.DataView
                 (PositionsOfFirstRaiser == Positions.None || (data.PositionOfFirstRaiser != null && PositionsOfFirstRaiser.Intersect((Positions)data.PositionOfFirstRaiser))) &&
                 (IsInPositionFlop == false || data.IsInPositionFlop == true) &&
                 (IsOutOfPositionFlop == false || data.IsOutOfPositionFlop == true) &&
+                (WonHand == false || data.WonHand == true) &&
+                (SomeonePostedBlindsOutOfQueue == false || data.SomeonePostedBlindsOutOfQueue == true) &&
 
                 (IsNoLimit == false || (data.IsLimit || data.IsPotLimit) == false) && 
 
@@ -308,6 +310,8 @@ namespace ZenreVex.DataView
                 IsNoLimit == false &&
                 IsInPositionFlop == false &&
                 IsOutOfPositionFlop == false &&
+                WonHand == false &&
+                SomeonePostedBlindsOutOfQueue == false &&
                 IsHoldem == false && 
                 IsOmaha == false &&
                 PlayersInHand.Overlaps(defaultf.PlayersInHand) &&
@@ -365,6 +369,8 @@ namespace ZenreVex.DataView
                 CurrentSessionLengthMinutes.Equals(other.CurrentSessionLengthMinutes) && Equals(PreflopRange, other.PreflopRange) 
                 && ActionFilter.Equals(other.ActionFilter)
                 && IsRegularTable == other.IsRegularTable
+                && WonHand == other.WonHand
+                && SomeonePostedBlindsOutOfQueue == other.SomeonePostedBlindsOutOfQueue
                 && DatePlayedHourLeft == other.DatePlayedHourLeft
                 && DatePlayedHourRight == other.DatePlayedHourRight
                 )

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Poker;
 
@@ -47,6 +48,19 @@ namespace ZenreVex.DataView
         public ObservableCollection<PostflopActionRows> RiverActionRows { get; } = new ObservableCollection<PostflopActionRows>();
 
         public ObservableCollection<PreflopActionFacing> PreflopActionFacing { get; } = new ObservableCollection<PreflopActionFacing>();
+
+        /// <summary>
+        /// Each adds its parameter to its list, or removes it when the list holds it.
+        /// </summary>
+        public ICommand TogglePreflopActionRowCommand => new RelayCommand<PreflopActionRows>(x => Toggle(PreflopActionRows, x));
+
+        public ICommand ToggleFlopActionRowCommand => new RelayCommand<PostflopActionRows>(x => Toggle(FlopActionRows, x));
+
+        public ICommand ToggleTurnActionRowCommand => new RelayCommand<PostflopActionRows>(x => Toggle(TurnActionRows, x));
+
+        public ICommand ToggleRiverActionRowCommand => new RelayCommand<PostflopActionRows>(x => Toggle(RiverActionRows, x));
+
+        public ICommand TogglePreflopActionFacingCommand => new RelayCommand<PreflopActionFacing>(x => Toggle(PreflopActionFacing, x));
 
         public Streets? AllInStreet
         {
@@ -227,6 +241,14 @@ namespace ZenreVex.DataView
         {
             var text = $"{street}: {string.Join(", ", rows)}";
             return isLastAction ? $"{text} ({ZenreVex.Properties.Poker.LastAction})" : text;
+        }
+
+        private static void Toggle<T>(ObservableCollection<T> collection, T value)
+        {
+            if (!collection.Remove(value))
+            {
+                collection.Add(value);
+            }
         }
 
         private static void Fill<T>(ObservableCollection<T> collection, List<T> values)
