@@ -57,6 +57,8 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
 
         static HandStrengthCardOperator Op(HandStrengthOperators op) => new HandStrengthCardOperator { Operator = op };
 
+        static HandStrengthCard SetOrTwoPair() => new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } };
+
         static readonly HandStrengthCardCell AceHighFlop = new HandStrengthCardCell { FlopBoardMask = FlopBoard.HighCardA };
 
         /// <summary>
@@ -78,8 +80,7 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
             var filter = new Filter { Id = 2, Name = "sets" };
             filter.HandStregth.PreflopRange = Enumerable.Range(0, 169).Select(x => x == nines).ToArray();
             filter.HandStregth.IsFullPreflopRange = false;
-            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not), AceHighFlop, Op(HandStrengthOperators.And),
-                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not), AceHighFlop, Op(HandStrengthOperators.And), SetOrTwoPair() });
 
             using (var database = new DatabaseTests())
             {
@@ -99,8 +100,7 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
             // Calls a raise without a set or two pair on the flop.
             var filter = new Filter { Id = 4, Name = "no set or two pair" };
             filter.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, ActionRows = { new ActionRow { Actions = { new ActionInFilter(ActionTypes.Raise, false), new ActionInFilter(ActionTypes.Call, true) } } } });
-            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not),
-                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+            filter.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not), SetOrTwoPair() });
 
             using (var database = new DatabaseTests())
             {
@@ -117,8 +117,7 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
             var grouped = new Filter();
             grouped.HandStregth.Card.Items.Add(new HandStrengthCard { Items = { AceHighFlop } });
             var notSetOrTwoPair = new Filter();
-            notSetOrTwoPair.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not),
-                new HandStrengthCard { Items = { new HandStrengthCardCell { FlopHandValueMask = HandValues.Set }, Op(HandStrengthOperators.Or), new HandStrengthCardCell { FlopHandValueMask = HandValues.TwoPair } } } });
+            notSetOrTwoPair.HandStregth.Card.Items.AddRange(new ProtoObject[] { Op(HandStrengthOperators.Not), SetOrTwoPair() });
 
             Assert.True(grouped.DependsOnBoard());
             Assert.True(notSetOrTwoPair.DependsOnHoleCardsPs());
