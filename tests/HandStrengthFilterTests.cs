@@ -125,6 +125,22 @@ Seat 3: Cid (big blind) showed [7h 2h] and lost";
         }
 
         [Fact]
+        public async Task AFilterCountsTheSameBesideAnotherOnItsLineWithABoardCondition()
+        {
+            var aceHighCbet = Cbet();
+            aceHighCbet.Id = 1;
+            aceHighCbet.HandStregth.Card.Items.Add(AceHighFlop);
+
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(new[] { aceHighCbet, Cbet() }, Hands);
+
+                Assert.Equal((1, 1), (DatabaseTests.Stat("Ann", 1).Cases, DatabaseTests.Stat("Ann", 1).Opportunities));
+                Assert.Equal((2, 2), (DatabaseTests.Stat("Ann", 3).Cases, DatabaseTests.Stat("Ann", 3).Opportunities));
+            }
+        }
+
+        [Fact]
         public async Task ABoardGroupCountsTheHandsOnItsBoards()
         {
             var aceHigh = new Filter { Id = 21, Name = "ace high" };

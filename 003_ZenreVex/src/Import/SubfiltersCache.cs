@@ -10,7 +10,8 @@ namespace ZenreVex.Import
 	/// giving it an opportunity gives the other one too: it sets the same hand options and more,
 	/// and the same actions up to the other's case action, where the player acts too, without stat
 	/// ranges there. Only filters with one line of actions, whose streets are not combined with OR
-	/// and set no details, are related this way.
+	/// and set no details, are related this way, and a filter that sets a hand strength is no
+	/// parent of another.
 	/// </summary>
 	public class SubfiltersCache
 	{
@@ -46,7 +47,7 @@ namespace ZenreVex.Import
 			var line = lines[filter];
 			var subline = lines[subfilter];
 			int caseIndex = GetCaseIndex(filter);
-			if (subfilter == filter || caseIndex < 0 || subline == null || subline.Count <= caseIndex)
+			if (subfilter == filter || caseIndex < 0 || subline == null || subline.Count <= caseIndex || !filter.HandStregth.IsDefault())
 				return false;
 
 			if (!filter.HandOptions.All(x => subfilter.HandOptions.TryGetValue(x.Key, out double value) && value == x.Value))
