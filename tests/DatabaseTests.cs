@@ -134,6 +134,32 @@ Seat 2: Bob (small blind) folded before Flop
 Seat 3: Cid (big blind) folded before Flop";
         }
 
+        /// <summary>
+        /// A hand of tournament 77 at 10/20 with 75 big blinds each: Ann raises on the button, the
+        /// blinds fold.
+        /// </summary>
+        internal static string TournamentHand(long gameNumber, string buyIn)
+        {
+            return $@"PokerStars Hand #{gameNumber}: Tournament #77, {buyIn} USD Hold'em No Limit - Level I (10/20) - 2020/05/01 12:30:45 ET
+Table '77 1' 9-max Seat #1 is the button
+Seat 1: Ann (1500 in chips)
+Seat 2: Bob (1500 in chips)
+Seat 3: Cid (1500 in chips)
+Bob: posts small blind 10
+Cid: posts big blind 20
+*** HOLE CARDS ***
+Ann: raises 40 to 60
+Bob: folds
+Cid: folds
+Uncalled bet (40) returned to Ann
+Ann collected 50 from pot
+*** SUMMARY ***
+Total pot 50 | Rake 0
+Seat 1: Ann (button) collected (50)
+Seat 2: Bob (small blind) folded before Flop
+Seat 3: Cid (big blind) folded before Flop";
+        }
+
         async Task<LightImportObserver> ImportFiles(params string[] contents)
         {
             await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
@@ -195,24 +221,7 @@ Seat 3: Cid (big blind) folded before Flop";
         [Fact]
         public async Task ATournamentsStoredSummaryIsExportedBesideItsHands()
         {
-            await ImportFiles(@"PokerStars Hand #2001: Tournament #77, $10+$1 USD Hold'em No Limit - Level I (10/20) - 2020/05/01 12:30:45 ET
-Table '77 1' 9-max Seat #1 is the button
-Seat 1: Ann (1500 in chips)
-Seat 2: Bob (1500 in chips)
-Seat 3: Cid (1500 in chips)
-Bob: posts small blind 10
-Cid: posts big blind 20
-*** HOLE CARDS ***
-Ann: raises 40 to 60
-Bob: folds
-Cid: folds
-Uncalled bet (40) returned to Ann
-Ann collected 50 from pot
-*** SUMMARY ***
-Total pot 50 | Rake 0
-Seat 1: Ann (button) collected (50)
-Seat 2: Bob (small blind) folded before Flop
-Seat 3: Cid (big blind) folded before Flop");
+            await ImportFiles(TournamentHand(2001, "$10+$1"));
             const string summary = "PokerStars Tournament #77, No Limit Hold'em\nBuy-In: $10/$1 USD\n3 players\nTournament started 2020/05/01 12:00:00 ET\n  1: Ann (Germany), $30.00 (100%)\nYou finished in 1st place.";
             var summaryFile = Path.Combine(configDir, "TS20200501 T77.txt");
             File.WriteAllText(summaryFile, summary);

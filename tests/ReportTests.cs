@@ -6,8 +6,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
 using Xunit;
 
@@ -262,18 +264,24 @@ namespace CalsaLia.Tests
             }
         }
 
+        static Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, Action<ReportHandDataFilterViewModel> setFilter, params ReportHandData[] hands)
+        {
+            var psd = new PlayerStatisticsData();
+            psd.ReportHandDatas.AddRange(hands);
+            return FilteredReport(type, psd, null, x => setFilter(x.ReportHandDataFilter));
+        }
+
         /// <summary>
-        /// A report of the hands, built once the filter set from its editor is applied.
+        /// A report of the player's hands, of his tournament hands when the tournaments are given,
+        /// built once the filter set from its editor is applied.
         /// </summary>
-        static async Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, Action<ReportHandDataFilterViewModel> setFilter, params ReportHandData[] hands)
+        static async Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, PlayerStatisticsData psd, TournamentInfoRepository tournaments, Action<ReportFilterViewModel> setFilter)
         {
             var previousConfig = SingleFileObject.ConfigDirectory;
             SingleFileObject.ConfigDirectory = Path.Combine(Path.GetTempPath(), "reports-" + Guid.NewGuid().ToString("N"));
             try
             {
-                var psd = new PlayerStatisticsData();
-                psd.ReportHandDatas.AddRange(hands);
-                var report = new WinningsReportViewModel(type, false, null);
+                var report = new WinningsReportViewModel(type, tournaments != null, tournaments);
                 var updated = new TaskCompletionSource<bool>();
                 report.PropertyChanged += (_, e) =>
                 {
@@ -281,7 +289,7 @@ namespace CalsaLia.Tests
                         updated.TrySetResult(true);
                 };
                 report.Psd = psd;
-                setFilter(report.FilterState.ReportFilter.ReportHandDataFilter);
+                setFilter(report.FilterState.ReportFilter);
                 report.FilterState.ApplyFilterCommand.Execute(null);
                 Assert.Same(updated.Task, await Task.WhenAny(updated.Task, Task.Delay(10000)));
                 return report;
@@ -322,6 +330,33 @@ namespace CalsaLia.Tests
             var report = await FilteredReport(ZenreVex.DataView.Reports.ReportTypes.Results, x => x.WonHand = true, won, CashHand(50, -100), CashHand(50, -50));
 
             Assert.Equal((1, 4.0), (report.Total.HandsCount, report.Total.AmountWonInBB));
+        }
+
+        [Fact]
+        public async Task ATournamentReportFiltersByTheStartingStackPlayersAndBountyThatImportRecords()
+        {
+            using (var database = new DatabaseTests())
+            {
+                await database.BuildStats(DatabaseTests.TournamentHand(2001, "$5+$2+$1"), DatabaseTests.TournamentHand(2002, "$5+$2+$1"));
+                var tournaments = Workflow.GetOrThrow<TournamentInfoRepository>();
+                tournaments.ImportTournamentSummary(TournamentSummaryParseHelper.Parse(
+                    "PokerStars Tournament #77, No Limit Hold'em\nBuy-In: $5/$2/$1 USD\n3 players\n  1: Ann (Germany), $21.00 (100%)\n  2: Bob (Germany),\n  3: Cid (Germany),"), out var info);
+                var ann = new PsdCache().GetPsd("Ann".ToNicknameRoom(Rooms.PokerStars));
+                async Task<int> HandsCount(Action<ReportFilterViewModel> setFilter) => (await FilteredReport(ZenreVex.DataView.Reports.ReportTypes.Results, ann, tournaments, setFilter)).Total.HandsCount;
+
+                // The bounty is no fee.
+                Assert.Equal((8.0, 1.0), (info.BuyIn, info.Rake));
+                Assert.Equal(2, await HandsCount(x =>
+                {
+                    x.TournamentInitialStacksizeInBb.Left = 70;
+                    x.TournamentInitialStacksizeInBb.Right = 80;
+                    x.TournamentTotalPlayers.Left = 3;
+                    x.TournamentTotalPlayers.Right = 3;
+                    x.TournamentHasBounty = true;
+                }));
+                Assert.Equal(0, await HandsCount(x => x.TournamentInitialStacksizeInBb.Right = 50));
+                Assert.Equal(0, await HandsCount(x => x.TournamentTotalPlayers.Left = 4));
+            }
         }
     }
 }

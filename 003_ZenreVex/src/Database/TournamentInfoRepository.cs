@@ -92,6 +92,9 @@ namespace ZenreVex.Database
 					Room = hand.Room,
 					TableSize = handInfo.TableSize,
 					IsDoubleOrNothing = handInfo.IsDoubleOrNothing,
+					HasBounty = handInfo.HasBounty,
+					// The players' largest starting stack.
+					InitialStacksizeInBb = hand.Players.Max(x => x.InitialStacksizeInBB),
 					IsLimit = hand.IsLimit,
 					IsOmaha = hand.IsOmaha,
 					Currency = handInfo.Currency ?? hand.Currency
@@ -110,25 +113,28 @@ namespace ZenreVex.Database
 
 		/// <summary>
 		/// The tournament of the summary, recorded or given its buy-in from the summary when it
-		/// had none.
+		/// had none, with the summary's players.
 		/// </summary>
 		public void ImportTournamentSummary(TournamentSummaryParseData summary, out TournamentInfo tournament)
 		{
 			lock (infos)
 			{
 				tournament = Get(summary.TournamentId);
-				if (tournament != null && tournament.BuyIn.HasValue)
-					return;
-
 				if (tournament == null)
 				{
 					tournament = new TournamentInfo { Room = summary.Room };
 					infos.Add(summary.TournamentId, tournament);
 				}
 
-				tournament.BuyIn = summary.BuyInWithRake;
-				tournament.Rake = summary.Rake;
-				tournament.Currency = summary.Currency;
+				if (!tournament.BuyIn.HasValue)
+				{
+					tournament.BuyIn = summary.BuyInWithRake;
+					tournament.Rake = summary.Rake;
+					tournament.Currency = summary.Currency;
+					tournament.HasBounty = summary.HasBounty;
+				}
+
+				tournament.TotalPlayers = summary.PlayerDatas.Count;
 				Save(summary.TournamentId, tournament);
 			}
 		}

@@ -16,6 +16,7 @@ namespace ZenreVex.ParseAndProcess.Entities
         public double BuyIn;
         public double Rake;
         public Currencies Currency;
+        public bool HasBounty;
 
         /// <summary>
         /// The tournament's prizes are seats in a target tournament.

@@ -91,6 +91,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
                     double[] amounts = parts.Select(x => new StringReader(x).ReadDouble()).ToArray();
                     data.Rake = amounts.Length > 1 ? amounts[amounts.Length - 1] : 0;
                     data.BuyIn = amounts.Take(Math.Max(1, amounts.Length - 1)).Sum();
+                    data.HasBounty = amounts.Length > 2;
                 }
                 else if (line.StartsWith("Total Prize Pool:", StringComparison.Ordinal))
                 {

@@ -276,7 +276,15 @@ public class PokerStarsHandParser
             else
             {
                 reader.ReadTournamentCurrency().ReadBuyin();
+                // "$10+$1", with a bounty "$10+$5+$1": the last part is the fee.
                 int plus = line.IndexOf('+', reader.Index);
+                int bounty = plus < 0 ? -1 : line.IndexOf('+', plus + 1);
+                result.TournamentInfo.HasBounty = bounty >= 0 && bounty < dateSeparator;
+                if (result.TournamentInfo.HasBounty)
+                {
+                    result.TournamentInfo.BuyIn += reader.SkipTo(plus + 1).ReadDouble();
+                    plus = bounty;
+                }
                 if (plus >= 0 && plus < dateSeparator)
                     reader.SkipTo(plus + 1).ReadTournamentRake();
             }
