@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -71,7 +70,7 @@ namespace ZenreVex.Import
 				return true;
 
 			handStrength = handStrength ?? ToHandStrengthProxy(hs.Card);
-			if (!player.IsCardsKnown && (!hs.IsFullPreflopRange || handStrength.Cells.Values.Any(x => x.FlopHandValueMask != 0 || x.TurnHandValueMask != 0 || x.RiverHandValueMask != 0)))
+			if (!player.IsCardsKnown && Filter.DependsOnHoleCardsPs())
 				return false;
 
 			var result = hand.HandStrengthAnalyzer.CheckHandForFilter(handStrength, player.Nickname);
