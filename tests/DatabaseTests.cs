@@ -160,7 +160,7 @@ Seat 2: Bob (small blind) folded before Flop
 Seat 3: Cid (big blind) folded before Flop";
         }
 
-        async Task<LightImportObserver> ImportFiles(params string[] contents)
+        internal async Task<LightImportObserver> ImportFiles(params string[] contents)
         {
             await DatabaseLoader.CreateDatabaseIfNotExists(databaseName, Server, this);
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
@@ -298,7 +298,7 @@ Seat 3: Cid (big blind) folded before Flop";
                 ImportHelper.BuildStats(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands(), CancellationToken.None, observer);
         }
 
-        static void RegisterStatisticsServices(IEnumerable<Filter> filters = null)
+        internal static void RegisterStatisticsServices(IEnumerable<Filter> filters = null)
         {
             // The badges cache reads the badge repository once, when it is first created.
             if (Workflow.Get<Repository<Badge>>() == null)

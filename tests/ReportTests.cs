@@ -275,13 +275,18 @@ namespace CalsaLia.Tests
         /// A report of the player's hands, of his tournament hands when the tournaments are given,
         /// built once the filter set from its editor is applied.
         /// </summary>
-        static async Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, PlayerStatisticsData psd, TournamentInfoRepository tournaments, Action<ReportFilterViewModel> setFilter)
+        static Task<WinningsReportViewModel> FilteredReport(ZenreVex.DataView.Reports.ReportTypes type, PlayerStatisticsData psd, TournamentInfoRepository tournaments, Action<ReportFilterViewModel> setFilter)
+        {
+            return FilteredReport(() => new WinningsReportViewModel(type, tournaments != null, tournaments), psd, setFilter);
+        }
+
+        static async Task<T> FilteredReport<T>(Func<T> createReport, PlayerStatisticsData psd, Action<ReportFilterViewModel> setFilter) where T : ReportViewModel
         {
             var previousConfig = SingleFileObject.ConfigDirectory;
             SingleFileObject.ConfigDirectory = Path.Combine(Path.GetTempPath(), "reports-" + Guid.NewGuid().ToString("N"));
             try
             {
-                var report = new WinningsReportViewModel(type, tournaments != null, tournaments);
+                var report = createReport();
                 var updated = new TaskCompletionSource<bool>();
                 report.PropertyChanged += (_, e) =>
                 {
@@ -291,6 +296,9 @@ namespace CalsaLia.Tests
                 report.Psd = psd;
                 setFilter(report.FilterState.ReportFilter);
                 report.FilterState.ApplyFilterCommand.Execute(null);
+                // A filter already applied last time leaves the report to its update when shown.
+                if (!report.IsUpdating)
+                    report.Update();
                 Assert.Same(updated.Task, await Task.WhenAny(updated.Task, Task.Delay(10000)));
                 return report;
             }
@@ -332,30 +340,44 @@ namespace CalsaLia.Tests
             Assert.Equal((1, 4.0), (report.Total.HandsCount, report.Total.AmountWonInBB));
         }
 
-        [Fact]
-        public async Task ATournamentReportFiltersByTheStartingStackPlayersAndBountyThatImportRecords()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task ATournamentReportFiltersByTheStartingStackPlayersAndBountyThatImportRecords(bool summaryFirst)
         {
             using (var database = new DatabaseTests())
             {
-                await database.BuildStats(DatabaseTests.TournamentHand(2001, "$5+$2+$1"), DatabaseTests.TournamentHand(2002, "$5+$2+$1"));
+                await database.ImportFiles(DatabaseTests.TournamentHand(2001, "$5+$2+$1"), DatabaseTests.TournamentHand(2002, "$5+$2+$1"));
+                DatabaseTests.RegisterStatisticsServices();
                 var tournaments = Workflow.GetOrThrow<TournamentInfoRepository>();
-                tournaments.ImportTournamentSummary(TournamentSummaryParseHelper.Parse(
-                    "PokerStars Tournament #77, No Limit Hold'em\nBuy-In: $5/$2/$1 USD\n3 players\n  1: Ann (Germany), $21.00 (100%)\n  2: Bob (Germany),\n  3: Cid (Germany),"), out var info);
+                TournamentInfo info = null;
+                void ImportSummary() => tournaments.ImportTournamentSummary(TournamentSummaryParseHelper.Parse(
+                    "PokerStars Tournament #77, No Limit Hold'em\nBuy-In: $5/$2/$1 USD\n3 players\n  1: Ann (Germany), $21.00 (100%)\n  2: Bob (Germany),\n  3: Cid (Germany),"), out info);
+                if (summaryFirst)
+                    ImportSummary();
+                DatabaseTests.BuildUnbuiltHands();
+                if (!summaryFirst)
+                    ImportSummary();
                 var ann = new PsdCache().GetPsd("Ann".ToNicknameRoom(Rooms.PokerStars));
                 async Task<int> HandsCount(Action<ReportFilterViewModel> setFilter) => (await FilteredReport(ZenreVex.DataView.Reports.ReportTypes.Results, ann, tournaments, setFilter)).Total.HandsCount;
 
                 // The bounty is no fee.
                 Assert.Equal((8.0, 1.0), (info.BuyIn, info.Rake));
-                Assert.Equal(2, await HandsCount(x =>
+                void SetItsRanges(ReportFilterViewModel x)
                 {
                     x.TournamentInitialStacksizeInBb.Left = 70;
                     x.TournamentInitialStacksizeInBb.Right = 80;
                     x.TournamentTotalPlayers.Left = 3;
                     x.TournamentTotalPlayers.Right = 3;
+                    x.TournamentTableSize.Left = 9;
+                    x.TournamentTableSize.Right = 9;
                     x.TournamentHasBounty = true;
-                }));
+                }
+                Assert.Equal(2, await HandsCount(SetItsRanges));
                 Assert.Equal(0, await HandsCount(x => x.TournamentInitialStacksizeInBb.Right = 50));
                 Assert.Equal(0, await HandsCount(x => x.TournamentTotalPlayers.Left = 4));
+                var listed = await FilteredReport(() => new TournamentsReportViewModel(ZenreVex.DataView.Reports.ReportTypes.TournamentsResults, tournaments), ann, SetItsRanges);
+                Assert.Equal(new[] { 77L }, listed.Rows.Cast<TournamentWinningsRow>().SelectMany(x => x.TounamentsIds));
             }
         }
     }

@@ -77,36 +77,39 @@ namespace ZenreVex.Database
 		}
 
 		/// <summary>
-		/// Records the tournament of a hand the first time one of its hands is seen.
+		/// Records the tournament of a hand the first time one of its hands is seen, or fills in
+		/// one that only its summary recorded, keeping the summary's buy-in and players.
 		/// </summary>
 		public void ImportHand(Hand hand)
 		{
 			var handInfo = hand.TournamentInfo;
 			lock (infos)
 			{
-				if (Get(handInfo.TournamentId) != null)
+				var info = Get(handInfo.TournamentId);
+				// A tournament no hand has filled in yet has no table size.
+				if (info != null && info.TableSize != 0)
 					return;
 
-				var info = new TournamentInfo
+				if (info == null)
 				{
-					Room = hand.Room,
-					TableSize = handInfo.TableSize,
-					IsDoubleOrNothing = handInfo.IsDoubleOrNothing,
-					HasBounty = handInfo.HasBounty,
-					// The players' largest starting stack.
-					InitialStacksizeInBb = hand.Players.Max(x => x.InitialStacksizeInBB),
-					IsLimit = hand.IsLimit,
-					IsOmaha = hand.IsOmaha,
-					Currency = handInfo.Currency ?? hand.Currency
-				};
-				// A hand history without a buy-in leaves it unknown until the summary comes.
-				if (handInfo.Currency.HasValue)
-				{
-					info.BuyIn = handInfo.BuyInWithRake;
-					info.Rake = handInfo.Rake;
+					info = new TournamentInfo { Currency = handInfo.Currency ?? hand.Currency };
+					// A hand history without a buy-in leaves it unknown until the summary comes.
+					if (handInfo.Currency.HasValue)
+					{
+						info.BuyIn = handInfo.BuyInWithRake;
+						info.Rake = handInfo.Rake;
+					}
+					infos.Add(handInfo.TournamentId, info);
 				}
 
-				infos.Add(handInfo.TournamentId, info);
+				info.Room = hand.Room;
+				info.TableSize = handInfo.TableSize;
+				info.IsDoubleOrNothing = handInfo.IsDoubleOrNothing;
+				info.HasBounty |= handInfo.HasBounty;
+				// The players' largest starting stack.
+				info.InitialStacksizeInBb = hand.Players.Max(x => x.InitialStacksizeInBB);
+				info.IsLimit = hand.IsLimit;
+				info.IsOmaha = hand.IsOmaha;
 				Save(handInfo.TournamentId, info);
 			}
 		}
