@@ -34,9 +34,9 @@ namespace ConvertFrom2_0Lib
                 {
                     var filter = FilterConverter.ConvertFilter(oldFilter);
 
-                    // Uses the first marker whose path contains "<name>.f". With no marker, the
+                    // Uses the first marker whose file name is "<name>.f". With no marker, the
                     // filter is saved in the root filter folder.
-                    var filterTreePath = filterTreeMarkers.FirstOrDefault(x => x.Contains(oldFilter.Name + ".f"));
+                    var filterTreePath = filterTreeMarkers.FirstOrDefault(x => Path.GetFileName(x) == oldFilter.Name + ".f");
                     var absoluteDir = PathsProvider.GetAbsoluteDir<ZenreVex.Model.Filter>();
 
                     if (filterTreePath != null)
