@@ -113,7 +113,7 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDragInitiated(object sender, RoutedEventArgs e)
         {
-            if (!isDragging)
+            if (!isDragging && !fixCanvasLocationRightAfterDragging)
             {
                 StartDragging(Mouse.GetPosition(this), sender as FrameworkElement);
             }
@@ -165,8 +165,6 @@ namespace ZenreVex.Common
             // GetSlots marks exactly one slot as the initiator when the dragged item is a child of
             // the panel, so First finds it.
             var draggedSlot = this.slots.First(x => x.IsDragInitiatorSlot);
-            // The item animates from its drag offset to the offset of the slot it now occupies.
-            var animation = AnimateMargin(this.draggedItem, draggedSlot.GetMarginFromInitialBounds());
             EventHandler onAnimationCompleted = delegate
             {
                 Panel.SetZIndex(draggedItem, 0);
@@ -182,7 +180,8 @@ namespace ZenreVex.Common
 
                 this.fixCanvasLocationRightAfterDragging = false;
             };
-            animation.Completed += onAnimationCompleted;
+            // The item animates from its drag offset to the offset of the slot it now occupies.
+            AnimateMargin(this.draggedItem, draggedSlot.GetMarginFromInitialBounds(), onAnimationCompleted);
         }
 
         /// <summary>
@@ -236,7 +235,9 @@ namespace ZenreVex.Common
                 foreach
                 (
                     var slot in
-                    slots.Where(x => !x.IsDragInitiatorSlot).ToList()
+                    newHorizontalPosition > 0
+                        ? slots.Where(x => !x.IsDragInitiatorSlot).ToList()
+                        : slots.Where(x => !x.IsDragInitiatorSlot).Reverse().ToList()
                 )
                 {
                     if (newHorizontalPosition > 0)
@@ -277,7 +278,9 @@ namespace ZenreVex.Common
                 foreach
                 (
                     var slot in
-                    slots.Where(x => !x.IsDragInitiatorSlot).ToList()
+                    newVerticalPosition > 0
+                        ? slots.Where(x => !x.IsDragInitiatorSlot).ToList()
+                        : slots.Where(x => !x.IsDragInitiatorSlot).Reverse().ToList()
                 )
                 {
                     if (newVerticalPosition > 0)
@@ -526,7 +529,7 @@ namespace ZenreVex.Common
         /// <param name="newMargin">New margin value</param>
         /// <returns>The started animation</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        AnimationTimeline AnimateMargin(FrameworkElement item, Thickness newMargin)
+        AnimationTimeline AnimateMargin(FrameworkElement item, Thickness newMargin, EventHandler onCompleted = null)
         {
             var animation = new ThicknessAnimation
                 (
@@ -542,6 +545,7 @@ namespace ZenreVex.Common
             item.Animate(MarginProperty, animation, delegate
             {
                 item.Margin = newMargin;
+                onCompleted?.Invoke(item, EventArgs.Empty);
             });
 
             return animation;
