@@ -105,8 +105,10 @@ namespace ZenreVex.Common {
             // width are set here rather than in the template lookup.
             Loaded += (sender, args) => {
                 // The pivot is the arrow's centre, e.g. a 20x20 arrow rotates about (10, 10).
-                _rotateTransform = new RotateTransform(GetRotateDegree(IsCollapsed), _downArrow.ActualWidth / 2,
-                                       _downArrow.ActualHeight / 2);
+                var isHorizontal = CollapsingDirection == CollapsingDirections.LeftToRight ||
+                                   CollapsingDirection == CollapsingDirections.RightToLeft;
+                _rotateTransform = new RotateTransform(isHorizontal ? GetRotateDegree(IsCollapsed) : 0,
+                                       _downArrow.ActualWidth / 2, _downArrow.ActualHeight / 2);
 
                 _downArrow.RenderTransform = _rotateTransform;
 
