@@ -18,9 +18,9 @@ namespace ZenreVex.Common
             {
                 if (CursorHelper.handCursor == null)
                 {
-                    // The path is built from the current working directory, so the file is found
-                    // only while that directory holds it.
-                    CursorHelper.handCursor = new System.Windows.Input.Cursor(Environment.CurrentDirectory + @"\Cursor1.cur");
+                    // The path is built from the application's base directory, so the file is found
+                    // regardless of the current working directory.
+                    CursorHelper.handCursor = new System.Windows.Input.Cursor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cursor1.cur"));
                 }
                 return CursorHelper.handCursor;
             }
