@@ -30,8 +30,7 @@ namespace ZenreVex.Common
                 // If the child is not of the request child type child
                 //
                 var childType = child as T;
-                // Only children not of type T are searched further, so a T whose name does not
-                // match is not descended into.
+                // Children not of type T, and a T whose name does not match, are searched further.
                 if (childType == null)
                 {
                     // recursively drill down the tree
@@ -57,6 +56,10 @@ namespace ZenreVex.Common
                             break;
                         }
                     }
+
+                    // recursively drill down the tree
+                    foundChild = FindChild<T>(child, childName);
+                    if (foundChild != null) break;
                 }
                 else
                 {
