@@ -20,7 +20,7 @@ namespace ZenreVex.Common
 				if (paragraph.Inlines.OfType<InlineUIContainer>().Any())
 					return false;
 
-				if (paragraph.Inlines.OfType<Run>().Any(x => !string.IsNullOrWhiteSpace(x.Text)))
+				if (!string.IsNullOrWhiteSpace(new TextRange(paragraph.ContentStart, paragraph.ContentEnd).Text))
 					return false;
 			}
 
