@@ -77,9 +77,9 @@ namespace ZenreVex.Common.Infrastructure
         {
             try
             {
-                // When initial values were given, only they are read; the key list is not used by
-                // this method.
-                if (m_initialValues != null)
+                // When initial values were given, they are read first; once they run out, items are
+                // loaded from the key list.
+                if (m_initialValues != null && m_initialValues.Count > LoadedItemIndex + 1)
                 {
                     if (m_initialValues.Count > LoadedItemIndex + 1)
                     {
