@@ -157,17 +157,20 @@ namespace ZenreVex.Common
             key.TableName = tableName;
 
             SessionAdvanced result;
-            // This lookup and the insert below run without taking lockObject, unlike the other
+            // This lookup and the insert below run under lockObject, like the other
             // table lookups.
-            if (mapTableNamesAndNicknameToSessions.TryGetValue(key, out result))
-                return result;
-
-            result = new SessionAdvanced(SiAuto.Si, player.Nickname+","+tableName)
+            lock (lockObject)
             {
-                Active = ConfigLogging.I.EnableHudLogging
-            };
-            mapTableNamesAndNicknameToSessions.Add(key, result);
-            return result;
+                if (mapTableNamesAndNicknameToSessions.TryGetValue(key, out result))
+                    return result;
+
+                result = new SessionAdvanced(SiAuto.Si, player.Nickname+","+tableName)
+                {
+                    Active = ConfigLogging.I.EnableHudLogging
+                };
+                mapTableNamesAndNicknameToSessions.Add(key, result);
+                return result;
+            }
         }
 
         public static SessionAdvanced GetPokerMasterSession(PacketReceivedEventArgs e)
