@@ -162,7 +162,7 @@ namespace ZenreVex.Common
 
         private static void OnHoverMouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (!Equals(sender, _uiContentElementAdapter) || !_isHovering) return;
+            if (!Equals(sender, _uiContentElementAdapter.Element) || !_isHovering) return;
 
             // This records that a button went down during the delay. The handler is then removed
             // so later presses in the same hover do nothing.
