@@ -193,6 +193,10 @@ namespace ZenreVex.Common
 			if (column.CanUserSort)
 			{
 				column.SortDirection = this.SortDirection;
+				if (this.SortDirection.HasValue)
+				{
+					sortDescriptions.Add(new SortDescription(column.SortMemberPath, this.SortDirection.Value));
+				}
 			}
 			// Clamps to the last valid index, e.g. saved index 7 with 5 columns becomes 4; a zero
 			// count gives 0.
