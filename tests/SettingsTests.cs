@@ -86,6 +86,7 @@ namespace CalsaLia.Tests
             Assert.Equal(0, policy.GetHitSearchedTextPriority("VPIP vs 3bet", "vpip"));
             Assert.Equal(1, policy.GetHitSearchedTextPriority("VPIP vs 3bet", "3bet"));
             Assert.Equal(2, policy.GetHitSearchedTextPriority("VPIP vs 3bet", "3bet vpip"));
+            Assert.Equal(2, policy.GetHitSearchedTextPriority("VPIP vs 3bet", "3bet "));
             Assert.Equal(int.MaxValue, policy.GetHitSearchedTextPriority("VPIP vs 3bet", "3bet fold"));
             Assert.Equal(int.MaxValue, policy.GetHitSearchedTextPriority("", "vpip"));
         }

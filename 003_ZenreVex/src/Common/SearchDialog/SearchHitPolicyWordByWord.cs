@@ -26,9 +26,9 @@ namespace ZenreVex.Common.SearchDialog {
                 splittedSearchedText = searchedText.Split(' ').NotEqual("").ToArray();
             }
 
-            // A single word would already have matched above, so word-by-word ranking (2) needs at
-            // least two words.
-            if(splittedSearchedText.Length > 1) {
+            // Word-by-word ranking (2) needs at least one non-empty word; a single word with
+            // surrounding spaces would not have matched above.
+            if(splittedSearchedText.Length > 0) {
                 if(splittedSearchedText.All(x => text.Contains(x)))
                     return 2;
             }
