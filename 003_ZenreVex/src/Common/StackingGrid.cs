@@ -17,10 +17,10 @@ namespace ZenreVex.Common
         /// </summary>
         protected override Size MeasureOverride(Size constraint)
         {
-            items = new List<UIElement>[RowDefinitions.Count][];
+            items = new List<UIElement>[Math.Max(1, RowDefinitions.Count)][];
 
-            for (int i = 0; i < RowDefinitions.Count; i++)
-                items[i] = new List<UIElement>[ColumnDefinitions.Count];
+            for (int i = 0; i < items.Length; i++)
+                items[i] = new List<UIElement>[Math.Max(1, ColumnDefinitions.Count)];
 
             // Children are measured with no size limit, so each reports its natural size, whatever
             // the row and column definitions say.
@@ -31,10 +31,10 @@ namespace ZenreVex.Common
                 int column = GetColumn(child);
                 // Children whose row or column lies past the defined range are placed in the last
                 // row or column instead.
-                if (row >= RowDefinitions.Count)
-                    row = RowDefinitions.Count - 1;
-                if (column >= ColumnDefinitions.Count)
-                    column = ColumnDefinitions.Count - 1;
+                if (row >= items.Length)
+                    row = items.Length - 1;
+                if (column >= items[row].Length)
+                    column = items[row].Length - 1;
 
 
                 var box = items[row][column];
@@ -46,18 +46,18 @@ namespace ZenreVex.Common
             }
 
             Size totalSize = new Size();
-            for (int rowNum = 0; rowNum < RowDefinitions.Count; rowNum++)
+            for (int rowNum = 0; rowNum < items.Length; rowNum++)
             {
                 Size rowSize = new Size();
-                for (int columnNum = 0; columnNum < ColumnDefinitions.Count; columnNum++)
+                for (int columnNum = 0; columnNum < items[rowNum].Length; columnNum++)
                 {
                     var box = items[rowNum][columnNum];
                     if (box != null)
                     {
-                        // A cell counts as wide as its widest child, and a row as tall as its
+                        // A cell counts as wide as its children added together, and a row as tall as its
                         // tallest child. For example, cells holding widths {30, 50} and {20} make
-                        // a row 70 wide.
-                        rowSize.Width += box.MaxOrDefault(x => x.DesiredSize.Width);
+                        // a row 100 wide.
+                        rowSize.Width += box.Sum(x => x.DesiredSize.Width);
                         rowSize.Height = Math.Max(rowSize.Height, box.MaxOrDefault(x => x.DesiredSize.Height));
                     }
 
@@ -75,7 +75,7 @@ namespace ZenreVex.Common
         {
             double y = 0;
             double maxWidth = 0;
-            for (int rowNum = 0; rowNum < RowDefinitions.Count; rowNum++)
+            for (int rowNum = 0; rowNum < items.Length; rowNum++)
             {
                 // Children are laid out left to right in column order, then in the order they were
                 // added within each cell.
