@@ -107,10 +107,25 @@ namespace ZenreVex.Common
 			FrameworkElement el;
 			if ((el = a as FrameworkElement) != null)
 			{
+				if (!(bool)b.NewValue)
+				{
+					el.MouseRightButtonDown -= OnMouseRightButtonDown;
+					el.PreviewMouseRightButtonDown -= OnPreviewMouseRightButtonDown;
+					el.PreviewMouseRightButtonUp -= OnPreviewMouseRightButtonUp;
+					el.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+					el.PreviewMouseLeftButtonDown -= OnPreviewMouseLeftButtonDown;
+					el.PreviewMouseLeftButtonUp -= OnPreviewMouseLeftButtonUp;
+					UnsubscribeFromMouseMove(el);
+					return;
+				}
 				// Handlers are attached on Loaded, so DragByRightMouse must be set before the
 				// element loads, and each load adds another set of handlers.
-				el.Loaded += delegate (object s, RoutedEventArgs e1)
+				RoutedEventHandler attach = delegate (object s, RoutedEventArgs e1)
 				{
+					if (!GetEnabled(el))
+					{
+						return;
+					}
 					if (GetDragByRightMouse(el))
 					{
 						el.MouseRightButtonDown += OnMouseRightButtonDown;
@@ -124,6 +139,11 @@ namespace ZenreVex.Common
 						el.PreviewMouseLeftButtonUp += OnPreviewMouseLeftButtonUp;
 					}
 				};
+				el.Loaded += attach;
+				if (el.IsLoaded)
+				{
+					attach(el, null);
+				}
 			}
 		}
 
