@@ -29,9 +29,9 @@ namespace ZenreVex.Config
 		static ConfigCurrencies ()
 		{
 			 MainUnits = I.MainCurrency.ToAmountUnits();
-			// The handler reads I, not its argument, so it converts the currency of the current
-			// cached instance.
-			Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigCurrencies>>().Subscribe(instance => MainUnits = I.MainCurrency.ToAmountUnits());
+			// The handler reads its argument, so it converts the currency of the published
+			// instance.
+			Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigCurrencies>>().Subscribe(instance => MainUnits = instance.MainCurrency.ToAmountUnits());
 		}
 
 		#endregion
