@@ -96,6 +96,9 @@ namespace ZenreVex.Config
         private void ConfigPreflopDiagramView_DataContextChanged(object s,
             DependencyPropertyChangedEventArgs e)
         {
+            if (e.NewValue == null)
+                return;
+
             Update();
 
             ViewModel.PropertyChanged += viewModel_PropertyChanged;
@@ -143,15 +146,15 @@ namespace ZenreVex.Config
 
                     if (foldPercent > 0)
                     {
-                        // Weight lookup uses 13 * b + a, the transposed index of the cIndex built
+                        // Weight lookup uses 13 * a + b, the same index as the cIndex built
                         // below as i * 13 + j.
-                        foldSum += (double)foldPercent / PreflopDiagramHelper.GetCellWeight(13 * b + a);
+                        foldSum += (double)foldPercent / PreflopDiagramHelper.GetCellWeight(13 * a + b);
                         foldCount++;
                     }
 
                     if (oppoFoldPercent > 0)
                     {
-                        oppoFoldSum += (double)oppoFoldPercent / PreflopDiagramHelper.GetCellWeight(13 * b + a);
+                        oppoFoldSum += (double)oppoFoldPercent / PreflopDiagramHelper.GetCellWeight(13 * a + b);
                         oppoFoldCount++;
                     }
                 }
