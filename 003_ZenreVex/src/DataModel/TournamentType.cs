@@ -213,6 +213,11 @@ namespace ZenreVex.DataModel
                 return Room.CompareTo(other.Room);
             }
 
+            if (!string.Equals(UniqueTournamentName, other.UniqueTournamentName, StringComparison.Ordinal))
+            {
+                return string.CompareOrdinal(UniqueTournamentName, other.UniqueTournamentName);
+            }
+
             // As a last resort the hash codes are compared, so distinct types with equal fields
             // above may still get an order, and unequal ones with equal hashes compare as 0.
             return GetHashCode().CompareTo(other.GetHashCode());
