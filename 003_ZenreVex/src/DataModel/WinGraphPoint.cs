@@ -8,6 +8,7 @@ namespace ZenreVex.DataModel
     /// A cumulative snapshot of results at a date; subtracting two snapshots gives the change
     /// between them as a WinGraphVector.
     /// </summary>
+    [ProtoContract]
     public class WinGraphPoint
     {
         [ProtoMember(1)]
