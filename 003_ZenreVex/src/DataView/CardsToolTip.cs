@@ -28,11 +28,16 @@ namespace ZenreVex.DataView
 
         /// <summary>
         /// Rebuilds the whole tooltip on each change. Assumes the target is a FrameworkElement;
-        /// setting null makes the converter's Trim throw.
+        /// setting null clears the tooltip.
         /// </summary>
         private static void Helper(DependencyObject s, DependencyPropertyChangedEventArgs e)
         {
             var element = (FrameworkElement)s;
+            if (GetCards(element) == null)
+            {
+                element.ToolTip = null;
+                return;
+            }
             element.ToolTip = new StackPanel().WithChildren(
                 new TextBlock { Text = Properties.Common.Example, Foreground = Brushes.White, FontSize = 12 },
                 CardsStringToViewConverter.Convert(GetCards(element)).WithMargin(0, 8, 0, 0))
