@@ -99,14 +99,23 @@ namespace ZenreVex.DataView
 		{
 			IsPosting = true;
 
-			// The button stays in its posting state for the whole await; the browser opens only
-			// when a non-blank URL comes back.
-			var url = await HandPostService.Post(hand.HandHistory);
+			try
+			{
+				// The button stays in its posting state for the whole await; the browser opens only
+				// when a non-blank URL comes back.
+				var url = await HandPostService.Post(hand.HandHistory);
 
-			if (!string.IsNullOrWhiteSpace(url))
-				UrlHelper.OpenUrl(url);
-
-			IsPosting = false;
+				if (!string.IsNullOrWhiteSpace(url))
+					UrlHelper.OpenUrl(url);
+			}
+			catch (Exception)
+			{
+				// A failed post leaves no link to open; the button returns to its link state.
+			}
+			finally
+			{
+				IsPosting = false;
+			}
 		}
 	}
 
