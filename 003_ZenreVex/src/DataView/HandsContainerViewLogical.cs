@@ -50,8 +50,8 @@ namespace ZenreVex.DataView
 			// Only the last entry is taken, so each change queues at most one hand; a null
 			// anywhere along the chain queues nothing.
 			var bestCalculation = filter.IsPreflopFilter() ?
-				statisticsViewData.StatData?.PreflopDiagramData?.PreflopCellDatas?.Last().HandId.NullableValue() :
-				statisticsViewData.StatData?.PostflopDiagramData?.HandsIds?.Last().HandId.NullableValue();
+				statisticsViewData.StatData?.PreflopDiagramData?.PreflopCellDatas?.Select(c => c.HandId.NullableValue()).LastOrDefault() :
+				statisticsViewData.StatData?.PostflopDiagramData?.HandsIds?.Select(h => h.HandId.NullableValue()).LastOrDefault();
 
 			bestCalculation.IfNotNull(x =>
 			{
