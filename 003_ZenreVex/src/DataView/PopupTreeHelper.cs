@@ -103,7 +103,7 @@ namespace ZenreVex.DataView
         {
             try
             {
-                var hoveredElement = (UIElement)sender;
+                var hoveredElement = (DependencyObject)sender;
 
                 //if we already created popup by hovering, than we will not repeat again
                 var childWindow = GetChildPopupWindow(hoveredElement);
