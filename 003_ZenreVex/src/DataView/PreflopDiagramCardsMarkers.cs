@@ -35,13 +35,6 @@ namespace ZenreVex.DataView
             {
                 var formattedText = GetFormattedText(marks.Substring(i, 1));
 
-                // The first rank is skipped, so the letter for index 0 is never drawn in either
-                // row.
-                if (i == 0)
-                {
-                    continue;
-                }
-
                 // Starts a full cell width left of the grid plus a quarter cell, so the letter
                 // sits outside the left edge level with row i.
                 var leftPoint = new Point(cellWidth / 4 - cellWidth, cellHeight * i);
