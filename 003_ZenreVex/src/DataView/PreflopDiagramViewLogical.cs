@@ -74,9 +74,9 @@ namespace ZenreVex.DataView
 		private void UpdateCells()
 		{
       int? lastHandId = this.statisticsViewData.GameTypeStatData?.GetStatData(this.preflopDiagramOptions.FilterId)?.PreflopDiagramData?.PreflopCellDatas?.LastOrDefault().HandId;
-      // Rebuilds only when the newest hand id is already placed in some cell; a zero id or a
+      // Rebuilds only when the newest hand id is not yet placed in any cell; a zero id or a
       // missing chain of stat data leaves the cells untouched.
-      if (lastHandId.HasValue && lastHandId.Value != 0 && Cells.Any((PreflopDiagramCellRenderData _) => _.CallHands.Contains(lastHandId.Value) || _.RaiseHands.Contains(lastHandId.Value)))
+      if (lastHandId.HasValue && lastHandId.Value != 0 && !Cells.Any((PreflopDiagramCellRenderData _) => _.CallHands.Contains(lastHandId.Value) || _.RaiseHands.Contains(lastHandId.Value)))
       {
         RequiresUpdate = true;
         // Cells must be emptied first because the rebuild only appends and would otherwise
