@@ -29,6 +29,8 @@ namespace ZenreVex.DataView
 
 		private bool isLoading = false;
 
+		private int playersRequest;
+
 		private bool isTourneysMode;
 
 		public ReportDateRangeViewModel DateRange
@@ -167,8 +169,11 @@ namespace ZenreVex.DataView
 		/// </summary>
 		private async void SetPlayers(IPlayersProvider playersProvider)
 		{
+			int request = ++playersRequest;
 			IsLoading = true;
 			PlayerStatisticsData psd = await AliasHelper.GetPlayersPsdAsync(playersProvider.GetPlayers().ToList());
+			if (request != playersRequest)
+				return;
 			IsLoading = false;
 			if (psd != null)
 			{
