@@ -71,7 +71,7 @@ namespace ZenreVex.Database
 				{
 					// Only badges whose expression reads at least one of the changed filters are
 					// re-evaluated, so other badges keep their state.
-					foreach (Model.Badge badge in BadgeRepository.ListObjects.Where(x => x.StatisticalExpression.FiltersIds.Any(changedFiltersIds.Contains)))
+					foreach (Model.Badge badge in BadgeRepository.ListObjects.Where(x => x.StatisticalExpression != null && x.StatisticalExpression.FiltersIds.Any(changedFiltersIds.Contains)))
 					{
 						var result = ExpressionHelper.TryEvaluate(badge.StatisticalExpression, gameTypeStatData);
 
