@@ -29,9 +29,10 @@ namespace ZenreVex.Database
 			string str = Workflow.Get<IFileDialogs>().ChooseDirectory(null);
 			if (str != null)
 			{
+				ExportProgressWindow exportProgressWindow = null;
 				try
 				{
-					ExportProgressWindow exportProgressWindow = WindowPositionHelper.SetOpenInCenterMouse<ExportProgressWindow>(new ExportProgressWindow());
+					exportProgressWindow = WindowPositionHelper.SetOpenInCenterMouse<ExportProgressWindow>(new ExportProgressWindow());
 					exportProgressWindow.Show();
 					this._cancellationTokenSource = new CancellationTokenSource();
 					// Subscribed only after the token source exists, so a close from the user
@@ -55,8 +56,18 @@ namespace ZenreVex.Database
 					string message = string.Format("{0} {1}!{2}!", result.HandsSaved, Properties.Poker.HandsExported, (result.TournamentSummariesSaved > 0) ? string.Format(" {0} {1}", result.TournamentSummariesSaved, Properties.Poker.TournamentSummariesExported) : null);
 					Workflow.Get<IMessageDialogService>().ShowOkDialog(message);
 				}
-				catch (AggregateException)
+				catch (Exception)
 				{
+					if (exportProgressWindow != null)
+					{
+						exportProgressWindow.Closed -= new EventHandler(this.OnProgressWindowClosed);
+						exportProgressWindow.Close();
+					}
+					CancellationTokenSource cancellationTokenSource = this._cancellationTokenSource;
+					if (cancellationTokenSource != null)
+					{
+						cancellationTokenSource.Dispose();
+					}
 				}
 			}
 		}
