@@ -265,6 +265,10 @@ Seat 3: Cid (big blind) folded before Flop";
             Assert.Equal(6, alice.WinningsSummary.CashWinData.NetWon);
             Assert.Contains(players.GetAllPlayers(), x => x.Player.Nickname == "bob" && x.Player.Room == Rooms.PokerStars);
             Assert.Equal("alice", players.GetMostActivePlayer().Player.Nickname);
+
+            // A second load counts the hands afresh.
+            players.Reload();
+            Assert.Equal(20, players.CashHandsCount);
         }
     
         sealed class NoLicenceAnswers : IEncryptedMessageSender

@@ -106,6 +106,8 @@ namespace ZenreVex.Database
 				this.LoadedPlayers.Clear();
 				this.SummariesValues.Clear();
 				this.TournamentsTotal.Clear();
+				this.TourneyHandsCount = 0;
+				this.CashHandsCount = 0;
 
 				foreach (PlayerHandsData current in QueryExtensions.ExecuteQuery<PlayerHandsData>("select room_id, nickname, winnings_summary from player_pdi", ReadPlayer))
 				{
@@ -121,8 +123,8 @@ namespace ZenreVex.Database
 						this.LoadedPlayers.Add(current.Player, current);
 					}
 
-					// The hand counters are not reset here, so each reload adds the database
-					// totals onto the current values.
+					// The hand counters are reset above, so each reload sums the database
+					// totals afresh.
 					this.TourneyHandsCount += current.WinningsSummary.TournamentsWinData.HandsCount;
 					this.CashHandsCount += current.WinningsSummary.CashWinData.HandsCount;
 				}
@@ -141,9 +143,9 @@ namespace ZenreVex.Database
 			{
 				// Sorts the shared list in place, which changes the order GetAllPlayers sees.
 				this.Players.SortBy<PlayerHandsData>(x => -x.HandsCount);
-				// Take is lazy and runs after the lock is released, so the caller enumerates the
-				// shared list unprotected.
-				return this.Players.Take(count);
+				// The result is copied while the lock is held, so the caller enumerates its own
+				// list.
+				return this.Players.Take(count).ToList();
 			}
 		}
 
