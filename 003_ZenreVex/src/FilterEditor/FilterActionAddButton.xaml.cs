@@ -150,7 +150,9 @@ namespace ZenreVex.FilterEditor
 			SlyTranslate(AddButton9, OPEN_ANIMATION_DURATION, OPEN_STAGGER_DURATION * 9);
 			// Only the tenth button's completion clears the busy flag, since it starts last and
 			// all fades share one duration.
-			SlyTranslate(AddButton10, OPEN_ANIMATION_DURATION, OPEN_STAGGER_DURATION * 10).Completed += slyTranslateMoveCompleted;
+			var lastFade = SlyTranslate(AddButton10, OPEN_ANIMATION_DURATION, OPEN_STAGGER_DURATION * 10);
+			lastFade.Completed += slyTranslateMoveCompleted;
+			AddButton10.BeginAnimation(OpacityProperty, lastFade);
 		}
 
 		private void slyTranslateMoveCompleted(object sender, EventArgs e)
