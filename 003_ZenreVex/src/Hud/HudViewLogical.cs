@@ -347,7 +347,10 @@ namespace ZenreVex.Hud
             if (!isTableStatsMode)
             {
                 // Regular mode looks the player up by nickname and room.
-                psd = _playerStatisticsDataProvider.GetPsd(player);
+                psd = _playerStatisticsDataProvider.GetPsd(player) ?? new PlayerStatisticsData()
+                {
+                    Player = player,
+                };
             }
             else
             {
@@ -474,7 +477,9 @@ namespace ZenreVex.Hud
             {
                 return;
             }
-            var psd = _playerStatisticsDataProvider.GetPsd(displayData.Player);
+            var psd = statisticsViewContext.IsTableStatsMode
+                ? _tablesPsdCache.FindPsd(new TablePsdCacheId() { TableHwnd = _hudData.TableHwnd, IsZoom = _hudData.GameType.IsZoom }, displayData.Player.Nickname)
+                : _playerStatisticsDataProvider.GetPsd(displayData.Player);
             // A player without statistics counts as zero hands.
             var handsCount = psd?.GetHandsCount(_hudData.Hand.GameTypeOption.Id) ?? 0;
             var gameTypeStatData = psd?.GetGameTypeDataFull(_hudData.Hand.GameTypeOption.Id);
