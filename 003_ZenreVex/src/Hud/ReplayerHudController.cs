@@ -199,7 +199,7 @@ namespace ZenreVex.Hud
                 // The final state is skipped, leaving the HUD at the last action state.
                 if (!replayerHandStateChangedEventArgs.NewState.IsFinalState)
                 {
-                    OnHandStateChanged(replayerHandViewModel.Hand, replayerHandStateChangedEventArgs.NewState.LastActionInHand, replayerHandStateChangedEventArgs.NewState.Street);
+                    OnHandStateChanged(replayerHandViewModel.Hand, replayerHandStateChangedEventArgs.NewState.LastActionInHand, replayerHandStateChangedEventArgs.NewState.Street, replayerHandViewModel.NicknameOnPrefferedSeat);
                 }
             }
         }
