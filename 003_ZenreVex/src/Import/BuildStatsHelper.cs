@@ -112,32 +112,35 @@ namespace ZenreVex.Import
                                 //обновляем герои-статистику
                                 foreach (var nick in hand.Players.Select(x => x.Nickname).NotEqual(hand.HeroPlayerByConfig.Nickname))
                                 {
-                                    // Unlike the block above, these opponent updates are not taken
-                                    // under a lock.
+                                    // As in the block above, these opponent updates are taken
+                                    // under a lock on the opponent's object.
                                     var psdOppForHerosOpp = PsdCache.GetItem(nick.ToNicknameRoom(hand.Room));
-                                    //обновляем херои-фильтра
-                                    foreach (var fd in playerData.FilterDatas.Where(x => x.Value.HitCaseOpp.Opp))
+                                    lock (psdOppForHerosOpp)
                                     {
-                                        var herosFilterStatData = psdOppForHerosOpp.GetHerosFilterStatDataOrCreate(fd.Key, hand.GameTypeOption.Id);
-                                        psdOppForHerosOpp.UpdateFilterStat(herosFilterStatData,
-                                            fd.Value.Do(x =>
-                                            {
-                                                // An opponent counts as vs hero when the hit action
-                                                // follows that opponent's last non-fold action or
-                                                // the opponent is still in the hand.
-                                                x.IsVsHero = x.HitedAction != null &&
-                                                             (x.HitedAction.PreviousNonFoldAction?.Nickname == nick ||
-                                                              x.HitedAction.VillainsLeftInHand.Contains(nick));
-                                            }));
-                                        if (updateCachedDatas)
+                                        //обновляем херои-фильтра
+                                        foreach (var fd in playerData.FilterDatas.Where(x => x.Value.HitCaseOpp.Opp))
                                         {
-                                            psdOppForHerosOpp.UpdateCachedHerosFilterStatData(fd.Key, hand.GameTypeOption.Id, fd.Value);
+                                            var herosFilterStatData = psdOppForHerosOpp.GetHerosFilterStatDataOrCreate(fd.Key, hand.GameTypeOption.Id);
+                                            psdOppForHerosOpp.UpdateFilterStat(herosFilterStatData,
+                                                fd.Value.Do(x =>
+                                                {
+                                                    // An opponent counts as vs hero when the hit action
+                                                    // follows that opponent's last non-fold action or
+                                                    // the opponent is still in the hand.
+                                                    x.IsVsHero = x.HitedAction != null &&
+                                                                 (x.HitedAction.PreviousNonFoldAction?.Nickname == nick ||
+                                                                  x.HitedAction.VillainsLeftInHand.Contains(nick));
+                                                }));
+                                            if (updateCachedDatas)
+                                            {
+                                                psdOppForHerosOpp.UpdateCachedHerosFilterStatData(fd.Key, hand.GameTypeOption.Id, fd.Value);
+                                            }
                                         }
-                                    }
 
-                                    // Winnings are stored in big blinds, e.g. 250 won at a 50 big
-                                    // blind adds 5.
-                                    psdOppForHerosOpp.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id).IncrementHandsCount(1).IncrementAmountWon(playerData.AmountWon/hand.BBAmount);
+                                        // Winnings are stored in big blinds, e.g. 250 won at a 50 big
+                                        // blind adds 5.
+                                        psdOppForHerosOpp.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id).IncrementHandsCount(1).IncrementAmountWon(playerData.AmountWon/hand.BBAmount);
+                                    }
                                 }
                             }
                         }
