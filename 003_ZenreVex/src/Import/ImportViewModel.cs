@@ -556,7 +556,14 @@ namespace ZenreVex.Import
 				{TeleProperties.SideTrackerDatabase, SideTrackersHelper.GetSideTracker(iSideTrackerDbService)}
 			});
 
-			await Task.Factory.StartNew(() => ImportHelper.ImportLightFromHh(iSideTrackerDbService.GetAllHands(minDatePlayed), cancellationToken, lightImportObserver, minDatePlayed));
+			try
+			{
+				await Task.Factory.StartNew(() => ImportHelper.ImportLightFromHh(iSideTrackerDbService.GetAllHands(minDatePlayed), cancellationToken, lightImportObserver, minDatePlayed));
+			}
+			catch (Exception exception)
+			{
+				LogSessions.Import.LogException("in ImportViewModel.ImportHandsFromSideDatabaseAsync", exception);
+			}
 
 			await ProcessAfterImportLightStartedAsync(lightImportObserver, cancellationToken, minDatePlayed);
 		}
@@ -577,7 +584,14 @@ namespace ZenreVex.Import
 			lightImportObserver.FilesToImportCount = await Task.Run(() => files.Count());
 			lightImportObserver.PerformingProgresslessOperation = false;
 
-			await Task.Factory.StartNew(() => ImportHelper.ImportLightFromFiles(files, cancellationToken, lightImportObserver, minDatePlayed));
+			try
+			{
+				await Task.Factory.StartNew(() => ImportHelper.ImportLightFromFiles(files, cancellationToken, lightImportObserver, minDatePlayed));
+			}
+			catch (Exception exception)
+			{
+				LogSessions.Import.LogException("in ImportViewModel.ImportLightFromFilesAsync", exception);
+			}
 
 			await ProcessAfterImportLightStartedAsync(lightImportObserver, cancellationToken, minDatePlayed);
 		}
@@ -668,7 +682,14 @@ namespace ZenreVex.Import
 					observer.CurrentOperationDescription = Properties.MainWindow.BuildStatsOperationDescription;
 				};
 
-				await Task.Factory.StartNew(() => ImportHelper.BuildStats(minDatePlayed == DateTime.MinValue ? unbuiltHandsProvider.GetUnbuiltHands() : unbuiltHandsProvider.GetUnbuiltHands(minDatePlayed), cancellationToken, observer));
+				try
+				{
+					await Task.Factory.StartNew(() => ImportHelper.BuildStats(minDatePlayed == DateTime.MinValue ? unbuiltHandsProvider.GetUnbuiltHands() : unbuiltHandsProvider.GetUnbuiltHands(minDatePlayed), cancellationToken, observer));
+				}
+				catch (Exception exception)
+				{
+					LogSessions.Import.LogException("in ImportViewModel.BuildStatsAsync", exception);
+				}
 
 				// Summaries are processed only if hand building was not cancelled; the filter
 				// keeps those started on or after minDatePlayed, or all when there is no limit.
