@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Packages;
@@ -364,9 +365,9 @@ namespace ZenreVex.Model
 				Filter filter = filterId.GetEntityOrThrow<Filter>();
 				Filter newFilter = Filter.Clone(filter, null).Raised1stTo3Bet().Build();
 				list.Add(newFilter.Id);
-				// Plain text replacement on the id digits; an id that is a substring of another id
-				// or of a number in the formula is also rewritten.
-				_expressionString = _expressionString.Replace(filter.Id.ToString(), newFilter.Id.ToString());
+				// Replaces the parenthesised id, so only function arguments equal to the id are
+				// rewritten.
+				_expressionString = Regex.Replace(_expressionString, $@"\(\s*{filter.Id}\s*\)", $"({newFilter.Id})");
 			}
 			// The new list holds each id once, so duplicates from the old list are dropped.
 			_filters = list;
@@ -384,7 +385,7 @@ namespace ZenreVex.Model
 				Filter filter = filterId.GetEntityOrThrow<Filter>();
 				Filter newFilter = Filter.Clone(filter, null).CallRaiseToCall3Bet().Build();
 				list.Add(newFilter.Id);
-				_expressionString = _expressionString.Replace(filter.Id.ToString(), newFilter.Id.ToString());
+				_expressionString = Regex.Replace(_expressionString, $@"\(\s*{filter.Id}\s*\)", $"({newFilter.Id})");
 			}
 			_filters = list;
 			// Requires a name to be set; with _name null the lambda throws.
