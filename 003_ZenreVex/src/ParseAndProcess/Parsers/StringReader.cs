@@ -168,7 +168,7 @@ public class StringReader
         // ends up one past it.
         if (Index > 0)
         {
-            var prevIndex = Stroke.LastIndexOf(c, Index);
+            var prevIndex = Stroke.LastIndexOf(c, Math.Min(Index, Stroke.Length - 1));
             Index = prevIndex == -1 ? 0 : prevIndex + 1;
         }
 
@@ -708,14 +708,14 @@ public class StringReader
     public Card ReadCardTenAsDigit()
     {
         // When a ten is written as "10", the rank is taken as 'T' and the suit from the third
-        // character. Index still moves by only 2, so the cursor lands on the suit character.
+        // character. Index moves by 3, so the cursor lands past the suit character.
         if (Current == '1')
         {
             // NextNext is read without a bounds check, so at least three characters must remain
             // when Current is '1'.
             if (Card.TryParse('T', NextNext, out var card))
             {
-                Index += 2; // ten
+                Index += 3; // ten
                 return card;
             }
 
