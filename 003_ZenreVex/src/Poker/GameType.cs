@@ -258,6 +258,7 @@ namespace ZenreVex.Poker
 				   && IsHoldem == other.IsHoldem
 				   && IsOmaha == other.IsOmaha
 				   && IsCap == other.IsCap 
+				   && IsNoLimitOrPotLimit == other.IsNoLimitOrPotLimit
 				   && HasStraddlePoster == other.HasStraddlePoster;
 		}
 		
