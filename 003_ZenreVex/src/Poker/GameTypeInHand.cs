@@ -68,7 +68,7 @@ namespace ZenreVex.Poker
 			GameTypeInHand result = new GameTypeInHand
 			{
 				BBAmount = hand.BBAmount,
-				BuyIn = hand.TournamentInfo?.BuyIn,
+				BuyIn = hand.TournamentInfo?.BuyInWithRake,
 				IsCap = hand.IsCap,
 				IsCash = !hand.IsTourney,
 				TableSize = hand.TableSize,
@@ -106,8 +106,8 @@ namespace ZenreVex.Poker
 		}
 
 		/// <summary>
-		/// Note PlayersInHand is compared with the full player list here, but FromHand fills it
-		/// from the active player count.
+		/// Note PlayersInHand is compared with the active player count here, matching how
+		/// FromHand fills it.
 		/// </summary>
 		public bool Hits(Hand hand)
 		{
@@ -120,7 +120,7 @@ namespace ZenreVex.Poker
 				IsTourney == hand.IsTourney &&
 				IsZoom == hand.IsZoom &&
 				IsCap == hand.IsCap &&
-				PlayersInHand == hand.Players.Count &&
+				PlayersInHand == hand.ActivePlayersCount &&
 				TableSize == hand.TableSize))
 			{
 				return false;
