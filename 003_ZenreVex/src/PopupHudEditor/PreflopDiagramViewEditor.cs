@@ -14,6 +14,8 @@ namespace ZenreVex.PopupHudEditor
             base.OnInitialized(e);
             // Marks the grid as a drop target so a saved filter can be dropped on it.
             DragDropController.SetIsDropTarget(this, true);
+            // The adorner layer exists only once the grid is loaded.
+            Loaded += delegate { ReloadData(); };
         }
 
         public int SizeId
