@@ -144,7 +144,7 @@ namespace ZenreVex.PopupHudEditor
                         if (
                             popupControl.SelectedStatPage.StatPageItems.Where(
                                 x => x.Content is PopupViewModel)
-                                .All(x => !x.Bounds.GetModel().Contains(dragedItemCenter)))
+                                .All(x => !x.GetBoundsRelativeToRoot().Contains(dragedItemCenter)))
                         {
                             ((PopupViewModel)popupItem.Content).SelectedStatPage.WantsReceiveItem = true;
                             targetPage = ((PopupViewModel)popupItem.Content).SelectedStatPage;
