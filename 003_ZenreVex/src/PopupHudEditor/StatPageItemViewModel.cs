@@ -77,6 +77,7 @@ namespace ZenreVex.PopupHudEditor
       if (model.DisplayOptions.IsDefault())
         model.DisplayOptions = null;
       model.Border = this.Border.GetModel();
+      model.IsDisplayOptionsHidden = this.IsDisplayOptionsHidden;
       return model;
     }
 
@@ -290,11 +291,12 @@ namespace ZenreVex.PopupHudEditor
     public virtual void OnDragCompleted()
     {
       this.DragObserver.OnDragCompleted();
-      // IsBoundsNan is never reset here. Once it is set, later drags also revert the size to NaN.
+      // IsBoundsNan is reset here, so only the drag that set it reverts the size to NaN.
       if (this.IsBoundsNan)
       {
         this.Bounds.Width = double.NaN;
         this.Bounds.Height = double.NaN;
+        this.IsBoundsNan = false;
       }
       this.UndoRedoManager.EndTransaction(this.previewDragTransaction);
     }
