@@ -53,6 +53,7 @@ namespace ZenreVex.PopupHudEditor
 			ViewModel.PropertyChanged += OnViewModelPropertyChanged;
 			ViewModel.Background.ValueChanged += OnBackgroundValueChanged;
 			base.Unloaded += OnUnloaded;
+			base.Loaded += OnLoaded;
 			DragDropController.SetIsDropTarget(this, true);
 			base.AllowDrop = true;
 			// The presenter is added after the root border so the content draws above the border.
@@ -140,7 +141,10 @@ namespace ZenreVex.PopupHudEditor
 
 		private void UpdatePadding()
 		{
-			contentPresenter.Margin = ViewModel.Padding;
+			if (contentPresenter != null)
+			{
+				contentPresenter.Margin = ViewModel.Padding;
+			}
 		}
 
 		private void UpdateDisplayOptionsMarker()
@@ -344,6 +348,15 @@ namespace ZenreVex.PopupHudEditor
 					focusBorder = null;
 				}
 			}
+		}
+
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			// Removing first keeps the handlers from being attached twice on the first load.
+			ViewModel.PropertyChanged -= OnViewModelPropertyChanged;
+			ViewModel.Background.ValueChanged -= OnBackgroundValueChanged;
+			ViewModel.PropertyChanged += OnViewModelPropertyChanged;
+			ViewModel.Background.ValueChanged += OnBackgroundValueChanged;
 		}
 
 		private void OnUnloaded(object sender, RoutedEventArgs e)
