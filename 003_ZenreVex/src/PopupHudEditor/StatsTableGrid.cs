@@ -41,7 +41,7 @@ namespace ZenreVex.PopupHudEditor
             var outlinePen = new Pen(GridBrush, GridThickness / 2);
 
             // Draw background to force hit testing on entire control
-            dc.DrawRectangle(null, outlinePen, new Rect(0, 0, RenderSize.Width, RenderSize.Height));
+            dc.DrawRectangle(Brushes.Transparent, outlinePen, new Rect(0, 0, RenderSize.Width, RenderSize.Height));
 
             // Create arrays to store column and row locations
             var colPositions = new double[ColumnDefinitions.Count];
