@@ -563,7 +563,7 @@ namespace ZenreVex.RangeResearch
             reportResult = new RangeReportResult()
             {
                 Data = reportResultData,
-                Header = new RangeReportResultHeader(report, reportResultData.PlayersFound, reportBuildObserver.PlayersProcessedWhileFinding, reportBuildObserver.LoadedPlayers, reportBuildObserver.HandsProcessed, DateTime.Now)
+                Header = new RangeReportResultHeader(report, reportResultData?.PlayersFound ?? 0, reportBuildObserver.PlayersProcessedWhileFinding, reportBuildObserver.LoadedPlayers, reportBuildObserver.HandsProcessed, DateTime.Now)
             };
 
             reportBuildObserver.OnSavingStarted();
