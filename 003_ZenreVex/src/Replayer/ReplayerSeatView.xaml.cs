@@ -247,19 +247,20 @@ namespace ZenreVex.Replayer
             if (ViewModel == null) {
                 return;
             }
+            ReplayerSeatViewModel vm = ViewModel;
 
             if (ViewModel.HiddenCards != null && ViewModel.HiddenCards.Count > 0) {
                 // IsCardsHidden is forced to true for the fade and reset to false when it ends,
                 // because FillBehavior.Stop restores full opacity at that point.
                 ViewModel.IsCardsHidden = true;
                 HiddenCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop,
-                    () => { ViewModel.IsCardsHidden = false; });
+                    () => { vm.IsCardsHidden = false; });
             }
 
             if (ViewModel.VisibleCards != null && ViewModel.VisibleCards.Count > 0) {
                 ViewModel.IsCardsVisible = true;
                 VisibleCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop,
-                    () => { ViewModel.IsCardsVisible = false; });
+                    () => { vm.IsCardsVisible = false; });
             }
         }
 
