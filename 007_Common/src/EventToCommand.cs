@@ -79,7 +79,10 @@ namespace Common
             if (el == null || e.OldValue != null) return;
 
             if (e.NewValue != null && !GetSubscribed(el))
+            {
                 el.Loaded += Subscribe;
+                if (el.IsLoaded) Subscribe(el, null);
+            }
         }
 
         /// <summary>
