@@ -62,9 +62,9 @@ namespace Common
             var fe = (FrameworkElement)d;
             if ((bool)e.NewValue)
             {
-                // Handlers are attached on Loaded, so the button and preview settings are read at
-                // load time, not when Enabled changes.
-                fe.Loaded += (s, e1) =>
+                // Handlers are attached on Loaded (or on the next dispatcher turn if already loaded),
+                // so the button and preview settings are read then, not when Enabled changes.
+                RoutedEventHandler attach = (s, e1) =>
                 {
                     //Add handlers if object within visual tree
                     if (GetSubsribeOnPreviewEvents(fe))
@@ -105,6 +105,8 @@ namespace Common
                         if (!GetMoveByRightMouse(fe)) fe.MouseMove += MouseMove;
                     }
                 };
+                if (fe.IsLoaded) fe.Dispatcher.BeginInvoke(new Action(() => attach(fe, null)));
+                else fe.Loaded += attach;
             }
         }
         #endregion
@@ -172,17 +174,17 @@ namespace Common
                             break;
                         case ContainerTypes.Canvas:
                             // Inside a Canvas the attached Left and Top values are shifted. If
-                            // they were never set, Canvas.GetLeft returns NaN and the sum stays
-                            // NaN.
+                            // they were never set, Canvas.GetLeft returns NaN, which is read
+                            // as 0.
                             if ((scale = (el.Parent as Canvas)?.GetScaleTransform()).HasValue)
                             {
-                                Canvas.SetLeft(el, Canvas.GetLeft(el) + dx / scale.Value.X);
-                                Canvas.SetTop(el, Canvas.GetTop(el) + dy / scale.Value.Y);
+                                Canvas.SetLeft(el, OrZero(Canvas.GetLeft(el)) + dx / scale.Value.X);
+                                Canvas.SetTop(el, OrZero(Canvas.GetTop(el)) + dy / scale.Value.Y);
                             }
                             else
                             {
-                                Canvas.SetLeft(el, Canvas.GetLeft(el) + dx);
-                                Canvas.SetTop(el, Canvas.GetTop(el) + dy);
+                                Canvas.SetLeft(el, OrZero(Canvas.GetLeft(el)) + dx);
+                                Canvas.SetTop(el, OrZero(Canvas.GetTop(el)) + dy);
                             }
                             break;
                         // Window Left and Top are already in screen units, so no scale is applied.
@@ -254,6 +256,11 @@ namespace Common
                     }
                     break;
             }
+        }
+
+        private static double OrZero(double v)
+        {
+            return double.IsNaN(v) ? 0 : v;
         }
 
         #region Args
