@@ -27,9 +27,9 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(NullableContainer other)
         {
-            // Compares references, so equal boxed value types count as different; a null argument
-            // throws.
-            return Value == other.Value;
+            // Compares values, so equal boxed value types count as equal; a null argument
+            // returns false.
+            return !ReferenceEquals(other, null) && object.Equals(Value, other.Value);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
