@@ -48,8 +48,9 @@ namespace Common
             var d = (FrameworkElement)a;
             if (b.NewValue != null)
             {
-                // Setting an observer again before Loaded fires adds the handler a second time;
-                // the first Loaded call removes only one copy.
+                // Removed first so that setting an observer again before Loaded fires leaves
+                // a single copy of the handler.
+                d.Loaded -= OnElementLoaded;
                 d.Loaded += OnElementLoaded;
             }
         }
