@@ -70,7 +70,7 @@ namespace Common
             SwitchTheme(new List<string>()
             {
                 $"pack://application:,,,/MaterialDalronexDesign;component/Resources/Themes/{themeString}Theme.xaml"
-            }, (x => x.Contains("Theme") && x.Contains(toRemove)));
+            }, (x => x.Contains("Theme") && x.Contains($"{toRemove}Theme.xaml")));
         }
     }
 }
