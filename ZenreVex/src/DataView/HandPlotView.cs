@@ -1,277 +1,190 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Automation;
 using System.Windows.Controls;
-using System.Windows.Input;
-using System.Windows.Media;
-using System.Windows.Media.Imaging;
-using Common;
-using Common.Extensions;
-using Common.Helpers;
+using System.Windows.Documents;
+using Common_Net;
 using ZenreVex.Common;
-using ZenreVex.DataView.Classes;
+using ZenreVex.DataView.Controls;
 using ZenreVex.Poker;
+
+using Common;
+
 using ZenreVex.Properties;
-using ZenreVex.Replayer;
-using MaterialDalronexDesign;
-using AutomationProperties = System.Windows.Automation.AutomationProperties;
 
 namespace ZenreVex.DataView
 {
-    public class HandPlotLinkButton : Button
+    public partial class HandPlotView : Grid, IHandPlotViewStateObserver
     {
-        private readonly HandPlotInfo hand;
-        private Thickness storedMargin;
-        private bool isPosting;
+        /// <summary>
+        /// These font options are static and mutable, so every view shares them and a change made
+        /// to one affects all hand plots.
+        /// </summary>
+        public static FontOptions TextFont = new FontOptions("white", 16);
+        public static FontOptions SecondaryTextFont = new FontOptions("#50FFFFFF", 16);
+        public static FontOptions CaptionFont = new FontOptions("#656565", 14);
+        public static FontOptions HighlightedTextFont = new FontOptions("#31c95a", 16);
+        public static FontOptions HighlitedNicknameFont = new FontOptions("#31c95a", 16) { IsUnderlined = true, UnderlineOffset = 3, UnderlineOpacity = 0.3 };
+        public static FontOptions WonTextFont = new FontOptions("#31c95a", 14);
+        public static FontOptions LostTextFont = new FontOptions("#ff1616", 14);
+        public static FontOptions TitleFont = new FontOptions("white", 18) { IsBold = true };
+        public static FontOptions ButtonsFont = new FontOptions("#80FFFFFF", 14);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public HandPlotLinkButton(HandPlotInfo hand)
+        private readonly HandPlotInfo HandPlot;
+        private readonly HandPlotOptions HandPlotOptions;
+        private HandPlotHeaderView Header;
+
+        public bool IsExpandedView = false;
+
+        public HandPlotView(HandPlotInfo handPlot, HandPlotOptions handPlotOptions)
         {
-            this.hand = hand;
-            Background = Brushes.White;
-            Padding = new Thickness(12, 6, 12, 6);
-            IsPosting = false;
-            Click += (s, e) => GetLinkExecute();
+            this.HandPlot = handPlot;
+            this.HandPlotOptions = handPlotOptions;
+            this.PopulateHandPlot();
         }
 
-		public bool IsPosting
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get => isPosting;
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-				if (value)
-				{
-					// Freeze the current rendered size so swapping in the 16x16 ring does not
-					// shrink or jump the button while posting.
-					Width = ActualWidth;
-					Height = ActualHeight;
-
-					// Padding is saved here so it can be put back when the link content returns; a
-					// default (all-zero) value is treated as nothing saved.
-					storedMargin = Padding;
-
-					Content = new ProgressRing()
-					{
-						IsActive = true,
-						Width = 16,
-						Height = 16,
-						Foreground = Brushes.Black,
-						Padding = new Thickness(0)
-					};
-				}
-				else
-				{
-					Content = new StackPanel()
-					{
-						Orientation = System.Windows.Controls.Orientation.Horizontal
-					}
-					.WithChildren(new Image()
-					{
-						Source = new BitmapImage(new Uri("pack://application:,,,/ZenreVex;component/Resources/Icons/AltaNor/HandView/link-ico.png", UriKind.Absolute)),
-						Width = 15,
-						Height = 15
-					}.AlignLeftCenter(), new TextBlock()
-					{
-						Text = PropertiesHelper<Properties.Common>.GetValue("GetLink").ToUpper(),
-						Foreground = Brushes.Black,
-						FontSize = HandPlotView.ButtonsFont.FontSize
-					}.WithMargin(left: 8).AlignLeftCenter());
-
-					if (!storedMargin.IsDefault())
-						Padding = storedMargin;
-
-					// NaN restores automatic sizing, undoing the fixed size pinned at the start of
-					// posting.
-					Width = double.NaN;
-					Height = double.NaN;
-				}
-
-				isPosting = value;
-			}
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public async void GetLinkExecute()
-		{
-			IsPosting = true;
-
-			try
-			{
-				// The button stays in its posting state for the whole await; the browser opens only
-				// when a non-blank URL comes back.
-				var url = await HandPostService.Post(hand.HandHistory);
-
-				if (!string.IsNullOrWhiteSpace(url))
-					UrlHelper.OpenUrl(url);
-			}
-			catch (Exception)
-			{
-				// A failed post leaves no link to open; the button returns to its link state.
-			}
-			finally
-			{
-				IsPosting = false;
-			}
-		}
-	}
-
-    public class HandPlotShowdownView : StackPanel
-    {
-        private readonly HandPlotInfo hand;
-        private readonly HandPlotOptions options;
-        private readonly IHandPlotViewStateObserver backofficeObserver;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver backofficeObserver)
+        /// <summary>
+        /// Rebuilds the entire grid from scratch; existing rows, columns and children are dropped
+        /// first so repeated calls never stack duplicate content.
+        /// </summary>
+        private void PopulateHandPlot()
         {
-            this.hand = hand;
-            this.options = options;
-            this.backofficeObserver = backofficeObserver;
-        }
+            RowDefinitions.Clear();
+            ColumnDefinitions.Clear();
+            Children.Clear();
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Populate()
-        {
-            Children.Add(new TextBlock()
+            // The layout is chosen from HandPlotOptions.IsExpandedView, not from this view's
+            // IsExpandedView field.
+            if (this.HandPlotOptions.IsExpandedView)
             {
-                Text = (hand.Showdown.HasShowdown ? "Showdown" : "Result").HandPlotViewLoc().ToUpper()
-            }.WithFontOptions(HandPlotView.TitleFont));
-
-            var mainGrid = new Grid().WithMargin(top: 12);
-            mainGrid.AddColumn();
-            Children.Add(mainGrid);
-            mainGrid.AddColumn();
-            for (var i = 0; i < hand.Showdown.PlayerResults.Count; i++)
+                this.PopuplateExpandedView();
+            }
+            else
             {
-                var player = hand.Showdown.PlayerResults[i];
-
-                // Players fill a two-column grid left to right, so a new row starts at every even
-                // index: five players give rows of 2, 2 and 1.
-                if (i % 2 == 0)
-                    mainGrid.AddRow();
-
-                var border = new Border();
-                mainGrid.AddChild(border, column: i % 2, row: mainGrid.RowDefinitions.Count - 1);
-
-                // Borders are drawn only between cells: left edge on the right column, top edge
-                // below the first row, right edge on the left column unless it is the only player,
-                // bottom edge unless no player sits in the row below.
-                border.BorderThickness = new Thickness(
-                    left: i % 2 == 0 ? 0 : 1,
-                    top: i / 2 == 0 ? 0 : 1,
-                    right: i % 2 == 1 || hand.Showdown.PlayerResults.Count == 1 ? 0 : 1,
-                    bottom: i + 2 >= hand.Showdown.PlayerResults.Count ? 0 : 1);
-
-                border.BorderBrush = "#2F2F2F".ToBrush();
-                // Padding mirrors the border rule so text keeps clear of separator lines but not
-                // of the outer edges.
-                border.Padding = new Thickness(
-                    left: i % 2 == 0 ? 0 : 23,
-                    top: i / 2 == 0 ? 0 : 20,
-                    right: i % 2 == 1 ? 0 : 20,
-                    bottom: i + 2 >= hand.Showdown.PlayerResults.Count ? 0 : 20);
-
-                var childPanel = new StackPanel();
-
-                border.Child = childPanel;
-
-                PopulatePlayerPanel(player, childPanel);
+                this.PopuplateCollapsedView();
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private StackPanel PopulatePlayerPanel(PlayerResultHandPlotInfo player, StackPanel panel)
+        public void PopuplateCollapsedView()
         {
-            TextBlock nicknameBlock;
-            var contentPanel = panel;
+            // Three auto rows are reserved up front. The header uses row 0, and each later section
+            // appends its own row and takes the last index.
+            this.AddRowsAutoHeight(3);
 
-			bool isHighlighted = false;
-            // With known cards the panel turns horizontal, cards on the left and the text stacked
-            // in a nested panel to their right.
-            if (player.HasKnownCards)
+            this.Header = new HandPlotHeaderView(this.HandPlot, this.HandPlotOptions, this);
+            this.AddChild(this.Header, 0, 0).WithMargin(20, 20, 20, 20);
+            // Populate runs after AddChild, so the header is already in the visual tree when it
+            // fills itself.
+            this.Header.Populate();
+
+            foreach (var streetInfo in this.HandPlot.StreetInfos)
             {
-                panel.Orientation = System.Windows.Controls.Orientation.Horizontal;
-                panel.AddChild(HandPlotView.CreateCardsView(player.PocketCards).WithMargin(top: 5)).AlignLeftTop();
-
-                contentPanel = panel.AddChild(new StackPanel()).WithMargin(left: 8);
+                this.AddRowAutoHeight();
+                var handPlotStreetView = new HandPlotStreetView(streetInfo, this.HandPlotOptions, this.HandPlot, this);
+                this.AddChild(handPlotStreetView, 0, this.RowDefinitions.Count - 1);
+                handPlotStreetView.Populate();
             }
 
-			isHighlighted = options.HighlightedPlayer == player.Nickname;
-			nicknameBlock = contentPanel.AddChild(new TextBlock()
-			{
-				Text = player.Nickname
-			}).WithFontOptions(isHighlighted ? HandPlotView.HighlitedNicknameFont : HandPlotView.SecondaryTextFont);
+            var handPlotShowDownView = new HandPlotShowdownView(this.HandPlot, this.HandPlotOptions, this).WithMargin(20, 20, 20, 20);
+            this.AddRowAutoHeight();
+            this.AddChild(handPlotShowDownView, 0, this.RowDefinitions.Count - 1);
+            handPlotShowDownView.Populate();
 
-			// Only players not already highlighted get the click handler and hand cursor.
-			if (!isHighlighted)
-			{
-				nicknameBlock.MouseLeftButtonDown += (s, e) => backofficeObserver.OnPlayerHighlighted(player.Nickname);
-				nicknameBlock.Cursor = Cursors.Hand;
-			}
+            this.AddRowAutoHeight();
+            Grid buttonsPanel = new Grid().WithMargin(left: 20, bottom: 20, right: 20);
+            this.AddChild(buttonsPanel, 0, this.RowDefinitions.Count - 1);
 
-			if (player.HandValue.HasValue)
-            {
-                contentPanel.AddChild(new TextBlock()
-                {
-                    Text = player.HandValue.ToString().HandPlotViewLoc()
-                }.WithFontOptions(HandPlotView.CaptionFont));
-            }
+            // There are two auto columns for the link and copy buttons. The star column lets the
+            // text button take the remaining width.
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Star, 1);
 
-            var winnerStr = (player.IsWinner ? "Won" : "Lost").HandPlotViewLoc();
-
-            // An amount that is almost zero shows just "Won" or "Lost" with no figure.
-            if (!player.AmountWon.IsAlmostZero())
-            {
-                if (options.AmountsInBigBlinds)
-                    winnerStr += " " + (Math.Abs(player.AmountWon) / hand.GameType.BBAmount).RoundAmountInBb().ToInvariantString() + " bb";
-                else
-                    winnerStr += " " + hand.Currency.ToAbbreviation() + Math.Abs(player.AmountWon).Rounded().ToInvariantString();
-            }
-
-            contentPanel.AddTextBlock(winnerStr).WithFontOptions(player.IsWinner ? HandPlotView.WonTextFont : HandPlotView.LostTextFont);
-
-            // Each text line gets a fixed height of its font size plus 5, giving even spacing
-            // whatever the font.
-            foreach (TextBlock textBlock in contentPanel.Children.OfType<TextBlock>())
-            {
-                textBlock.LineStackingStrategy = LineStackingStrategy.BlockLineHeight;
-                textBlock.LineHeight = textBlock.FontSize + 5;
-            }
-
-            return panel;
-        }
-    }
-
-    public class HandPlotTextButton : Button
-    {
-        private readonly HandPlotInfo hand;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public HandPlotTextButton(HandPlotInfo hand)
-        {
-            this.hand = hand;
-            Background = Brushes.White;
-            Padding = new Thickness(12, 6, 12, 6);
-            HorizontalAlignment = HorizontalAlignment.Left;
-            Content = new TextBlock
-            {
-                Text = PropertiesHelper<Properties.Common>.GetValue("HandHistory").ToUpper(),
-                Foreground = Brushes.Black,
-                FontSize = HandPlotView.ButtonsFont.FontSize
-            };
-            Click += (s, e) => Execute();
+            buttonsPanel.AddChild<HandPlotLinkButton>(new HandPlotLinkButton(this.HandPlot));
+            buttonsPanel.AddChild(new HandPlotCopyButton(this.HandPlot), columnNumber: 1).WithMargin(left: 8);
+            buttonsPanel.AddChild<HandPlotTextButton>(new HandPlotTextButton(this.HandPlot), columnNumber: 2).WithMargin(left: 8);
         }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void Execute()
+        public void PopuplateExpandedView()
         {
-            // The history is both shown and copied to the clipboard on each click.
-            Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(hand.HandHistory, false);
-            ClipboardHelper.Copy(hand.HandHistory);
+            // The expanded view puts the streets side by side, one column each, in the second row;
+            // the header, showdown and buttons rows span every column.
+            var columnsCount = System.Math.Max(1, this.HandPlot.StreetInfos.Count);
+            for (var i = 0; i < columnsCount; i++)
+                this.AddColumn();
+            this.AddRowsAutoHeight(4);
+
+            this.Header = new HandPlotHeaderView(this.HandPlot, this.HandPlotOptions, this);
+            this.AddChild(this.Header, 0, 0, columnSpan: columnsCount).WithMargin(20, 20, 20, 20);
+            this.Header.Populate();
+
+            for (var i = 0; i < this.HandPlot.StreetInfos.Count; i++)
+            {
+                var handPlotStreetView = new HandPlotStreetView(this.HandPlot.StreetInfos[i], this.HandPlotOptions, this.HandPlot, this);
+                this.AddChild(handPlotStreetView, i, 1);
+                handPlotStreetView.Populate();
+            }
+
+            var handPlotShowDownView = new HandPlotShowdownView(this.HandPlot, this.HandPlotOptions, this).WithMargin(20, 20, 20, 20);
+            this.AddChild(handPlotShowDownView, 0, 2, columnSpan: columnsCount);
+            handPlotShowDownView.Populate();
+
+            Grid buttonsPanel = new Grid().WithMargin(left: 20, bottom: 20, right: 20);
+            this.AddChild(buttonsPanel, 0, 3, columnSpan: columnsCount);
+
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Auto, 1);
+            buttonsPanel.AddColumn(GridUnitType.Star, 1);
+
+            buttonsPanel.AddChild<HandPlotLinkButton>(new HandPlotLinkButton(this.HandPlot));
+            buttonsPanel.AddChild(new HandPlotCopyButton(this.HandPlot), columnNumber: 1).WithMargin(left: 8);
+            buttonsPanel.AddChild<HandPlotTextButton>(new HandPlotTextButton(this.HandPlot), columnNumber: 2).WithMargin(left: 8);
+        }
+
+        public void SwitchToCollapsedView()
+        {
+            this.RowDefinitions.Clear();
+            ColumnDefinitions.Clear();
+            this.Children.Clear();
+
+            this.PopuplateCollapsedView();
+        }
+
+        public void SwitchToExpandedView()
+        {
+            this.RowDefinitions.Clear();
+            this.ColumnDefinitions.Clear();
+            this.Children.Clear();
+
+            this.PopuplateExpandedView();
+        }
+
+        /// <summary>
+        /// The string overload parses the cards with GetCards and then reuses the list overload.
+        /// </summary>
+        public static FrameworkElement CreateCardsView(string cards)
+        {
+            return CreateCardsView(cards.GetCards());
+        }
+
+        public static FrameworkElement CreateCardsView(List<Card> cards)
+        {
+            var stackPanel = new StackPanel { Orientation = Orientation.Horizontal };
+            // Only the first card has no left margin, which puts a 5-unit gap between cards. Three
+            // cards come out as margins 0, 5 and 5. An empty list gives an empty panel.
+            stackPanel.WithChildren(cards.Select(x => new CardView(x) { CardWidth = 22 }.WithMargin(cards.First() == x ? 0 : 5, 0, 0, 0)).ToArray());
+
+            return stackPanel;
+        }
+
+        /// <summary>
+        /// The highlighted nickname is stored in the shared options and the whole plot is rebuilt,
+        /// so every section picks up the new highlight.
+        /// </summary>
+        public void OnPlayerHighlighted(string nickname)
+        {
+            this.HandPlotOptions.HighlightedPlayer = nickname;
+            this.PopulateHandPlot();
         }
     }
 }
