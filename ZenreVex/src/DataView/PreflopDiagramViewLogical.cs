@@ -97,63 +97,63 @@ namespace ZenreVex.DataView
       }
       // The stored filter wins; a custom report filter is used only when no stored filter matches
       // the id. Without any filter nothing is built and Cells stays as it was.
-      Filter orDefault = MultyEntityExtensions.GetEntity<Filter>(this.preflopDiagramOptions.FilterId) ?? ((this.mainStatisticsViewContext.IsRangeResearchReport && this.mainStatisticsViewContext.RangeReseachReport.IsCustomFilterReport) ? this.mainStatisticsViewContext.RangeReseachReport.CustomFilter : null);
-      if (orDefault == null)
+      Filter filter = MultyEntityExtensions.GetEntity<Filter>(this.preflopDiagramOptions.FilterId) ?? ((this.mainStatisticsViewContext.IsRangeResearchReport && this.mainStatisticsViewContext.RangeReseachReport.IsCustomFilterReport) ? this.mainStatisticsViewContext.RangeReseachReport.CustomFilter : null);
+      if (filter == null)
       {
         return;
       }
-      bool flag = this.ShowWeightedRangeHands(this.mainStatisticsViewContext, this.preflopDiagramOptions, orDefault);
+      bool showWeightedHands = this.ShowWeightedRangeHands(this.mainStatisticsViewContext, this.preflopDiagramOptions, filter);
       // Computed once and then cached for the lifetime of this object, so later filter changes do
       // not alter it.
       if (!this.isLastPlayersActionRaise.HasValue)
       {
-        this.isLastPlayersActionRaise = orDefault.IsLastPlayersActionRaise();
+        this.isLastPlayersActionRaise = filter.IsLastPlayersActionRaise();
       }
       // Weighted mode keeps call and raise hands as two separate series per cell, each scaled by
       // its own average.
-      if (flag)
+      if (showWeightedHands)
       {
-        double num = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
-        double num2 = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.RaiseHands);
+        double callAverageWeight = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
+        double raiseAverageWeight = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.RaiseHands);
         // One cell per hand number seen in either dictionary; Union already removes duplicates, so
         // Distinct adds nothing.
-        foreach (byte item in preflopDiagramDataProxy.CallHands.Select((KeyValuePair<byte, List<int>> x) => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select((KeyValuePair<byte, List<int>> x) => x.Key)).Distinct())
+        foreach (byte cellNmb in preflopDiagramDataProxy.CallHands.Select(x => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select(x => x.Key)).Distinct())
         {
-          List<int> list = preflopDiagramDataProxy.GetHands(isCallHand: false, item);
-          List<int> list2 = preflopDiagramDataProxy.GetHands(isCallHand: true, item);
-          Cells.Add(new PreflopDiagramCellRenderData(item, list, list2, num, num2, this.isLastPlayersActionRaise, this.statisticsViewData.Player, true, this.preflopDiagramSize, null));
+          List<int> raiseHands = preflopDiagramDataProxy.GetHands(isCallHand: false, cellNmb);
+          List<int> callHands = preflopDiagramDataProxy.GetHands(isCallHand: true, cellNmb);
+          Cells.Add(new PreflopDiagramCellRenderData(cellNmb, raiseHands, callHands, callAverageWeight, raiseAverageWeight, this.isLastPlayersActionRaise, this.statisticsViewData.Player, true, this.preflopDiagramSize, null));
           if (!this.mainStatisticsViewContext.IsRestrictionsApplied)
           {
             continue;
           }
           // For the restricted text view, only the side matching the last action is grouped; with
           // no known action both sides are merged.
-          List<int> list3 = this.isLastPlayersActionRaise.HasValue ? (this.isLastPlayersActionRaise.Value ? list : list2) : list.Union(list2).ToList();
+          List<int> groupedHands = this.isLastPlayersActionRaise.HasValue ? (this.isLastPlayersActionRaise.Value ? raiseHands : callHands) : raiseHands.Union(callHands).ToList();
           // Cells with no hands on the chosen side are drawn but not counted in any group.
-          if (list3.Count <= 0)
+          if (groupedHands.Count <= 0)
           {
             continue;
           }
-          GetPreflopRangeGroupData(item).AddPreflopHand(item, list3);
+          GetPreflopRangeGroupData(cellNmb).AddPreflopHand(cellNmb, groupedHands);
         }
       }
       else if (!this.isLastPlayersActionRaise.HasValue)
       {
-        double num3 = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
-        double num4 = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.RaiseHands);
+        double callAverageWeight = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
+        double raiseAverageWeight = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.RaiseHands);
         // With no action known, call and raise hands are merged into one series, so their two
         // per-cell averages are blended by cell count: 10 call cells at 0.2 and 30 raise cells at
         // 0.6 give (10*0.2 + 30*0.6) / 40 = 0.5; an empty side, whose average is NaN, is left out.
-        double num5 = (double)((preflopDiagramDataProxy.CallHands.Count == 0 ? 0.0 : preflopDiagramDataProxy.CallHands.Count * num3) + (preflopDiagramDataProxy.RaiseHands.Count == 0 ? 0.0 : num4 * (double)preflopDiagramDataProxy.RaiseHands.Count)) / (double)(preflopDiagramDataProxy.CallHands.Count + preflopDiagramDataProxy.RaiseHands.Count);
-        foreach (byte item2 in preflopDiagramDataProxy.CallHands.Select((KeyValuePair<byte, List<int>> x) => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select((KeyValuePair<byte, List<int>> x) => x.Key)).Distinct())
+        double averageWeight = ((preflopDiagramDataProxy.CallHands.Count == 0 ? 0.0 : preflopDiagramDataProxy.CallHands.Count * callAverageWeight) + (preflopDiagramDataProxy.RaiseHands.Count == 0 ? 0.0 : raiseAverageWeight * preflopDiagramDataProxy.RaiseHands.Count)) / (preflopDiagramDataProxy.CallHands.Count + preflopDiagramDataProxy.RaiseHands.Count);
+        foreach (byte cellNmb in preflopDiagramDataProxy.CallHands.Select(x => x.Key).Union(preflopDiagramDataProxy.RaiseHands.Select(x => x.Key)).Distinct())
         {
-          List<int> list4 = preflopDiagramDataProxy.GetHands(isCallHand: true, item2);
-          List<int> list5 = preflopDiagramDataProxy.GetHands(isCallHand: false, item2);
-          List<int> list6 = list4.Union(list5).ToList();
-          Cells.Add(new PreflopDiagramCellRenderData(item2, list6, new List<int>(), 0.0, num5, this.isLastPlayersActionRaise, this.statisticsViewData.Player, true, this.preflopDiagramSize, null));
-          if (this.mainStatisticsViewContext.IsRestrictionsApplied && list6.Count > 0)
+          List<int> callHands = preflopDiagramDataProxy.GetHands(isCallHand: true, cellNmb);
+          List<int> raiseHands = preflopDiagramDataProxy.GetHands(isCallHand: false, cellNmb);
+          List<int> hands = callHands.Union(raiseHands).ToList();
+          Cells.Add(new PreflopDiagramCellRenderData(cellNmb, hands, new List<int>(), 0.0, averageWeight, this.isLastPlayersActionRaise, this.statisticsViewData.Player, true, this.preflopDiagramSize, null));
+          if (this.mainStatisticsViewContext.IsRestrictionsApplied && hands.Count > 0)
           {
-            GetPreflopRangeGroupData(item2).AddPreflopHand(item2, list6);
+            GetPreflopRangeGroupData(cellNmb).AddPreflopHand(cellNmb, hands);
           }
         }
       }
@@ -171,12 +171,12 @@ namespace ZenreVex.DataView
       }
       else
       {
-        double averageWeightedDistributionValue2 = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
+        double averageWeightedDistributionValue = this.CalculateCellsAverageWeight(preflopDiagramDataProxy.CallHands);
         foreach (KeyValuePair<byte, List<int>> callHand in preflopDiagramDataProxy.CallHands)
         {
           // Call-only mode passes the call hands as the second list and its average as the first,
           // with a false action flag.
-          Cells.Add(new PreflopDiagramCellRenderData(callHand.Key, new List<int>(), callHand.Value, averageWeightedDistributionValue2, 0.0, false, this.statisticsViewData.Player, false, this.preflopDiagramSize, null));
+          Cells.Add(new PreflopDiagramCellRenderData(callHand.Key, new List<int>(), callHand.Value, averageWeightedDistributionValue, 0.0, false, this.statisticsViewData.Player, false, this.preflopDiagramSize, null));
           if (this.mainStatisticsViewContext.IsRestrictionsApplied && callHand.Value.Count > 0)
           {
             GetPreflopRangeGroupData(callHand.Key).AddPreflopHand(callHand.Key, callHand.Value);
@@ -190,7 +190,7 @@ namespace ZenreVex.DataView
 			// Mean share of each cell's weight that the recorded hands fill: a cell with weight 12
 			// and 3 hands adds 0.25. An empty dictionary divides 0 by 0 and yields NaN rather than
 			// throwing.
-			return hands.Sum((KeyValuePair<byte, List<int>> x) => (double)x.Value.Count / (double)PreflopDiagramHelper.GetCellWeight(x.Key)) / (double)hands.Count;
+			return hands.Sum(x => (double)x.Value.Count / PreflopDiagramHelper.GetCellWeight(x.Key)) / hands.Count;
 		}
 
 		private bool ShowWeightedRangeHands(StatisticsViewContext statsViewContext, PreflopDiagramOptions preflopOptions, Filter filter)
@@ -277,14 +277,14 @@ namespace ZenreVex.DataView
     {
       TextBlock textBlock = CreateRestrictedPreflopTextblock();
       // Groups are listed in the configured group order, not in insertion order.
-      List<PreflopRangeGroupData> list = PreflopRangeGroupDatas.Values.ToList().SortBy((PreflopRangeGroupData x) => ConfigPreflopDiagram.PreflopRangeGroups.IndexOf(x.Group));
-      if (list.Count > 0)
+      List<PreflopRangeGroupData> groupDatas = PreflopRangeGroupDatas.Values.ToList().SortBy((PreflopRangeGroupData x) => ConfigPreflopDiagram.PreflopRangeGroups.IndexOf(x.Group));
+      if (groupDatas.Count > 0)
       {
         textBlock.Inlines.Add(new Run("Total ")
         {
           Foreground = LivelyPopupCardForeground
         });
-        Run totalRun = new Run(string.Format("{0}", list.Sum((PreflopRangeGroupData x) => x.HandsCount)));
+        Run totalRun = new Run(string.Format("{0}", groupDatas.Sum((PreflopRangeGroupData x) => x.HandsCount)));
         textBlock.Inlines.Add(totalRun);
         textBlock.Inlines.Add(new Run(" hands are known:")
         {
@@ -302,9 +302,9 @@ namespace ZenreVex.DataView
           PopupTreeHelper.OnMousLeaveRootElement(s, e);
         };
         textBlock.Inlines.Add(new LineBreak());
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < groupDatas.Count; i++)
         {
-          PreflopRangeGroupData groupData = list[i];
+          PreflopRangeGroupData groupData = groupDatas[i];
           Run run = new Run(groupData.Group.Name)
           {
             Tag = groupData
@@ -318,7 +318,7 @@ namespace ZenreVex.DataView
             PopupTreeHelper.OnMousLeaveRootElement(s, e);
           };
           textBlock.Inlines.Add(run);
-          if (i != list.Count - 1)
+          if (i != groupDatas.Count - 1)
           {
             textBlock.Inlines.Add(new LineBreak());
           }
