@@ -434,6 +434,8 @@ Seat 3: Cid (big blind) folded before Flop";
                 var regs = Workflow.Get<IRegHelper>();
 
                 Assert.False(regs.IsReg("Ann", Rooms.PokerStars, tight));
+                // Another game type's rule is asked anew, not answered from the first.
+                Assert.True(regs.IsReg("Ann", Rooms.PokerStars, new GameTypeOption()));
                 Assert.True(regs.IsReg("Bob", Rooms.PokerStars, tight));
                 Assert.False(regs.IsReg("Cid", Rooms.PokerStars, tight));
                 Assert.False(regs.IsReg("Eve", Rooms.PokerStars, tight));

@@ -9,7 +9,7 @@ namespace ZenreVex.Database
 		public RegHelper(PlayersBaseStatsRepository playersBaseStatsRepository)
 		{
 			PlayersBaseStatsRepository = playersBaseStatsRepository;
-			_cache = new System.Collections.Generic.Dictionary<Poker.NicknameRoom, bool>();
+			_cache = new System.Collections.Generic.Dictionary<(Poker.NicknameRoom, Model.GameTypeOption), bool>();
 			_lockObject = new object();
 
 			global::Common.Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<Model.ConfigGameTypes>>().Subscribe(OnConfigGameTypeChanged);
@@ -25,10 +25,9 @@ namespace ZenreVex.Database
 			// and cache clears.
 			lock (_lockObject)
 			{
-				var playerId = nickname.ToNicknameRoom(room);
+				var playerId = (nickname.ToNicknameRoom(room), gameTypeOption);
 			
-				// The cache key has no game type, so the first answer is reused for every game
-				// type until the cache is cleared.
+				// The answer depends on the game type's rule, so it is cached per game type.
 				if (_cache.TryGetValue(playerId, out bool isReg))
 				{
 					return isReg;
@@ -76,7 +75,7 @@ namespace ZenreVex.Database
 		{
 			lock (_lockObject) 
 			{
-				_cache.RemoveIfExists(player);
+				_cache.RemoveAll(x => x.Key.Item1.Equals(player));
 			}
 		}
 		#endregion Public
@@ -100,7 +99,7 @@ namespace ZenreVex.Database
 		#endregion Private
 
 		#region Public
-		public System.Collections.Generic.Dictionary<Poker.NicknameRoom, bool> _cache;
+		public System.Collections.Generic.Dictionary<(Poker.NicknameRoom, Model.GameTypeOption), bool> _cache;
 		public object _lockObject;
 		#endregion Public
 		#endregion Fields
