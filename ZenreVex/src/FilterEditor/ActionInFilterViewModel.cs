@@ -897,6 +897,7 @@ namespace ZenreVex.FilterEditor
             SetRange(model, BetSizeToEffStackRange, ActionParameters.BetSizeToEffStackLeft, ActionParameters.BetSizeToEffStackRight);
             SetRange(model, BetSizeToInitialPotOnStreetRange, ActionParameters.AmountToInitialPotLeft, ActionParameters.AmountToInitialPotRight);
 			SetRange(model, BetSizeToPrevVillActionRange, ActionParameters.AmountToPrevActionLeft, ActionParameters.AmountToPrevActionRight);
+			SetRange(model, PotBeforeActionRange, ActionParameters.PotBeforeActionLeft, ActionParameters.PotBeforeActionRight);
 
 			// The stack size range is written under BB or M keys according to IsStacksizeInBB,
 			// which mirrors the choice made when loading.
