@@ -31,6 +31,7 @@ namespace CalsaLia.Tests
             bet.Positions.IsBB = false;
             bet.BetSizeToPotRange.Left = 0.5;
             bet.BetSizeToPotRange.Right = 0.75;
+            bet.PotBeforeActionRange.Left = 2;
             bet.ExcludeAllIn = true;
 
             Assert.False(bet.IsDefault);
@@ -45,6 +46,7 @@ namespace CalsaLia.Tests
             {
                 { ActionParameters.AmountToPotLeft, 0.5 },
                 { ActionParameters.AmountToPotRight, 0.75 },
+                { ActionParameters.PotBeforeActionLeft, 2 },
                 { ActionParameters.ExcludeAllin, 1 }
             }, action.Pars);
             Assert.Empty(bet.Model.Pars);
@@ -85,6 +87,10 @@ namespace CalsaLia.Tests
             bAndNotC.IsSelected = true;
             panel.UngroupCommand.Execute(null);
             Assert.Equal(3, panel.Cards.Count(x => !x.IsEmpty && x.ContainsSingleCell));
+            // The ungrouped cards are all saved, joined by Or.
+            var ungrouped = panel.GetModel();
+            Assert.Equal(3, ungrouped.GetAllCells().Count());
+            Assert.All(ungrouped.Items.OfType<HandStrengthCardOperator>(), x => Assert.Equal(HandStrengthOperators.Or, x.Operator));
         }
 
         [Fact]

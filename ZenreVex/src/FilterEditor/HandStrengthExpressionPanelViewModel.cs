@@ -55,8 +55,21 @@ namespace ZenreVex.FilterEditor
 
         public override HandStrengthCard GetModel(HandStrengthCard model)
         {
-            // Returns null when every card is empty.
-            return Cards.FirstOrDefault(x => !x.IsEmpty)?.GetModel();
+            // Returns null when every card is empty. Cards left ungrouped are saved joined by Or,
+            // the operator that adjacent operators merge into.
+            var filled = Cards.Where(x => !x.IsEmpty).Select(x => x.GetModel()).ToList();
+            if (filled.Count <= 1)
+                return filled.FirstOrDefault();
+
+            var card = new HandStrengthCard();
+            foreach (var child in filled)
+            {
+                if (card.Items.Count > 0)
+                    card.Items.Add(new HandStrengthCardOperator { Operator = HandStrengthOperators.Or });
+                card.Items.AddRange(child.Items.Count == 1 ? child.Items : new List<ProtoObject> { child });
+            }
+
+            return card;
         }
 
 
