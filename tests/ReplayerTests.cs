@@ -53,6 +53,12 @@ Seat 3: Cid (big blind) folded on the Flop";
         }
 
         [Fact]
+        public void TheHandListShowsWhatTheHeroLostInBlinds()
+        {
+            Assert.Equal(-0.05, ReplayerHandListItemHelper.Convert(Hand.FromHandHistory(Flopped), "Bob").HeroAmountWon, 6);
+        }
+
+        [Fact]
         public void AStepBackToPreflopLeavesTheFlopForTheWindowToTakeOff()
         {
             var replayer = new ReplayerHandViewModel(Hand.FromHandHistory(Flopped), "Ann", false);

@@ -34,12 +34,7 @@ namespace ZenreVex.Replayer.Helpers
             }
 
             item.HeroDidVpip = hero.DidVpip;
-            // Winnings are filled only when the hero put money in voluntarily; otherwise
-            // HeroAmountWon keeps its default.
-            if (hero.DidVpip)
-            {
-                item.HeroAmountWon = hero.AmountWonInHand;
-            }
+            item.HeroAmountWon = hero.AmountWonInHand;
 
             return item;
         }
