@@ -52,8 +52,10 @@ namespace ZenreVex.DataView
         /// </summary>
         public Note GetNote()
         {
-            // Needs Player set first; the converter takes the nickname.
+            // Needs Player set first; the converter takes the nickname. It takes the hand views out
+            // of the document it saves, so the editor is given the saved note back.
             this.Note.NoteBoxData = new NoteDocumentConverter(this.Player.Nickname).Convert(this.NoteBox.Document);
+            this.NoteBox.SetDocument(new NoteDocumentConverter(this.Player.Nickname).Convert(this.Note.NoteBoxData));
             return this.Note;
         }
     }
