@@ -5,6 +5,7 @@ using Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView.HandList;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -100,6 +101,7 @@ namespace ZenreVex.DataView
                 return;
             }
 
+            new HandListWindow(lastHands.Select(x => HandViewProps.Create(x).Player(Player.Nickname).Build()).ToList()).SetOpenInCenterMouse().Show();
             uncheckedHandsService.SetAllHandsChecked(Player);
         }
 
