@@ -143,9 +143,11 @@ namespace MaterialDalronexDesign {
             // after load, or one made while animations are off, goes straight to the base handler.
             if (IsLoaded && IsContentSwitchAnimated && _prevSelectedIndex != -1) {
                 // Selection cleared to -1 means there is nothing to slide in, so the base handler
-                // is not called at all and the previous index stays unchanged.
-                if (SelectedIndex == -1)
+                // runs at once and the previous index stays unchanged.
+                if (SelectedIndex == -1) {
+                    OnSelectionChangedCallBack();
                     return;
+                }
 
                 // Moving to a higher index gives shiftX = 50, so the old content slides left (to
                 // -50) and the new content enters from the right (from +100); a lower index
@@ -303,11 +305,13 @@ namespace MaterialDalronexDesign {
 
         /// <summary>
         /// Grows a new tab from zero to its measured size by animating MaxWidth or MaxHeight;
-        /// returns null when creation animation is off, and then the completion action never runs.
+        /// returns null when creation animation is off, after running the completion action.
         /// </summary>
         private AnimationTimeline AnimateTabCreation(TabItem tabItem, Action onCompletedAction = null) {
-            if (!EnableTabCreationAnimation)
+            if (!EnableTabCreationAnimation) {
+                onCompletedAction?.Invoke();
                 return null;
+            }
 
             var trans = new TranslateTransform();
             tabItem.RenderTransform = trans;
