@@ -9,9 +9,9 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 	{
 		public override object GetDragData()
 		{
-			// Reads settings from a new config instance, not the shared one, and returns a
-			// protobuf clone so the stored settings are never handed out.
-			ConfigPopupHudEditor configPopupHudEditor = new ConfigPopupHudEditor();
+			// Returns a protobuf clone of the shared settings, so the stored settings are never
+			// handed out.
+			ConfigPopupHudEditor configPopupHudEditor = ConfigPopupHudEditor.I;
 
 			return configPopupHudEditor.LastPostflopDiagramInfo.CloneByProto();
 		}
